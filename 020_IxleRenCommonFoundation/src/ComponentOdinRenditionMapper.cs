@@ -1,0 +1,78 @@
+using System.ComponentModel;
+using IxleRen.Common.Types;
+
+
+namespace IxleRen.Common.Foundation
+{
+  /// <summary>
+  /// Describes the rendition component. Its class name has no "Component" suffix.
+  /// </summary>
+  public class ComponentOdinRenditionMapper : AbstractOdinComponentMapper
+  {
+    /// <summary>
+    /// Nothing in this class assigns it, so PropertyCollection always returns null.
+    /// </summary>
+    private static PropertyDescriptorCollection fPropertyCollection = null;
+
+
+    #region AbstractMapper overrides
+    #region AbstractComponentMapper overrides
+
+    public override IxleRenComponentType
+      IxleRenComponentType
+    {
+      get
+      {
+        return IxleRenComponentType.OdinRendition;
+      }
+    }
+
+    public override string
+      SimpleName
+    {
+      get
+      {
+        return "odinrendition";
+      }
+    }
+
+    public override string
+      DisplayName
+    {
+      get
+      {
+        return "OdinRendition";
+      }
+    }
+
+    public override string
+      FullClassName
+    {
+      get
+      {
+        return "IxleRen.Odin.RuntimeComponent.OdinRendition";
+      }
+    }
+
+    public override string
+      AssemblyName
+    {
+      get
+      {
+        return "IxleRen.Odin.RuntimeComponent";
+      }
+    }
+
+    public override PropertyDescriptorCollection
+      PropertyCollection
+    {
+      get
+      {
+        return fPropertyCollection;
+      }
+    }
+
+    #endregion
+    #endregion
+  }
+}

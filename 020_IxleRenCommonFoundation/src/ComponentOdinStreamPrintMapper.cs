@@ -1,0 +1,79 @@
+using System.ComponentModel;
+using IxleRen.Common.Types;
+
+
+namespace IxleRen.Common.Foundation
+{
+  /// <summary>
+  /// Describes the stream print component of the shared runtime component assembly; it has no
+  /// editable settings.
+  /// </summary>
+  public class ComponentOdinStreamPrintMapper : AbstractOdinComponentMapper
+  {
+    /// <summary>
+    /// Nothing in this class assigns it, so PropertyCollection always returns null.
+    /// </summary>
+    private static PropertyDescriptorCollection fPropertyCollection = null;
+
+
+    #region AbstractMapper overrides
+    #region AbstractComponentMapper overrides
+
+    public override IxleRenComponentType
+      IxleRenComponentType
+    {
+      get
+      {
+        return IxleRenComponentType.OdinStreamPrint;
+      }
+    }
+
+    public override string
+      SimpleName
+    {
+      get
+      {
+        return "odinstreamprint";
+      }
+    }
+
+    public override string
+      DisplayName
+    {
+      get
+      {
+        return "OdinStreamPrint";
+      }
+    }
+
+    public override string
+      FullClassName
+    {
+      get
+      {
+        return "IxleRen.Odin.RuntimeComponent.OdinStreamPrintComponent";
+      }
+    }
+
+    public override string
+      AssemblyName
+    {
+      get
+      {
+        return "IxleRen.Odin.RuntimeComponent";
+      }
+    }
+
+    public override PropertyDescriptorCollection
+      PropertyCollection
+    {
+      get
+      {
+        return fPropertyCollection;
+      }
+    }
+
+    #endregion
+    #endregion
+  }
+}

@@ -1,0 +1,16 @@
+namespace IxleRen.Common.Types {
+    
+    
+    /// <summary>
+    /// Draft is 0 and so the default. The numbers rise from Draft to Accepted to Published, so
+    /// comparing by value follows that order.
+    /// </summary>
+    public enum CcmRepositoryObjectStatusEnum {
+        
+        Draft = 0,
+        
+        Accepted = 1,
+        
+        Published = 2,
+    }
+}

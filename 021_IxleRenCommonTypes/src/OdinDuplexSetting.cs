@@ -1,0 +1,23 @@
+namespace IxleRen.Common.Types
+{
+    /// <summary>
+    ///     Duplexeinstellung für ODIN.
+    /// </summary>
+    public enum OdinDuplexSetting
+    {
+        /// <summary>
+        ///     Einseitig.
+        /// </summary>
+        Simplex,
+
+        /// <summary>
+        ///     Zweiseitig, Duplex langer Rand.
+        /// </summary>
+        Horizontal,
+
+        /// <summary>
+        ///     Zweiseitig, Duplex Kurzer Rand.
+        /// </summary>
+        Vertical
+    }
+}

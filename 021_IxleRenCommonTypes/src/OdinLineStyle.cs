@@ -1,0 +1,14 @@
+namespace IxleRen.Common.Types
+{
+    /// <summary>
+    /// Line style.
+    /// </summary>
+    public enum OdinLineStyle
+    {
+        Solid,
+
+        Dashed,
+
+        Dotted
+    }
+}

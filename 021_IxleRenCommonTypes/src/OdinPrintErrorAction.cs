@@ -1,0 +1,18 @@
+namespace IxleRen.Common.Types
+{
+    /// <summary>
+    ///     The type specifies what to do if a print error occurs.
+    /// </summary>
+    public enum OdinPrintErrorAction
+    {
+        /// <summary>
+        ///     Entire stack print is stopped.
+        /// </summary>
+        StopStackPrint,
+
+        /// <summary>
+        ///     Only the output of the stack to the target printer for the current run is stopped.
+        /// </summary>
+        StopStackPrintForPrinter
+    }
+}

@@ -1,0 +1,23 @@
+namespace IxleRen.Common.Types
+{
+    /// <summary>
+    /// Print outcome state.
+    /// </summary>
+    public enum OdinPrintState
+    {
+        NotPrinted,
+
+        InWork,
+
+        Ok,
+
+        Error,
+
+        ArchiveError,
+
+        /// <summary>
+        /// Separate error kinds after printing.
+        /// </summary>
+        DeleteError
+    }
+}

@@ -1,0 +1,16 @@
+namespace IxleRen.Common.Types
+{
+    /// <summary>
+    /// How a signature is rendered.
+    /// </summary>
+    public enum OdinSignatureStyle
+    {
+        Text,
+
+        Description,
+
+        ImageAndText,
+
+        ImageAndDescription
+    }
+}

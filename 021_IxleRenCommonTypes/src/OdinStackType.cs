@@ -1,0 +1,35 @@
+namespace IxleRen.Common.Types
+{
+    /// <summary>
+    /// Step values in tens; Abandoned 98 and Finished 99 are the end states.
+    /// </summary>
+    public enum OdinStackType
+    {
+        Print = 0,
+
+        /// <summary>
+        /// Spacing by ten leaves room between the stages.
+        /// </summary>
+        PortoOptimization = 10,
+
+        Streaming = 20,
+
+        Convert = 30,
+
+        StreamPrint = 40,
+
+        Archive = 50,
+
+        Distribute = 70,
+
+        /// <summary>
+        ///     Entgültig abgebrochen
+        /// </summary>
+        Abandoned = 98,
+
+        /// <summary>
+        /// Successful end.
+        /// </summary>
+        Finished = 99
+    }
+}
