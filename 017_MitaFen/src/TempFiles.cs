@@ -34,7 +34,7 @@ namespace MitaFen {
         }
 
         public string NewTempFile(string fileName) {
-            var path = Path.Combine(TempFolder, fileName);
+            var path = Path.Combine(TempPath, fileName);
             try {
                 return ClaimTempFile(path);
             } catch(Exception) {

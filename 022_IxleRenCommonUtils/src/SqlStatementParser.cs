@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Globalization;
-using AlrivoUtils;
 
 
 namespace IxleRen.Common.Utils

@@ -38,7 +38,8 @@ namespace IxleRen.Common.Utils
         Week = 1,
         Date = 2,
         Time = 3,
-        Hex = 4
+        Hex = 4,
+        NoOp = Unknown
     }
 
     public delegate int StringListSortCompare(StringList aList, int aIndex1, int aIndex2);
@@ -52,6 +53,14 @@ namespace IxleRen.Common.Utils
         Delimiter = 1,
         QuoteChar = 2,
         NameValueSeparator = 4
+    }
+
+    /// <summary>
+    /// Event ids of the trace output written by this library.
+    /// </summary>
+    public enum TraceEvents
+    {
+        Util = 1
     }
 
     public enum TemporaryStorageProcessingMode

@@ -436,9 +436,9 @@ namespace SignDocumentPack
             }
 
             /// <summary>
-            /// Writes "key": "value" pairs separated by ", ". Only backslash and double quote are
-            /// escaped in the value; the key is written as given. A null value becomes an empty
-            /// string.
+            /// Writes "key": "value" pairs separated by ", ". Backslash, double quote and control
+            /// characters are escaped in the value; the key is written as given. A null value
+            /// becomes an empty string.
             /// </summary>
             public void AddField(string key, string value)
             {
@@ -459,7 +459,7 @@ namespace SignDocumentPack
                 body.Append("\": \"");
                 if (value != null)
                 {
-                    body.Append(value.Replace("\\", "\\\\").Replace("\"", "\\\""));
+                    body.Append(System.Text.RegularExpressions.Regex.Replace(value.Replace("\\", "\\\\").Replace("\"", "\\\""), @"[\u0000-\u001f]", m => "\\u" + ((int)m.Value[0]).ToString("x4")));
                 }
                 body.Append("\"");
 
