@@ -6,7 +6,7 @@ namespace Dorvivio.ALMELIX.Repository
     using System.Runtime.Serialization;
     using System.Net;
 
-    [DataContract(Namespace = "http://schemas.repository.example/repository", Name = "Exception")]
+    [DataContract(Namespace = "http://www.dorvivio-itp.com/repository", Name = "Exception")]
     public class DataExceptionDetails
     {
         #region Fields
@@ -22,7 +22,20 @@ namespace Dorvivio.ALMELIX.Repository
             { DataExceptionCategory.None, "None" },
             {DataExceptionCategory.Forbidden,"Forbidden"},
             {DataExceptionCategory.NotFound,"Not Found"},
-            {DataExceptionCategory.TooManyConcurrentRequests, "TooManyConcurrentRequests" }
+            {DataExceptionCategory.TooManyConcurrentRequests, "TooManyConcurrentRequests" },
+            {DataExceptionCategory.GENERAL_FAILURE, "GENERAL_FAILURE"},
+            {DataExceptionCategory.UNAUTHORIZED, "UNAUTHORIZED"},
+            {DataExceptionCategory.OPERATION_FORBIDDEN, "OPERATION_FORBIDDEN"},
+            {DataExceptionCategory.INVALID, "INVALID"},
+            {DataExceptionCategory.SEMANTICALLY_INVALID, "SEMANTICALLY_INVALID"},
+            {DataExceptionCategory.SEMANTIC_EXCEPTION, "SEMANTIC_EXCEPTION"},
+            {DataExceptionCategory.NO_SUCH_RESOURCE, "NO_SUCH_RESOURCE"},
+            {DataExceptionCategory.ProcessingInformation, "ProcessingInformation"},
+            {DataExceptionCategory.RequestCouldNotBeCompleted, "RequestCouldNotBeCompleted"},
+            {DataExceptionCategory.ResourceLimitReachedExceeded, "ResourceLimitReachedExceeded"},
+            {DataExceptionCategory.UnknownException, "UnknownException"},
+            {DataExceptionCategory.ClientCompatibility, "ClientCompatibility"},
+            {DataExceptionCategory.Argument, "Argument"}
 
             };
 
@@ -91,12 +104,12 @@ namespace Dorvivio.ALMELIX.Repository
         #region Public Methods
 
         /// <summary>
-        /// Returns a header only for Processing, where the message is expected to carry a location
-        /// text; other categories yield an empty string.
+        /// Returns a header only for Processing and ProcessingInformation, where the message is
+        /// expected to carry a location text; other categories yield an empty string.
         /// </summary>
         public string Header()
         {
-            if (Category == DataExceptionCategory.Processing)
+            if (Category == DataExceptionCategory.Processing || Category == DataExceptionCategory.ProcessingInformation)
             {
                 // The cast assumes the message is a MessageTypeText; a Processing category with a
                 // template or list message throws InvalidCastException here.

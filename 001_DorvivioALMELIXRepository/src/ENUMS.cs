@@ -51,6 +51,19 @@ namespace Dorvivio.ALMELIX.Repository
         Forbidden,
         NotFound,
         Processing,
-        TooManyConcurrentRequests
+        TooManyConcurrentRequests,
+        GENERAL_FAILURE,
+        UNAUTHORIZED,
+        OPERATION_FORBIDDEN,
+        INVALID,
+        SEMANTICALLY_INVALID,
+        SEMANTIC_EXCEPTION,
+        NO_SUCH_RESOURCE,
+        ProcessingInformation,
+        RequestCouldNotBeCompleted,
+        ResourceLimitReachedExceeded,
+        UnknownException,
+        ClientCompatibility,
+        Argument
     }
 }

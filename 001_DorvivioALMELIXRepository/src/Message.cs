@@ -10,7 +10,7 @@ namespace Dorvivio.ALMELIX.Repository
     /// Every concrete subclass must be listed as a known type, or the serialiser rejects a Message
     /// field holding it.
     /// </summary>
-    [DataContract(Namespace = "http://schemas.repository.example/repository")]
+    [DataContract(Namespace = "http://www.dorvivio-itp.com/repository")]
     [KnownType(typeof(MessageTypeText))]
     [KnownType(typeof(MessageTypeNumber))]
     [KnownType(typeof(MessageTypeDateTime))]

@@ -7,7 +7,7 @@ namespace Dorvivio.ALMELIX.Repository
     /// <summary>
     /// Date message sent on the wire as a data contract DateTime value.
     /// </summary>
-    [DataContract(Namespace = "http://schemas.repository.example/repository", Name = "DateTime")]
+    [DataContract(Namespace = "http://www.dorvivio-itp.com/repository", Name = "DateTime")]
     public class MessageTypeDateTime : Message
     {
         #region Constructors

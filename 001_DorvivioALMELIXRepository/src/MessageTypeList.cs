@@ -7,7 +7,7 @@ namespace Dorvivio.ALMELIX.Repository
 {
     using System.Runtime.Serialization;
 
-    [DataContract(Namespace = "http://schemas.repository.example/repository", Name = "MsgList")]
+    [DataContract(Namespace = "http://www.dorvivio-itp.com/repository", Name = "MsgList")]
     public class MessageTypeList : Message
     {
         #region Fields
@@ -73,7 +73,7 @@ namespace Dorvivio.ALMELIX.Repository
             set { parameters = value; }
         }
 
-        private MessageListType ListType
+        internal MessageListType ListType
         {
             get { return listType; }
             set { listType = value; }

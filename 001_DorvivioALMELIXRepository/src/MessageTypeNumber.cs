@@ -7,7 +7,7 @@ namespace Dorvivio.ALMELIX.Repository
     /// <summary>
     /// Integer message whose expansion does not depend on the server culture.
     /// </summary>
-    [DataContract(Namespace = "http://schemas.repository.example/repository", Name = "Number")]
+    [DataContract(Namespace = "http://www.dorvivio-itp.com/repository", Name = "Number")]
     public class MessageTypeNumber : Message
     {
         #region Constructors

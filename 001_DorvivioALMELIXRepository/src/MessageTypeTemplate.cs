@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using System.Text.RegularExpressions;
 
 namespace Dorvivio.ALMELIX.Repository
 {
@@ -10,7 +11,7 @@ namespace Dorvivio.ALMELIX.Repository
     /// <summary>
     /// Contains a template message where $n will be replaced by the evaluated message contained at index n, where n is an index into the Parameters array (NB it is ONE based)
     /// </summary>
-    [DataContract(Namespace = "http://schemas.repository.example/repository", Name = "Template")]
+    [DataContract(Namespace = "http://www.dorvivio-itp.com/repository", Name = "Template")]
     public class MessageTypeTemplate : Message
     {
         #region Fields
@@ -98,9 +99,9 @@ namespace Dorvivio.ALMELIX.Repository
                             return_value = return_value.Remove(taglen_end, 1 + taglen_bracket - taglen_end);
                         }
                     }
-                    // Replace is textual, so $1 also matches the start of $10; with ten or more
-                    // parameters, $10 gets the first value followed by 0.
-                    return_value = return_value.Replace("$" + count.ToString(CultureInfo.InvariantCulture), value);
+                    // A placeholder followed by a further digit belongs to a higher index, so $1
+                    // leaves $10 to the tenth parameter.
+                    return_value = Regex.Replace(return_value, Regex.Escape(parameter_place_holder) + @"(?!\d)", match => value);
                 }
             }
 

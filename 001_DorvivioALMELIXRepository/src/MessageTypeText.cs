@@ -5,7 +5,7 @@ namespace Dorvivio.ALMELIX.Repository
     /// <summary>
     /// Plain text message; it is the shape Header expects for a Processing exception.
     /// </summary>
-    [DataContract(Namespace = "http://schemas.repository.example/repository", Name = "Text")]
+    [DataContract(Namespace = "http://www.dorvivio-itp.com/repository", Name = "Text")]
     public class MessageTypeText : Message
     {
         #region Fields

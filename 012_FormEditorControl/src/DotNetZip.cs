@@ -13,7 +13,7 @@ namespace FormEditorControl
         {
             try
             {
-                ZipFile zip = ZipFile.Read(stream);
+                ZipFile zip = ZipFile.Read(new System.IO.MemoryStream(stream));
                 if (zip != null)
                 {
                     zip.ExtractExistingFile = ExtractExistingFileAction.OverwriteSilently;

@@ -9,6 +9,7 @@ using System.Xml.Serialization;
 using System.Drawing;
 using System.Xml;
 using System.IO;
+using View = FormObjectClass.View;
 
 namespace FormEditorControl
 {

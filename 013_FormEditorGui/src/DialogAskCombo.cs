@@ -48,9 +48,10 @@ namespace FormEditorGUI
                         }
 					}
 				}
-				// Index 0 is set first as the default. The Text assignment then selects the entry
-				// matching value.
-				comboBoxAnswers.SelectedIndex = 0;
+				// Index 0 is set first as the default when there is an entry. The Text assignment then
+				// selects the entry matching value.
+				if (comboBoxAnswers.Items.Count > 0)
+					comboBoxAnswers.SelectedIndex = 0;
 				comboBoxAnswers.Text = value.ToString();
 				comboBoxAnswers.Select();
 			} 
@@ -93,7 +94,7 @@ namespace FormEditorGUI
  			// wrapped in a new StringWithFields.
  			if (answer_is_combo)
 			{
-				savedText = new StringWithFields(comboBoxAnswers.SelectedItem.ToString());
+				savedText = new StringWithFields(Convert.ToString(comboBoxAnswers.SelectedItem));
 			} else {
 				savedText = new StringWithFields(textBoxAnswer.Text);
 			}

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using FormObjectClass;
+using FormEditorGUI.Dialogs;
 
 namespace FormEditorGUI
 {

@@ -198,9 +198,7 @@ namespace FormObjectClass
 				{
 					dtext += " " + this.numberValue.ToString();
 				}
-				// This is a new if, not an else if, so a number question also reaches the IN and
-				// quoted-text branches below and may get a second value appended.
-				if ((questionValue as ElementQuestion).QuestionType == ElementQuestion.QuestionTypes.CheckboxQuestion)
+				else if ((questionValue as ElementQuestion).QuestionType == ElementQuestion.QuestionTypes.CheckboxQuestion)
 				{
 					string boolstring;
 					if (TextValue.Equals(Condition.C_TOGGLE_TRUE))

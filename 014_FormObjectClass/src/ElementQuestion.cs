@@ -14,13 +14,19 @@ namespace FormObjectClass
 		/// <summary>
 		/// The numeric values are fixed explicitly, so renumbering changes stored values.
 		/// </summary>
-		public enum QuestionTypes {TextQuestion = 1, TextBlockQuestion = 2, DateQuestion = 3, ChoiceQuestion = 4, CheckboxQuestion = 5, NumberQuestion = 6, TimeQuestion = 7, AdvancedTextQuestion = 8};
+		public enum QuestionTypes {TextQuestion = 1, TextBlockQuestion = 2, DateQuestion = 3, ChoiceQuestion = 4, CheckboxQuestion = 5, NumberQuestion = 6, TimeQuestion = 7, AdvancedTextQuestion = 8,
+			// Names used by the converter and the editor GUI. radiogroup and checkbox are only tree icons of
+			// choice questions and no question is stored with them.
+			ListQuestion = ChoiceQuestion, BooleanQuestion = CheckboxQuestion, TBQuestion = AdvancedTextQuestion, Time = TimeQuestion,
+			text = TextQuestion, text_advanced = TextBlockQuestion, date = DateQuestion, list = ChoiceQuestion, boolean = CheckboxQuestion, time = TimeQuestion, radiogroup = 9, checkbox = 10};
 		/// <summary>
 		/// Picks which DefaultAnswer property holds the default value; the same enum also types the
 		/// bound operands.
 		/// </summary>
-		public enum DefaultAnswerTypes {None = 0, Text = 1, Field = 2, Date = 3, External = 4, Boolean = 5, List = 6, TextWithFields = 7, Number = 8, Time = 9, TB = 10};
-		public enum AnswerValidationTypes {None = 0, Required = 1, Bounds = 2};
+		public enum DefaultAnswerTypes {None = 0, Text = 1, Field = 2, Date = 3, External = 4, Boolean = 5, List = 6, TextWithFields = 7, Number = 8, Time = 9, TB = 10,
+			NoAnswer = None, Textblock = TB, NONE = None, EXPLICIT = Text, COPYFIELD = Field, field = Field, EXPLICITDATE = Date, EXTERNALDATE = External,
+			external = External, Now = External, EXPLICITBOOLEAN = Boolean, EXPLICITOPTIONLISTS = List, time = Time, value = TB};
+		public enum AnswerValidationTypes {None = 0, Required = 1, Bounds = 2, NoValidation = None, RequiredAnswer = Required};
 		
 		private string questionID;
 		private bool generatedID;

@@ -13,7 +13,17 @@ namespace FormObjectClass
 		GREATER_EQUAL,
 		IN,
 		CONTAINS,
-		MAX
+		MAX,
+		// Names used by the converter and the editor GUI.
+		list = IN,
+		equal = EQUAL,
+		not_equal = NOT_EQUAL,
+		less = LESS,
+		greater = GREATER,
+		less_or_equal = LESS_EQUAL,
+		greater_or_equal = GREATER_EQUAL,
+		in_list = IN,
+		not_in_list = CONTAINS
 	};
 
 	public class GroupToggleOperator

@@ -16,7 +16,12 @@ namespace FormObjectClass
             TBFolder = 0,
             TB = 1,
             RTB = 3,
-            Other = 99
+            Other = 99,
+            // Names used by the converter: folders, text blocks and rich (image) text blocks.
+            library = TBFolder,
+            textblock = TB,
+            textblock_image = RTB,
+            stringTag = Other
         };
 
         private SelectionTypes myType;

@@ -110,8 +110,8 @@ namespace FormObjectConverter
                 myArgs_xformsS2html = new XsltArgumentList();
                 myArgs_xformsS2html.AddParam("mode", "", "questions");
                 // Backslashes become forward slashes so a local folder also works as an HTML base;
-                // with no trailing separator, "C:\res" gives "C:/rescss/questions.css".
-                myArgs_xformsS2html.AddParam("stylesheet", "", pResourcesFolder.Replace("\\", "/") + "css/questions.css");
+                // "C:\res" and "C:\res\" both give "C:/res/css/questions.css".
+                myArgs_xformsS2html.AddParam("stylesheet", "", pResourcesFolder.Replace("\\", "/").TrimEnd('/') + "/css/questions.css");
                 myArgs_xformsS2html.AddParam("commonscript", "", "support/javascript/common.js");
                 // Only a UI culture named exactly "nl" picks the Dutch script; regional names such
                 // as "nl-NL" get the English one.

@@ -90,12 +90,9 @@ namespace GetProjectListing
 
         public virtual void ReadFolder(RestInterface connection, string status)
         {
-            // Items added by hand are read first; items found through listing are read as they are
-            // added.
-            foreach (var item in Items)
-            {
-                item.ReadItem(connection, status);
-            }
+            // Items added by hand are read first, and left out when they have no revision at the
+            // requested status; items found through listing are read as they are added.
+            Items.RemoveAll(item => !item.ReadItem(connection, status));
             if (this.Type != null)
             {
                 string containerid = this.Type.FolderSingular + "/" + this.Id;

@@ -579,13 +579,13 @@ namespace ManageCM
                             {
                                 if (outputlist)
                                 {
-                                    Console.WriteLine("{0}\t{1}\t{2}", instanceHost, int.Parse(instanceNum), status);
+                                    Console.WriteLine("{0}\t\t{1}", reader.GetString(0), status);
                                 }
                                 else
                                 {
                                     // When the name cannot be split, the raw ID is printed, and
                                     // host grouping starts over.
-                                    Console.WriteLine("{0} : {1} {2}", reader.GetString(0), status);
+                                    Console.WriteLine("{0} : {1}", reader.GetString(0), status);
                                 }
                                 previousHost = null;
                             }

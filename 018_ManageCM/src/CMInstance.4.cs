@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using System.Data;
-using Itp.Db;
 using System.IO;
 using System.Xml.Linq;
 using System.Configuration;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Schema;
-using ITP.ServerAPI.Internal;
 
 namespace ManageCM
 {

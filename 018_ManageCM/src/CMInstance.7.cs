@@ -665,7 +665,7 @@ WHERE h.ItpInstanceId=@id AND h.HttpAppName='OnLine'"))
                     xml.WriteAttributeString ("contracttypeversion", priv.getContractTypeVersion ());
                     if (priv.getInterfaceName () != null) {
                         xml.WriteAttributeString ("interfacename", priv.getInterfaceName ());
-                        xml.WriteAttributeString ("interfaceVersion", priv.getInterfaceVersion ());
+                        xml.WriteAttributeString ("interfaceversion", priv.getInterfaceVersion ());
                     }
                 }
             }

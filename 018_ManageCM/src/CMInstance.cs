@@ -177,7 +177,7 @@ namespace ManageCM
                     string host = AttrName(el, "Host");
                     int num = AttrInt(el, "Instance");
                     string status = AttrName(el, "Status");
-                    bool legacy = OptAttrBool(el, "Legacy");
+                    bool legacy = OptAttrBool(el, "OnLine");
                     // The update flag is passed on, so re-associating an instance that is already
                     // linked depends on it.
                     AssociateCoreInstance(partner, customer, host, num, update, status, legacy);
@@ -655,7 +655,7 @@ namespace ManageCM
             return myPrefix+"_"+Convert.ToString(instance).PadLeft(2, '0') + "_" + version;
         }
 
-        private string instanceName(string host, int instance)
+        private static string instanceName(string host, int instance)
         {
             // For example, host "node1" and instance 7 give "NODE1_core_07". The host is
             // upper-cased, so the same host in any case gives the same name.

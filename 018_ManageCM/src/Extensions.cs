@@ -15,10 +15,10 @@ namespace ManageCM
 		private const int FOREIGN_KEY_ERROR = 547;
 
 		/// <summary>
-		/// Accepts only the XML Schema boolean lexical forms, case-insensitively; leaves value
-		/// untouched and returns false for anything else. A null str throws.
+		/// Accepts only the XML Schema boolean lexical forms, case-insensitively; sets value to
+		/// false and returns false for anything else. A null str throws.
 		/// </summary>
-		public static bool TryParseAsXMLBool(this string str, ref bool value)
+		public static bool TryParseAsXMLBool(this string str, out bool value)
 		{
 			if (str.Equals("true", StringComparison.OrdinalIgnoreCase) || str.Equals("1", StringComparison.OrdinalIgnoreCase))
 			{
@@ -30,6 +30,7 @@ namespace ManageCM
 				value = false;
 				return true;
 			}
+			value = false;
 			return false;
 		}
 

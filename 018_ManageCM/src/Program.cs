@@ -8,8 +8,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Security.Cryptography.X509Certificates;
 
-using ManageCM.Database;
-
 namespace ManageCM
 {
     class Program
@@ -2538,26 +2536,22 @@ namespace ManageCM
                 case "/addapplication":
                     cmd = "addapplication";
                     ParseParameters(new string[] { "application", "database", "prefix", "user", "password" }, new string[] { cmd }, args);
-                    PerformAddApplication();
-                    break;
+                    return PerformAddApplication();
 
                 case "/getnewkeyforapplication":
                     cmd = "getnewkeyforapplication";
                     ParseParameters(new string[] { "application", "database", "prefix", "user", "password" }, new string[] { cmd }, args);
-                    PerformGetNewKeyForApplication();
-                    break;
+                    return PerformGetNewKeyForApplication();
 
                 case "/removeapplication":
                     cmd = "removeapplication";
                     ParseParameters(new string[] { "application", "database", "prefix", "user", "password" }, new string[] { cmd }, args);
-                    PerformRemoveApplication();
-                    break;
+                    return PerformRemoveApplication();
 
                 case "/listapplications":
                     cmd = "listapplications";
                     ParseParameters(new string[] { "database", "prefix", "user", "password" }, new string[] { cmd }, args);
-                    PerformListApplications();
-                    break;
+                    return PerformListApplications();
 
 
                 case "/getprivileges":
@@ -2567,57 +2561,49 @@ namespace ManageCM
                     // accepted.
                     string[] getprivilegesOptions = new string[] { "privilegexml", "database", "prefix", "user", "password" };
                     ParseParameters(getprivilegesOptions, new string[] { cmd }, args);
-                    PerformGetPrivileges();
-                    break;
+                    return PerformGetPrivileges();
 
 
                 case "/setprivileges":
                     cmd = "setprivileges";
                     string[] setprivilegesOptions = new string[] { "privilegexml", "mode", "database", "prefix", "user", "password" };
                     ParseParameters(setprivilegesOptions, new string[] { cmd }, args);
-                    PerformSetPrivileges();
-                    break;
+                    return PerformSetPrivileges();
 
                 case "/addprivilegeforapplication":
                     cmd = "addprivilegeforapplication";
                     string[] addpriviliegeOptions = new string[] { "application", "partner", "customer", "contracttypename", "contracttypeversion", "interfacename", "interfaceversion", "database", "prefix", "user", "password" };
                     ParseParameters(addpriviliegeOptions, new string[] { cmd }, args);
-                    PerformAddPrivilegeForApplication();
-                    break;
+                    return PerformAddPrivilegeForApplication();
                 case "/listprivilegesforapplication":
                     cmd = "listprivilegesforapplication";
                     string[] listpriviliegeOptions = new string[] { "application", "database", "prefix", "user", "password" };
                     ParseParameters(listpriviliegeOptions, new string[] { cmd }, args);
-                    PerformListPrivilegesForApplication();
-                    break;
+                    return PerformListPrivilegesForApplication();
 
                 case "/removeprivilegeforapplication":
                     cmd = "removeprivilegeforapplication";
                     string[] removepriviliegeOptions = new string[] { "application", "partner", "customer", "contracttypename", "contracttypeversion", "interfacename", "interfaceversion", "database", "prefix", "user", "password" };
                     ParseParameters(removepriviliegeOptions, new string[] { cmd }, args);
-                    PerformRemovePrivilegeForApplication();
-                    break;
+                    return PerformRemovePrivilegeForApplication();
 #endregion
                 case "/testpartner":
                     cmd = "testpartner";
                     string[] testpartnerOptions = new string[] { "partner", "database", "prefix", "user", "password" };
                     ParseParameters(testpartnerOptions, new string[] { cmd }, args);
-                    PerformTestPartner();
-                    break;
+                    return PerformTestPartner();
                 case "/testcontract":
                     cmd = "testcontract";
                     string[] testcontractOptions = new string[] { "partner", "customer", "database", "prefix", "user", "password" };
                     ParseParameters(testcontractOptions, new string[] { cmd }, args);
-                    PerformTestContract();
-                    break;
+                    return PerformTestContract();
                 case "/setsharedresource":
                     cmd = "setsharedresource";
                     // Only /folder is accepted. No database credentials are parsed because
                     // SetResource is static and opens no CMInstance.
                     string[] setresourceOptions = new string[] { "folder" };
                     ParseParameters(setresourceOptions, new string[] { cmd }, args);
-                    PerformSetResource();
-                    break;
+                    return PerformSetResource();
 
                 // An unrecognised command prints the general help, because cmd is still null here.
                 default:

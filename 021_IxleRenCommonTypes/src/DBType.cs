@@ -20,5 +20,10 @@ namespace IxleRen.Common.Types {
         DBOdbc,
 
         DBSap = 6,
+
+        /// <summary>
+        /// No database type given.
+        /// </summary>
+        DBNone = DBUnknown,
     }
 }

@@ -514,7 +514,9 @@ namespace IxleRen.Common.Types
     None = -1,
     MrItem = 0,
     Attribute = 1,
-    RelationAttribute = 2
+    RelationAttribute = 2,
+    Header = MrItem,
+    Details = Attribute
   }
 
   /// <summary>

@@ -12,7 +12,7 @@ namespace IxleRen.Common.Types
     /// </summary>
     [Serializable]
     [System.Xml.Serialization.XmlType("repref")]
-    public class RepositoryReference : IxleRen.Common.Utils.IComplexTypeSerializer, ICloneable
+    public class RepositoryReference : IComplexTypeSerializer, ICloneable
     {
         #region Private Fields
 

@@ -24,6 +24,22 @@ namespace IxleRen.Common.Utils
         #region Public Methods
 
         /// <summary>
+        /// Encrypts the string with the default initialisation vector.
+        /// </summary>
+        public static string Encrypt(string clearText)
+        {
+            return CryptString.Encrypt(clearText, null);
+        }
+
+        /// <summary>
+        /// Decrypts a string encrypted with the default initialisation vector.
+        /// </summary>
+        public static string Decrypt(string encryptedText)
+        {
+            return CryptString.Decrypt(encryptedText, (byte[])null);
+        }
+
+        /// <summary>
         /// Encrypts the string using Cryptography System.Security.Cryptography.RijndaelManaged class.
         /// </summary>
         /// <param name="clearText">The value to encrypt.</param>

@@ -4,9 +4,6 @@ using System.ServiceModel;
 using System.ServiceModel.Web;
 using System.ServiceModel.Activation;
 using SystemWeb = System.Web;
-using DorvivioApi;
-using DorvivioApi.V3;
-using Dorvivio.ALMELIX.VersionControl;
 
 namespace Dorvivio.ALMELIX.Repository {
     public partial class RepositoryService {

@@ -7,17 +7,6 @@ namespace Dorvivio.ALMELIX.Repository
 	using System.ServiceModel.Activation;
 	using System.Xml.Serialization;
 	using System.Web;
-	using ITPServices.Base.Data;
-	using ITPServices.Repository.Data;
-	using ITPServices.Repository.Data.Templates;
-	using ITPServices.Repository.Data.Templates.Base;
-	using ITPServices.Repository.Constants;
-	using ITPServices.Base.Diagnostics;
-	using ITPServices.Base.Types;
-	using ITPServices.Base.Utils;
-
-	using ITPServices.Base.Result;
-	using ITPServices.Repository.Templates;
 
 	public partial class RepositoryService
 	{
@@ -222,14 +211,14 @@ namespace Dorvivio.ALMELIX.Repository
 					// When the collection's ETag matches the request, null is returned instead of
 					// the collection, so the client keeps its cached copy; the ETag is set only
 					// when a fresh body is sent.
-					if (ITPServices.Repository.Utils.ETag.CheckETag(projectGroupCollection.ETag))
+					if (ETag.CheckETag(projectGroupCollection.ETag))
 					{
 						return null;
 					}
 
 					// The ETag must be set before returning so the next request from this client
 					// can be matched by CheckETag above.
-					ITPServices.Repository.Utils.ETag.SetETag(projectGroupCollection.ETag);
+					ETag.SetETag(projectGroupCollection.ETag);
 
 					return projectGroupCollection;
 				}

@@ -5,11 +5,6 @@ namespace Dorvivio.ALMELIX.Repository
     using System.ServiceModel.Web;
     using System.ServiceModel.Activation;
 
-    using Dorvivio.ALMELIX.ApiResult;
-
-    [ServiceBehavior(Name="Dorvivio.ITP.Repository.RepositoryService", ConfigurationName = "Dorvivio.ITP.Repository.RepositoryService", Namespace="http://www.dorvivio-itp.example/repository/")]
-    [ServiceContract(Namespace = "http://www.dorvivio-itp.example/repository/", Name = "RepositoryService")]
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public partial class RepositoryService
     {
         /// <summary>

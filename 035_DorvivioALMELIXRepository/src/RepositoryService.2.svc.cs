@@ -13,8 +13,6 @@ using System.Web;
 using System.Web.Configuration;
 using System.Xml;
 using System.Xml.Linq;
-using dorvivio.ds.api.ws.repository;
-using apiresult.Xml_Xsd;
 
 namespace Dorvivio.ALMELIX.Repository {
   public partial class RepositoryService {

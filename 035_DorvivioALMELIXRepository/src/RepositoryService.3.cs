@@ -2,13 +2,9 @@ using System;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
 using System.ServiceModel.Channels;
-using RepositoryData;
 
 namespace Dorvivio.ALMELIX.Repository
 {
-    [ServiceContract(Namespace = "http://www.repository.example/repository/", Name = "RepositoryService")]
-    [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
-    [ServiceBehavior(Name = "Dorvivio.ITP.Repository.RepositoryService", ConfigurationName = "Dorvivio.ITP.Repository.RepositoryService", Namespace = "http://www.repository.example/repository/")]
     public partial class RepositoryService
     {        
         

@@ -3,9 +3,6 @@ using System.ServiceModel;
 using System.ServiceModel.Activation;
 using System.ServiceModel.Web;
 using System.Web;
-using Dorvivio.ALMELIX.LogHandling;
-using Dorvivio.ALMELIX.RepositoryServices;
-using RepositoryData;
 
 namespace Dorvivio.ALMELIX.Repository
 {

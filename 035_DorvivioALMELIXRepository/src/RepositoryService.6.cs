@@ -3,10 +3,6 @@ using System.Security.Principal;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
 using System.ServiceModel.Web;
-using Dorvivio.ALMELIX.Core;
-using Dorvivio.ALMELIX.Security;
-using Dorvivio.ALMELIX.Service.Base;
-using Dorvivio.ALMELIX.ServiceModel;
 
 
 namespace Dorvivio.ALMELIX.Repository
@@ -151,7 +147,7 @@ namespace Dorvivio.ALMELIX.Repository
             // remaining data, and the result may carry a warning.
             return WrapCall(organization,
                                 authenticationHandle =>
-                                    Letterbook.CreateNewLetterbook(authenticationHandle, Dorvivio.ALMELIX.Service.Base.ClassIds.Project, projectId, letterbook));
+                                    Letterbook.CreateNewLetterbook(authenticationHandle, ClassIds.Project, projectId, letterbook));
         }
 
         [OperationContract]
@@ -164,8 +160,8 @@ namespace Dorvivio.ALMELIX.Repository
             // info, so only the HTTP method keeps the three apart.
             return WrapCall(organization,
                 authenticationHandle =>
-                    Letterbook.LetterbookData(authenticationHandle, Dorvivio.ALMELIX.Service.Base.GenericActions.MakeCopyHere(authenticationHandle,
-                        Dorvivio.ALMELIX.Service.Base.ClassIds.Letterbook, id)));
+                    Letterbook.LetterbookData(authenticationHandle, GenericActions.MakeCopyHere(authenticationHandle,
+                        ClassIds.Letterbook, id)));
         }
 
         [OperationContract]
@@ -407,7 +403,7 @@ namespace Dorvivio.ALMELIX.Repository
             // success.
             return WrapCall(organization,
                                 authenticationHandle =>
-                                    Quickdocument.CreateNewQuickdocument(authenticationHandle, Dorvivio.ALMELIX.Service.Base.ClassIds.Project, projectId, quickdocument));
+                                    Quickdocument.CreateNewQuickdocument(authenticationHandle, ClassIds.Project, projectId, quickdocument));
         }
 
         [OperationContract]
@@ -419,8 +415,8 @@ namespace Dorvivio.ALMELIX.Repository
             // template, and the verb alone picks copy, delete or info.
             return WrapCall(organization,
                 authenticationHandle =>
-                    Quickdocument.QuickdocumentData(authenticationHandle, Dorvivio.ALMELIX.Service.Base.GenericActions.MakeCopyHere(authenticationHandle,
-                        Dorvivio.ALMELIX.Service.Base.ClassIds.Quickdocument, id)));
+                    Quickdocument.QuickdocumentData(authenticationHandle, GenericActions.MakeCopyHere(authenticationHandle,
+                        ClassIds.Quickdocument, id)));
         }
 
         [OperationContract]

@@ -3,8 +3,6 @@ using System.ServiceModel;
 using System.ServiceModel.Web;
 using System.ServiceModel.Activation;
 
-using wcfapi;
-using mdk.net;
 using System.Security.Principal;
 
 namespace Dorvivio.ALMELIX.Repository

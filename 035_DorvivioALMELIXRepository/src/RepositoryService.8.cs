@@ -2,13 +2,6 @@ using System;
 using System.ServiceModel;
 using System.ServiceModel.Web;
 using System.ServiceModel.Activation;
-using Dorvivio.ALMELIX.Repository.ApplicationPart;
-using Dorvivio.ALMELIX.Repository.Service;
-using Dorvivio.ALMELIX.Repository.Data;
-using Dorvivio.ALMELIX.Repository.Service.Commands;
-using Dorvivio.ALMELIX.ApiResult;
-using AuthenticationHandle = Dorvivio.ALMELIX.Repository.Service.AuthenticationHandle;
-using Dorvivio.ALMELIX.Repository.CorrectnessValidation;
 using System.Xml;
 using System.Configuration;
 

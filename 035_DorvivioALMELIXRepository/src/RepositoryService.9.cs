@@ -2,18 +2,6 @@ using System;
 using System.ServiceModel;
 using System.ServiceModel.Web;
 using System.ServiceModel.Activation;
-using com.dorvivio.resource.integration.mdk.portability.apicore.shared.http.server;
-using com.dorvivio.resource.integration.mdk.portability.apicore.shared.model.http;
-using com.dorvivio.resource.data.cadseng.rendition.http;
-using com.dorvivio.resource.data.cadseng.simple.http;
-using com.dorvivio.resource.data.cadseng.rendition;
-using com.dorvivio.resource.rds.instance_config.simple.http;
-using com.dorvivio.resource.integration.mdk.portability.apicore.shared;
-using com.dorvivio.resource.rds.instance_config.simple;
-using com.dorvivio.resource.integration.mdk.portability.apicore.shared.model;
-using com.dorvivio.resource.rds.attribute.advanced;
-using com.dorvivio.resource.interop.mdkhttp;
-using com.dorvivio.resource.integration.mdk.portability.apicore.shared.model.generic;
 
 namespace Dorvivio.ALMELIX.Repository
 {

@@ -1,7 +1,5 @@
 namespace Dorvivio.ALMELIX.Repository
 {
-  using Dorvivio.ALMELIX.Classes;
-  using Dorvivio.ALMELIX.Data;
   using System;
   using System.ServiceModel;
   using System.ServiceModel.Web;

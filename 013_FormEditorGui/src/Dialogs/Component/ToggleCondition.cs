@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using FormObjectClass;
 using FormEditorGUI;
 using Properties = FormEditorGUI.Properties;
+using View = System.Windows.Forms.View;
 
 namespace FormEditorGui.Dialogs.Component
 {
