@@ -49,7 +49,6 @@ namespace SignDocServer
         private static readonly string[] formats = { "docx", "doc", "pdf" };
         private readonly TcpListener listener;
         private readonly string apiKey;
-        private Thread thread;
 
         public SignDocServer(int port, string apiKey)
         {
@@ -66,8 +65,7 @@ namespace SignDocServer
         public void Start()
         {
             listener.Start();
-            thread = new Thread(Serve) { IsBackground = true };
-            thread.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
         }
 
         public void Dispose()
@@ -109,7 +107,7 @@ namespace SignDocServer
                     catch (RequestException e)
                     {
                         status = e.Status;
-                        body = "{\"list\": [{\"code\": \"" + e.Code + "\", \"message\": \"" + e.Message.Replace("\"", "'") + "\"}]}";
+                        body = "{\"list\": [{\"code\": \"" + e.Code + "\", \"message\": \"" + e.Message.Replace("\"", "'").Replace("\\", "/") + "\"}]}";
                     }
                     Log?.WriteLine("{0} {1} -> {2}", request.Method, request.Target, status);
                     byte[] bytes = Encoding.UTF8.GetBytes(body);
@@ -230,9 +228,9 @@ namespace SignDocServer
                     root = XElement.Load(reader);
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                throw new RequestException(400, "400", "Invalid JSON: " + e.Message);
+                throw new RequestException(400, "400", "The body is not a JSON object");
             }
             var fields = new Dictionary<string, string>();
             foreach (XElement field in root.Elements())
