@@ -126,7 +126,8 @@ namespace IxleRen.Common.Utils
 
 					// Parameter-Bearbeitung per Delegate
 					if (function != null)
-						function(pabk, paramCount++, inFormatter);
+						function(pabk, paramCount, inFormatter);
+					paramCount++;
 					searchStart = InternalPosition;
 					inFormatter = false;
           
