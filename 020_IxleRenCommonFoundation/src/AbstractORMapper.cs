@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Text;
 
-using IxleRen.Common.SystemFramework;
 using IxleRen.Common.Types;
 using IxleRen.Common.Utils;
 

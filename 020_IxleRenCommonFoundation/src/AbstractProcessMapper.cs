@@ -2,7 +2,6 @@ using System.ComponentModel.Design;
 using System.Data;
 using System.Data.Odbc;
 using IxleRen.Common.Types;
-using IxleRen.Common.SystemFramework;
 using IxleRen.Common.Utils;
 using IxleRen.Common.Foundation;
 using IxleRen.Repository.TypedDataSet;

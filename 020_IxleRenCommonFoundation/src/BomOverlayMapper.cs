@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Data;
-using IxleRen.Common.SystemFramework.Resources;
 using IxleRen.Common.Types;
 using IxleRen.Repository.TypedDataSet;
 

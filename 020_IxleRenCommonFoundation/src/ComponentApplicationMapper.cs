@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Data;
-using IxleRen.Common.SystemFramework.Resources;
 using IxleRen.Common.Types;
 using IxleRen.Common.Utils;
 using IxleRen.Repository.TypedDataSet;

@@ -1,4 +1,3 @@
-using IxleRen.Common.SystemFramework.Resources;
 using IxleRen.Common.Types;
 using IxleRen.Common.Utils;
 using System.ComponentModel;

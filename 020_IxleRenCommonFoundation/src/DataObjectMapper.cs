@@ -3,9 +3,7 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 
 using IxleRen.Common.Types;
-using IxleRen.Common.Types.ImportUtils;
 using IxleRen.Repository.TypedDataSet;
-using IxleRen.Common.Exceptions;
 
 namespace IxleRen.Common.Foundation
 {

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Drawing.Design;
 using IxleRen.Common.Types;
 using IxleRen.Common.Utils;
-using IxleRen.Common.SystemFramework;
 using IxleRen.Common.Foundation;
 using IxleRen.Repository.TypedDataSet;
 #pragma warning disable 1591

@@ -173,6 +173,8 @@ namespace IxleRen.Common.Foundation
             fXmlWriter.WriteStartElement(mapper.SimpleName);
             WriteProperties(mapper, component.Attributes);
             fXmlWriter.WriteEndElement();
+            // End of the property element.
+            fXmlWriter.WriteEndElement();
         }
 		/// <summary>
 		/// Hook for subclasses, called for every property before it is written; the base class does

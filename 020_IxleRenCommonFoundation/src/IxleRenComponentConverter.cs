@@ -5,7 +5,7 @@ using System.ComponentModel.Design;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing.Design;
 using IxleRen.Common.Types;
-using IxleRen.Common.SystemFramework;
+using JetBrains.Annotations;
 #pragma warning disable 1591
 
 namespace IxleRen.Common.Foundation

@@ -2,7 +2,6 @@ namespace IxleRen.Common.Foundation
 {
 	#region Using Directives
 	using System;
-	using IxleRen.Common.SystemFramework;
 	#endregion
 
 	#region Definitions
@@ -20,6 +19,7 @@ namespace IxleRen.Common.Foundation
 		Changed		= 0x04,
 		Deleted		= 0x08,
 		Moved		= 0x10,
+		Unchanged	= None,
 	}
 
 

@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using IxleRen.Common.Foundation.Datasource;
 using IxleRen.Common.Types;
-using IxleRen.Common.SystemFramework;
 using IxleRen.Repository.TypedDataSet;
 
 namespace IxleRen.Common.Foundation

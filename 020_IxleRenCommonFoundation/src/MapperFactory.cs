@@ -260,7 +260,7 @@ namespace IxleRen.Common.Foundation {
 			}
 			Type mapperType = sourceDescriptor.MapperType;
 			if(mapperType == null) {
-				throw new ArgumentNullException("Mappers type is not assigned in descriptor.");
+				throw new ArgumentNullException("sourceDescriptor", "Mappers type is not assigned in descriptor.");
 			}
 			AbstractMapper mapper;
 			// Component mappers live in ContextService and OR mappers in MapperFactory, so the

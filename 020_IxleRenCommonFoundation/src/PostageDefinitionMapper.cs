@@ -10,7 +10,6 @@ using IxleRen.Repository.TypedDataSet;
 
 using IxleRen.Common.Types;
 using IxleRen.Common.Utils;
-using IxleRen.Common.Exceptions;
 
 namespace IxleRen.Common.Foundation
 {

@@ -10,7 +10,6 @@ using System.Text;
 using IxleRen.Repository.TypedDataSet;
 
 using IxleRen.Common.Types;
-using IxleRen.Common.Types.ImportUtils;
 using IxleRen.Repository;
 
 namespace IxleRen.Common.Foundation

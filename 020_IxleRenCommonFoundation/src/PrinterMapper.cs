@@ -8,8 +8,6 @@ using IxleRen.Repository.TypedDataSet;
 
 using IxleRen.Common.Types;
 using IxleRen.Common.Utils;
-using IxleRen.Common.Exceptions;
-using IxleRen.Common.Types.ImportUtils;
 using IxleRen.Repository;
 
 namespace IxleRen.Common.Foundation

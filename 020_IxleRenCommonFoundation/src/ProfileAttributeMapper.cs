@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Data;
 using IxleRen.Common.Types;
 using IxleRen.Repository.TypedDataSet;
-using IxleRen.Common.SystemFramework;
 
 namespace IxleRen.Common.Foundation
 {

@@ -70,7 +70,7 @@ namespace IxleRen.Common.Foundation
 		{
 			get
 			{ 
-				return IxleRenObjectType.Process; 
+				return IxleRenObjectType.StandardProcess; 
 			}
 		}
 

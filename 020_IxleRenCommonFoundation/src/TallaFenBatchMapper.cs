@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Data.Odbc;
 using System.Xml.Serialization;
 using IxleRen.Common.Types;
-using IxleRen.Common.SystemFramework;
 using IxleRen.Common.Utils;
 using IxleRen.Common.Foundation;
 #pragma warning disable 1591

@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using IxleRen.Common.Types;
-using IxleRen.Common.Exceptions;
-using IxleRen.Common.Types.ImportUtils;
 
 using IxleRen.Repository.TypedDataSet;
 using IxleRen.Repository;

@@ -4,7 +4,6 @@ using System.ComponentModel.Design;
 
 using IxleRen.Common.Types;
 using IxleRen.Repository.TypedDataSet;
-using IxleRen.Common.Exceptions;
 
 namespace IxleRen.Common.Foundation
 {

@@ -1,7 +1,6 @@
 using System;
 using IxleRen.Common.Types;
 using System.ComponentModel;
-using IxleRen.Common.Types.ImportUtils;
 
 using IxleRen.Repository.TypedDataSet;
 

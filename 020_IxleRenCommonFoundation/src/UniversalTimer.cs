@@ -1140,19 +1140,16 @@ namespace IxleRen.Common.Foundation
                         currentDay = monthInfo.Count + (weekPosition * 7);
                     }
 
-                    BitArray localizedWeekActivityPattern = this.LocalizeWeekActivityPattern(this.fWeekActivityPattern);
-
                     for (int i = currentDay; i < currentDay + 7; i++)
                     {
                         // Maps DayOfWeek, where Sunday is 0, to a Monday-based index, where Sunday
-                        // is 6. That index is then used on the culture-rotated pattern, so the two
-                        // line up only when the culture's week starts on Monday.
+                        // is 6, the index of the stored pattern, which starts at Monday.
                         int dotNetOffsetForMonth = (int)monthInfo[i].Date.DayOfWeek - 1;
                         if (dotNetOffsetForMonth < 0)
                         {
                             dotNetOffsetForMonth += 7;
                         }
-                        monthInfo[i].Active = this.DayHasPendingActivity(monthInfo[i].Date, this.fNow, localizedWeekActivityPattern[dotNetOffsetForMonth], false);
+                        monthInfo[i].Active = this.DayHasPendingActivity(monthInfo[i].Date, this.fNow, this.fWeekActivityPattern[dotNetOffsetForMonth], false);
                     }
                 }
                 else

@@ -87,7 +87,7 @@ namespace IxleRen.Common.Foundation
 
 		public override DataSet CreateTypedDataSet()
 		{
-			return new DataSetFolder();	
+			return new DataSetWordTemplate();	
 		}
 
 		public override IxleRenObjectType ObjectType

@@ -6,7 +6,6 @@ namespace IxleRen.Common.Foundation
 	using IxleRen.Common.Utils;
 	using IxleRen.Common.Types;
 	using IxleRen.Repository.TypedDataSet;
-	using IxleRen.Common.SystemFramework;
 	#endregion
 
 	#region XsdSelectionMapper

@@ -10,5 +10,6 @@ namespace IxleRen.Common.Types {
         Separate = 1,
         
         Combined = 2,
+        PDF = 3,
     }
 }

@@ -11,5 +11,6 @@ namespace IxleRen.Common.Types {
         BelowPage = 1,
         
         None = 2,
+        Background = BelowPage,
     }
 }

@@ -6,6 +6,7 @@ namespace IxleRen.Common.Types
     public enum CheckType : short
     {
         First = 0,
-        Any = 1
+        Any = 1,
+        BasedOnCondition = 2
     }
 }

@@ -25,5 +25,6 @@ namespace IxleRen.Common.Types {
         /// No database type given.
         /// </summary>
         DBNone = DBUnknown,
+        Void = DBNone,
     }
 }

@@ -9,5 +9,7 @@ namespace IxleRen.Common.Types {
         CertainDaysInMonth = 0,
         
         CertainWeekdaysInMonth = 1,
+        Last = CertainWeekdaysInMonth,
+        INITIALIZE_NONE = -1,
     }
 }

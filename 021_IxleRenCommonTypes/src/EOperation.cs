@@ -19,5 +19,13 @@ namespace IxleRen.Common.Types {
         EveryXMonths = 5,
         
         CertainMonths = 6,
+        Days = EveryDay,
+        DaysInterval = EveryXDays,
+        Weeks = EveryWeek,
+        WeeksInterval = EveryXWeeks,
+        MonthsWeekdayActive = EveryMonth,
+        MonthsInterval = EveryXMonths,
+        UserMonths = CertainMonths,
+        EXECUTE_NONE = -1,
     }
 }

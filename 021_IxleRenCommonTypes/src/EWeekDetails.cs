@@ -15,5 +15,6 @@ namespace IxleRen.Common.Types {
         Fourth = 3,
         
         Last = 4,
+        INITIALIZE_NONE = -1,
     }
 }

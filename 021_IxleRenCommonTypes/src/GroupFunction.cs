@@ -13,5 +13,6 @@ namespace IxleRen.Common.Types {
         ExactOneSelectionAllowed = 2,
         
         MinimumOneSelectionRequired = 3,
+        And = 4,
     }
 }

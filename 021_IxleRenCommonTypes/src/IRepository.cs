@@ -467,7 +467,12 @@ namespace IxleRen.Common.Types
     /// <summary>
     /// Reference to a Runtime database
     /// </summary>
-    RuntimeDatabase = 78
+    RuntimeDatabase = 78,
+    Unknown = None,
+    Default = None,
+    Layout = FolderItem,
+    Enterprise = SystemRootFolder,
+    MrReferenceTransferJobDoc = CopyJobMember
   }
 
 
@@ -516,7 +521,39 @@ namespace IxleRen.Common.Types
     Attribute = 1,
     RelationAttribute = 2,
     Header = MrItem,
-    Details = Attribute
+    Details = Attribute,
+    // The names the mappers of IxleRen.Common.Foundation give these tables (the last three: none).
+    Item = MrItem,
+    IetmTable = MrItem,
+    MrIteration = MrItem,
+    MrHierarchy = MrItem,
+    SpecificItem = Attribute,
+    SpecificAttribute = Attribute,
+    SpecificAttributes = Attribute,
+    Attributes = Attribute,
+    AttrTable = Attribute,
+    MrActivationDefinitionAttr = Attribute,
+    MrAliasTableAttr = Attribute,
+    MrAnnexAttr = Attribute,
+    MrBomChannelAttr = Attribute,
+    MrBomConfigurationAttr = Attribute,
+    MrBomOverlayAttr = Attribute,
+    MrConditionAttr = Attribute,
+    MrCustomUIAttr = Attribute,
+    MrRoleAttr = Attribute,
+    MrScriptAttr = Attribute,
+    MrTextContainerAttr = Attribute,
+    MrTextWorkVarAttr = Attribute,
+    DatabaseAliasAttr = Attribute,
+    GroupDefinitionAttr = Attribute,
+    SelectionAttr = Attribute,
+    MrForm = Attribute,
+    MrInputBin = Attribute,
+    RelationAttributes = RelationAttribute,
+    MrAnnexRelAttr = RelationAttribute,
+    Undefined = None,
+    Unknown = None,
+    NotApplicable = None
   }
 
   /// <summary>
@@ -544,7 +581,10 @@ namespace IxleRen.Common.Types
     None = 0,
     Yes = 1,
     No = 2,
-    Variable = 3
+    Variable = 3,
+    Deleted = Yes,
+    NoDeleted = No,
+    VariableRelation = Variable
   }
 
   public enum RepositoryVersionType
@@ -630,7 +670,8 @@ namespace IxleRen.Common.Types
     SpinEdit = 4,
     OpenFileDialog = 5,
     MaskEdit = 6,
-    MultilineTextbox = 7
+    MultilineTextbox = 7,
+    TextBox = Textbox
   }
 
   public enum RequestType

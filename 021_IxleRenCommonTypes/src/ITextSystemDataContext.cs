@@ -28,14 +28,16 @@ namespace IxleRen.Common.Types
     Deactivated = 0,
     Required = 1,
     Activated = 2,
-    Disabled = 3
+    Disabled = 3,
+    ProposalTextBaseOrBlockWithChildren = 4
   }
 
   public enum TextContainerType
   {
     None = 0,
     Plain = 1,
-    Complex = 2
+    Complex = 2,
+    RTF = Complex
   }
 
   public enum ValidityCheckResult
@@ -68,6 +70,7 @@ namespace IxleRen.Common.Types
     String = 'S',
     Long = 'L',
     Float = 'F',
-    Boolean = 'B'
+    Boolean = 'B',
+    Text = String
   }
 }

@@ -454,5 +454,55 @@ namespace IxleRen.Common.Types
         [AssignedLicenseFeature(LicenseFeature.Basic)]
         [CalvetroTypeInfo(IsDependant = false, HasObjectRights = true, CreateByUser = true)]
         BomCorrespondenceType = 80,
+        // The names the mappers of IxleRen.Common.Foundation use for the types above.
+        None = Abstract,
+        NotDefined = Abstract,
+        ItemBase = Abstract,
+        [CalvetroTypeInfo(IsDependant = false, HasObjectRights = true, CreateByUser = true)]
+        RuntimeProcess = Process,
+        CheckActivity = ProcessCheck,
+        ProcessCheckCondition = ProcessCondition,
+        ConditionActivity = ProcessCondition,
+        InvokeScriptActivity = ProcessInvokeScript,
+        Comment = ProcessComment,
+        Loop = ProcessLoop,
+        Component = ProcessComponent,
+        ProcessUniversalTimer = ProcessUniTimer,
+        UniversalTimerEvent = ProcessUniTimer,
+        TextWorkingVar = TextWorkVariable,
+        DataObjectVar = DataObjectVariable,
+        XDataVariable = DataObjectVariable,
+        [CalvetroTypeInfo(IsDependant = false, HasObjectRights = true, CreateByUser = true)]
+        AliasTablePersistent = AliasTable,
+        [CalvetroTypeInfo(IsDependant = true)]
+        AliasTableKeyPersistent = AliasTableKey,
+        [CalvetroTypeInfo(IsDependant = true)]
+        AliasTableValuePersistent = AliasTableValue,
+        [CalvetroTypeInfo(IsDependant = false, HasObjectRights = false)]
+        System = CalvetroSystem,
+        [CalvetroTypeInfo(IsDependant = false, HasObjectRights = false)]
+        DatabaseAlias = DbAlias,
+        [CalvetroTypeInfo(IsDependant = true, HasObjectRights = true)]
+        XDataScript = DataObjectScript,
+        [CalvetroTypeInfo(IsDependant = true, HasObjectRights = true)]
+        XDataQuery = DataObjectQuery,
+        SystemAdmin = SystemAdministration,
+        ObjectxsdselectionObject = XsdSelection,
+        ActivationDefinitionPersistent = ActivationDefinition,
+        [CalvetroTypeInfo(IsDependant = true)]
+        SqlCondition = SQLCondition,
+        [CalvetroTypeInfo(IsDependant = true)]
+        SqlConditionParameter = SQLConditionParameter,
+        [CalvetroTypeInfo(IsDependant = true)]
+        SqlColumns = SQLColumns,
+        [CalvetroTypeInfo(IsDependant = true)]
+        SqlColumn = SQLColumn,
+        [CalvetroTypeInfo(IsDependant = false, HasObjectRights = true, CreateByUser = true)]
+        EmailPrinter = EMailPrinter,
+        [CalvetroTypeInfo(IsDependant = false, HasObjectRights = true, CreateByUser = true)]
+        ObjectvaluehelpObject = ValueHelp,
+        ObjectwordtemplateObject = WordTemplate,
+        [CalvetroTypeInfo(IsDependant = false, HasObjectRights = true, CreateByUser = true)]
+        BomChannelPersistent = BomChannel,
     }
 }

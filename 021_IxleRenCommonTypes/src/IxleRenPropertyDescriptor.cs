@@ -98,6 +98,70 @@ namespace IxleRen.Common.Types
                 IxleRenComponentType = (IxleRenComponentType)defaultValue;
             }
         }
+
+        /// <summary>
+        /// A property that is stored in no repository table.
+        /// </summary>
+        public IxleRenPropertyDescriptor(
+                    string propertyAlias, 
+                    string propertyName, 
+                    Type propertyType, 
+                    object defaultValue,
+                    bool readOnly, 
+                    bool compileable,
+                    bool browsable,
+                    bool canReset,                
+                    string description,
+                    string category
+             ) : this(propertyAlias, propertyName, propertyType, defaultValue, readOnly, compileable, browsable, canReset,
+                      description, category, RepositoryTable.None)
+        {
+        }
+
+        /// <summary>
+        /// A property of the given table that has no column of its own.
+        /// </summary>
+        public IxleRenPropertyDescriptor(
+                    string propertyAlias, 
+                    string propertyName, 
+                    Type propertyType, 
+                    object defaultValue,
+                    bool readOnly, 
+                    bool compileable,
+                    bool browsable,
+                    bool canReset,                
+                    string description,
+                    string category,
+                    RepositoryTable dataTable
+             ) : this(propertyAlias, propertyName, propertyType, defaultValue, readOnly, compileable, browsable, canReset,
+                      description, category, dataTable, -1)
+        {
+        }
+
+        /// <summary>
+        /// The short constructor under the parameter names of an earlier version, for calls that name their
+        /// arguments: isMandatory, readOnly, isAttribute and isIdentification stand in the places of readOnly,
+        /// compileable, browsable and canReset, group in that of category.
+        /// </summary>
+        public IxleRenPropertyDescriptor(
+                    string propertyAlias, 
+                    string propertyName, 
+                    Type propertyType, 
+                    object defaultValue,
+                    bool isMandatory,
+                    bool readOnly,
+                    bool isAttribute,
+                    bool isIdentification,
+                    string description,
+                    string group,
+                    RepositoryTable table,
+                    int column,
+                    Attribute[] attributes = null
+             ) : this(propertyAlias, propertyName, propertyType, defaultValue, isMandatory, readOnly, isAttribute, isIdentification,
+                      description, group, table, column)
+        {
+            SetAttributeArray(attributes);
+        }
         
         public IxleRenPropertyDescriptor(
                     string propertyAlias, 
@@ -256,7 +320,7 @@ namespace IxleRen.Common.Types
         /// Both names are required; only the names are stored, and the converter is built on first
         /// use of Converter.
         /// </summary>
-        public void SetTypeConverter(string typeConverterAssemblyName, string typeConverterClassName)
+        public IxleRenPropertyDescriptor SetTypeConverter(string typeConverterAssemblyName, string typeConverterClassName)
         {
             if (string.IsNullOrEmpty(typeConverterAssemblyName))
             {
@@ -269,6 +333,8 @@ namespace IxleRen.Common.Types
 
             TypeConverterAssemblyName = typeConverterAssemblyName;
             TypeConverterClassName = typeConverterClassName;
+
+            return this;
         }
 
         public Type MapperType
@@ -690,7 +756,7 @@ namespace IxleRen.Common.Types
         /// <summary>
         /// Both names are required; empty strings are rejected like null.
         /// </summary>
-        public void SetEditor(string editorAssemblyName, string editorClassName)
+        public IxleRenPropertyDescriptor SetEditor(string editorAssemblyName, string editorClassName)
         {
             if (string.IsNullOrEmpty(editorAssemblyName))
             {
@@ -702,6 +768,8 @@ namespace IxleRen.Common.Types
             }
             EditorAssemblyName = editorAssemblyName;
             EditorClassName = editorClassName;
+
+            return this;
         }
 
         /// <summary>

@@ -23,6 +23,7 @@ namespace IxleRen.Common.Types
         /// <summary>
         ///     Bin wird im Betreff eingebettet.
         /// </summary>
-        Subject
+        Subject,
+        Document = Attachment
     }
 }

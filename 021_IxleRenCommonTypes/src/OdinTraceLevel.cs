@@ -23,6 +23,8 @@ namespace IxleRen.Common.Types
         /// <summary>
         /// Verbose is the last value.
         /// </summary>
-        Verbose
+        Verbose,
+        Errors = Error,
+        Off = -1
     }
 }

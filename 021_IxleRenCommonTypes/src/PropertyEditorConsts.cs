@@ -20,7 +20,7 @@ namespace IxleRen.Common.Types
     {
       public const string CalvetroBitmapEditor = AssemblyName + ".CalvetroBitmapEditor";
       public const string ConnectionStringGridEditor = AssemblyName + ".ConnectionStringGridEditor";
-      public const string Csv = AssemblyName + ".Csv";
+      public const string Csv2XmlConfigurationEditor = AssemblyName + ".Csv2XmlConfigurationEditor";
       public const string DropDownListEditor = AssemblyName + ".DropDownListEditor";
       public const string DropDownMultiListEditor = AssemblyName + ".DropDownMultiListEditor";
       public const string FileNameEditor = AssemblyName + ".FileNameEditor";

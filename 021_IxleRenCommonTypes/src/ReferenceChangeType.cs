@@ -7,6 +7,7 @@ namespace IxleRen.Common.Types
     {
         None,
         CreateOrUpdate,
-        Remove
+        Remove,
+        AddOrModified = CreateOrUpdate
     }
 }

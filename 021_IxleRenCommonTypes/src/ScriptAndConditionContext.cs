@@ -229,6 +229,8 @@ namespace IxleRen.Common.Types
 
     [ContextDefinition("IxleRen.CCM.ICcmDistributionContext", "IxleRen.CCM")]
     [SupportedPools("SYSTEM,SYSTEMPOOL")]
-    StackDistribution = 55
+    StackDistribution = 55,
+    [SupportedPools("SYSTEM,SYSTEMPOOL")]
+    Undefined = None
   }
 }
