@@ -39,7 +39,12 @@ namespace DataInputEditorObjectClass
 			datastructarray = 3,
 			text = 4,
 			number = 5,
-			boolean = 6
+			boolean = 6,
+			// The names the data-input converter uses for the same kinds.
+			FIELDSET = fieldset,
+			FIELDSETARRAY = fieldsetarray,
+			RECORD = datastruct,
+			RECORDARRAY = datastructarray
 		}
 
 		public ElementBase(string name, string path, string id, ditype type, bool root)

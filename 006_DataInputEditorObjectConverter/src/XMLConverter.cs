@@ -478,8 +478,9 @@ namespace DataInputEditorObjectConverter
             try
             {
                 // The returned tree is discarded; this call is used only for its side effect of
-                // filling the lookup tables and myRoot.
-                if (ReadDataInput(f, pFieldsFile, postfix, impId, out dataInputId) == null) return;
+                // filling the lookup tables and myRoot, so a file that gives no tree is refused.
+                if (ReadDataInput(f, pFieldsFile, postfix, impId, out dataInputId) == null)
+                    throw new XmlException(filename + " holds no data backbone of version 1.0 or 1.1 with a known root structure");
             }
             finally
             {
@@ -593,15 +594,14 @@ namespace DataInputEditorObjectConverter
                     }
                 }
                 
-                // A missing ds:root-node throws here and is swallowed by the catch, returning
-                // null.
+                // A missing ds:root-node throws here.
                 XmlAttribute rootstructureattribute = root.SelectSingleNode("ds:root-node", nsmngr).Attributes["structure-id"];
                 if (rootstructureattribute != null)
                 {
                     rootId = rootstructureattribute.Value;
                     // On an imported read the root structure is moved from "rootId.suffix" to the
                     // import id that referencing records use. The indexer throws if rootId plus
-                    // suffix is absent, which the catch turns into a null result.
+                    // suffix is absent.
                     if (impId != string.Empty && !hStructuresWithID.ContainsKey(impId) && hStructuresWithID[rootId + postfix] != null)
                     {
                         hStructuresWithID.Add(impId, hStructuresWithID[rootId + postfix]);
@@ -647,10 +647,6 @@ namespace DataInputEditorObjectConverter
 
                     return root1.Nodes;
                 }
-                return null;
-            }
-            catch (Exception)
-            {
                 return null;
             }
 			finally

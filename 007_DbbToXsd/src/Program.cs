@@ -36,12 +36,14 @@ namespace DbbToXsd {
          isValid = true;
          XmlReaderSettings settings = new XmlReaderSettings();
          settings.ValidationType = ValidationType.Schema;
-         settings.Schemas.Add("urn:backbone:Data_Backbone", XmlReader.Create(new FileStream(xsdFilename, FileMode.Open)));
-         // The companion schema path comes from inserting "-almelix" before the last four
-         // characters, so "out.xsd" becomes "out-almelix.xsd"; a name shorter than four characters
+         // The data schema's namespace is urn:backbone: plus the root structure's name, so it is
+         // taken from the schema itself.
+         settings.Schemas.Add(null, XmlReader.Create(new FileStream(xsdFilename, FileMode.Open)));
+         // The companion schema path comes from inserting "-itp" before the last four
+         // characters, so "out.xsd" becomes "out-itp.xsd"; a name shorter than four characters
          // throws.
-         string almelixXsdFilename = xsdFilename.Insert(xsdFilename.Length - 4, "-almelix");
-         settings.Schemas.Add("urn:almelix:backbone", XmlReader.Create(new FileStream(almelixXsdFilename, FileMode.Open)));
+         string itpXsdFilename = xsdFilename.Insert(xsdFilename.Length - 4, "-itp");
+         settings.Schemas.Add("urn:itp:backbone", XmlReader.Create(new FileStream(itpXsdFilename, FileMode.Open)));
          settings.CheckCharacters = true;
          settings.ValidationFlags |= XmlSchemaValidationFlags.ReportValidationWarnings;
          settings.ValidationEventHandler += new ValidationEventHandler(ValidationEventHandler);

@@ -91,7 +91,7 @@ namespace ContentWizardEditorXBAP
                 string xmlDataInputId = String.Empty;
                 // The data structure is collected before the definitions load, because the load
                 // receives datainputCollection by ref and expects it already filled.
-                dataInputCollection = editor.CollectDataStructure(ref xmlDataInputName, ref dataInputBytes, ref xmlDataInputId, language, isThereDBB, ref datainputCollection, fieldsXmlBytes);
+                dataInputCollection = editor.CollectDataStructure(out xmlDataInputName, ref dataInputBytes, out xmlDataInputId, language, isThereDBB, ref datainputCollection, fieldsXmlBytes);
 
                 // A null or zero-length definition is treated as new, and null is passed to the
                 // load instead of an empty array.

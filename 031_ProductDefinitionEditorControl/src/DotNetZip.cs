@@ -18,7 +18,7 @@ namespace ProductDefinitionEditorControl
         {
             try
             {
-                Ionic.Zip.ZipFile zip = Ionic.Zip.ZipFile.Read(stream);
+                Ionic.Zip.ZipFile zip = Ionic.Zip.ZipFile.Read(new MemoryStream(stream));
                 if (zip != null)
                 {
                     zip.ExtractExistingFile = ExtractExistingFileAction.OverwriteSilently;

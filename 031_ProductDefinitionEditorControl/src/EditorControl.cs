@@ -309,6 +309,8 @@ namespace ProductDefinitionEditorControl
                         new MainProductDefinitionEditorForm.GetFieldCollectionHandler(onGetFieldsCollection);
                     myProductDefinitionEditor.FormLogEvent +=
                         new MainProductDefinitionEditorForm.FormLogEventHandler(onFormLogEvent);
+                    myProductDefinitionEditor.FormErrorEvent +=
+                        new MainProductDefinitionEditorForm.FormErrorEventHandler(onFormErrorEvent);
                     myProductDefinitionEditor.GetTextblockPreviewEvent +=
                         new MainProductDefinitionEditorForm.GetTextblockPreviewHandler(onGetTextBlockPreview);
                     myProductDefinitionEditor.GetViewFilterCollectionEvent +=
@@ -661,10 +663,19 @@ namespace ProductDefinitionEditorControl
                         // assume it is textblock xml
                         XmlReader reader = XmlReader.Create(new MemoryStream(filecontent));
                         // Only the first node is read. An XML declaration or a root element named
-                        // "tbk" selects the HTML transform. Anything else is written out unchanged
-                        // as the preview file.
-                        reader.Read();
-                        if (reader.NodeType == XmlNodeType.XmlDeclaration || reader.LocalName == "tbk")
+                        // "tbk" selects the HTML transform. Anything else, including content that
+                        // is not XML at all, is written out unchanged as the preview file.
+                        bool isXml;
+                        try
+                        {
+                            reader.Read();
+                            isXml = reader.NodeType == XmlNodeType.XmlDeclaration || reader.LocalName == "tbk";
+                        }
+                        catch (XmlException)
+                        {
+                            isXml = false;
+                        }
+                        if (isXml)
                         {
                            using (XMLConverter converter = new XMLConverter(language, delegate(string line)
                                                         { Log(line); }

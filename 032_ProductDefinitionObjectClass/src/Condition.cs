@@ -10,6 +10,11 @@ namespace ProductDefinitionObjectClass
     [Serializable()]
     public class Condition
     {
+        /// <summary>
+        /// The kinds of constant a condition compares against, stored in ConditionType.
+        /// </summary>
+        public enum Type { String = 0, Numeric = 1, Date = 2, Time = 3 }
+
         private int condType = 0;
         private int valueField = 0;
         private string textValue = "";

@@ -21,7 +21,9 @@ namespace ProductDefinitionObjectClass
         /// The group type decides how GetSectionDepth treats the group. Only Section groups are
         /// counted as section levels.
         /// </summary>
-        public enum GroupType { Section = 0, TextBlock = 1, Group = 2, Mixed = 9 };
+        public enum GroupType { Section = 0, TextBlock = 1, Group = 2, Mixed = 9,
+            // The names the converter uses; NONE marks "no kind seen yet" while old files are read.
+            SECTIONS = Section, TEXTBLOCKS = TextBlock, NONE = -1 };
 
         public const int dsNoMax = -1;
 

@@ -36,7 +36,10 @@ namespace ProductDefinitionObjectClass
         }
 
         [Serializable()]
-        public enum ditype {fieldset, fieldsetarray, datastruct, datastructarray}
+        public enum ditype {fieldset, fieldsetarray, datastruct, datastructarray,
+            // The names the converter uses for the data input members it lists; it lists a
+            // fieldset only when it is an array.
+            RECORD = datastruct, ARRAY = datastructarray, FIELDSET = fieldsetarray}
 
         public ElementRepeatingGrp(string name, string path, string id, ditype dtype)
         {
