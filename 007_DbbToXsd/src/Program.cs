@@ -38,12 +38,12 @@ namespace DbbToXsd {
          settings.ValidationType = ValidationType.Schema;
          // The data schema's namespace is urn:backbone: plus the root structure's name, so it is
          // taken from the schema itself.
-         settings.Schemas.Add(null, XmlReader.Create(new FileStream(xsdFilename, FileMode.Open)));
+         settings.Schemas.Add(null, Path.GetFullPath(xsdFilename));
          // The companion schema path comes from inserting "-itp" before the last four
          // characters, so "out.xsd" becomes "out-itp.xsd"; a name shorter than four characters
          // throws.
          string itpXsdFilename = xsdFilename.Insert(xsdFilename.Length - 4, "-itp");
-         settings.Schemas.Add("urn:itp:backbone", XmlReader.Create(new FileStream(itpXsdFilename, FileMode.Open)));
+         settings.Schemas.Add("urn:itp:backbone", Path.GetFullPath(itpXsdFilename));
          settings.CheckCharacters = true;
          settings.ValidationFlags |= XmlSchemaValidationFlags.ReportValidationWarnings;
          settings.ValidationEventHandler += new ValidationEventHandler(ValidationEventHandler);

@@ -22,12 +22,14 @@ namespace DbbToXsd.Tests
             Directory.Delete(output, true);
         }
 
-        private static int Run(params string[] arguments)
+        /// <summary>Runs the program from the output folder, as a user working there would.</summary>
+        private int Run(params string[] arguments)
         {
             var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Here, "DbbToXsd.exe") + "\" \"" + string.Join("\" \"", arguments) + "\"")
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
+                WorkingDirectory = output,
             };
             using (var process = Process.Start(info))
             {
