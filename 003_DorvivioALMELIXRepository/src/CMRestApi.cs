@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.ServiceModel;
 using System.ServiceModel.Web;
 
 namespace Dorvivio.ALMELIX.Repository {
@@ -24,6 +25,7 @@ namespace Dorvivio.ALMELIX.Repository {
                 if (Options.Console) {
                     Uri baseAddress = new Uri(Options.Address);
                     webServiceHost = new WebServiceHost(typeof(RepositoryService), baseAddress);
+                    WebHttpCompat.AddEndpoint(webServiceHost, new WebHttpBinding("http"), baseAddress);
                     webServiceHost.Open();
                     hostOpen = true;
                     Console.WriteLine("The service is ready at {0}", baseAddress);

@@ -36,7 +36,7 @@ namespace Dorvivio.ALMELIX.Repository {
             try {
                 ServiceHost host = new WebServiceHost(typeof(RepositoryService));
                 WebHttpBinding httpBinding = new WebHttpBinding("http");
-                ServiceEndpoint endpoint = host.AddServiceEndpoint(typeof(RepositoryService), httpBinding, Options.Address);
+                ServiceEndpoint endpoint = WebHttpCompat.AddEndpoint(host, httpBinding, new Uri(Options.Address));
                 foreach (OperationDescription op in endpoint.Contract.Operations) {
                     DataContractSerializerOperationBehavior dataContractBehavior =
                         op.Behaviors.Find<DataContractSerializerOperationBehavior>() as DataContractSerializerOperationBehavior;

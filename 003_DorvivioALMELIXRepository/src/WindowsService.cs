@@ -229,6 +229,8 @@ namespace Dorvivio.ALMELIX.Repository {
 
         // Trace error message
         private void LogError(string message, Exception e) {
+            Trace.TraceError(message);
+            Trace.TraceError(e.ToString());
         }
 
         // Trace fatal error message

@@ -284,6 +284,8 @@ namespace ManageCM
                 {
                     // Remember changes to the instance -- except for the Site & StartPage they are provided mostly by the setup program
                     var site = OptAttrName(instance, "Site");
+                    // The export holds the stored site, to which ChangeCoreInstance adds the OnLine prefix again.
+                    if (site != null && site.StartsWith(onLineAppName(num, ""))) site = site.Substring(onLineAppName(num, "").Length);
                     var startPage = OptAttrName(instance, "StartPage");
                     if (site != null || startPage != null)
                         ChangeCoreInstance(host, num, site, startPage, upgrade);

@@ -246,8 +246,12 @@ namespace Dorvivio.ALMELIX.Repository
                 // The sso argument is always true here, unlike AuthenticationLogOn where the
                 // caller chooses it. This check therefore also accepts single sign-on credentials.
                 AuthenticationResult result = LogOnNoThrow(organization, interactive, true);
-                // Success() is only called on a result that is assumed to be non-null. The null
-                // check used in AuthenticationLogOn is not repeated here.
+                // Without credentials LogOnNoThrow has already set the response to unauthorized
+                // (401) and returned null, so there is nothing to check.
+                if (result == null)
+                {
+                    return null;
+                }
                 if (result.Success())
                 {
                     // OK. Log off again to avoid the other successful log on being shadowed by another session created in the same method call.

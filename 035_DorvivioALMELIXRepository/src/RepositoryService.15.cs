@@ -60,7 +60,7 @@ namespace Dorvivio.ALMELIX.Repository
 					// Clients can key on the code "REP1342", so changing it changes what they see.
 					return Message.CreateMessage(
 						"REP1342",
-						"Operation has been started.", null
+						"Operation has been started.", (Message[])null
 					);
 				}
 			);

@@ -115,7 +115,7 @@ namespace Dorvivio.ALMELIX.Repository {
         AuthenticationHandle.LogOff (sessId);
       }
       lock (tasks) {
-        if (tasks.RunningTasks.ContainsKey (sessId)) {
+        if (sessId != null && tasks.RunningTasks.ContainsKey (sessId)) {
           foreach (KeyValuePair<string,Task> kvp in tasks.RunningTasks[sessId]) {
             Task t = kvp.Value;
             try {

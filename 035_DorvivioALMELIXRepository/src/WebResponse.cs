@@ -165,6 +165,9 @@ namespace Dorvivio.ALMELIX.Repository {
 				return HttpStatusCode.Forbidden;
 			case DataExceptionCategory.NO_SUCH_RESOURCE:
 				return HttpStatusCode.NotFound;
+			case DataExceptionCategory.ProcessingInformation:
+				// Still processing: the Location header tells where to ask for the result.
+				return HttpStatusCode.Accepted;
 			// Categories not listed, including any added later, fall back to 500.
 			default:
 				return HttpStatusCode.InternalServerError;

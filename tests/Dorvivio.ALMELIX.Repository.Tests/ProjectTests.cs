@@ -1,0 +1,82 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Xml.Linq;
+using Xunit;
+
+namespace Dorvivio.ALMELIX.Repository.Tests
+{
+    [Collection("service")]
+    public class ProjectTests
+    {
+        private readonly Client client;
+
+        public ProjectTests(ServiceFixture service)
+        {
+            client = service.LogOn("Administrator", "admin");
+        }
+
+        internal static string NewProject(Client client, string name)
+        {
+            Reply created = client.Send("POST", "project", Client.Element("CreateProjectParams", Client.Member("Name", name)));
+            Assert.Equal(HttpStatusCode.OK, created.Status);
+            return created.Value("Id");
+        }
+
+        [Fact]
+        public void ANewProjectIsListedInItsGroupAndAmongAll()
+        {
+            string name = "Listed" + Guid.NewGuid().ToString("N");
+            string id = NewProject(client, name);
+
+            Reply groups = client.Send("GET", "projectgroups");
+            Assert.Contains(groups.Body.Elements(ServiceFixture.Ns + "ProjectGroup"), g => g.Element(ServiceFixture.Ns + "Name").Value == string.Empty);
+            Reply inGroup = client.Send("GET", "projects/path/group?includeDeleted=false");
+            Assert.Contains(inGroup.Body.Elements(ServiceFixture.Ns + "Project"), p => p.Element(ServiceFixture.Ns + "Id").Value == id);
+            Reply all = client.Send("GET", "projects");
+            Assert.Contains(all.Body.Elements(ServiceFixture.Ns + "Project"), p => p.Element(ServiceFixture.Ns + "Name").Value == name);
+            Assert.Equal(name, client.Send("GET", "project/id/project/" + id).Value("Name"));
+        }
+
+        [Fact]
+        public void AProjectNameIsTakenOnlyOnce()
+        {
+            string name = "Twice" + Guid.NewGuid().ToString("N");
+            NewProject(client, name);
+            Reply second = client.Send("POST", "project", Client.Element("CreateProjectParams", Client.Member("Name", name)));
+            Assert.Equal(HttpStatusCode.Forbidden, second.Status);
+            Assert.Equal(ServiceFixture.Ns + "Exception", second.Body.Name);
+            Assert.Equal("INVALID", second.Value("Category"));
+        }
+
+        [Fact]
+        public void FoldersNestAreFoundByPathAndMustBeEmptyToDelete()
+        {
+            string name = "Folders" + Guid.NewGuid().ToString("N");
+            string project = NewProject(client, name);
+            string letters = client.Send("POST", "textblockfolder/id/project/" + project, Client.Element("TextblockFolder", Client.Member("Name", "Letters"))).Value("Id");
+            string intro = client.Send("POST", "textblockfolder/id/textblockfolder/" + letters, Client.Element("TextblockFolder", Client.Member("Name", "Intro"))).Value("Id");
+
+            Reply top = client.Send("GET", "TextblockFolders/id/project/" + project);
+            Assert.Equal(new[] { "Letters" }, top.Body.Elements().Select(f => f.Element(ServiceFixture.Ns + "Name").Value));
+            Reply byPath = client.Send("GET", "textblockfolders/path/" + name + "/Letters");
+            Assert.Equal(intro, byPath.Body.Elements().Single().Element(ServiceFixture.Ns + "Id").Value);
+            Assert.Equal("Letters", client.Send("GET", "textblockfolder/id/textblockfolder/" + intro).Value("Path"));
+
+            Assert.Equal(HttpStatusCode.Forbidden, client.Send("DELETE", "textblockfolder/id/textblockfolder/" + letters).Status);
+            Assert.Equal(HttpStatusCode.OK, client.Send("PUT", "textblockfolder/id/textblockfolder/" + intro + "/name", Client.Element("TextblockFolder", Client.Member("Name", "Opening"))).Status);
+            Assert.Equal(HttpStatusCode.OK, client.Send("DELETE", "textblockfolder/id/textblockfolder/" + intro).Status);
+            Assert.Equal(HttpStatusCode.OK, client.Send("DELETE", "textblockfolder/id/textblockfolder/" + letters).Status);
+            Assert.Empty(client.Send("GET", "textblockfolders/id/project/" + project + "?includedeleted=false").Body.Elements());
+        }
+
+        [Fact]
+        public void AnUnknownObjectIsNotFound()
+        {
+            Reply reply = client.Send("GET", "textblock/id/textblock/999999");
+            Assert.Equal(HttpStatusCode.NotFound, reply.Status);
+            Assert.Equal(ServiceFixture.Ns + "Exception", reply.Body.Name);
+            Assert.Equal("NO_SUCH_RESOURCE", reply.Value("Category"));
+        }
+    }
+}
