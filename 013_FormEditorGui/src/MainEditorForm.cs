@@ -49,7 +49,6 @@ namespace FormEditorGUI
         private TreeView treeViewForm;
         private TreeView treeViewTextblocks;
         private PropertyGrid propertyGrid;
-        private MenuStrip menuStrip;
 
         public MainEditorForm(FormObject pFormObject, string pResourcesFolder, string pLanguage, bool readOnly, string helppath, string theType, TreeNodeCollection pTBCollection, Rectangle[] editorRects)
         {
@@ -272,13 +271,9 @@ namespace FormEditorGUI
             }
             if (question.QuestionType != ElementQuestion.QuestionTypes.TBQuestion && question.QuestionType != ElementQuestion.QuestionTypes.TextBlockQuestion)
             {
-                Dictionary<string, Field> allFields = new Dictionary<string, Field>();
-                foreach (FieldSet set in myFormObject.FieldSets.Values)
-                    foreach (Field field in set.Fields)
-                        allFields[field.FullName] = field;
-                SelectDialog<Field> fieldDialog = new SelectDialog<Field>(Properties.Resources.DIALOG_answer_field_title, Properties.Resources.DIALOG_answer_field_label, "", allFields);
-                if (fieldDialog.ShowDialog(this) == DialogResult.OK && fieldDialog.selectedItem != null)
-                    setAnswerField(question, fieldDialog.selectedItem);
+                Field field = DialogHelper.SelectField(this, myFormObject.FieldSets, Properties.Resources.DIALOG_answer_field_title, Properties.Resources.DIALOG_answer_field_label);
+                if (field != null)
+                    setAnswerField(question, field);
             }
             return true;
         }
@@ -299,9 +294,6 @@ namespace FormEditorGUI
         {
             ElementGroup group = node.Tag as ElementGroup;
             Form dialog = new Form();
-            dialog.Text = Properties.Resources.DIALOG_group_title;
-            dialog.ClientSize = new Size(520, 520);
-            dialog.StartPosition = FormStartPosition.CenterParent;
             Label label = new Label();
             label.Text = Properties.Resources.DIALOG_title_label;
             label.SetBounds(8, 11, 80, 20);
@@ -313,16 +305,9 @@ namespace FormEditorGUI
             ToggleCondition toggleCondition = new ToggleCondition();
             toggleCondition.SetBounds(4, 256, 512, 220);
             Button ok = new Button();
-            ok.Text = Properties.Resources.BUTTON_OK;
             ok.DialogResult = DialogResult.OK;
-            ok.SetBounds(354, 486, 75, 24);
-            Button cancel = new Button();
-            cancel.Text = Properties.Resources.BUTTON_Cancel;
-            cancel.DialogResult = DialogResult.Cancel;
-            cancel.SetBounds(435, 486, 75, 24);
-            dialog.AcceptButton = ok;
-            dialog.CancelButton = cancel;
-            dialog.Controls.AddRange(new Control[] { label, title, showCondition, toggleCondition, ok, cancel });
+            dialog.Controls.AddRange(new Control[] { label, title, showCondition, toggleCondition });
+            DialogHelper.InitializeDialog(dialog, Properties.Resources.DIALOG_group_title, new Size(520, 520), ok, new Button());
 
             loadGroupConditions(group, showCondition, toggleCondition);
             if (amReadOnly)
@@ -725,7 +710,7 @@ namespace FormEditorGUI
             main.Panel2.Controls.Add(right);
 
             bool edit = !amReadOnly;
-            menuStrip = new MenuStrip();
+            MenuStrip menuStrip = new MenuStrip();
             ToolStripMenuItem menuForm = new ToolStripMenuItem(Properties.Resources.MENU_form);
             item(menuForm, Properties.Resources.MENU_save, Keys.Control | Keys.S, edit ? delegate { if (SaveForm()) Log("FormEditor: form saved"); } : (EventHandler)null);
             item(menuForm, Properties.Resources.MENU_preview, Keys.F5, delegate { showHtml(PreviewForm()); });

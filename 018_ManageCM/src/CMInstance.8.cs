@@ -136,6 +136,22 @@ namespace ManageCM
             return key;
         }
 
+        /// <summary>
+        /// Inserts the application, or with update replaces its key and salt; returns the rows written.
+        /// </summary>
+        private int StoreApplication(string application, string key, string salt, bool update)
+        {
+            using (SqlCommand cmd = newSqlCommand(update
+                ? "UPDATE [ApiApplications] SET [key] = @key, [salt] = @salt WHERE [application] = @application"
+                : "INSERT INTO [ApiApplications] ([application], [key], [salt]) VALUES (@application, @key, @salt)"))
+            {
+                cmd.Parameters.Add("application", SqlDbType.NVarChar, 50).Value = application;
+                cmd.Parameters.Add("key", SqlDbType.NVarChar, 100).Value = key;
+                cmd.Parameters.Add("salt", SqlDbType.NVarChar, 50).Value = salt;
+                return cmd.ExecuteNonQuery();
+            }
+        }
+
         public void AddApplication(string application)
         {
             if (ApplicationExists(application))
@@ -147,15 +163,9 @@ namespace ManageCM
             BeginTransaction("AddApplication");
             try
             {
-                using (SqlCommand cmd = newSqlCommand("INSERT INTO [ApiApplications] ([application], [key], [salt]) VALUES (@application, @key, @salt)"))
+                if (StoreApplication(application, hashedKey, salt, false) == 0)
                 {
-                    cmd.Parameters.Add("application", SqlDbType.NVarChar, 50).Value = application;
-                    cmd.Parameters.Add("key", SqlDbType.NVarChar, 100).Value = hashedKey;
-                    cmd.Parameters.Add("salt", SqlDbType.NVarChar, 50).Value = salt;
-                    if (cmd.ExecuteNonQuery() == 0)
-                    {
-                        throw new ArgumentException(string.Format("Failed to add application '{0}'.", application));
-                    }
+                    throw new ArgumentException(string.Format("Failed to add application '{0}'.", application));
                 }
                 Commit();
             }
@@ -175,15 +185,9 @@ namespace ManageCM
             BeginTransaction("GetNewKeyForApplication");
             try
             {
-                using (SqlCommand cmd = newSqlCommand("UPDATE [ApiApplications] SET [key] = @key, [salt] = @salt WHERE [application] = @application"))
+                if (StoreApplication(application, hashedKey, salt, true) == 0)
                 {
-                    cmd.Parameters.Add("application", SqlDbType.NVarChar, 50).Value = application;
-                    cmd.Parameters.Add("key", SqlDbType.NVarChar, 100).Value = hashedKey;
-                    cmd.Parameters.Add("salt", SqlDbType.NVarChar, 50).Value = salt;
-                    if (cmd.ExecuteNonQuery() == 0)
-                    {
-                        throw new ArgumentException(string.Format("Application '{0}' does not exist.", application));
-                    }
+                    throw new ArgumentException(string.Format("Application '{0}' does not exist.", application));
                 }
                 Commit();
             }
@@ -248,15 +252,7 @@ namespace ManageCM
             {
                 throw new Exception(string.Format("Cannot import the Application record for '{0}': The application already exists.", application));
             }
-            using (SqlCommand cmd = newSqlCommand(exists
-                ? "UPDATE [ApiApplications] SET [key] = @key, [salt] = @salt WHERE [application] = @application"
-                : "INSERT INTO [ApiApplications] ([application], [key], [salt]) VALUES (@application, @key, @salt)"))
-            {
-                cmd.Parameters.Add("application", SqlDbType.NVarChar, 50).Value = application;
-                cmd.Parameters.Add("key", SqlDbType.NVarChar, 100).Value = key;
-                cmd.Parameters.Add("salt", SqlDbType.NVarChar, 50).Value = salt;
-                cmd.ExecuteNonQuery();
-            }
+            StoreApplication(application, key, salt, exists);
         }
 
         /// <summary>

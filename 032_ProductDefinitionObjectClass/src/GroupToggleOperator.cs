@@ -77,7 +77,6 @@ namespace ProductDefinitionObjectClass
         public string HumanReadableRepresentation
         {
             get { return _humanReadableRepresentation; }
-            set { _humanReadableRepresentation = value; }
         }
 
         public string XmlRepresentation

@@ -33,7 +33,6 @@ namespace ProductDefinitionObjectClass
 
         public string MyName
         {
-            set { myName = value; }
             get { return myName; }
         }
 
@@ -49,7 +48,6 @@ namespace ProductDefinitionObjectClass
         /// </summary>
         public string MyImport
         {
-            set { myImport = value; }
             get { return myImport; }
         }
     }

@@ -59,11 +59,6 @@ namespace CcmCoreServer
                         string service = reader.ReadString();
                         for (int n = reader.ReadInt32(); n > 0; n--)
                         {
-                            reader.ReadBoolean();
-                            reader.ReadString();
-                        }
-                        for (int n = reader.ReadInt32(); n > 0; n--)
-                        {
                             Console.WriteLine("Job {0}: {1}={2}", job, reader.ReadString(), reader.ReadString());
                         }
                         Console.WriteLine("Job {0}: service {1} on port {2}", job, service, ((IPEndPoint)listener.LocalEndpoint).Port);

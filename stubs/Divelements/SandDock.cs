@@ -1,11 +1,10 @@
 // Stand-in for the docking manager of the third-party Divelements SandDock suite, which no served
 // package gives: only the members this project calls. Product activation always refuses.
 using System;
-using System.ComponentModel;
 
 namespace TD.SandDock
 {
-    public class SandDockManager : Component
+    public class SandDockManager
     {
         /// <summary>
         /// The stand-in accepts no activation key.

@@ -1,11 +1,10 @@
 // Stand-in for the grid control base of the third-party Divelements SandGrid suite, which no served
 // package gives: only the members this project calls. Product activation always refuses.
 using System;
-using System.Windows.Forms;
 
 namespace Divelements.SandGrid
 {
-    public class SandGridBase : Control
+    public class SandGridBase
     {
         /// <summary>
         /// The stand-in accepts no activation key.

@@ -1,11 +1,10 @@
 // Stand-in for the ribbon control of the third-party Divelements SandRibbon suite, which no served
 // package gives: only the members this project calls. Product activation always refuses.
 using System;
-using System.Windows.Forms;
 
 namespace Divelements.SandRibbon
 {
-    public class Ribbon : Control
+    public class Ribbon
     {
         /// <summary>
         /// The stand-in accepts no activation key.

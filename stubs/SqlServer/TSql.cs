@@ -1,7 +1,7 @@
 // SQL Server stand-in (not SQL Server): the little T-SQL that MariaDB (sql_mode MSSQL) can't take as
 // it is. A batch is cut into statements (T-SQL needs no semicolons), comments are dropped (MariaDB
-// wants a space after "--"), PRINT, transaction statements and SET options are recognised, and
-// MariaDB's error numbers are given the SQL Server numbers that callers check.
+// wants a space after "--"), PRINT is recognised, and MariaDB's error numbers are given the SQL
+// Server numbers that callers check.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 
 namespace SqlServerStandIn
 {
-    internal enum StatementKind { Sql, Print, Ignore, NoCountOn, NoCountOff }
+    internal enum StatementKind { Sql, Print }
 
     internal static class TSql
     {
@@ -19,11 +19,7 @@ namespace SqlServerStandIn
             "PRINT", "CREATE", "ALTER", "DROP", "INSERT", "UPDATE", "DELETE", "TRUNCATE", "USE", "GRANT", "COMMIT", "ROLLBACK"
         };
 
-        private static readonly Regex WholeBatch = new Regex(@"^CREATE\s+(OR\s+REPLACE\s+)?(PROC|PROCEDURE|FUNCTION|TRIGGER|VIEW)\b", RegexOptions.IgnoreCase);
         private static readonly Regex Print = new Regex(@"^PRINT\s+(.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-        private static readonly Regex Begin = new Regex(@"^BEGIN\s+TRAN(SACTION)?\b", RegexOptions.IgnoreCase);
-        private static readonly Regex CommitOrRollback = new Regex(@"^(COMMIT|ROLLBACK)(\s+(TRAN|TRANSACTION|WORK)\b.*)?$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-        private static readonly Regex SetOption = new Regex(@"^SET\s+(\w+)(\s*,\s*\w+)*\s+(ON|OFF)$", RegexOptions.IgnoreCase);
         private static readonly Regex Modifies = new Regex(@"^(INSERT|UPDATE|DELETE|REPLACE|MERGE)\b", RegexOptions.IgnoreCase);
 
         /// <summary>Cuts a batch into statements, at top-level semicolons and before lines that begin a statement.</summary>
@@ -31,12 +27,6 @@ namespace SqlServerStandIn
         {
             string text = StripComments(batch).Trim();
             List<string> statements = new List<string>();
-            // CREATE PROCEDURE and the like take the whole batch, as on SQL Server.
-            if (WholeBatch.IsMatch(text))
-            {
-                statements.Add(text);
-                return statements;
-            }
             StringBuilder sb = new StringBuilder();
             int depth = 0;
             bool lineStart = true;
@@ -127,7 +117,7 @@ namespace SqlServerStandIn
             int end = at;
             while (end < batch.Length && Char.IsLetter(batch[end])) end++;
             string word = batch.Substring(at, end - at);
-            return StatementStarts.Contains(word) || (word.Equals("BEGIN", StringComparison.OrdinalIgnoreCase) && Begin.IsMatch(batch.Substring(at)));
+            return StatementStarts.Contains(word);
         }
 
         private static void Flush(List<string> statements, StringBuilder sb)
@@ -142,46 +132,9 @@ namespace SqlServerStandIn
         {
             sql = statement;
             Match m = Print.Match(statement);
-            if (m.Success)
-            {
-                sql = "SELECT " + Concatenation(m.Groups[1].Value);
-                return StatementKind.Print;
-            }
-            if (Begin.IsMatch(statement))
-            {
-                sql = "START TRANSACTION";
-                return StatementKind.Sql;
-            }
-            m = CommitOrRollback.Match(statement);
-            if (m.Success)
-            {
-                sql = m.Groups[1].Value.ToUpperInvariant();
-                return StatementKind.Sql;
-            }
-            m = SetOption.Match(statement);
-            if (m.Success)
-            {
-                if (!m.Groups[1].Value.Equals("NOCOUNT", StringComparison.OrdinalIgnoreCase)) return StatementKind.Ignore;
-                return m.Groups[3].Value.Equals("ON", StringComparison.OrdinalIgnoreCase) ? StatementKind.NoCountOn : StatementKind.NoCountOff;
-            }
-            return StatementKind.Sql;
-        }
-
-        /// <summary>PRINT takes a string, so its "+" joins strings: MariaDB's "||" (PIPES_AS_CONCAT).</summary>
-        private static string Concatenation(string expression)
-        {
-            StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < expression.Length; i++)
-            {
-                if (IsQuote(expression[i]))
-                {
-                    int end = QuoteEnd(expression, i);
-                    sb.Append(expression, i, end - i);
-                    i = end - 1;
-                }
-                else sb.Append(expression[i] == '+' ? "||" : expression[i].ToString());
-            }
-            return sb.ToString();
+            if (!m.Success) return StatementKind.Sql;
+            sql = "SELECT " + m.Groups[1].Value;
+            return StatementKind.Print;
         }
 
         /// <summary>The DONE command of a statement that changes rows, 0 for others.</summary>
@@ -197,27 +150,15 @@ namespace SqlServerStandIn
             }
         }
 
-        /// <summary>The SQL Server error number for a MariaDB error number.</summary>
+        /// <summary>The SQL Server error number for a MariaDB error number: the numbers callers check (547 in 018,
+        /// 2627 and 1205 in 024), else 50000.</summary>
         public static int ErrorNumber(int mariaDbNumber)
         {
             switch (mariaDbNumber)
             {
-                case 1216: case 1217: case 1451: case 1452: case 4025: return 547;  // foreign key or check constraint
-                case 1022: case 1062: case 1586: return 2627;                        // primary key or unique constraint
-                case 1146: return 208;      // invalid object name
-                case 1054: return 207;      // invalid column name
-                case 1064: return 102;      // incorrect syntax
-                case 1048: return 515;      // cannot insert NULL
-                case 1406: return 8152;     // string or binary data would be truncated
-                case 1050: return 2714;     // object already exists
-                case 1051: return 3701;     // cannot drop, object does not exist
-                case 1007: return 1801;     // database already exists
-                case 1008: case 1049: return 911; // database does not exist
-                case 1305: return 2812;     // could not find stored procedure
-                case 1365: return 8134;     // divide by zero
-                case 1213: return 1205;     // deadlock victim
-                case 1205: return 1222;     // lock request time out
-                case 1044: case 1045: return 18456; // login failed
+                case 1216: case 1217: case 1451: case 1452: return 547;  // foreign key conflict
+                case 1022: case 1062: case 1586: return 2627;           // primary key or unique constraint
+                case 1213: return 1205;                                 // deadlock victim
                 default: return 50000;
             }
         }

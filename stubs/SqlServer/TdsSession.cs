@@ -33,7 +33,6 @@ namespace SqlServerStandIn
         private readonly string mariaDb;
         private MySqlConnection db;
         private string loginDatabase = "";
-        private bool noCount;
         private bool inTransaction;
         private long transactionId;
 
@@ -210,13 +209,7 @@ namespace SqlServerStandIn
             }
             catch (MySqlException e)
             {
-                int number = TSql.ErrorNumber(e.Number);
-                if (number == 911)
-                    w.Message(true, 4060, 11, String.Format("Cannot open database \"{0}\" requested by the login. The login failed.", database));
-                else if (number == 18456)
-                    w.Message(true, 18456, 14, String.Format("Login failed for user '{0}'.", user));
-                else
-                    w.Message(true, number, 20, e.Message);
+                w.Message(true, 18456, 14, String.Format("Login failed for user '{0}'. {1}", user, e.Message));
                 w.DoneToken(TdsWriter.Done, TdsWriter.DoneError, 0, 0);
                 return false;
             }
@@ -238,7 +231,6 @@ namespace SqlServerStandIn
                 Exec("ROLLBACK");
                 inTransaction = false;
             }
-            noCount = false;
             if (loginDatabase.Length > 0) Exec("USE " + Quote(loginDatabase));
         }
         #endregion
@@ -286,10 +278,7 @@ namespace SqlServerStandIn
             ushort request = r.UInt16();
             switch (request)
             {
-                case 5: // begin
-                    byte isolation = r.Byte();
-                    if (isolation != 0)
-                        Exec("SET TRANSACTION ISOLATION LEVEL " + new[] { "", "READ UNCOMMITTED", "READ COMMITTED", "REPEATABLE READ", "SERIALIZABLE", "REPEATABLE READ" }[isolation]);
+                case 5: // begin (the callers leave the isolation level as it is)
                     Exec("START TRANSACTION");
                     inTransaction = true;
                     w.EnvChange(8, BitConverter.GetBytes(++transactionId), new byte[0]);
@@ -298,21 +287,12 @@ namespace SqlServerStandIn
                     Exec("COMMIT");
                     EndTransaction(w, 9);
                     break;
-                case 8: // rollback, to a save point when it is named
-                    string savePoint = r.BVarChar();
-                    if (savePoint.Length > 0)
-                        Exec("ROLLBACK TO SAVEPOINT " + Quote(savePoint));
-                    else
-                    {
-                        Exec("ROLLBACK");
-                        EndTransaction(w, 10);
-                    }
-                    break;
-                case 9: // save
-                    Exec("SAVEPOINT " + Quote(r.BVarChar()));
+                case 8: // rollback
+                    Exec("ROLLBACK");
+                    EndTransaction(w, 10);
                     break;
                 default:
-                    throw new NotSupportedException("The SQL Server stand-in takes no distributed transactions.");
+                    throw new NotSupportedException("The SQL Server stand-in takes no distributed transactions or save points.");
             }
             w.DoneToken(TdsWriter.Done, 0, 0, 0);
         }
@@ -335,22 +315,12 @@ namespace SqlServerStandIn
                 StatementKind kind = TSql.Translate(statement, out sql);
                 try
                 {
-                    switch (kind)
+                    using (MySqlCommand cmd = Command(sql, parameters))
                     {
-                        case StatementKind.Ignore:
-                            break;
-                        case StatementKind.NoCountOn:
-                        case StatementKind.NoCountOff:
-                            noCount = kind == StatementKind.NoCountOn;
-                            break;
-                        case StatementKind.Print:
-                            using (MySqlCommand cmd = Command(sql, parameters))
-                                w.Message(false, 0, 0, Convert.ToString(cmd.ExecuteScalar(), CultureInfo.InvariantCulture));
-                            break;
-                        default:
-                            using (MySqlCommand cmd = Command(sql, parameters))
-                                Results(cmd, w, doneToken, TSql.RowCommand(sql));
-                            break;
+                        if (kind == StatementKind.Print)
+                            w.Message(false, 0, 0, Convert.ToString(cmd.ExecuteScalar(), CultureInfo.InvariantCulture));
+                        else
+                            Results(cmd, w, doneToken, TSql.RowCommand(sql));
                     }
                 }
                 catch (Exception e) when (!(e is IOException))
@@ -379,7 +349,7 @@ namespace SqlServerStandIn
                     for (int i = 0; i < parameters.Count; i++)
                     {
                         if (parameters[i].Output)
-                            w.ReturnValue(i, parameters[i].Name, OutputType(parameters[i].Type), cmd.Parameters[i].Value);
+                            w.ReturnValue(i, parameters[i].Name, parameters[i].Type, cmd.Parameters[i].Value);
                     }
                 }
                 return true;
@@ -403,7 +373,7 @@ namespace SqlServerStandIn
 
         private void Results(MySqlCommand cmd, TdsWriter w, byte doneToken, ushort rowCommand)
         {
-            ushort status = (ushort)(TdsWriter.DoneMore | (noCount ? 0 : TdsWriter.DoneCount));
+            ushort status = TdsWriter.DoneMore | TdsWriter.DoneCount;
             using (MySqlDataReader r = cmd.ExecuteReader())
             {
                 do
@@ -429,44 +399,22 @@ namespace SqlServerStandIn
             }
         }
 
-        /// <summary>The SQL Server type of each result column, from MariaDB's.</summary>
+        /// <summary>The SQL Server type of each result column, from MariaDB's: bit, int, bigint, or else nvarchar.</summary>
         private static List<Column> Columns(MySqlDataReader r, List<object[]> rows)
         {
             DataTable schema = r.GetSchemaTable();
             List<Column> columns = new List<Column>();
             for (int i = 0; i < r.FieldCount; i++)
             {
-                DataRow info = schema.Rows[i];
                 Type clr = r.GetFieldType(i);
                 TdsType t;
                 if (clr == typeof(bool) || r.GetDataTypeName(i).Equals("BIT", StringComparison.OrdinalIgnoreCase))
                     t = new TdsType(TdsType.BitN, 1);
-                else if (clr == typeof(byte) || clr == typeof(sbyte))
-                    t = new TdsType(TdsType.IntN, 1);
-                else if (clr == typeof(short))
-                    t = new TdsType(TdsType.IntN, 2);
-                else if (clr == typeof(ushort) || clr == typeof(int))
-                    t = new TdsType(TdsType.IntN, 4);
-                else if (clr == typeof(long) && String.IsNullOrEmpty(info["BaseTableName"] as string)
-                    && rows.All(row => row[i] is DBNull || ((long)row[i] >= int.MinValue && (long)row[i] <= int.MaxValue)))
-                    t = new TdsType(TdsType.IntN, 4);   // COUNT(*) and the like, which are int on SQL Server
-                else if (clr == typeof(uint) || clr == typeof(long) || clr == typeof(ulong))
+                else if (clr == typeof(int) || (clr == typeof(long) && String.IsNullOrEmpty(schema.Rows[i]["BaseTableName"] as string)
+                    && rows.All(row => row[i] is DBNull || ((long)row[i] >= int.MinValue && (long)row[i] <= int.MaxValue))))
+                    t = new TdsType(TdsType.IntN, 4);   // with COUNT(*) and the like, which are int on SQL Server
+                else if (clr == typeof(long))
                     t = new TdsType(TdsType.IntN, 8);
-                else if (clr == typeof(float))
-                    t = new TdsType(TdsType.FltN, 4);
-                else if (clr == typeof(double))
-                    t = new TdsType(TdsType.FltN, 8);
-                else if (clr == typeof(decimal))
-                    t = new TdsType(TdsType.DecimalN, 17, (byte)Math.Min(38, Convert.ToInt32(info["NumericPrecision"] is DBNull ? 38 : info["NumericPrecision"])),
-                        (byte)Convert.ToInt32(info["NumericScale"] is DBNull ? 0 : info["NumericScale"]));
-                else if (clr == typeof(DateTime) || clr == typeof(DateTimeOffset))
-                    t = new TdsType(TdsType.DateTimeN, 8);
-                else if (clr == typeof(TimeSpan))
-                    t = new TdsType(TdsType.Time, 5, 0, 7);
-                else if (clr == typeof(Guid))
-                    t = new TdsType(TdsType.Guid, 16);
-                else if (clr == typeof(byte[]))
-                    t = new TdsType(TdsType.VarBinary);
                 else
                     t = new TdsType(TdsType.NVarChar);
                 columns.Add(new Column { Name = r.GetName(i), Type = t });
@@ -474,35 +422,10 @@ namespace SqlServerStandIn
             return columns;
         }
 
-        /// <summary>The type an output parameter is sent back in, after the type the client declared.</summary>
-        private static TdsType OutputType(TdsType declared)
-        {
-            switch (declared.Type)
-            {
-                case TdsType.IntN: case TdsType.BitN: case TdsType.FltN: case TdsType.Guid:
-                    return new TdsType(declared.Type, declared.Length);
-                case TdsType.DecimalN: case TdsType.NumericN:
-                    return new TdsType(TdsType.DecimalN, 17, declared.Precision, declared.Scale);
-                case TdsType.MoneyN:
-                    return new TdsType(TdsType.DecimalN, 17, 19, 4);
-                case TdsType.DateTimeN: case TdsType.Date: case TdsType.DateTime2: case TdsType.DateTimeOffset:
-                    return new TdsType(TdsType.DateTimeN, 8);
-                case TdsType.Time:
-                    return new TdsType(TdsType.Time, 5, 0, 7);
-                case TdsType.VarBinary: case TdsType.Binary: case TdsType.Image:
-                    return new TdsType(TdsType.VarBinary);
-                default:
-                    return new TdsType(TdsType.NVarChar);
-            }
-        }
-
         private void Error(TdsWriter w, Exception e)
         {
             MySqlException me = e as MySqlException;
-            int number = me != null ? TSql.ErrorNumber(me.Number) : 50000;
-            w.Message(true, number, number == 1205 ? 13 : 16, e.Message);
-            // A deadlock victim's transaction is rolled back, on MariaDB as on SQL Server.
-            if (number == 1205) EndTransaction(w, 10);
+            w.Message(true, me != null ? TSql.ErrorNumber(me.Number) : 50000, 16, e.Message);
         }
 
         private void Exec(string sql)

@@ -140,38 +140,23 @@ namespace SqlServerStandIn
             for (int i = 0; i < columns.Count; i++) Value(columns[i].Type, values[i]);
         }
 
-        /// <summary>TYPE_INFO of the types the stand-in sends; strings and binaries go as (MAX) types.</summary>
+        /// <summary>TYPE_INFO of the types the stand-in sends (int, bit, and strings as nvarchar(max)).</summary>
         public void TypeInfo(TdsType t)
         {
             Byte(t.Type);
-            switch (t.Type)
+            if (t.Type == TdsType.NVarChar)
             {
-                case TdsType.DecimalN:
-                    Byte(17);
-                    Byte(t.Precision);
-                    Byte(t.Scale);
-                    break;
-                case TdsType.Time:
-                    Byte(t.Scale);
-                    break;
-                case TdsType.NVarChar:
-                    UInt16(0xFFFF);
-                    Bytes(Collation);
-                    break;
-                case TdsType.VarBinary:
-                    UInt16(0xFFFF);
-                    break;
-                default:
-                    Byte(t.Length);
-                    break;
+                UInt16(0xFFFF);
+                Bytes(Collation);
             }
+            else Byte(t.Length);
         }
 
         public void Value(TdsType t, object v)
         {
             if (v == null || v is DBNull)
             {
-                if (t.Type == TdsType.NVarChar || t.Type == TdsType.VarBinary) Int64(-1);
+                if (t.Type == TdsType.NVarChar) Int64(-1);
                 else Byte(0);
                 return;
             }
@@ -179,51 +164,15 @@ namespace SqlServerStandIn
             {
                 case TdsType.IntN:
                     Byte(t.Length);
-                    if (t.Length == 1) Byte(Convert.ToByte(v));
-                    else if (t.Length == 2) Bytes(BitConverter.GetBytes(Convert.ToInt16(v)));
-                    else if (t.Length == 4) Int32(Convert.ToInt32(v));
+                    if (t.Length == 4) Int32(Convert.ToInt32(v));
                     else Int64(Convert.ToInt64(v));
                     break;
                 case TdsType.BitN:
                     Byte(1);
                     Byte(Convert.ToBoolean(v) ? 1 : 0);
                     break;
-                case TdsType.FltN:
-                    Byte(t.Length);
-                    Bytes(t.Length == 4 ? BitConverter.GetBytes(Convert.ToSingle(v)) : BitConverter.GetBytes(Convert.ToDouble(v)));
-                    break;
-                case TdsType.DateTimeN:
-                    DateTime d = v is DateTimeOffset ? ((DateTimeOffset)v).DateTime : Convert.ToDateTime(v);
-                    long ticks = (long)Math.Round(d.TimeOfDay.Ticks * 300.0 / TimeSpan.TicksPerSecond);
-                    int days = (d.Date - new DateTime(1900, 1, 1)).Days;
-                    if (ticks >= 300L * 86400) { days++; ticks = 0; }
-                    Byte(8);
-                    Int32(days);
-                    Int32((int)ticks);
-                    break;
-                case TdsType.DecimalN:
-                    decimal m = decimal.Round(Convert.ToDecimal(v), t.Scale);
-                    for (int s = 0; s < t.Scale; s++) m *= 10;
-                    int[] bits = decimal.GetBits(decimal.Truncate(m));
-                    Byte(17);
-                    Byte(m < 0 ? 0 : 1);
-                    Int32(bits[0]);
-                    Int32(bits[1]);
-                    Int32(bits[2]);
-                    Int32(0);
-                    break;
-                case TdsType.Time:
-                    long units = ((TimeSpan)v).Ticks;
-                    Byte(5);
-                    for (int i = 0; i < 5; i++) Byte((int)(units >> (8 * i)));
-                    break;
-                case TdsType.Guid:
-                    Byte(16);
-                    Bytes(v is Guid ? ((Guid)v).ToByteArray() : new Guid(Convert.ToString(v)).ToByteArray());
-                    break;
                 default:
-                    byte[] b = t.Type == TdsType.VarBinary ? (byte[])v
-                        : Encoding.Unicode.GetBytes(Convert.ToString(v, CultureInfo.InvariantCulture));
+                    byte[] b = Encoding.Unicode.GetBytes(Convert.ToString(v, CultureInfo.InvariantCulture));
                     Int64(b.Length);
                     if (b.Length > 0)
                     {

@@ -393,6 +393,12 @@ static Rev *tip_rev(uint32_t obj)
     return tip;
 }
 
+static ApiError *get_tip(Obj *o, Rev **out)
+{
+    *out = tip_rev(o->id);
+    return *out ? NULL : fail(E_Invalid, "REP0042", "'%s' has no revision", o->name);
+}
+
 static Rev *locked_rev(uint32_t obj)
 {
     for (size_t i = 0; i < revs_n; i++)
@@ -736,15 +742,16 @@ static ApiError *need_init(void)
 /* ------------------------------------------------------------------------------------------ */
 /* Sessions.                                                                                   */
 
-static Session *find_session(const char16 *key)
+static ApiError *find_session(const char16 *key, Session **out)
 {
+    TRY(need_init());
     char *k = to_utf8(key);
-    Session *found = NULL;
+    *out = NULL;
     for (size_t i = 0; i < sessions_n; i++)
         if (!sessions[i]->ended && strcmp(sessions[i]->key, k) == 0)
-            found = sessions[i];
+            *out = sessions[i];
     free(k);
-    return found;
+    return *out ? NULL : fail(E_Unauthorized, "REP0010", "The session has ended or is not valid");
 }
 
 /* Checks that the pointer is a live session of this library. */
@@ -814,32 +821,22 @@ ApiError *AuthenticationLogin(const char16 *user, const char16 *org, const char1
 ApiError *AuthenticationLogout(const char16 *key)
 {
     GUARD;
-    TRY(need_init());
-    Session *s = find_session(key);
-    if (!s)
-        return fail(E_Unauthorized, "REP0010", "The session has ended or is not valid");
+    Session *s;
+    TRY(find_session(key, &s));
     /* The memory stays: a request may still hold the session. */
     s->ended = 1;
-    return NULL;
-}
-
-ApiError *LockAuthenticatedSession(const char16 *key, void **session)
-{
-    GUARD;
-    *session = NULL;
-    TRY(need_init());
-    Session *s = find_session(key);
-    if (!s || !find_user(s->user))
-        return fail(E_Unauthorized, "REP0010", "The session has ended or is not valid");
-    *session = s;
     return NULL;
 }
 
 ApiError *LockAuthenticatedSessionWithOrganization(const char16 *key, void **session, char16 **org)
 {
     GUARD;
+    Session *s;
+    *session = NULL;
     *org = NULL;
-    TRY(LockAuthenticatedSession(key, session));
+    TRY(find_session(key, &s));
+    TRY(check_session(s, &s));
+    *session = s;
     *org = to_bstr(organization);
     return NULL;
 }
@@ -855,10 +852,8 @@ ApiError *ReleaseAuthenticatedSession(void *session)
 ApiError *ChangeOwnPassword(const char16 *key, const char16 *oldPassword, const char16 *newPassword)
 {
     GUARD;
-    TRY(need_init());
-    Session *s = find_session(key);
-    if (!s)
-        return fail(E_Unauthorized, "REP0010", "The session has ended or is not valid");
+    Session *s;
+    TRY(find_session(key, &s));
     User *u = find_user(s->user);
     char *o = to_utf8(oldPassword), *n = to_utf8(newPassword);
     ApiError *e = NULL;
@@ -1227,7 +1222,7 @@ static ApiError *view_revision(Session *s, Obj *o, const char *status, BOOL32 us
             *out = lock;
             return NULL;
         }
-        *out = tip_rev(o->id);
+        return get_tip(o, out);
     } else if (strcmp(status, "accepted") == 0 || strcmp(status, "published") == 0 || strcmp(status, "rejected") == 0) {
         *out = NULL;
         for (size_t i = 0; i < revs_n; i++)
@@ -1239,8 +1234,6 @@ static ApiError *view_revision(Session *s, Obj *o, const char *status, BOOL32 us
     } else {
         return fail(E_Argument, "REP0041", "'%s' is not a status", status);
     }
-    if (!*out)
-        return fail(E_Invalid, "REP0042", "'%s' has no revision", o->name);
     return NULL;
 }
 
@@ -1335,9 +1328,8 @@ ApiError *UnlockObject(void *session, ObjectRef *objRef, ObjectRef *revRef)
     return NULL;
 }
 
-static ApiError *set_status(Session *s, Obj *o, Rev *r, const char *status)
+static ApiError *set_status(Obj *o, Rev *r, const char *status)
 {
-    (void)s;
     if (strcmp(status, "accepted") != 0 && strcmp(status, "published") != 0)
         return fail(E_Argument, "REP0060", "'%s' is not a status a revision can be given", status);
     if (r->obj != o->id)
@@ -1352,16 +1344,11 @@ static ApiError *set_status(Session *s, Obj *o, Rev *r, const char *status)
     return NULL;
 }
 
-ApiError *ChangeObjectRevisionStatus(void *session, ObjectRef *objRef, ObjectRef *revRef, const char16 *status, ObjectRef *objData)
+/* set_status for one revision, saved; objData answers with the object. */
+static ApiError *change_status(Obj *o, Rev *r, const char16 *status, ObjectRef *objRef, ObjectRef *objData)
 {
-    GUARD;
-    SESSION(s);
-    Obj *o;
-    Rev *r;
-    TRY(get_obj(objRef, &o));
-    TRY(get_rev(revRef, &r));
     char *st = to_utf8(status);
-    ApiError *e = set_status(s, o, r, st);
+    ApiError *e = set_status(o, r, st);
     free(st);
     if (e)
         return e;
@@ -1370,23 +1357,28 @@ ApiError *ChangeObjectRevisionStatus(void *session, ObjectRef *objRef, ObjectRef
     return NULL;
 }
 
+ApiError *ChangeObjectRevisionStatus(void *session, ObjectRef *objRef, ObjectRef *revRef, const char16 *status, ObjectRef *objData)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    Obj *o;
+    Rev *r;
+    TRY(get_obj(objRef, &o));
+    TRY(get_rev(revRef, &r));
+    return change_status(o, r, status, objRef, objData);
+}
+
 ApiError *ChangeObjectRevisionStatusTip(void *session, ObjectRef *objRef, const char16 *status, ObjectRef *objData)
 {
     GUARD;
     SESSION(s);
+    (void)s;
     Obj *o;
+    Rev *tip;
     TRY(get_obj(objRef, &o));
-    Rev *tip = tip_rev(o->id);
-    if (!tip)
-        return fail(E_Invalid, "REP0042", "'%s' has no revision", o->name);
-    char *st = to_utf8(status);
-    ApiError *e = set_status(s, o, tip, st);
-    free(st);
-    if (e)
-        return e;
-    save_store();
-    *objData = *objRef;
-    return NULL;
+    TRY(get_tip(o, &tip));
+    return change_status(o, tip, status, objRef, objData);
 }
 
 static ApiError *reject(Obj *o, Rev *r, const char16 *reason)
@@ -1418,10 +1410,9 @@ ApiError *RejectObject(void *session, ObjectRef *objRef, const char16 *reason)
     SESSION(s);
     (void)s;
     Obj *o;
+    Rev *tip;
     TRY(get_obj(objRef, &o));
-    Rev *tip = tip_rev(o->id);
-    if (!tip)
-        return fail(E_Invalid, "REP0042", "'%s' has no revision", o->name);
+    TRY(get_tip(o, &tip));
     return reject(o, tip, reason);
 }
 
@@ -1530,19 +1521,6 @@ ApiError *SetDescriptionOnObject(void *session, ObjectRef *objRef, const char16 
     return e;
 }
 
-ApiError *GetObjectFromRevision(void *session, ObjectRef *objRev, ObjectRef *obj)
-{
-    GUARD;
-    SESSION(s);
-    (void)s;
-    Rev *r;
-    TRY(get_rev(objRev, &r));
-    Obj *o = find_obj(r->obj);
-    obj->classId = o ? o->cls : 0;
-    obj->objectId = r->obj;
-    return NULL;
-}
-
 /* ------------------------------------------------------------------------------------------ */
 /* Content.                                                                                    */
 
@@ -1564,16 +1542,6 @@ static ApiError *content_of(Session *s, Rev *r, BOOL32 readOnly, ObjectRef *revR
     return NULL;
 }
 
-ApiError *ObjectRevisionContent(void *session, ObjectRef *revRef, void **content)
-{
-    GUARD;
-    SESSION(s);
-    *content = NULL;
-    Rev *r;
-    TRY(get_rev(revRef, &r));
-    return content_of(s, r, 0, revRef, content);
-}
-
 ApiError *TextblockRevisionContent(void *session, BOOL32 isReadonly, ObjectRef *revRef, void **content)
 {
     GUARD;
@@ -1584,16 +1552,20 @@ ApiError *TextblockRevisionContent(void *session, BOOL32 isReadonly, ObjectRef *
     return content_of(s, r, isReadonly, revRef, content);
 }
 
+ApiError *ObjectRevisionContent(void *session, ObjectRef *revRef, void **content)
+{
+    return TextblockRevisionContent(session, 0, revRef, content);
+}
+
 ApiError *ObjectContent(void *session, ObjectRef *objRef, void **content)
 {
     GUARD;
     SESSION(s);
     *content = NULL;
     Obj *o;
+    Rev *tip;
     TRY(get_obj(objRef, &o));
-    Rev *tip = tip_rev(o->id);
-    if (!tip)
-        return fail(E_Invalid, "REP0042", "'%s' has no revision", o->name);
+    TRY(get_tip(o, &tip));
     ObjectRef revRef = { objRef->classId, tip->id };
     return content_of(s, tip, 1, &revRef, content);
 }
@@ -1652,18 +1624,6 @@ ApiError *SaveResourceRevision(void *session, ObjectRef *revRef, uint32_t conten
         set_str(&o->extension, ext);
     free(ext);
     save_store();
-    return NULL;
-}
-
-ApiError *GetObjectExtension(void *session, ObjectRef *objRef, char16 **extension)
-{
-    GUARD;
-    SESSION(s);
-    (void)s;
-    *extension = NULL;
-    Obj *o;
-    TRY(get_obj(objRef, &o));
-    *extension = to_bstr(o->extension);
     return NULL;
 }
 
@@ -1791,6 +1751,19 @@ ApiError *TransferPaste(void *session, ObjectRef *target)
 /* ------------------------------------------------------------------------------------------ */
 /* Projects and folders.                                                                       */
 
+/* Hands out names as one NamedData array, numbered from 1. */
+static void named_out(const char **names, size_t n, uint32_t *size, void **data)
+{
+    NamedData *d = block_new(n * sizeof(NamedData));
+    for (size_t i = 0; i < n; i++) {
+        d[i].id = (uint32_t)(i + 1);
+        d[i].name = block_str(d, names[i]);
+        d[i].description = block_str(d, "");
+    }
+    *size = (uint32_t)n;
+    *data = d;
+}
+
 ApiError *CreateProject(void *session, const char16 *name, const char16 *docType, const char16 *modLang, const char16 *onLineUri,
                         ObjectRef *newProjectRef)
 {
@@ -1851,15 +1824,8 @@ ApiError *ProjectGroups(void *session, uint32_t *size, void **groups)
             names[n++] = objs[i]->group;
         }
     }
-    NamedData *d = block_new(n * sizeof(NamedData));
-    for (size_t i = 0; i < n; i++) {
-        d[i].id = (uint32_t)(i + 1);
-        d[i].name = block_str(d, names[i]);
-        d[i].description = block_str(d, "");
-    }
+    named_out(names, n, size, groups);
     free((void *)names);
-    *size = (uint32_t)n;
-    *groups = d;
     return NULL;
 }
 
@@ -2142,7 +2108,7 @@ GET_ENTRY(GetTextblockData) GET_ENTRY(GetTextblockDetailsData) GET_ENTRY(GetView
 GET_ENTRY(GetContentwizard) GET_ENTRY(GetMastertemplatecode) GET_ENTRY(GetDocumenttemplate) GET_ENTRY(GetDatabackbone)
 GET_ENTRY(GetLibrary) GET_ENTRY(GetResource) GET_ENTRY(GetMetadata) GET_ENTRY(GetCulture) GET_ENTRY(GetCorporatebrandData)
 GET_ENTRY(GetDocumenttypeData) GET_ENTRY(GetEnvelope) GET_ENTRY(GetLetterbook) GET_ENTRY(GetQuickdocument)
-GET_ENTRY(GetStaticdocument) GET_ENTRY(GetOutputchannel) GET_ENTRY(GetDocument) GET_ENTRY(GetTestdata)
+GET_ENTRY(GetStaticdocument) GET_ENTRY(GetDocument) GET_ENTRY(GetTestdata)
 GET_ENTRY(GetFolder) GET_ENTRY(GetTextblockFolder) GET_ENTRY(GetViewFolder) GET_ENTRY(GetFormFolder) GET_ENTRY(GetFieldsetFolder)
 GET_ENTRY(GetContentwizardFolder) GET_ENTRY(GetBrandFolder)
 
@@ -2151,7 +2117,7 @@ REV_ENTRY(GetContentwizardRevision) REV_ENTRY(GetMastertemplatecodeRevision) REV
 REV_ENTRY(GetDatabackboneRevision) REV_ENTRY(GetLibraryRevision) REV_ENTRY(GetResourceRevision) REV_ENTRY(GetMetadataRevision)
 REV_ENTRY(GetCultureRevision) REV_ENTRY(GetCorporatebrandRevision) REV_ENTRY(GetDocumenttypeRevision) REV_ENTRY(GetEnvelopeRevision)
 REV_ENTRY(GetLetterbookRevision) REV_ENTRY(GetQuickdocumentRevision) REV_ENTRY(GetStaticdocumentRevision)
-REV_ENTRY(GetOutputchannelRevision) REV_ENTRY(GetDocumentRevision)
+REV_ENTRY(GetDocumentRevision)
 
 REVS_ENTRY(ViewRevisionCollection, C_View) REVS_ENTRY(FormRevisionCollection, C_Form) REVS_ENTRY(FieldsetRevisionCollection, C_Fieldset)
 REVS_ENTRY(ContentwizardRevisionCollection, C_Contentwizard) REVS_ENTRY(MastertemplatecodeRevisionCollection, C_Model)
@@ -2161,14 +2127,14 @@ REVS_ENTRY(MetadataRevisionCollection, C_Metadata) REVS_ENTRY(CultureRevisionCol
 REVS_ENTRY(CorporatebrandRevisionCollection, C_Corporatebrand) REVS_ENTRY(DocumenttypeRevisionCollection, C_Documenttype)
 REVS_ENTRY(EnvelopeRevisionCollection, C_Envelope) REVS_ENTRY(LetterbookRevisionCollection, C_Letterbook)
 REVS_ENTRY(QuickdocumentRevisionCollection, C_Quickdocument) REVS_ENTRY(StaticdocumentRevisionCollection, C_Staticdocument)
-REVS_ENTRY(OutputchannelRevisionCollection, C_Outputchannel) REVS_ENTRY(DocumentRevisionCollection, C_Pagestyle)
+REVS_ENTRY(DocumentRevisionCollection, C_Pagestyle)
 
 LIST_ENTRY(ViewCollection, C_View) LIST_ENTRY(FormCollection, C_Form) LIST_ENTRY(FieldsetCollection, C_Fieldset)
 LIST_ENTRY(ContentwizardCollection, C_Contentwizard) LIST_ENTRY(MastertemplatecodeCollection, C_Model)
 LIST_ENTRY(LibraryCollection, C_Library) LIST_ENTRY(ResourceCollection, C_Resource) LIST_ENTRY(MetadataCollection, C_Metadata)
 LIST_ENTRY(CultureCollection, C_Culture) LIST_ENTRY(CorporatebrandCollection, C_Corporatebrand)
 LIST_ENTRY(DocumenttypeCollection, C_Documenttype) LIST_ENTRY(QuickdocumentCollection, C_Quickdocument)
-LIST_ENTRY(StaticdocumentCollection, C_Staticdocument) LIST_ENTRY(OutputchannelCollection, C_Outputchannel)
+LIST_ENTRY(StaticdocumentCollection, C_Staticdocument)
 
 FOLDERS_ENTRY(TextblockFolderCollection, C_TextblockFolder) FOLDERS_ENTRY(ViewFolderCollection, C_ViewFolder)
 FOLDERS_ENTRY(FormFolderCollection, C_FormFolder) FOLDERS_ENTRY(FieldsetFolderCollection, C_FieldsetFolder)
@@ -2180,7 +2146,7 @@ PROJECT_PATH_ENTRY(MetadataCollectionPath, C_Metadata) PROJECT_PATH_ENTRY(Cultur
 PROJECT_PATH_ENTRY(CorporatebrandCollectionPath, C_Corporatebrand) PROJECT_PATH_ENTRY(DocumenttypeCollectionPath, C_Documenttype)
 PROJECT_PATH_ENTRY(EnvelopeCollectionPath, C_Envelope) PROJECT_PATH_ENTRY(DocumenttemplateCollectionPath, C_Documenttemplate)
 PROJECT_PATH_ENTRY(LetterbookCollectionPath, C_Letterbook) PROJECT_PATH_ENTRY(QuickdocumentCollectionPath, C_Quickdocument)
-PROJECT_PATH_ENTRY(StaticdocumentCollectionPath, C_Staticdocument) PROJECT_PATH_ENTRY(OutputchannelCollectionPath, C_Outputchannel)
+PROJECT_PATH_ENTRY(StaticdocumentCollectionPath, C_Staticdocument)
 
 FOLDER_PATH_ENTRY(TextblockCollectionPath, C_Textblock) FOLDER_PATH_ENTRY(ViewCollectionPath, C_View)
 FOLDER_PATH_ENTRY(FormCollectionPath, C_Form) FOLDER_PATH_ENTRY(ContentwizardCollectionPath, C_Contentwizard)
@@ -2190,10 +2156,10 @@ FOLDER_PATH_ENTRY(FieldsetFolderCollectionPath, C_FieldsetFolder) FOLDER_PATH_EN
 
 CREATE_ENTRY(CreateNewView, C_View) CREATE_ENTRY(CreateNewContentwizard, C_Contentwizard) CREATE_ENTRY(CreateNewCulture, C_Culture)
 CREATE_ENTRY(CreateNewCorporatebrand, C_Corporatebrand) CREATE_ENTRY(CreateNewDocumenttype, C_Documenttype)
-CREATE_ENTRY(CreateNewEnvelope, C_Envelope) CREATE_ENTRY(CreateNewLetterbook, C_Letterbook) CREATE_ENTRY(CreateNewOutputchannel, C_Outputchannel)
+CREATE_ENTRY(CreateNewEnvelope, C_Envelope) CREATE_ENTRY(CreateNewLetterbook, C_Letterbook)
 
 LOCKED_ENTRY(TextblockCollectionLockedByUser, C_Textblock) LOCKED_ENTRY(QuickdocumentCollectionLockedByUser, C_Quickdocument)
-LOCKED_ENTRY(StaticdocumentCollectionLockedByUser, C_Staticdocument) LOCKED_ENTRY(OutputchannelCollectionLockedByUser, C_Outputchannel)
+LOCKED_ENTRY(StaticdocumentCollectionLockedByUser, C_Staticdocument)
 
 ApiError *FieldsetCollectionPath(void *session, const char16 *projectName, const char16 *path, BOOL32 recurse, BOOL32 includeDeleted,
                                  uint32_t *size, void **data)
@@ -2285,10 +2251,7 @@ ApiError *DocumentCollectionPath(void *session, const char16 *projectName, const
     (void)s;
     ObjectRef parent;
     TRY(resolve_path(projectName, path, &parent));
-    char *k = to_utf8(kind);
-    ApiError *e = list_objects(&parent, C_Pagestyle, 0, includeDeleted, k, NULL, NULL, size, data);
-    free(k);
-    return e;
+    return DocumentCollection(session, &parent, kind, includeDeleted, size, data);
 }
 
 ApiError *CreateNewDocument(void *session, ObjectRef *parent, const char16 *name, const char16 *kind, BOOL32 isText, void **data)
@@ -2410,7 +2373,7 @@ ApiError *ChangeObjectRevisionStatusBatch(void *session, ObjectRef *parentfolder
             continue;
         if (tip->lockUser)
             skipped++;
-        else if (!set_status(s, o, tip, st))
+        else if (!set_status(o, tip, st))
             changed++;
     }
     char *text = format("%d objects of '%s' set to %s, %d skipped because they are locked", changed, scope->name, st, skipped);
@@ -2488,14 +2451,7 @@ ApiError *AvailableActions(void *session, ObjectRef *context, uint32_t *size, vo
         names[n++] = "Copy";
         names[n++] = "Cut";
     }
-    NamedData *d = block_new(n * sizeof(NamedData));
-    for (size_t i = 0; i < n; i++) {
-        d[i].id = (uint32_t)(i + 1);
-        d[i].name = block_str(d, names[i]);
-        d[i].description = block_str(d, "");
-    }
-    *size = (uint32_t)n;
-    *actions = d;
+    named_out(names, n, size, actions);
     return NULL;
 }
 
@@ -2898,11 +2854,5 @@ ApiError *WriteLog(const char16 *message)
 
 ApiError *WriteLogLine(const char16 *message)
 {
-    return write_log(message, 1);
-}
-
-ApiError *WriteLogMsg(BOOL32 always, const char16 *message)
-{
-    (void)always;
     return write_log(message, 1);
 }

@@ -77,6 +77,4 @@ typedef struct { uint32_t id; char16 *name; char16 *description; } RoleData;
 
 typedef struct { char16 *modelLanguages; char16 *documentTypes; } RepositorySettings;
 
-typedef struct { ObjectRef masterTemplateCode; char16 *description; char16 *parameters; } DocumenttemplateRevisionInterop;
-
 #endif

@@ -26,7 +26,7 @@ namespace Dorvivio.ALMELIX.Repository.Tests
 
             Reply locked = client.Send("POST", "databackbonerevision/id/databackbone/" + id + "/lock");
             Assert.Equal(HttpStatusCode.OK, locked.Status);
-            Assert.Equal(HttpStatusCode.OK, client.Send("PUT", "databackbonerevision/id/databackbonerevision/" + locked.Value("Id") + "/description", Client.Element("DatabackboneRevision", Client.Member("Description", "Customer data"))).Status);
+            Assert.Equal(HttpStatusCode.OK, client.Send("PUT", "databackbonerevision/id/databackbonerevision/" + locked.Value("Id") + "/description", Client.Element("DatabackboneRevision", Client.Element("Description", "Customer data"))).Status);
             Assert.Equal(HttpStatusCode.OK, client.Send("DELETE", "databackbonerevision/id/databackbone/" + id + "/lock").Status);
             Assert.Equal(HttpStatusCode.OK, client.Send("POST", "databackbone/id/databackbone/" + id + "/publishedrevisionproperty/tip").Status);
 
@@ -35,7 +35,7 @@ namespace Dorvivio.ALMELIX.Repository.Tests
             Reply atLeastAccepted = client.Send("GET", "databackbonerevision/id/databackbone/" + id + "?minstatus=accepted");
             Assert.Equal(published.Value("Id"), atLeastAccepted.Value("Id"));
 
-            Assert.Equal(HttpStatusCode.OK, client.Send("PUT", "databackbonerevision/id/databackbonerevision/" + published.Value("Id") + "/rejectionproperty", Client.Element("Rejection", Client.Member("Reason", "Wrong fields"))).Status);
+            Assert.Equal(HttpStatusCode.OK, client.Send("PUT", "databackbonerevision/id/databackbonerevision/" + published.Value("Id") + "/rejectionproperty", Client.Element("Rejection", Client.Element("Reason", "Wrong fields"))).Status);
             Reply revisions = client.Send("GET", "databackbonerevisions/id/databackbone/" + id);
             Assert.Equal("rejected", revisions.Body.Elements().Single().Element(ServiceFixture.Ns + "Status").Value);
         }

@@ -18,7 +18,7 @@ namespace Dorvivio.ALMELIX.Repository.Tests
 
         internal static string NewProject(Client client, string name)
         {
-            Reply created = client.Send("POST", "project", Client.Element("CreateProjectParams", Client.Member("Name", name)));
+            Reply created = client.Send("POST", "project", Client.Element("CreateProjectParams", Client.Element("Name", name)));
             Assert.Equal(HttpStatusCode.OK, created.Status);
             return created.Value("Id");
         }
@@ -43,7 +43,7 @@ namespace Dorvivio.ALMELIX.Repository.Tests
         {
             string name = "Twice" + Guid.NewGuid().ToString("N");
             NewProject(client, name);
-            Reply second = client.Send("POST", "project", Client.Element("CreateProjectParams", Client.Member("Name", name)));
+            Reply second = client.Send("POST", "project", Client.Element("CreateProjectParams", Client.Element("Name", name)));
             Assert.Equal(HttpStatusCode.Forbidden, second.Status);
             Assert.Equal(ServiceFixture.Ns + "Exception", second.Body.Name);
             Assert.Equal("INVALID", second.Value("Category"));
@@ -54,8 +54,8 @@ namespace Dorvivio.ALMELIX.Repository.Tests
         {
             string name = "Folders" + Guid.NewGuid().ToString("N");
             string project = NewProject(client, name);
-            string letters = client.Send("POST", "textblockfolder/id/project/" + project, Client.Element("TextblockFolder", Client.Member("Name", "Letters"))).Value("Id");
-            string intro = client.Send("POST", "textblockfolder/id/textblockfolder/" + letters, Client.Element("TextblockFolder", Client.Member("Name", "Intro"))).Value("Id");
+            string letters = client.Send("POST", "textblockfolder/id/project/" + project, Client.Element("TextblockFolder", Client.Element("Name", "Letters"))).Value("Id");
+            string intro = client.Send("POST", "textblockfolder/id/textblockfolder/" + letters, Client.Element("TextblockFolder", Client.Element("Name", "Intro"))).Value("Id");
 
             Reply top = client.Send("GET", "TextblockFolders/id/project/" + project);
             Assert.Equal(new[] { "Letters" }, top.Body.Elements().Select(f => f.Element(ServiceFixture.Ns + "Name").Value));
@@ -64,7 +64,7 @@ namespace Dorvivio.ALMELIX.Repository.Tests
             Assert.Equal("Letters", client.Send("GET", "textblockfolder/id/textblockfolder/" + intro).Value("Path"));
 
             Assert.Equal(HttpStatusCode.Forbidden, client.Send("DELETE", "textblockfolder/id/textblockfolder/" + letters).Status);
-            Assert.Equal(HttpStatusCode.OK, client.Send("PUT", "textblockfolder/id/textblockfolder/" + intro + "/name", Client.Element("TextblockFolder", Client.Member("Name", "Opening"))).Status);
+            Assert.Equal(HttpStatusCode.OK, client.Send("PUT", "textblockfolder/id/textblockfolder/" + intro + "/name", Client.Element("TextblockFolder", Client.Element("Name", "Opening"))).Status);
             Assert.Equal(HttpStatusCode.OK, client.Send("DELETE", "textblockfolder/id/textblockfolder/" + intro).Status);
             Assert.Equal(HttpStatusCode.OK, client.Send("DELETE", "textblockfolder/id/textblockfolder/" + letters).Status);
             Assert.Empty(client.Send("GET", "textblockfolders/id/project/" + project + "?includedeleted=false").Body.Elements());

@@ -165,10 +165,5 @@ namespace Dorvivio.ALMELIX.Repository.Tests
         {
             return new XElement(ServiceFixture.Ns + name, content);
         }
-
-        internal static XElement Member(string name, object value)
-        {
-            return new XElement(ServiceFixture.Ns + name, value);
-        }
     }
 }

@@ -23,14 +23,14 @@ namespace Dorvivio.ALMELIX.Repository.Tests
 
         private string NewTextblock(string name)
         {
-            Reply created = client.Send("POST", "textblock/id/project/" + project, Client.Element("Textblock", Client.Member("Name", name), Client.Member("IsRich", true)));
+            Reply created = client.Send("POST", "textblock/id/project/" + project, Client.Element("Textblock", Client.Element("Name", name), Client.Element("IsRich", true)));
             Assert.Equal(HttpStatusCode.OK, created.Status);
             return created.Body.Element(ServiceFixture.Ns + "Result").Element(ServiceFixture.Ns + "Textblock").Value;
         }
 
         private static XElement Content(string text)
         {
-            return Client.Element("TextblockContent", Client.Member("Content", Convert.ToBase64String(Encoding.UTF8.GetBytes(text))));
+            return Client.Element("TextblockContent", Client.Element("Content", Convert.ToBase64String(Encoding.UTF8.GetBytes(text))));
         }
 
         [Fact]
@@ -55,7 +55,7 @@ namespace Dorvivio.ALMELIX.Repository.Tests
             Assert.Equal(HttpStatusCode.Forbidden, missing.Status);
             Assert.Equal(ServiceFixture.Ns + "Exception", missing.Body.Name);
 
-            Reply accepted = client.Send("PUT", "textblock/id/textblock/" + id + "/acceptedrevisionproperty", Client.Element("ObjectRefClass", Client.Member("TextblockRevision", revision)));
+            Reply accepted = client.Send("PUT", "textblock/id/textblock/" + id + "/acceptedrevisionproperty", Client.Element("ObjectRefClass", Client.Element("TextblockRevision", revision)));
             Assert.Equal(HttpStatusCode.OK, accepted.Status);
             Reply shown = client.Send("GET", "TextblockRevision/id/Textblock/" + id + "?status=accepted");
             Assert.Equal(revision, shown.Value("Id"));
@@ -105,16 +105,16 @@ namespace Dorvivio.ALMELIX.Repository.Tests
         public void RejectRenameCopyAndDelete()
         {
             string id = NewTextblock("Draft");
-            Reply rejected = client.Send("POST", "textblock/id/textblock/" + id + "/rejection", Client.Element("Rejection", Client.Member("Reason", "Too short")));
+            Reply rejected = client.Send("POST", "textblock/id/textblock/" + id + "/rejection", Client.Element("Rejection", Client.Element("Reason", "Too short")));
             Assert.Equal(HttpStatusCode.OK, rejected.Status);
             XElement revision = client.Send("GET", "textblockrevisions/id/textblock/" + id).Body.Elements().Single();
             Assert.Equal("rejected", revision.Element(ServiceFixture.Ns + "Status").Value);
             Assert.Equal("Too short", revision.Element(ServiceFixture.Ns + "Reason").Value);
 
-            Assert.Equal(HttpStatusCode.OK, client.Send("PUT", "textblock/id/textblock/" + id + "/name", Client.Element("Textblock", Client.Member("Name", "Final"))).Status);
+            Assert.Equal(HttpStatusCode.OK, client.Send("PUT", "textblock/id/textblock/" + id + "/name", Client.Element("Textblock", Client.Element("Name", "Final"))).Status);
             Reply copy = client.Send("POST", "textblock/id/textblock/" + id);
             Assert.Equal("Copy of Final", copy.Value("Name"));
-            Reply warned = client.Send("PUT", "textblock/id/textblock/" + copy.Value("Id") + "/name", Client.Element("Textblock", Client.Member("Name", "Final")));
+            Reply warned = client.Send("PUT", "textblock/id/textblock/" + copy.Value("Id") + "/name", Client.Element("Textblock", Client.Element("Name", "Final")));
             Assert.NotNull(warned.Body.Element(ServiceFixture.Ns + "Warning"));
 
             Assert.Equal("true", client.Send("DELETE", "textblock/id/textblock/" + id).Value("Deleted"));
@@ -126,9 +126,9 @@ namespace Dorvivio.ALMELIX.Repository.Tests
         public void CutAndPasteMovesATextblockIntoAFolder()
         {
             string id = NewTextblock("Moving");
-            string folder = client.Send("POST", "textblockfolder/id/project/" + project, Client.Element("TextblockFolder", Client.Member("Name", "Target"))).Value("Id");
-            XElement contents = Client.Element("ClipboardContents", Client.Member("Cut", true),
-                Client.Element("Objects", Client.Element("ObjectRef", Client.Member("Textblock", id))));
+            string folder = client.Send("POST", "textblockfolder/id/project/" + project, Client.Element("TextblockFolder", Client.Element("Name", "Target"))).Value("Id");
+            XElement contents = Client.Element("ClipboardContents", Client.Element("Cut", true),
+                Client.Element("Objects", Client.Element("ObjectRef", Client.Element("Textblock", id))));
             Assert.Equal(HttpStatusCode.OK, client.Send("PUT", "clipboard", contents).Status);
             Assert.Equal(HttpStatusCode.OK, client.Send("PUT", "textblockfolder/id/textblockfolder/" + folder + "/clipboard").Status);
             Assert.Equal(id, client.Send("GET", "textblocks/id/textblockfolder/" + folder).Body.Elements().Single().Element(ServiceFixture.Ns + "Id").Value);

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 using FormObjectClass;
+using FormObjectConverter;
 
 namespace FormEditorGUI.Dialogs
 {
@@ -37,6 +39,41 @@ namespace FormEditorGUI.Dialogs
                 else
                     SetReadOnly(control);
             }
+        }
+
+        /// <summary>
+        /// Lets the user pick one field of all the sets; returns null when none was picked.
+        /// </summary>
+        public static Field SelectField(IWin32Window owner, Dictionary<string, FieldSet> pFieldSets, string title, string label)
+        {
+            Dictionary<string, Field> allFields = new Dictionary<string, Field>();
+            if (pFieldSets != null)
+                foreach (FieldSet set in pFieldSets.Values)
+                    foreach (Field field in set.Fields)
+                        allFields[field.FullName] = field;
+            SelectDialog<Field> dialog = new SelectDialog<Field>(title, label, "", allFields);
+            return dialog.ShowDialog(owner) == DialogResult.OK ? dialog.selectedItem : null;
+        }
+
+        /// <summary>
+        /// Makes a fixed dialog of the given size with OK and Cancel at its bottom right; Cancel
+        /// closes it, what OK does is left to the caller.
+        /// </summary>
+        public static void InitializeDialog(Form dialog, string title, Size clientSize, Button buttonOK, Button buttonCancel)
+        {
+            dialog.Text = title;
+            dialog.FormBorderStyle = FormBorderStyle.FixedDialog;
+            dialog.MinimizeBox = dialog.MaximizeBox = false;
+            dialog.StartPosition = FormStartPosition.CenterParent;
+            dialog.ClientSize = clientSize;
+            buttonOK.Text = Properties.Resources.BUTTON_OK;
+            buttonOK.SetBounds(clientSize.Width - 176, clientSize.Height - 34, 75, 24);
+            buttonCancel.Text = Properties.Resources.BUTTON_Cancel;
+            buttonCancel.SetBounds(clientSize.Width - 95, clientSize.Height - 34, 75, 24);
+            buttonCancel.DialogResult = DialogResult.Cancel;
+            dialog.AcceptButton = buttonOK;
+            dialog.CancelButton = buttonCancel;
+            dialog.Controls.AddRange(new Control[] { buttonOK, buttonCancel });
         }
     }
 }

@@ -32,11 +32,6 @@ namespace FormEditorGUI.Dialogs
 
         public DialogHideCondition()
         {
-            Text = Properties.Resources.DIALOG_show_condition_title;
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MinimizeBox = MaximizeBox = false;
-            StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new Size(420, 200);
             AddRow(Properties.Resources.DIALOG_condition_field, comboBoxField, 12);
             AddRow(Properties.Resources.DIALOG_condition_type, comboBoxType, 42);
             AddRow(Properties.Resources.DIALOG_condition_operator, comboBoxOperator, 72);
@@ -50,15 +45,9 @@ namespace FormEditorGUI.Dialogs
             comboBoxValueField.SetBounds(130, 130, 270, 22);
             comboBoxField.DropDownStyle = comboBoxType.DropDownStyle = comboBoxOperator.DropDownStyle = comboBoxValueField.DropDownStyle = ComboBoxStyle.DropDownList;
             comboBoxType.Items.AddRange(Enum.GetNames(typeof(ShowCondition.CondType)));
-            buttonOK.Text = Properties.Resources.BUTTON_OK;
-            buttonOK.SetBounds(244, 166, 75, 24);
+            Controls.AddRange(new Control[] { radioButtonValue, radioButtonField, textBoxValue, numberValue, dateTimePickerValue, comboBoxValueField });
+            DialogHelper.InitializeDialog(this, Properties.Resources.DIALOG_show_condition_title, new Size(420, 200), buttonOK, buttonCancel);
             buttonOK.Click += buttonOK_Click;
-            buttonCancel.Text = Properties.Resources.BUTTON_Cancel;
-            buttonCancel.SetBounds(325, 166, 75, 24);
-            buttonCancel.DialogResult = DialogResult.Cancel;
-            AcceptButton = buttonOK;
-            CancelButton = buttonCancel;
-            Controls.AddRange(new Control[] { radioButtonValue, radioButtonField, textBoxValue, numberValue, dateTimePickerValue, comboBoxValueField, buttonOK, buttonCancel });
             comboBoxType.SelectedIndexChanged += delegate { fillOperators(); showValueEditor(); };
             radioButtonValue.CheckedChanged += delegate { showValueEditor(); };
             comboBoxType.SelectedIndex = 0;

@@ -26,11 +26,6 @@ namespace FormEditorGUI.Dialogs
 
         public DialogToggleCondition()
         {
-            Text = Properties.Resources.DIALOG_toggle_condition_title;
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MinimizeBox = MaximizeBox = false;
-            StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new Size(420, 250);
             AddLabel(Properties.Resources.DIALOG_condition_question, 12);
             AddLabel(Properties.Resources.DIALOG_condition_operator, 42);
             AddLabel(Properties.Resources.DIALOG_condition_value, 72);
@@ -47,15 +42,9 @@ namespace FormEditorGUI.Dialogs
             comboBoxBoolean.SelectedIndex = 0;
             buttonValue.Text = "...";
             buttonValue.Click += buttonValue_Click;
-            buttonOK.Text = Properties.Resources.BUTTON_OK;
-            buttonOK.SetBounds(244, 216, 75, 24);
+            Controls.AddRange(new Control[] { comboBoxQuestion, comboBoxOperator, comboBoxBoolean, numberValue, textBoxValue, buttonValue, checkedListBoxValues });
+            DialogHelper.InitializeDialog(this, Properties.Resources.DIALOG_toggle_condition_title, new Size(420, 250), buttonOK, buttonCancel);
             buttonOK.Click += buttonOK_Click;
-            buttonCancel.Text = Properties.Resources.BUTTON_Cancel;
-            buttonCancel.SetBounds(325, 216, 75, 24);
-            buttonCancel.DialogResult = DialogResult.Cancel;
-            AcceptButton = buttonOK;
-            CancelButton = buttonCancel;
-            Controls.AddRange(new Control[] { comboBoxQuestion, comboBoxOperator, comboBoxBoolean, numberValue, textBoxValue, buttonValue, checkedListBoxValues, buttonOK, buttonCancel });
             comboBoxQuestion.SelectedIndexChanged += delegate { fillOperators(); showValueEditor(); };
             comboBoxOperator.SelectedIndexChanged += delegate { showValueEditor(); };
         }

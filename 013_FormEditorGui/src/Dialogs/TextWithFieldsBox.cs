@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using FormObjectClass;
-using FormObjectConverter;
 
 namespace FormEditorGUI.Dialogs
 {
@@ -70,15 +69,10 @@ namespace FormEditorGUI.Dialogs
         {
             if (ReadOnly)
                 return;
-            Dictionary<string, Field> allFields = new Dictionary<string, Field>();
-            if (myFieldSets != null)
-                foreach (FieldSet set in myFieldSets.Values)
-                    foreach (Field field in set.Fields)
-                        allFields[field.FullName] = field;
-            SelectDialog<Field> dialog = new SelectDialog<Field>(Properties.Resources.DIALOG_insert_field_title, Properties.Resources.DIALOG_insert_field_label, "", allFields);
-            if (dialog.ShowDialog(pButton == null ? null : pButton.FindForm()) == DialogResult.OK && dialog.selectedItem != null)
+            Field field = DialogHelper.SelectField(pButton == null ? null : pButton.FindForm(), myFieldSets, Properties.Resources.DIALOG_insert_field_title, Properties.Resources.DIALOG_insert_field_label);
+            if (field != null)
             {
-                SelectedText = "[" + dialog.selectedItem.FullName + "]";
+                SelectedText = "[" + field.FullName + "]";
             }
             Select();
         }

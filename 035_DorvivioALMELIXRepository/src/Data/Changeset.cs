@@ -142,12 +142,7 @@ namespace Dorvivio.ALMELIX.Repository
             uint count;
             IntPtr data;
             Native.HandleError(NativeMethods.GetChangesetObjects(authenticationHandle.Session, ref changeset, out count, out data));
-            ObjectRefCollection objects = new ObjectRefCollection();
-            foreach (ObjectRef objRef in Native.ReadArray<ObjectRef>(authenticationHandle.Session, count, data))
-            {
-                objects.Add(new ObjectRefClass(objRef));
-            }
-            return objects;
+            return ObjectRefCollection.Read(authenticationHandle, count, data);
         }
 
         public static Changeset AddObjects(AuthenticationHandle authenticationHandle, string changesetId, ObjectRefCollection objects)
@@ -202,10 +197,7 @@ namespace Dorvivio.ALMELIX.Repository
             IntPtr data;
             Native.HandleError(NativeMethods.ChangesetCollection(authenticationHandle.Session, ref project, includeDeleted, restrictToActive, out size, out data));
             ChangesetCollection changesets = new ChangesetCollection();
-            foreach (ChangesetData changeset in Native.ReadArray<ChangesetData>(authenticationHandle.Session, size, data))
-            {
-                changesets.Add(Changeset.From(changeset));
-            }
+            changesets.AddRange(Native.ReadArray<ChangesetData>(authenticationHandle.Session, size, data).ConvertAll(Changeset.From));
             return changesets;
         }
     }
@@ -216,6 +208,15 @@ namespace Dorvivio.ALMELIX.Repository
     [CollectionDataContract(Namespace = RepositoryNamespace.Uri, Name = "ObjectRefs", ItemName = "ObjectRef")]
     public class ObjectRefCollection : List<ObjectRefClass>
     {
+        /// <summary>
+        /// Reads count native object references and frees the block.
+        /// </summary>
+        internal static ObjectRefCollection Read(AuthenticationHandle authenticationHandle, uint count, IntPtr data)
+        {
+            ObjectRefCollection refs = new ObjectRefCollection();
+            refs.AddRange(Native.ReadArray<ObjectRef>(authenticationHandle.Session, count, data).ConvertAll(r => new ObjectRefClass(r)));
+            return refs;
+        }
     }
 
     /// <summary>
@@ -261,16 +262,8 @@ namespace Dorvivio.ALMELIX.Repository
             uint usedCount, usingCount;
             IntPtr used, usings;
             Native.HandleError(NativeMethods.UsageInfo(authenticationHandle.Session, ref objRef, out usedCount, out used, out usingCount, out usings));
-            Uses = new ObjectRefCollection();
-            foreach (ObjectRef usedRef in Native.ReadArray<ObjectRef>(authenticationHandle.Session, usedCount, used))
-            {
-                Uses.Add(new ObjectRefClass(usedRef));
-            }
-            UsedBy = new ObjectRefCollection();
-            foreach (ObjectRef usingRef in Native.ReadArray<ObjectRef>(authenticationHandle.Session, usingCount, usings))
-            {
-                UsedBy.Add(new ObjectRefClass(usingRef));
-            }
+            Uses = ObjectRefCollection.Read(authenticationHandle, usedCount, used);
+            UsedBy = ObjectRefCollection.Read(authenticationHandle, usingCount, usings);
         }
 
         [DataMember]

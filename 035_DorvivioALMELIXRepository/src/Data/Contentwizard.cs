@@ -133,12 +133,12 @@ namespace Dorvivio.ALMELIX.Repository
 
         public static ContentwizardContent ContentwizardOldContentId(AuthenticationHandle authenticationHandle, string revisionId)
         {
-            return Objects.Content<ContentwizardContent>(authenticationHandle, ClassIds.ContentwizardRevision, revisionId);
+            return ContentwizardContentId(authenticationHandle, revisionId);
         }
 
         public static ContentwizardContent SaveContentwizardOldRevision(AuthenticationHandle authenticationHandle, string revisionId, ContentwizardContent content)
         {
-            return Objects.Save<ContentwizardContent>(authenticationHandle, ClassIds.ContentwizardRevision, revisionId, content);
+            return SaveContentwizardRevision(authenticationHandle, revisionId, content);
         }
 
         public static ContentwizardContent SaveContentwizardRevision(AuthenticationHandle authenticationHandle, string revisionId, ContentwizardContent content)

@@ -13,7 +13,7 @@ namespace Dorvivio.ALMELIX.Repository
     [DataContract(Namespace = RepositoryNamespace.Uri)]
     public class DataXml
     {
-        // The kinds of document GetDataXML produces, see stubs/itpmdkapi/itpmdkapi.h.
+        // The kinds of document GetDataXML produces.
         private const uint DatabackboneXml = 1;
         private const uint FieldsetXml = 2;
         private const uint QformXml = 3;

@@ -142,12 +142,12 @@ namespace Dorvivio.ALMELIX.Repository
 
         public static FormContent FormOldContentId(AuthenticationHandle authenticationHandle, string revisionId)
         {
-            return Objects.Content<FormContent>(authenticationHandle, ClassIds.FormRevision, revisionId);
+            return FormContentId(authenticationHandle, revisionId);
         }
 
         public static FormContent SaveContentwizardOldRevision(AuthenticationHandle authenticationHandle, string revisionId, FormContent content)
         {
-            return Objects.Save<FormContent>(authenticationHandle, ClassIds.FormRevision, revisionId, content);
+            return SaveFormRevision(authenticationHandle, revisionId, content);
         }
 
         public static FormContent SaveFormRevision(AuthenticationHandle authenticationHandle, string revisionId, FormContent content)

@@ -319,11 +319,7 @@ namespace Dorvivio.ALMELIX.Repository
         /// </summary>
         public static ResultWithWarning CreateNewDocumenttemplateFromObject(AuthenticationHandle authenticationHandle, ClassIds classId, string id)
         {
-            ObjectRef source = new ObjectRef(classId, id);
-            IntPtr data;
-            Native.HandleError(NativeMethods.CreateNewDocumenttemplateFromObject(authenticationHandle.Session, ref source, out data));
-            ObjectData created = Native.Read<ObjectData>(authenticationHandle.Session, data);
-            return new ResultWithWarning(created.Ref, created.Warning);
+            return Objects.Create(authenticationHandle, classId, id, NativeMethods.CreateNewDocumenttemplateFromObject);
         }
 
         public static TestModelData TestDocumenttemplateId(AuthenticationHandle authenticationHandle, string id, TestParametersV4 parameters, string status)

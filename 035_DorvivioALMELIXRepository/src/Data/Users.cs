@@ -260,10 +260,7 @@ namespace Dorvivio.ALMELIX.Repository
             IntPtr data;
             Native.HandleError(NativeMethods.GetAllRoles(authenticationHandle.Session, out size, out data));
             RoleCollection roles = new RoleCollection();
-            foreach (RoleInterop role in Native.ReadArray<RoleInterop>(authenticationHandle.Session, size, data))
-            {
-                roles.Add(Role.From(role));
-            }
+            roles.AddRange(Native.ReadArray<RoleInterop>(authenticationHandle.Session, size, data).ConvertAll(Role.From));
             return roles;
         }
     }
@@ -423,10 +420,7 @@ namespace Dorvivio.ALMELIX.Repository
             IntPtr data;
             Native.HandleError(NativeMethods.GetMessageCollection(authenticationHandle.Session, includeAlreadyRead, out count, out data));
             UserMessageCollection messages = new UserMessageCollection();
-            foreach (UserMessageData message in Native.ReadArray<UserMessageData>(authenticationHandle.Session, count, data))
-            {
-                messages.Add(UserMessage.From(message));
-            }
+            messages.AddRange(Native.ReadArray<UserMessageData>(authenticationHandle.Session, count, data).ConvertAll(UserMessage.From));
             return messages;
         }
     }
