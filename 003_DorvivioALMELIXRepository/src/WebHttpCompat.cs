@@ -17,7 +17,8 @@ namespace Dorvivio.ALMELIX.Repository {
     /**
      * What the REST interface relies on from the .NET web service host and Mono's WCF lacks:
      * requests without a body or content type (a POST or DELETE without a body) and text/xml
-     * bodies are read, UriTemplate literals and query names match without regard to case, and a
+     * bodies are read, UriTemplate literals and query names match without regard to case, a
+     * request whose method no operation of its URI takes is answered 405, and a
      * WebFaultException is answered with its status code and its detail as the body.
      */
     internal static class WebHttpCompat {
@@ -185,7 +186,12 @@ namespace Dorvivio.ALMELIX.Repository {
             protected override string SelectOperation(ref WcfMessage message, out bool uriMatched) {
                 object property;
                 if (message.Headers.To != null && message.Properties.TryGetValue(HttpRequestMessageProperty.Name, out property)) {
-                    message.Headers.To = Canonical(message.Headers.To, ((HttpRequestMessageProperty)property).Method);
+                    string method = ((HttpRequestMessageProperty)property).Method;
+                    Uri canonical = Canonical(message.Headers.To, method);
+                    if (canonical == null) {
+                        throw new MethodNotAllowedException("The method " + method + " is not allowed on " + message.Headers.To.AbsolutePath);
+                    }
+                    message.Headers.To = canonical;
                 }
                 return base.SelectOperation(ref message, out uriMatched);
             }
@@ -194,6 +200,7 @@ namespace Dorvivio.ALMELIX.Repository {
                 return path.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
             }
 
+            // Null when only templates of other methods match the request.
             private Uri Canonical(Uri request, string method) {
                 string basePath = baseAddress.AbsolutePath.TrimEnd('/');
                 string path = request.AbsolutePath;
@@ -204,7 +211,8 @@ namespace Dorvivio.ALMELIX.Repository {
                 string[] best = null;
                 string bestTemplate = null;
                 int bestLiterals = -1;
-                foreach (KeyValuePair<string, string> template in templates.Where(t => String.Equals(t.Key, method, StringComparison.OrdinalIgnoreCase))) {
+                bool otherMethod = false;
+                foreach (KeyValuePair<string, string> template in templates) {
                     string templatePath = template.Value.Split('?')[0];
                     string[] expected = Segments(templatePath);
                     bool wildcard = expected.Length > 0 && expected[expected.Length - 1].StartsWith("{*", StringComparison.Ordinal);
@@ -223,14 +231,16 @@ namespace Dorvivio.ALMELIX.Repository {
                         rewritten[i] = expected[i];
                         literals++;
                     }
-                    if (matches && literals > bestLiterals) {
+                    if (matches && !String.Equals(template.Key, method, StringComparison.OrdinalIgnoreCase)) {
+                        otherMethod = true;
+                    } else if (matches && literals > bestLiterals) {
                         best = rewritten;
                         bestTemplate = template.Value;
                         bestLiterals = literals;
                     }
                 }
                 if (best == null) {
-                    return request;
+                    return otherMethod ? null : request;
                 }
                 UriBuilder builder = new UriBuilder(request);
                 builder.Path = basePath + "/" + String.Join("/", best);
@@ -259,6 +269,11 @@ namespace Dorvivio.ALMELIX.Repository {
             }
         }
 
+        private sealed class MethodNotAllowedException : Exception {
+            internal MethodNotAllowedException(string message) : base(message) {
+            }
+        }
+
         // Answers a WebFaultException with its status code, the headers set so far and the detail.
         private sealed class FaultHandler : IErrorHandler {
             public bool HandleError(Exception error) {
@@ -273,8 +288,9 @@ namespace Dorvivio.ALMELIX.Repository {
                 Type type = error.GetType();
                 bool webFault = type.IsGenericType && type.GetGenericTypeDefinition().FullName == "System.ServiceModel.Web.WebFaultException`1";
                 object detail = webFault ? type.GetProperty("Detail").GetValue(error, null) : error.Message;
-                HttpStatusCode status = webFault ? (HttpStatusCode)type.GetProperty("StatusCode").GetValue(error, null) : HttpStatusCode.InternalServerError;
-                if (!webFault) {
+                HttpStatusCode status = webFault ? (HttpStatusCode)type.GetProperty("StatusCode").GetValue(error, null)
+                    : error is MethodNotAllowedException ? HttpStatusCode.MethodNotAllowed : HttpStatusCode.InternalServerError;
+                if (!webFault && !(error is MethodNotAllowedException)) {
                     Trace.TraceError("Request failed: " + error);
                 }
                 fault = detail == null ? WcfMessage.CreateMessage(version, null) : WcfMessage.CreateMessage(version, null, detail, new DataContractSerializer(detail.GetType()));

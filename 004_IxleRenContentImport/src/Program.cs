@@ -98,7 +98,7 @@ namespace IxleRen.ContentImport
                     Trace.TraceEvent(
                         TraceEventType.Error,
                         0,
-                        "Usage: <exe> /directory=<dir> (/alias=<alias>|/system=<system> [/replace])");
+                        "Usage: <exe> /directory=<dir> (/alias=<alias> [/replace]|/system=<system>)");
                     return (int)ExitCode.ArgumentError;
                 }
                 #endregion

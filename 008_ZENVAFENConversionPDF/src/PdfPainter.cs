@@ -276,7 +276,7 @@ namespace ZENVAFEN.Conversion.PDF
             _pdfLib.begin_document(fileName, args);
 
             // create output intent matching the standard color profile of PDF/A standard
-            if (_archiveFormat != PDFArchiveFormat.NoConformance)
+            if (_archiveFormat != PDFArchiveFormat.None)
             {
                 // PDF/A requires an output intent; the sRGB profile covers the device RGB colours
                 // used throughout.
@@ -583,9 +583,9 @@ namespace ZENVAFEN.Conversion.PDF
             _pdfLib.setfont(_currentFont, fCurrentAttributes.FontSize * TwipsToPointScale);
 
             // Set text color
-            double r = fCurrentTextBrush.Color.R / 256.0;
-            double g = fCurrentTextBrush.Color.G / 256.0;
-            double b = fCurrentTextBrush.Color.B / 256.0;
+            double r = fCurrentTextBrush.Color.R / 255.0;
+            double g = fCurrentTextBrush.Color.G / 255.0;
+            double b = fCurrentTextBrush.Color.B / 255.0;
             _pdfLib.setcolor("fillstroke", "rgb", r, g, b, 0.0);
 
             double x = xStart * TwipsToPointScale;
@@ -691,7 +691,7 @@ namespace ZENVAFEN.Conversion.PDF
             {
                 // Only PDFlib error number 3366 is tolerated here; any other PDFlib error is
                 // rethrown.
-                switch (ex.Errnum)
+                switch (ex.errnum)
                 {
                     case 3366:
                         break;

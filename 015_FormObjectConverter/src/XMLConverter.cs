@@ -2843,8 +2843,7 @@ namespace FormObjectConverter
                             pElement.QuestionID = readExpressionAsText(idnode);
                         }
 
-                        // Populate invalid elements list
-                        if (invalidElements != null)
+                        // Set label
                         {
                             XmlNode node = getAttributeExpression(pNode, ATTRIBUTE_TYPE_LABEL);
                             if (node != null)
@@ -2864,7 +2863,11 @@ namespace FormObjectConverter
                                     }
                                 }
                             }
+                        }
 
+                        // Populate invalid elements list
+                        if (invalidElements != null)
+                        {
                             invalidElements.Add(pElement, new ErrorData(ErrorData.ErrorCodeType.UnsupportedQFormData, null));
                         }
 

@@ -6,6 +6,7 @@ using IxleRen.Common.Types;
 using IxleRen.Common.Utils;
 using IxleRen.Odin.RuntimeObjects;
 using Newtonsoft.Json;
+using CcmDbAccess = IxleRen.Common.Types.CcmDbAccess;
 
 namespace IxleRen.CCM
 {

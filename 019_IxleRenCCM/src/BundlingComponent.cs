@@ -990,7 +990,7 @@ namespace IxleRen.CCM
                 // error message, so Run can decide which exception to throw.
                 setInErrorException =
                     new ComponentException(CcmBundlingCategory, ErrorTokenDatabaseUpdate, string.Empty, e,
-                                               "Unable to mark process records for bundling as erroneous in the database. Original error was: ",
+                                               "Unable to mark process records for bundling as erroneous in the database. Original error was: {0}",
                                                errorMessage);
                 return false;
             }

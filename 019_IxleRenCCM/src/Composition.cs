@@ -10,7 +10,6 @@ using System.Xml.XPath;
 using Newtonsoft.Json.Linq;
 using IxleRen.Common.Types;
 using IxleRen.Common.Utils;
-using IxleRen.Odin.Rendition;
 
 namespace IxleRen.CCM
 {

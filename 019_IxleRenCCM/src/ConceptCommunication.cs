@@ -9,7 +9,6 @@ namespace IxleRen.CCM
     using System.Xml.Linq;
 
     using IxleRen.Common.Types;
-    using IxleRen.Common.Types.CcmCommon;
 
     /// <summary>
     /// A conceptual communication.

@@ -3,15 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using IxleRen.Common.Types.CcmDbAccess;
 using IxleRen.Common.DataAccess;
-using IxleRen.Common.Types.CcmConfiguration;
 using IxleRen.Common.Types;
-using IxleRen.Common.Xml;
-using IxleRen.Common.Types.CcmMessaging;
-using IxleRen.Common.Types.CcmMessaging.ContentMessages;
-using IxleRen.Common.Types.CcmTransmission;
 using IxleRen.Odin.DataAccess;
-using IxleRen.Odin.Rendition;
-using IxleRen.Odin.Convert;
 using IxleRen.Common.SystemFramework;
 using IxleRen.Common.Utils;
 
@@ -97,7 +90,6 @@ namespace IxleRen.CCM {
                 }
                 try {
                     this.Access.RollbackTransaction();
-                    throw;
                 }
                 catch (Exception y) {
                     throw new AggregateException(new Exception[] {
@@ -105,6 +97,7 @@ namespace IxleRen.CCM {
                         new CcmException(y, "Transaction rollback failed")
                     });
                 }
+                throw;
             }
         }
 

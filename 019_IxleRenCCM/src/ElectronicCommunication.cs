@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using IxleRen.Common.Types;
-using IxleRen.Common.Types.CcmCommon;
 using IxleRen.Common.Types.CcmDbAccess;
 using IxleRen.Common.Utils;
 using IxleRen.Security.Types;

@@ -1,6 +1,5 @@
 namespace IxleRen.CCM
 {
-    using IxleRen.Common.Types.CcmCommon;
     using IxleRen.Common.Types.CcmDbAccess;
 
     /// <summary>

@@ -1,6 +1,5 @@
 namespace IxleRen.CCM
 {
-    using IxleRen.Common.Types.CcmCommon;
 
     /// <summary>
     /// Settings for a cover letter that ConceptCommunication composes and puts first in its slots.

@@ -11,8 +11,6 @@ using IxleRen.Common.SystemFramework;
 using IxleRen.Common.Types;
 using IxleRen.Common.Types.CcmDbAccess;
 using IxleRen.Common.Utils;
-using IxleRen.Common.VirtualDatabase;
-using IxleRen.Odin.Convert;
 using IxleRen.Odin.DataAccess;
 using IxleRen.Odin.RuntimeObjects;
 using IxleRen.Odin.BusinessFacade;
@@ -215,14 +213,13 @@ namespace IxleRen.CCM {
               DateTime now = DateTime.UtcNow;
               DateTime finished = now;
               bool readyForDeletion;
-              // Deleted communications skip the age check. Otherwise FinishAt is used; an
-              // abandoned but unfinished communication that is not in Deleted status reaches
-              // FinishAt.Value while it is null.
+              // Deleted communications skip the age check. Otherwise FinishAt is used, or the
+              // abandon time of an abandoned but unfinished communication.
               if (communication.ItemStatus == ItemStatus.Deleted) {
                 readyForDeletion = true;
               }
               else {
-                finished = communication.FinishAt.Value;
+                finished = (communication.FinishAt ?? communication.AbandonedAt).Value;
                 readyForDeletion = now.Subtract(finished).TotalMinutes >= _cleanUpDelay;
               }
               if (readyForDeletion) {

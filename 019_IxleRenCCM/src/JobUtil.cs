@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using Dorvivio.ALMELIX.Server.Job;
+using Dorvivio.ALMELIX.Server;
 using IxleRen.Common.Types;
 
 namespace IxleRen.CCM

@@ -1,8 +1,5 @@
 using IxleRen.Common.Types;
-using IxleRen.Common.Types.CcmCommon;
 using IxleRen.Common.Types.CcmDbAccess;
-using IxleRen.Common.Types.OdinCommon;
-using IxleRen.Odin.Convert;
 using IxleRen.Odin.RuntimeObjects;
 using System;
 using System.IO;

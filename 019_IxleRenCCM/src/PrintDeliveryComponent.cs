@@ -57,7 +57,7 @@ namespace IxleRen.CCM
 
         private readonly Dictionary<string, string> _formNameCache = new Dictionary<string, string>();
 
-        public PrintDeliveryComponent() : base(startedByProcessManager: false)
+        public PrintDeliveryComponent() : base(legacy: false)
         {
         }
 

@@ -6,6 +6,7 @@ using IxleRen.Common.SystemFramework;
 using IxleRen.Common.Types;
 using IxleRen.Common.Utils;
 using IxleRen.Security.Types;
+using CcmDbAccess = IxleRen.Common.Types.CcmDbAccess;
 
 
 namespace IxleRen.CCM

@@ -103,13 +103,13 @@ namespace IxleRen.CCM
         /// <summary>
         /// Builds a slot without parsing; it has no variants and is never a cover letter.
         /// </summary>
-        public static Slot CreateTestSlot(string name, bool optional)
+        public static Slot CreateTestSlot(string name, bool isOptional)
         {
             return new Slot
             {
                 Name = name,
                 DefaultDocument = Document.CreateTestDocument(),
-                Optional = optional
+                Optional = isOptional
             };
         }
     }

@@ -430,7 +430,7 @@ namespace IxleRen.CCM
                 // The original error message is kept inside the new exception because the original
                 // exception is not rethrown when this one is.
                 setInErrorException = new ComponentException(CcmStackingCategory, ErrorTokenDatabaseUpdate, string.Empty, ex,
-                    "Unable to mark process envelope for stacking as erroneous in the database. Original error was: ", errorMessage); //$NON-NLS-1$
+                    "Unable to mark process envelope for stacking as erroneous in the database. Original error was: {0}", errorMessage); //$NON-NLS-1$
                 return false;
             }
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Dorvivio.ALMELIX.Server.Job;
 using IxleRen.Common.DataAccess;
 using IxleRen.Common.SystemFramework;
 using IxleRen.Common.Types;

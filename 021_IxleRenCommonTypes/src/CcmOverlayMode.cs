@@ -12,5 +12,8 @@ namespace IxleRen.Common.Types {
         
         None = 2,
         Background = BelowPage,
+
+        // The mode that the document itself defines (an unset overlay option).
+        CcmDocDefined = 3,
     }
 }

@@ -12,5 +12,8 @@ namespace IxleRen.Common.Types {
         Accepted = 1,
         
         Published = 2,
+
+        // The working state of an object, as 019 names it.
+        Current = Draft,
     }
 }

@@ -52,6 +52,33 @@ namespace IxleRen.Common.Types
             fDirection = paramDirection;
         }
 
+        /// <summary>
+        /// The parameter types as the Odin parts name them; each stands for one type string.
+        /// </summary>
+        public enum DataType
+        {
+            ptString,
+            ptAnsiString,
+            ptInteger,
+            ptBigInteger,
+            ptDateTime
+        }
+
+        public enum DBParamDirection
+        {
+            In,
+            Out,
+            InOut,
+            ReturnValue
+        }
+
+        public DBParameter(string paramName, DataType paramType, DBParamDirection paramDirection)
+            : this(paramName,
+                   new[] { "string", "ansistring", "integer", "biginteger", "datetime" }[(int)paramType],
+                   new[] { "i", "o", "b", "r" }[(int)paramDirection])
+        {
+        }
+
         [XmlAttribute("name")]
         public string Name
         {

@@ -26,5 +26,7 @@ namespace IxleRen.Common.Types {
         /// </summary>
         DBNone = DBUnknown,
         Void = DBNone,
+        SQLServer = DBMsSql,
+        Oracle = DBOracle,
     }
 }

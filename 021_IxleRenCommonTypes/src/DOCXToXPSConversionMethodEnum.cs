@@ -9,5 +9,10 @@ namespace IxleRen.Common.Types {
         Rendition = 0,
         
         MSWord = 1,
+
+        // The names 019 gives them: DOCX printed as it is (rendition), or turned into XPS by Word.
+        docxOnly = Rendition,
+
+        CreateXPSInMSWord = MSWord,
     }
 }

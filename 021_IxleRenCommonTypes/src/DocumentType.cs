@@ -23,5 +23,25 @@ namespace IxleRen.Common.Types {
         Verbatim = 7,
         
         Test = 5000,
+        
+        // The names 019 gives the document type of an Odin job.
+        Word = StaticWord,
+        
+        Doc = StaticWord,
+        
+        Docx = DynamicWord,
+        
+        Pdf = StaticPdf,
+        
+        Tif = StaticTiff,
+        
+        Xps = StaticXps,
+        
+        OpenXml = StaticXps,
+        
+        // The names 026 gives them: no type set, and a DOCX rendered by XDoc.
+        Undefined = Unknown,
+        
+        XDocDocument = DynamicWord,
     }
 }

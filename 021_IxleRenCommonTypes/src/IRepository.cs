@@ -20,7 +20,9 @@ namespace IxleRen.Common.Types
     Started = 1,
     FinishedSuccessfully = 10,
     AbortedByUser = 30,
-    FinishedWithError = 100
+    FinishedWithError = 100,
+    Completed = FinishedSuccessfully,
+    Error = FinishedWithError
   }
 
   /// <summary>
@@ -81,7 +83,8 @@ namespace IxleRen.Common.Types
   {
     None = 0,
     AllOnlineAndEMail = 1,
-    VisibleOnlineAndEMail = 2
+    VisibleOnlineAndEMail = 2,
+    IncludeContinuesPrinters = 3
   }
 
   /// <summary>
@@ -468,11 +471,25 @@ namespace IxleRen.Common.Types
     /// Reference to a Runtime database
     /// </summary>
     RuntimeDatabase = 78,
+
+    /// <summary>
+    /// Reference to an individually related item, such as a system related to another system
+    /// </summary>
+    Individual = 79,
     Unknown = None,
     Default = None,
     Layout = FolderItem,
     Enterprise = SystemRootFolder,
-    MrReferenceTransferJobDoc = CopyJobMember
+    MrReferenceTransferJobDoc = CopyJobMember,
+    NotDeleted = None,
+    // Plain references by name or object id, as the Odin components build them.
+    Physical = None,
+    CalvetroItem = None,
+    WeakLabelAndType = None,
+    // The names 019 gives plain references: resolved in the system the process runs in.
+    Null = None,
+    Published = None,
+    BaselineExactOrPrevious = None
   }
 
 
@@ -509,6 +526,20 @@ namespace IxleRen.Common.Types
     V5_0_0 = 0,
     V5_1_0 = 1,
     V5_1_1 = 2,
+    // The Odin runtime database versions (ODIN_DATABASE_VERSION).
+    V1_0_0 = 3,
+    V1_1_0 = 4,
+    V1_2_0 = 5,
+    // The names 025's views give the versions: the 5.x ranges, the current Odin runtime database
+    // (ODIN) and older product lines that this database is not.
+    Version_5_0_3_0_to_5_1_0_0 = V5_0_0,
+    Version_5_1_0_1_to_5_1_0_6 = V5_1_0,
+    ODIN = V1_2_0,
+    ODIN_LP = V1_1_0,
+    CalvetroMediaOffice = 6,
+    CalvetroMailLetter = 7,
+    OdysseyIP3EMEAToIP4_2 = 8,
+    UnknownorLowerThanIP3EMEA = 9
   }
   
   /// <summary>
@@ -678,6 +709,14 @@ namespace IxleRen.Common.Types
   {
     ApplicationRequest = 0,
     CorrespondenceRequest = 1,
-    ImportRequest = 2 
+    ImportRequest = 2,
+    // The names 019 gives the request types, and the kinds of correspondence it reads that no
+    // request file brings: instructions and the debug input files of the communication step.
+    Application = ApplicationRequest,
+    Correspondence = CorrespondenceRequest,
+    Import = ImportRequest,
+    Instruction = 3,
+    DebugFromFile = 4,
+    NormalFile = 5
   }
 }

@@ -14,5 +14,6 @@ namespace IxleRen.Common.Types
         LimitedAdministration = 32,
         CalvetroWebService = 64,
         CalvetroWebServiceNonSaving = 128,
+        Views = 256
     }
 }

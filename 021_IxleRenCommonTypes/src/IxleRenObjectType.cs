@@ -504,5 +504,18 @@ namespace IxleRen.Common.Types
         ObjectwordtemplateObject = WordTemplate,
         [CalvetroTypeInfo(IsDependant = false, HasObjectRights = true, CreateByUser = true)]
         BomChannelPersistent = BomChannel,
+        ObjectRepositoryDatabaseAlias = DbAlias,
+        // The names 026 uses: a script, an annex, and the OMR definition that is read as a lookup table.
+        ObtScript = Script,
+        typeOdinAnnex = Annex,
+        OmrDefinition = LookupTable,
+        // The names 023 gives the form lookup table and the form.
+        OdinToCspLookupTable = LookupTable,
+        OdinForm = Form,
+        // The names 019 gives the printer and the postage definition of its bundling.
+        OdinServerPrinter = Printer,
+        OdinPostageDefinition = PostageDefinition,
+        // The name 025 gives a view definition (select, columns, conditions).
+        OdinView = DataProviderDefinition
     }
 }

@@ -8,5 +8,12 @@ namespace IxleRen.Common.Types
         NoCoverLetter,
         NonDisposableCoverLetter,
         DisposableCoverLetter,
+
+        // The names 019 gives the cover letter flag of a job: the first printed document, and
+        // the disposable (discardable) one that a composed cover letter replaces.
+        None = NoCoverLetter,
+        First = NonDisposableCoverLetter,
+        Last = DisposableCoverLetter,
+        discardable = DisposableCoverLetter,
     }
 }

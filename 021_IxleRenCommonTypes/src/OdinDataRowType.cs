@@ -15,6 +15,14 @@ namespace IxleRen.Common.Types
 
         Job,
 
-        VirtualJob
+        VirtualJob,
+
+        // The names the Odin parts give these row types.
+        Undefined = Unknown,
+        OPROC = Process,
+        odsnStack = Stack,
+        odsnEnvelope = Envelope,
+        OdinEnvelope = Envelope,
+        odsnJob = Job
     }
 }

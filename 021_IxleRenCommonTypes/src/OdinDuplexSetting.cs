@@ -18,6 +18,12 @@ namespace IxleRen.Common.Types
         /// <summary>
         ///     Zweiseitig, Duplex Kurzer Rand.
         /// </summary>
-        Vertical
+        Vertical,
+
+        // The names the Odin and CCM parts give the simplex setting.
+        Default = Simplex,
+        D_Simplex = Simplex,
+        NoDuplex = Simplex,
+        ccSimplex = Simplex
     }
 }

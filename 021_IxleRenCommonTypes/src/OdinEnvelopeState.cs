@@ -22,6 +22,9 @@ namespace IxleRen.Common.Types
         PrintingFailed = 13, // Zeitpunkt, kurz nachdem der Ausgabeweg gemeldet hat,
         // dass der Druck gescheitert ist.
 
-        Abandoned = 14
+        Abandoned = 14,
+
+        // The status 019's bundling gives a new envelope, which stacking selects (status 0).
+        Printed = Created
     }
 }

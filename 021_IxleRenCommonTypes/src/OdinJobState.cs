@@ -36,5 +36,26 @@ namespace IxleRen.Common.Types
         /// Disposed.
         /// </summary>
         Disposed = 5, // j.ePrintState
+
+        // The names the Odin data access gives these states; the bundling select takes
+        // processes and jobs whose rendition is ready (019 sets PrintReady).
+        Processing = RenditionCreated,
+        Aborted = Disposed,
+        OdinJobWaiting = RenditionCreated,
+        OdinJobWaitingToFinish = 6,
+
+        // The names 019 gives them: a job with its rendition is ready to print (the bundling
+        // select takes ODJ_STATE = Processing); a replaced disposable cover letter is not printed.
+        PrintReady = RenditionCreated,
+        OK = RenditionCreated,
+        Error = RenditionFailed,
+        StopAtTransmission = Disposed,
+        // The names 025's views give these states (XPS can be shown from RenditionCreated, and from Printed on).
+        Imported = Created,
+        New = Created,
+        ReadyToDefrag = RenditionCreated,
+        Completed = RenditionCreated,
+        DefragmentationFinished = Printed,
+        Abort = Printed
     }
 }

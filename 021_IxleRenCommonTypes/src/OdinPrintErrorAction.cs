@@ -13,6 +13,9 @@ namespace IxleRen.Common.Types
         /// <summary>
         ///     Only the output of the stack to the target printer for the current run is stopped.
         /// </summary>
-        StopStackPrintForPrinter
+        StopStackPrintForPrinter,
+
+        // 026's name: the whole stack print stops, every printer of the stack is disabled.
+        Ignore = StopStackPrint
     }
 }

@@ -28,6 +28,9 @@ namespace IxleRen.Common.Types
         /// <summary>
         ///     The stack has an error.
         /// </summary>
-        Error
+        Error,
+
+        // The manager is disabled and takes no more jobs.
+        Closed
     }
 }

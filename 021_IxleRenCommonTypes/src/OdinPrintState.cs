@@ -18,6 +18,12 @@ namespace IxleRen.Common.Types
         /// <summary>
         /// Separate error kinds after printing.
         /// </summary>
-        DeleteError
+        DeleteError,
+
+        // The names 026 gives these states.
+        None = NotPrinted,
+        INPROGRESS = InWork,
+        OK = Ok,
+        ERROR = Error
     }
 }

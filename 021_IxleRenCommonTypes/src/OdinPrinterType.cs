@@ -11,6 +11,14 @@ namespace IxleRen.Common.Types
 
         Outsourcing,
 
-        Email
+        Email,
+
+        Mobile,
+        Undefined = Unknown,
+
+        // The names 026 gives these printers.
+        Print = Online,
+        EMail = Email,
+        OdinStream = Outsourcing
     }
 }

@@ -23,6 +23,16 @@ namespace IxleRen.Common.Types
         /// <summary>
         /// Marked for deletion.
         /// </summary>
-        Delete = 3 // pHolding.fState
+        Delete = 3, // pHolding.fState
+
+        // A process whose jobs are in a stack.
+        PutInStack = 4,
+
+        // The names 019 gives them: the rendition is ready (the XPS conversion sets it), and the
+        // process is in an envelope (written into ODP_STATUS, so bundling takes it no more).
+        PrintReady = RenditionCreated,
+        Archived = 5,
+        Import = Imported,
+        Hold = Locked
     }
 }

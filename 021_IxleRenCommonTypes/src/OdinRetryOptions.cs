@@ -18,6 +18,13 @@ namespace IxleRen.Common.Types
         /// <summary>
         ///     Der Job kann von der aktuellen Stelle fortgesetzt werden.
         /// </summary>
-        RetryAbleContinue
+        RetryAbleContinue,
+
+        DoNotRetry = NotRetryAble,
+        None = NotRetryAble,
+        RetainColor = RetryAbleContinue,
+        Replace = RetryAbleRestart,
+        No = NotRetryAble
+
     }
 }

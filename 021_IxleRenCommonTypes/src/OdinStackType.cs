@@ -30,6 +30,13 @@ namespace IxleRen.Common.Types
         /// <summary>
         /// Successful end.
         /// </summary>
-        Finished = 99
+        Finished = 99,
+
+        // The names the Odin data access gives these stack types.
+        StreamArchive = Streaming,
+        ConversionOfAfp = Convert,
+        Distribution = Distribute,
+        Local = Finished,
+        Unknown = -1
     }
 }

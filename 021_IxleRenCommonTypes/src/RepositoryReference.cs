@@ -332,6 +332,23 @@ namespace IxleRen.Common.Types
         {
         }
 
+        /// <summary>
+        /// A reference of no particular type to the item itemOId of the system systemOId.
+        /// </summary>
+        public RepositoryReference(string itemOId, string systemOId)
+            : this(itemOId, systemOId, RepositoryReferenceType.None)
+        {
+        }
+
+        /// <summary>
+        /// A reference of no particular kind and without a system; the runtime puts in the system
+        /// of the process when it resolves the reference.
+        /// </summary>
+        public RepositoryReference(string itemLabel, long itemDbId, string itemOId, IxleRenObjectType itemTypeDbId)
+            : this(itemLabel, itemDbId, itemOId, itemTypeDbId, RepositoryReferenceType.None, null)
+        {
+        }
+
 
         #endregion
 

@@ -27,7 +27,11 @@ namespace IxleRen.Common.Utils
             Greater,
             GreaterEqual,
             Less,
-            LessEqual
+            LessEqual,
+            // The names the Odin and CCM parts give the equal operator.
+            Eq = Equal,
+            EQUAL = Equal,
+            opEqual = Equal
         };
         /// <summary>
         /// ctro

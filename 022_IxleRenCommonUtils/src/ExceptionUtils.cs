@@ -62,7 +62,7 @@ namespace IxleRen.Common.Utils
         /// <summary>
         /// Convert the Exception to a string with inner exceptions.
         /// </summary>
-        public static string AggregateMessages(Exception e)
+        public static string AggregateMessages(this Exception e)
         {
             StringBuilder errMsg = new StringBuilder();
             AggregateMessages(errMsg, e);
@@ -96,7 +96,7 @@ namespace IxleRen.Common.Utils
         /// Creates a string with all messages separated with a "line feed".  
         /// This method is usefull displaying error messages to the user.
         /// </summary>
-        public static string CreateErrorMessage(Exception? e)
+        public static string CreateErrorMessage(this Exception? e)
         {
             // Same text as AggregateMessages, but a null exception gives an empty string instead
             // of failing.

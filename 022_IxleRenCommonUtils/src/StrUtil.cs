@@ -35,7 +35,7 @@ namespace IxleRen.Common.Utils
             return returnStr;
         }
 
-        public static bool StrToBoolean(string stringBool, bool def)
+        public static bool StrToBoolean(this string stringBool, bool def)
         {
             if (String.IsNullOrEmpty(stringBool))
                 return def;

@@ -39,6 +39,60 @@ namespace IxleRen.Common.Utils
             }
         }
 
+        /// <summary>
+        /// The lines separated by commas; setting it splits the text at commas outside double
+        /// quotes and drops the quotes, so "a=1,b=\"x,y\"" gives a=1 and b=x,y.
+        /// </summary>
+        public string CommaText
+        {
+            get { return string.Join(",", fItems); }
+            set
+            {
+                fItems.Clear();
+                if (string.IsNullOrEmpty(value))
+                    return;
+                System.Text.StringBuilder item = new System.Text.StringBuilder();
+                bool quoted = false;
+                foreach (char c in value)
+                {
+                    if (c == '"')
+                        quoted = !quoted;
+                    else if (c == ',' && !quoted)
+                    {
+                        fItems.Add(item.ToString().Trim());
+                        item.Clear();
+                    }
+                    else
+                        item.Append(c);
+                }
+                fItems.Add(item.ToString().Trim());
+            }
+        }
+
+        /// <summary>
+        /// The name of a "name=value" line; the whole line when it has no '='.
+        /// </summary>
+        public string Names(int index)
+        {
+            string line = fItems[index];
+            int separator = line.IndexOf('=');
+            return separator < 0 ? line : line.Substring(0, separator);
+        }
+
+        /// <summary>
+        /// The value of the first "name=value" line of that name (ignoring case); empty when there is
+        /// none.
+        /// </summary>
+        public string Values(string name)
+        {
+            for (int i = 0; i < fItems.Count; i++)
+            {
+                if (string.Equals(Names(i), name, StringComparison.OrdinalIgnoreCase) && fItems[i].IndexOf('=') >= 0)
+                    return fItems[i].Substring(fItems[i].IndexOf('=') + 1);
+            }
+            return string.Empty;
+        }
+
         public void Add(string value)
         {
             fItems.Add(value);

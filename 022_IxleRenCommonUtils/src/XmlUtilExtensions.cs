@@ -136,7 +136,7 @@ namespace IxleRen.Common.Utils
         /// Returns value of attribute with given name if present; if not, uses given default value; throws exception
         /// if attributeName is null.
         /// </summary>
-        public static string OptionalAttributeValue(this XElement element, XName attributeName, string defaultValue)
+        public static string OptionalAttributeValue(this XElement element, XName attributeName, string defaultValue = null)
         {
             if (attributeName == null) throw new ArgumentNullException("attributeName");
 

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using IxleRen.Common.Types;
-using IxleRen.Common.VirtualDatabase;
 using IxleRen.Odin.SystemFramework;
 using IxleRen.Odin.Types;
+using OdinJobRetryOption = IxleRen.Common.Types.OdinRetryOptions;
 
 
 namespace IxleRen.Odin.BusinessFacade

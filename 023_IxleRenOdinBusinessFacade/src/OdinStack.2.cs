@@ -4,13 +4,10 @@ using IxleRen.Common.DataAccess;
 using IxleRen.Common.SystemFramework;
 using IxleRen.Common.Types;
 using IxleRen.Common.Utils;
-using IxleRen.Common.VirtualDatabase;
 using IxleRen.Odin.DataAccess;
-using IxleRen.Odin.Interfaces;
 using IxleRen.Odin.SystemFramework;
 using IxleRen.Odin.Types;
 using IxleRen.Runtime.Types;
-using Order = IxleRen.Odin.Types.Order;
 
 namespace IxleRen.Odin.BusinessFacade
 {

@@ -14,6 +14,9 @@ using IxleRen.Common.DataAccess;
 using IxleRen.Common.Types;
 using IxleRen.Common.Types.CcmDbAccess;
 using IxleRen.Common.Utils;
+using StackType = IxleRen.Common.Types.OdinStackType;
+using DocumentState = IxleRen.Common.Types.OdinJobState;
+using ProcessStatus = IxleRen.Common.Types.ItemStatus;
 using IxleRen.Odin.SystemFramework;
 using IxleRen.Odin.Types;
 using Newtonsoft.Json;
@@ -23,7 +26,7 @@ namespace IxleRen.Odin.DataAccess
     /// <summary>
     /// database access for the standard runtime database
     /// </summary>
-    public abstract class DBAccess : DbAbs
+    public abstract class DBAccess : DbAbs, IOdinDataAccess
     {
         private static readonly int[] Retries = new[] { 50, 150, 400 };
 
@@ -3262,12 +3265,13 @@ namespace IxleRen.Odin.DataAccess
                 try
                 {
                     this.RollbackTransaction();
-                    throw;
                 }
                 catch (Exception rollbackException)
                 {
                     throw new AggregateException(exception, new Exception("Transaction rollback failed", rollbackException));
                 }
+
+                throw;
             }
         }
 
@@ -3307,12 +3311,13 @@ namespace IxleRen.Odin.DataAccess
                 try
                 {
                     this.RollbackTransaction();
-                    throw;
                 }
                 catch (Exception rollbackException)
                 {
                     throw new AggregateException(exception, new Exception("Transaction rollback failed", rollbackException));
                 }
+
+                throw;
             }
         }
 
@@ -3351,12 +3356,13 @@ namespace IxleRen.Odin.DataAccess
                 try
                 {
                     this.RollbackTransaction();
-                    throw;
                 }
                 catch (Exception rollbackException)
                 {
                     throw new AggregateException(exception, new Exception("Transaction rollback failed", rollbackException));
                 }
+
+                throw;
             }
         }
 

@@ -8,6 +8,7 @@ using System.Text;
 using IxleRen.Common.Types;
 using IxleRen.Common.Types.CcmDbAccess;
 using IxleRen.Common.Utils;
+using StackType = IxleRen.Common.Types.OdinStackType;
 using System.Diagnostics;
 using System.Globalization;
 

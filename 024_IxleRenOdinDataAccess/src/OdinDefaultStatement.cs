@@ -9,7 +9,14 @@ namespace IxleRen.Odin.DataAccess
 		DeleteProcessWithoutJobs = 1,
 		SelectProcessForDelete = 2,
 		SelectJobsForDelete = 3,
-        SetBackStackState = 4
+        SetBackStackState = 4,
+
+		// The names the database tasks of 026 give these statements.
+		DbTaskDeleteStackSelectTopOdsIdSql = DeleteStack,
+		DbTaskDeleteProcessSql = DeleteProcessWithoutJobs,
+		DbTaskDeleteProcessSelectIDSql = SelectProcessForDelete,
+		DbTaskDeleteProcessGetJobFilesSQL = SelectJobsForDelete,
+		DbTaskSetBackStackSQL = SetBackStackState
 
 	}
 }

@@ -16,7 +16,6 @@ using IxleRen.Common.Types;
 using IxleRen.Common.Utils;
 using IxleRen.DataProvider.Types;
 using IxleRen.Odin.DataAccess;
-using IxleRen.Odin.OdinViews.Controls;
 using IxleRen.Odin.OdinViews.Dialogs;
 using IxleRen.Odin.OdinViews.GridDataObjects;
 using IxleRen.Odin.Types;

@@ -2,14 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using IxleRen.Common.Forms;
-using IxleRen.Odin.OdinViews.EnvelopeView;
-using IxleRen.Common.Types.Views.Constants;
-using IxleRen.Odin.Interfaces.Controllers;
-using IxleRen.Odin.Types.Constants;
 using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
 using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
 using DialogResult = System.Windows.Forms.DialogResult;
-using CommonExceptionPolicy = IxleRen.Odin.OdinViews.Exceptions.CommonExceptionPolicy;
 
 namespace IxleRen.Odin.OdinViews {
    public class EnvelopeController : AbstractController {

@@ -14,7 +14,6 @@ using IxleRen.Common.Types;
 using IxleRen.Common.Foundation;
 using IxleRen.Common.Utils;
 using IxleRen.Common.Components;
-using IxleRen.Odin.Interfaces;
 
 using IxleRen.Odin.Types;
 using IxleRen.Odin.DataAccess;

@@ -1,8 +1,6 @@
 using IxleRen.Common.Types;
 using System.Windows.Forms;
-using IxleRen.Odin.Types.Views;
 using IxleRen.Odin.Types;
-using IxleRen.Odin.Interfaces;
 
 namespace IxleRen.Odin.OdinViews
 {

@@ -1,6 +1,5 @@
 using IxleRen.Common.Types;
 using System.Windows.Forms;
-using IxleRen.Odin.Types.Views;
 using IxleRen.Common.Utils;
 using IxleRen.Studio.Common;
 using Divelements.SandRibbon;
@@ -8,7 +7,6 @@ using IxleRen.Repository.Types;
 using IxleRen.Odin.DataAccess;
 using IxleRen.Odin.Types;
 using IxleRen.Odin.Utils;
-using IxleRen.Odin.Interfaces;
 
 namespace IxleRen.Odin.OdinViews
 {

@@ -948,19 +948,19 @@ namespace IxleRen.Odin.OdinViews
             itemList.Add(oOpenRequestViewItem);
             itemList.Add(oOpenCorrespondenceViewItem);
             itemList.Add(oOpenCommunicationViewItem);
-            if (HasViewPermission(CalvetroPermission.JobView))
+            if (HasViewPermission(CalvetroPermission.MwsViewOpenJob))
             {
                 itemList.Add(oOpenJobViewItem);
             }
-            if (HasViewPermission(CalvetroPermission.ProcessView))
+            if (HasViewPermission(CalvetroPermission.MwsViewProcess))
             {
                 itemList.Add(oOpenProcessViewItem);
             }
-            if (HasViewPermission(CalvetroPermission.EnvelopeView))
+            if (HasViewPermission(CalvetroPermission.MwsViewOpenEnvelope))
             {
                 itemList.Add(oOpenEnvelopeViewItem);
             }
-            if (HasViewPermission(CalvetroPermission.StackView))
+            if (HasViewPermission(CalvetroPermission.MwsViewStack))
             {
                 itemList.Add(oOpenStackViewItem);
             }
@@ -1021,7 +1021,7 @@ namespace IxleRen.Odin.OdinViews
             // The check depends on the enum order: only values from ProcessView through JobView
             // count as view permissions, so EnvelopeView and StackView must stay inside that
             // range, and any other value is refused.
-            if (permission < CalvetroPermission.ProcessView || permission > CalvetroPermission.JobView)
+            if (permission < CalvetroPermission.MwsViewProcess || permission > CalvetroPermission.MwsViewOpenJob)
             {
                 return false;
             }

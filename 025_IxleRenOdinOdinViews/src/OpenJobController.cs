@@ -26,7 +26,7 @@ namespace IxleRen.Odin.OdinViews
         /// </summary>
         public void CreateStackFromOpenJobs(OdinStackState state, System.Data.DataRow[] rows)
         {
-            using (new CommonCursor.WaitCursor())
+            using (CommonCursor.WaitCursor)
             {
                 try
                 {

@@ -91,7 +91,7 @@ namespace IxleRen.Odin.OdinViews
         {
             if (this.SelectedCondition != null)
             {
-                using (new CommonCursor.WaitCursor())
+                using (CommonCursor.WaitCursor)
                 {
                     // The request info is loaded lazily and cached. A failed load is only traced,
                     // and the base info is returned instead.
@@ -177,7 +177,7 @@ namespace IxleRen.Odin.OdinViews
             {
                 if (this.SelectedCondition != null)
                 {
-                    using (new CommonCursor.WaitCursor())
+                    using (CommonCursor.WaitCursor)
                     {
                         if (this.fJobDataRequestInfo == null)
                         {
@@ -257,7 +257,7 @@ namespace IxleRen.Odin.OdinViews
 
         private void contextMenuJobs_Opening(object sender, CancelEventArgs e)
         {
-            bool enableCreateStackPermission = CalvetroSecurityStatics.UserInfo.HasPermission(CalvetroPermission.OpenJobMenuStackCreate);
+            bool enableCreateStackPermission = CalvetroSecurityStatics.UserInfo.HasPermission(CalvetroPermission.OdinOpenJobCreateStack);
             this.cmiCreateStack.Enabled = enableCreateStackPermission && (this.fJobGrid.SelectedElementCount > 0);
 
             if (this.fJobGrid.SelectedElementCount == 1)
@@ -281,7 +281,7 @@ namespace IxleRen.Odin.OdinViews
         {
             if (this.fJobGrid.SelectedElementCount == 1)
             {
-                using (new CommonCursor.WaitCursor())
+                using (CommonCursor.WaitCursor)
                 {
                     var jobRow = (JobGridDataRow)fJobGrid.SelectedElements[0];
 

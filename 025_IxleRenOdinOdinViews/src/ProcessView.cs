@@ -156,7 +156,7 @@ namespace IxleRen.Odin.OdinViews
             var condition = this.SelectedCondition;
             if (condition != null)
             {
-                using (new CommonCursor.WaitCursor())
+                using (CommonCursor.WaitCursor)
                 {
                     // The request info is built lazily and cached until the condition changes.
                     if (fProcessDataRequestInfo == null)
@@ -248,7 +248,7 @@ namespace IxleRen.Odin.OdinViews
                 var condition = this.SelectedCondition;
                 if (condition != null)
                 {
-                    using (new CommonCursor.WaitCursor())
+                    using (CommonCursor.WaitCursor)
                     {
                         if (fProcessDataRequestInfo == null)
                         {
@@ -283,7 +283,7 @@ namespace IxleRen.Odin.OdinViews
         {
             try
             {
-                using (new CommonCursor.WaitCursor())
+                using (CommonCursor.WaitCursor)
                 {
                     // The job request is built again only when there is none yet or another
                     // process is asked for; ids are compared ignoring case, so "P1" and "p1" reuse
@@ -355,11 +355,11 @@ namespace IxleRen.Odin.OdinViews
 
         private void contextMenuProcess_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            bool hasPermissionUnlock = CalvetroSecurityStatics.UserInfo.HasPermission(CalvetroPermission.OdinUnlockItem);
-            bool hasPermissionResume = CalvetroSecurityStatics.UserInfo.HasPermission(CalvetroPermission.OdinResume);
-            bool hasPermissionDelete = CalvetroSecurityStatics.UserInfo.HasPermission(CalvetroPermission.OdinDeleteItem);
-            bool hasPermissionSuspend = CalvetroSecurityStatics.UserInfo.HasPermission(CalvetroPermission.OdinSuspend);
-            bool hasPermissionCreateStack = CalvetroSecurityStatics.UserInfo.HasPermission(CalvetroPermission.OdinCreateStack);
+            bool hasPermissionUnlock = CalvetroSecurityStatics.UserInfo.HasPermission(CalvetroPermission.OdinProcessUnlock);
+            bool hasPermissionResume = CalvetroSecurityStatics.UserInfo.HasPermission(CalvetroPermission.OdinProcessSetBack);
+            bool hasPermissionDelete = CalvetroSecurityStatics.UserInfo.HasPermission(CalvetroPermission.OdinProcessDelete);
+            bool hasPermissionSuspend = CalvetroSecurityStatics.UserInfo.HasPermission(CalvetroPermission.OdinProcessSuspend);
+            bool hasPermissionCreateStack = CalvetroSecurityStatics.UserInfo.HasPermission(CalvetroPermission.OdinProcessCreateStack);
 
             var selectedCount = fProcessGrid.SelectedElementCount;
             bool multiSelection = selectedCount > 1;
@@ -439,8 +439,8 @@ namespace IxleRen.Odin.OdinViews
 
         private void contextMenuJobs_Opening(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            bool hasPermissionCreateStack = CalvetroSecurityStatics.UserInfo.HasPermission(CalvetroPermission.OdinCreateStack);
-            bool hasPermissionChangePrinter = CalvetroSecurityStatics.UserInfo.HasPermission(CalvetroPermission.OdinChangePrinterType);
+            bool hasPermissionCreateStack = CalvetroSecurityStatics.UserInfo.HasPermission(CalvetroPermission.OdinProcessCreateStack);
+            bool hasPermissionChangePrinter = CalvetroSecurityStatics.UserInfo.HasPermission(CalvetroPermission.OdinJobSetPrinter);
 
             cmiCreateStack.Enabled = hasPermissionCreateStack && fJobGrid.SelectedElementCount > 0;
 
@@ -479,7 +479,7 @@ namespace IxleRen.Odin.OdinViews
         {
             if (fJobGrid.SelectedElementCount > 0)
             {
-                using (new CommonCursor.WaitCursor())
+                using (CommonCursor.WaitCursor)
                 {
                     var job = (JobGridDataRow)fJobGrid.SelectedElements[0];
                     // Same condition as the menu check in contextMenuJobs_Opening, repeated

@@ -553,6 +553,60 @@ namespace IxleRen.Odin.OdinViews {
             }
         }
         
+        internal static string StackView {
+            get {
+                return Keys.GetString(Keys.StackView);
+            }
+        }
+        
+        internal static string ProcessView {
+            get {
+                return Keys.GetString(Keys.ProcessView);
+            }
+        }
+        
+        internal static string JobViewPrefix {
+            get {
+                return Keys.GetString(Keys.JobViewPrefix);
+            }
+        }
+        
+        internal static string EnvelopeViewPrefix {
+            get {
+                return Keys.GetString(Keys.EnvelopeViewPrefix);
+            }
+        }
+        
+        internal static string CorrespondenceViewPrefix {
+            get {
+                return Keys.GetString(Keys.CorrespondenceViewPrefix);
+            }
+        }
+        
+        internal static string CommunicationViewPrefix {
+            get {
+                return Keys.GetString(Keys.CommunicationViewPrefix);
+            }
+        }
+        
+        internal static string RequestViewPrefix {
+            get {
+                return Keys.GetString(Keys.RequestViewPrefix);
+            }
+        }
+        
+        internal static string RequestSummaryViewPrefix {
+            get {
+                return Keys.GetString(Keys.RequestSummaryViewPrefix);
+            }
+        }
+        
+        internal static string OdinViewDbAliasNotConfigured {
+            get {
+                return Keys.GetString(Keys.OdinViewDbAliasNotConfigured);
+            }
+        }
+        
         internal static string MenuTitleProcessView {
             get {
                 return Keys.GetString(Keys.MenuTitleProcessView);
@@ -1559,6 +1613,15 @@ namespace IxleRen.Odin.OdinViews {
             internal const string MenuTitleCorrespondenceView = "MenuTitleCorrespondenceView";
             internal const string MenuTitleEnvelopeView = "MenuTitleEnvelopeView";
             internal const string MenuTitleOpenJobView = "MenuTitleOpenJobView";
+            internal const string StackView = "StackView";
+            internal const string ProcessView = "ProcessView";
+            internal const string JobViewPrefix = "JobViewPrefix";
+            internal const string EnvelopeViewPrefix = "EnvelopeViewPrefix";
+            internal const string CorrespondenceViewPrefix = "CorrespondenceViewPrefix";
+            internal const string CommunicationViewPrefix = "CommunicationViewPrefix";
+            internal const string RequestViewPrefix = "RequestViewPrefix";
+            internal const string RequestSummaryViewPrefix = "RequestSummaryViewPrefix";
+            internal const string OdinViewDbAliasNotConfigured = "OdinViewDbAliasNotConfigured";
             internal const string MenuTitleProcessView = "MenuTitleProcessView";
             internal const string MenuTitleRequestSummaryView = "MenuTitleRequestSummaryView";
             internal const string MenuTitleRequestView = "MenuTitleRequestView";

@@ -410,14 +410,14 @@ namespace IxleRen.Odin.OdinViews {
 		/// </summary>
 		private void UpdateActions() {
 			CalvetroUserInfo userInfo = CalvetroSecurityStatics.UserInfo;
-			bool securityStackEdit = userInfo.HasPermission(CalvetroPermission.OdinStackManagerEdit);
-			bool securityStackFree = userInfo.HasPermission(CalvetroPermission.OdinStackManagerFree);
-			bool securityStackDelete = userInfo.HasPermission(CalvetroPermission.OdinStackManagerDelete);
-			bool securityStackSetBack = userInfo.HasPermission(CalvetroPermission.OdinStackManagerSetBack);
-			bool securityStackSuspend = userInfo.HasPermission(CalvetroPermission.OdinStackManagerSuspend);
-			bool securityStackUnlock = userInfo.HasPermission(CalvetroPermission.OdinStackManagerUnlock);
-			bool securityStackSetBackToStreaming = userInfo.HasPermission(CalvetroPermission.OdinStackManagerSetBackToStreaming);
-            bool securityStackSetBackTo = userInfo.HasPermission(CalvetroPermission.OdinStackManagerSetBackTo);
+			bool securityStackEdit = userInfo.HasPermission(CalvetroPermission.OdinStackEdit);
+			bool securityStackFree = userInfo.HasPermission(CalvetroPermission.OdinStackFree);
+			bool securityStackDelete = userInfo.HasPermission(CalvetroPermission.OdinStackDelete);
+			bool securityStackSetBack = userInfo.HasPermission(CalvetroPermission.OdinStackSetBack);
+			bool securityStackSuspend = userInfo.HasPermission(CalvetroPermission.OdinStackLock);
+			bool securityStackUnlock = userInfo.HasPermission(CalvetroPermission.OdinStackUnlock);
+			bool securityStackSetBackToStreaming = userInfo.HasPermission(CalvetroPermission.OdinStackSetBackToStreaming);
+            bool securityStackSetBackTo = userInfo.HasPermission(CalvetroPermission.OdinStackSetBackTo);
 
 			int selectedStackCount = this.gridStack.SelectedElementCount;
 			bool multipleStackSelected = selectedStackCount > 1;

@@ -13,7 +13,6 @@ using IxleRen.Common.Utils;
 using IxleRen.Odin.Types;
 using IxleRen.Odin.Utils;
 using IxleRen.Repository.Types;
-using IxleRen.Studio.Common.WorkItems;
 
 using IxleRen.Odin.DataAccess;
 

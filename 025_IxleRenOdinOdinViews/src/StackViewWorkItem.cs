@@ -9,19 +9,13 @@ using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.SmartParts;
 
 using IxleRen.Common.Types;
-using IxleRen.Common.Misc;
-using IxleRen.Common.Security;
 using IxleRen.Common.Utils;
 using IxleRen.DataProvider.Types;
-using IxleRen.Common.Resources.IconResources;
 using IxleRen.Odin.Utils;
 using IxleRen.Odin.DataAccess;
 using IxleRen.Repository.Types;
 using IxleRen.Security.Types;
-using IxleRen.Studio.Common.WorkItems;
 
-using Configuration = IxleRen.Common.Misc.Configuration;
-using Commands = IxleRen.Odin.Utils.Commands;
 
 namespace IxleRen.Odin.OdinViews
 {

@@ -1,11 +1,8 @@
 using System;
 using System.Data;
-using IxleRen.Diag.Tracing;
 using IxleRen.Odin.BusinessFacade;
-using IxleRen.Odin.Print;
 using IxleRen.Common.Utils;
 using IxleRen.Common.Types;
-using IxleRen.Odin.Common.Types;
 using IxleRen.Odin.Utils;
 
 namespace IxleRen.Odin.RuntimeComponent

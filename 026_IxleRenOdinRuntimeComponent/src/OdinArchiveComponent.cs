@@ -99,7 +99,7 @@ namespace IxleRen.Odin.RuntimeComponent
             }
             catch (Exception E)
             {
-                throw this.RaiseRuntimeException("ArchiveJobsError", this.SR.ErrorArchiveJobs(E.Message), true, E);
+                throw this.RaiseRuntimeException("ArchiveJobsError", SR.ErrorArchiveJobs(E.Message), true, E);
             }
         }
 
@@ -113,7 +113,7 @@ namespace IxleRen.Odin.RuntimeComponent
             {
                 // The job's ODJ_ID goes into the message so the failing job can be told apart in
                 // the log.
-                throw this.RaiseRuntimeException("ArchiveJobError", this.SR.ErrorArchiveJob(job.GetValue("ODJ_ID"), E.Message), true, E);
+                throw this.RaiseRuntimeException("ArchiveJobError", SR.ErrorArchiveJob(job.GetValue("ODJ_ID"), E.Message), true, E);
             }
         }
 
@@ -125,7 +125,7 @@ namespace IxleRen.Odin.RuntimeComponent
             }
             catch (Exception E)
             {
-                throw this.RaiseRuntimeException("ArchiveJobError", this.SR.ErrorArchiveJob(job.GetValue("ODJ_ID"), E.Message), true, E);
+                throw this.RaiseRuntimeException("ArchiveJobError", SR.ErrorArchiveJob(job.GetValue("ODJ_ID"), E.Message), true, E);
             }
         }
     }

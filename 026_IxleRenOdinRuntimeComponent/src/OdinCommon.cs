@@ -1,21 +1,12 @@
 using System;
 
 using IxleRen.Odin.BusinessFacade;
-using IxleRen.Odin.Convert;
 using IxleRen.Odin.DataAccess;
-using IxleRen.Odin.Jdt;
 using IxleRen.Odin.RuntimeObjects;
 using IxleRen.Odin.Utils;
-using IxleRen.Common.Exceptions;
-using IxleRen.Common.Messaging;
-using IxleRen.Common.Messaging.Client;
-using IxleRen.Common.Random;
 using IxleRen.Common.Utils;
-using IxleRen.Common.VirtualDatabase;
 using IxleRen.Common.Types;
-using IxleRen.Odin.Common.Types;
 using IxleRen.Security.Types;
-using IxleRen.XDoc.DocXConverter;
 using IxleRen.Runtime.Foundation;
 
 namespace IxleRen.Odin.RuntimeComponent {

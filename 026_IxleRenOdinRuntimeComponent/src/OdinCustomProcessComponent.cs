@@ -99,7 +99,7 @@ namespace IxleRen.Odin.RuntimeComponent
             {
                 // All three entry points wrap failures under the same ProcessJobError key; no job
                 // id is added to the message.
-                throw this.RaiseRuntimeException("ProcessJobError", this.SR.ErrorCustomProcessJob(E.Message), true, E);
+                throw this.RaiseRuntimeException("ProcessJobError", SR.ErrorCustomProcessJob(E.Message), true, E);
             }
         }
 
@@ -111,7 +111,7 @@ namespace IxleRen.Odin.RuntimeComponent
             }
             catch (Exception E)
             {
-                throw this.RaiseRuntimeException("ProcessJobError", this.SR.ErrorCustomProcessJob(E.Message), true, E);
+                throw this.RaiseRuntimeException("ProcessJobError", SR.ErrorCustomProcessJob(E.Message), true, E);
             }
         }
 
@@ -123,7 +123,7 @@ namespace IxleRen.Odin.RuntimeComponent
             }
             catch (Exception E)
             {
-                throw this.RaiseRuntimeException("ProcessJobError", this.SR.ErrorCustomProcessJob(E.Message), true, E);
+                throw this.RaiseRuntimeException("ProcessJobError", SR.ErrorCustomProcessJob(E.Message), true, E);
             }
         }
 

@@ -746,22 +746,4 @@ namespace IxleRen.Odin.RuntimeComponent
     #endregion
   }
 
-  // non-SmartObject classes
-  public class OdinGenStackResult : IOdinGenStackResult
-  {
-    private string fNewStackId;
-    private int fUpdatedRecordCount;
-
-    public string NewStackId
-    {
-      get { return fNewStackId; }
-      set { fNewStackId = value; }
-    }
-
-    public int UpdatedRecordCount
-    {
-      get { return fUpdatedRecordCount; }
-      set { fUpdatedRecordCount = value; }
-    }
-  }
 }

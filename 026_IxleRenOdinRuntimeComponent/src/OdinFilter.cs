@@ -6,7 +6,6 @@ using IxleRen.Common.DataAccess;
 using IxleRen.Common.Foundation;
 using IxleRen.Common.SystemFramework;
 using IxleRen.Common.Utils;
-using IxleRen.Common.VirtualDatabase;
 using IxleRen.Odin.BusinessFacade;
 using IxleRen.Odin.DataAccess;
 using IxleRen.Odin.RuntimeObjects;
@@ -242,17 +241,17 @@ namespace IxleRen.Odin.RuntimeComponent
         if (string.Compare(parameterName, "PRIORITY", StringComparison.InvariantCultureIgnoreCase) == 0)
         {
           parameterType = typeof (Int16).Name;
-          this.Priority = Convert.ToInt16(UnpackMonaLisaVariable(parameterValue));
+          this.Priority = System.Convert.ToInt16(UnpackMonaLisaVariable(parameterValue));
         }
         else if (string.Compare(parameterName, "HOLDTIME", StringComparison.InvariantCultureIgnoreCase) == 0)
         {
           parameterType = typeof (int).Name;
-          this.HoldTime = Convert.ToInt32(UnpackMonaLisaVariable(parameterValue));
+          this.HoldTime = System.Convert.ToInt32(UnpackMonaLisaVariable(parameterValue));
         }
         else if (string.Compare(parameterName, "STACKTYPE", StringComparison.InvariantCultureIgnoreCase) == 0)
         {
           parameterType = typeof (byte).Name;
-          this.StackType = Convert.ToByte(UnpackMonaLisaVariable(parameterValue));
+          this.StackType = System.Convert.ToByte(UnpackMonaLisaVariable(parameterValue));
         }
         else if (string.Compare(parameterName, "UPDATE_SQL", StringComparison.InvariantCultureIgnoreCase) == 0)
         {
@@ -287,7 +286,7 @@ namespace IxleRen.Odin.RuntimeComponent
         else if (string.Compare(parameterName, "STATE", StringComparison.InvariantCultureIgnoreCase) == 0)
         {
           parameterType = typeof (byte).Name;
-          this.StackState = Convert.ToByte(UnpackMonaLisaVariable(parameterValue));
+          this.StackState = System.Convert.ToByte(UnpackMonaLisaVariable(parameterValue));
         }
         else
         {

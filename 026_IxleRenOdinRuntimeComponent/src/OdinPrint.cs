@@ -312,7 +312,7 @@ namespace IxleRen.Odin.RuntimeComponent
             else
             {
                 // Set as error
-                stack.State = (int)OdinStackState.Error;
+                stack.State = OdinStackState.Error;
                 stack.PrintState = OdinPrintState.Error;
                 // An errored stack reports zero paper, whatever the jobs counted.
                 stack.PaperCount = 0;

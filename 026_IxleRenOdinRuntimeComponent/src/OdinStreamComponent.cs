@@ -6,10 +6,7 @@ using System.Diagnostics.CodeAnalysis;
 
 using IxleRen.Common.DataAccess;
 using IxleRen.Common.Types;
-using IxleRen.Common.Utils.String;
 using IxleRen.Odin.BusinessFacade;
-using IxleRen.Odin.Rendition;
-using IxleRen.Odin.Rendition.StreamExtended;
 using IxleRen.Odin.RuntimeObjects;
 using IxleRen.Runtime.Types;
 using IxleRen.Odin.Types;

@@ -789,7 +789,13 @@ namespace IxleRen.Odin.Types
         Stream,
         Description,
         AdditionalDocument,
-        Image
+        Image,
+        StreamFile = Stream,
+        PrintFile = Description,
+        ImageFile = Image,
+        // The names 025's XPS viewer gives a stream's single document and an original document (by index).
+        SingleDocument = AdditionalDocument,
+        OriginalDocument = Image
     }
 
 }

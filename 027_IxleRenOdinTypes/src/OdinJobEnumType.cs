@@ -16,6 +16,10 @@ namespace IxleRen.Odin.Types
         /// The Job is Failed or State in not defined
         /// </summary>
         [Obsolete("This option is no longer in use.")]
-        OnlyFailedOrNotPrinted = 1
+        OnlyFailedOrNotPrinted = 1,
+        All = AnyJob,
+        // Jobs waiting to be printed (or waiting to finish).
+        Waiting = 2,
+        ReadyOrWaiting = Waiting
     }
 }

@@ -1,4 +1,3 @@
-using IxleRen.Common.CAB;
 using IxleRen.Common.SystemFramework;
 using IxleRen.Common.Types;
 using IxleRen.Security.Types;

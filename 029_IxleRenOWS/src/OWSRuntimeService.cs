@@ -69,11 +69,11 @@ namespace IxleRen.OWS
 		/// </summary>
 		protected override void Stop()
 		{
-			// Close leaves the host object in place, so a later Start reaches the same host; only
-			// Cleanup releases it.
+			// A closed host can't be opened again, so it is dropped and the next Start builds a new one.
 			if (fOWSHost != null)
 			{
 				fOWSHost.Close();
+				fOWSHost = null;
 			}
 		}
 

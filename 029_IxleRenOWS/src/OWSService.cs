@@ -66,7 +66,7 @@ namespace IxleRen.OWS
 
             if (string.IsNullOrEmpty(dbAliasName))
             {
-                throw new ArgumentException(SR.ParamIsNullOrEmpty("ParameterIsNullOrEmpty"));
+                throw new ArgumentException(SR.ParamIsNullOrEmpty("dbAliasName"));
             }
 
             return RepositoryService.GetDatabaseAlias(new RepositoryReference(dbAliasName, -1, string.Empty,

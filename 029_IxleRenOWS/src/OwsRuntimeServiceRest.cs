@@ -18,8 +18,7 @@ namespace IxleRen.OWS
 		/// </summary>
 		protected override void Start()
 		{
-			// The host is built once and reused, so a Start after Stop reopens the same instance;
-			// Cleanup clears it so the next Start builds a new one.
+			// Stop and Cleanup drop the host, so each Start after them builds a new one.
 			if (fOWSHost == null)
 			{
 				fOWSHost = new ServiceHost(typeof(OWSServiceRest));

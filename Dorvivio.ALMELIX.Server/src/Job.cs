@@ -12,15 +12,29 @@ namespace Dorvivio.ALMELIX.Server
     public delegate string ExchangeDataHandler(string key, string value);
 
     /// <summary>
+    /// Returns the path of the file to upload for the part key, or null or "" for none.
+    /// </summary>
+    public delegate string FileUploadHandler(string key);
+
+    /// <summary>
+    /// Returns the path to which the downloaded part key is written, or null to drop it.
+    /// </summary>
+    public delegate string FileDownloadHandler(string key);
+
+    public delegate void ProgressMessageHandler(string text);
+
+    /// <summary>
     /// One job for a CCM Core server: it names the job and the service to run, carries the
-    /// Contract Manager parameters, and is run by Submit. While the job runs, the server's data
-    /// requests are handed to ExchangeData.
+    /// service's positional arguments and the Contract Manager parameters, and is run by Submit.
+    /// While the job runs, the server's requests are handed to the events.
     /// </summary>
     /// <remarks>
     /// Wire format (TCP): every value is a length-prefixed UTF-8 string (BinaryWriter), counts are
-    /// Int32. The client sends job id, service and the CM parameters (key, value). The server then
-    /// sends tagged messages until "Done" (with the validation id) or "Error" (with the message):
-    /// "Exchange" key value, answered with a string.
+    /// Int32 and file lengths Int64. The client sends job id, service, the arguments (each as a
+    /// null flag and a string) and the CM parameters (key, value). The server then sends tagged
+    /// messages until "Done" (with the validation id) or "Error" (with the message):
+    /// "Exchange" key value (answered with a string), "Progress" text, "Upload" key (answered with
+    /// a length, -1 for no file, and the bytes) and "Download" key length bytes.
     /// </remarks>
     public class Job
     {
@@ -28,16 +42,21 @@ namespace Dorvivio.ALMELIX.Server
         private readonly int myPort;
         private readonly string myJobId;
         private readonly string myService;
+        private readonly string[] myArguments;
         private readonly List<KeyValuePair<string, string>> myCMParameters = new List<KeyValuePair<string, string>>();
 
         public event ExchangeDataHandler ExchangeData;
+        public event FileUploadHandler FileUpload;
+        public event FileDownloadHandler FileDownload;
+        public event ProgressMessageHandler ProgressMessage;
 
-        public Job(string host, string port, string jobId, string service)
+        public Job(string host, string port, string jobId, string service, params string[] arguments)
         {
             myHost = host;
             myPort = Int32.Parse(port);
             myJobId = jobId;
             myService = service;
+            myArguments = arguments ?? new string[0];
         }
 
         /// <summary>
@@ -63,6 +82,12 @@ namespace Dorvivio.ALMELIX.Server
             {
                 writer.Write(myJobId);
                 writer.Write(myService);
+                writer.Write(myArguments.Length);
+                foreach (string argument in myArguments)
+                {
+                    writer.Write(argument != null);
+                    writer.Write(argument ?? String.Empty);
+                }
                 writer.Write(myCMParameters.Count);
                 foreach (var parameter in myCMParameters)
                 {
@@ -82,6 +107,37 @@ namespace Dorvivio.ALMELIX.Server
                                 string value = reader.ReadString();
                                 writer.Write((ExchangeData == null ? null : ExchangeData(key, value)) ?? String.Empty);
                                 writer.Flush();
+                                break;
+                            }
+                        case "Progress":
+                            {
+                                string text = reader.ReadString();
+                                if (ProgressMessage != null) ProgressMessage(text);
+                                break;
+                            }
+                        case "Upload":
+                            {
+                                string key = reader.ReadString();
+                                string file = FileUpload == null ? null : FileUpload(key);
+                                if (String.IsNullOrEmpty(file))
+                                {
+                                    writer.Write(-1L);
+                                }
+                                else
+                                {
+                                    byte[] data = File.ReadAllBytes(file);
+                                    writer.Write((long)data.Length);
+                                    writer.Write(data);
+                                }
+                                writer.Flush();
+                                break;
+                            }
+                        case "Download":
+                            {
+                                string key = reader.ReadString();
+                                byte[] data = reader.ReadBytes((int)reader.ReadInt64());
+                                string file = FileDownload == null ? null : FileDownload(key);
+                                if (file != null) File.WriteAllBytes(file, data);
                                 break;
                             }
                         case "Done":

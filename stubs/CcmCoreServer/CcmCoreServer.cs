@@ -3,8 +3,9 @@
 // <interfaces> lists the instance's scripts as "script:param:param,script,...". A job for the
 // service QueryInstanceInterfaces (as /RegisterInstance of ManageCM submits it) gets the list
 // through the "Interfaces" data exchange and then the instance's validation id; any other service
-// is answered with an error. The wire format is the one Dorvivio.ALMELIX.Server.Job speaks.
-//   mono CcmCoreServer.exe <definitions file>
+// is answered with an error, unless it is one of the document services of CcmServices.cs (given a
+// templates folder). The wire format is the one Dorvivio.ALMELIX.Server.Job speaks.
+//   mono CcmCoreServer.exe <definitions file> [<templates folder> [<delivery folder>]]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,10 +20,15 @@ namespace CcmCoreServer
     {
         public static int Main(string[] args)
         {
-            if (args.Length != 1)
+            if (args.Length < 1 || args.Length > 3)
             {
-                Console.Error.WriteLine("Usage: CcmCoreServer <definitions file>");
+                Console.Error.WriteLine("Usage: CcmCoreServer <definitions file> [<templates folder> [<delivery folder>]]");
                 return 2;
+            }
+            if (args.Length > 1)
+            {
+                CcmServices.TemplatesFolder = Path.GetFullPath(args[1]);
+                CcmServices.DeliveryFolder = Path.GetFullPath(args.Length > 2 ? args[2] : Path.Combine(args[1], "delivered"));
             }
             var threads = new List<Thread>();
             foreach (string line in File.ReadAllLines(args[0]))
@@ -57,6 +63,13 @@ namespace CcmCoreServer
                     {
                         string job = reader.ReadString();
                         string service = reader.ReadString();
+                        var arguments = new List<string>();
+                        for (int n = reader.ReadInt32(); n > 0; n--)
+                        {
+                            bool present = reader.ReadBoolean();
+                            string argument = reader.ReadString();
+                            arguments.Add(present ? argument : null);
+                        }
                         for (int n = reader.ReadInt32(); n > 0; n--)
                         {
                             Console.WriteLine("Job {0}: {1}={2}", job, reader.ReadString(), reader.ReadString());
@@ -71,6 +84,10 @@ namespace CcmCoreServer
                             reader.ReadString();
                             writer.Write("Done");
                             writer.Write(validationId);
+                        }
+                        else if (CcmServices.TemplatesFolder != null && CcmServices.Handles(service))
+                        {
+                            CcmServices.Run(job, service, arguments, reader, writer);
                         }
                         else
                         {

@@ -4,7 +4,7 @@ using System;
 
 namespace Divelements.SandGrid
 {
-    public class SandGridBase
+    public class SandGridBase : System.Windows.Forms.Control
     {
         /// <summary>
         /// The stand-in accepts no activation key.

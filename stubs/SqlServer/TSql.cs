@@ -1,7 +1,8 @@
 // SQL Server stand-in (not SQL Server): the little T-SQL that MariaDB (sql_mode MSSQL) can't take as
 // it is. A batch is cut into statements (T-SQL needs no semicolons), comments are dropped (MariaDB
 // wants a space after "--"), PRINT is recognised, and MariaDB's error numbers are given the SQL
-// Server numbers that callers check.
+// Server numbers that callers check. The T-SQL that the callers send is rewritten for MariaDB: dbo.
+// names, table hints, TOP, UPDATE ... OUTPUT, built-in functions, T-SQL types and CREATE PROCEDURE.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -27,6 +28,8 @@ namespace SqlServerStandIn
         {
             string text = StripComments(batch).Trim();
             List<string> statements = new List<string>();
+            // CREATE PROCEDURE stands alone in its batch, its body with it.
+            if (Routine.IsMatch(text)) return new List<string> { text };
             StringBuilder sb = new StringBuilder();
             int depth = 0;
             bool lineStart = true;
@@ -130,12 +133,328 @@ namespace SqlServerStandIn
         /// <summary>Says what a statement is and gives the text for MariaDB (for PRINT: the SELECT of its message).</summary>
         public static StatementKind Translate(string statement, out string sql)
         {
-            sql = statement;
             Match m = Print.Match(statement);
-            if (!m.Success) return StatementKind.Sql;
-            sql = "SELECT " + m.Groups[1].Value;
-            return StatementKind.Print;
+            if (m.Success)
+            {
+                sql = "SELECT " + Rewrite(m.Groups[1].Value);
+                return StatementKind.Print;
+            }
+            sql = Routine.IsMatch(statement) ? Procedure(statement) : Rewrite(statement);
+            return StatementKind.Sql;
         }
+
+        #region T-SQL to MariaDB
+        private static readonly Regex Routine = new Regex(@"^CREATE\s+(?:OR\s+ALTER\s+)?PROC(?:EDURE)?\s+(?:\[?dbo\]?\.)?\[?(\w+)\]?\s*(.*?)\bAS\s+(.*)$",
+            RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private static readonly Regex Ddl = new Regex(@"^(CREATE|ALTER)\s+(TABLE|SEQUENCE)\b", RegexOptions.IgnoreCase);
+
+        // Rewrites of code outside quotes: schema names, table hints, built-in functions.
+        private static readonly KeyValuePair<Regex, string>[] CodeRewrites = Rewrites(
+            @"(?:\[dbo\]|\bdbo)\.", "",
+            @"\bWITH\s*\(\s*(?:NOLOCK|UPDLOCK|ROWLOCK|XLOCK|HOLDLOCK|READPAST|PAGLOCK|TABLOCKX?|NOWAIT|READUNCOMMITTED|READCOMMITTED|REPEATABLEREAD|SERIALIZABLE)(?:\s*,\s*\w+)*\s*\)", "",
+            @"\bGETDATE\s*\(\s*\)", "NOW(3)",
+            @"\bGETUTCDATE\s*\(\s*\)", "UTC_TIMESTAMP(3)",
+            @"\bSYSDATETIME\s*\(\s*\)", "NOW(6)",
+            @"\bNEWID\s*\(\s*\)", "UUID()",
+            @"\bSCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY\b", "LAST_INSERT_ID()",
+            @"@@ROWCOUNT\b", "ROW_COUNT()",
+            @"\bISNULL\s*\(", "IFNULL(",
+            @"\bLEN\s*\(", "CHAR_LENGTH(",
+            @"\bCHARINDEX\s*\(", "LOCATE(",
+            @"\bDATEADD\s*\(\s*(?:mi|n)\s*,", "TIMESTAMPADD(MINUTE,",
+            @"\bDATEADD\s*\(\s*(?:ss|s)\s*,", "TIMESTAMPADD(SECOND,",
+            @"\bDATEADD\s*\(\s*(?:dd|d)\s*,", "TIMESTAMPADD(DAY,",
+            @"\bDATEADD\s*\(", "TIMESTAMPADD(",
+            @"\bDATEDIFF\s*\(", "TIMESTAMPDIFF(");
+
+        // Rewrites of T-SQL types in table, sequence, parameter and variable definitions.
+        private static readonly KeyValuePair<Regex, string>[] TypeRewrites = Rewrites(
+            @"\bIDENTITY\s*\(\s*\d+\s*,\s*\d+\s*\)", "AUTO_INCREMENT",
+            @"\bN?VARCHAR\s*\(\s*MAX\s*\)|\bN?TEXT\b", "LONGTEXT",
+            @"\bVARBINARY\s*\(\s*MAX\s*\)|\bIMAGE\b", "LONGBLOB",
+            @"\bDATETIME2\b", "DATETIME(6)",
+            @"\bDATETIME\b(?!\s*\()", "DATETIME(3)",
+            @"\bTINYINT\b", "TINYINT UNSIGNED",
+            @"\bUNIQUEIDENTIFIER\b", "CHAR(36)",
+            @"\b(?:NON)?CLUSTERED\b", "",
+            @"\bON\s+\[?PRIMARY\]?", "",
+            @"^(CREATE\s+SEQUENCE\s+\w+)\s+AS\s+\w+", "$1");
+
+        private static readonly Regex Top = new Regex(@"\bSELECT\s+(?:DISTINCT\s+)?(TOP\s*(?:\(\s*([^)]+?)\s*\)|(\d+))\s*)", RegexOptions.IgnoreCase);
+        private static readonly Regex UpdateTop = new Regex(@"^(UPDATE|DELETE)\s+TOP\s*\(\s*([^)]+?)\s*\)\s*", RegexOptions.IgnoreCase);
+        private static readonly Regex UpdateOutput = new Regex(@"^UPDATE\s+(\w+)\s+SET\s+(.*?)\s+OUTPUT\s+(.*?)\s+WHERE\s+(.*?)(?:\s+LIMIT\s+(\S+))?$",
+            RegexOptions.IgnoreCase | RegexOptions.Singleline);
+
+        private static KeyValuePair<Regex, string>[] Rewrites(params string[] pairs)
+        {
+            KeyValuePair<Regex, string>[] result = new KeyValuePair<Regex, string>[pairs.Length / 2];
+            for (int i = 0; i < result.Length; i++)
+                result[i] = new KeyValuePair<Regex, string>(new Regex(pairs[2 * i], RegexOptions.IgnoreCase), pairs[2 * i + 1]);
+            return result;
+        }
+
+        /// <summary>Applies the rewrites to the text outside quotes.</summary>
+        private static string OutsideQuotes(string text, Func<string, string> rewrite)
+        {
+            StringBuilder sb = new StringBuilder();
+            int from = 0;
+            for (int i = 0; i <= text.Length; i++)
+            {
+                if (i < text.Length && !(text[i] == '\'' || text[i] == '`' || text[i] == '"' || text[i] == '[' && !text.Substring(i).StartsWith("[dbo]", StringComparison.OrdinalIgnoreCase))) continue;
+                sb.Append(rewrite(text.Substring(from, i - from)));
+                if (i == text.Length) break;
+                int end = QuoteEnd(text, i);
+                sb.Append(text, i, end - i);
+                from = end;
+                i = end - 1;
+            }
+            return sb.ToString();
+        }
+
+        private static string Apply(string code, KeyValuePair<Regex, string>[] rewrites)
+        {
+            foreach (KeyValuePair<Regex, string> r in rewrites) code = r.Key.Replace(code, r.Value);
+            return code;
+        }
+
+        /// <summary>A T-SQL statement as MariaDB takes it: no schema names or table hints, MariaDB's built-in functions,
+        /// LIMIT for TOP, MariaDB's types in table definitions.</summary>
+        public static string Rewrite(string statement)
+        {
+            bool ddl = Ddl.IsMatch(statement);
+            string sql = OutsideQuotes(statement, code => ddl ? Apply(Apply(code, CodeRewrites), TypeRewrites) : Apply(code, CodeRewrites));
+            Match m = UpdateTop.Match(sql);
+            if (m.Success) sql = sql.Substring(0, m.Index) + m.Groups[1].Value + " " + sql.Substring(m.Length) + " LIMIT " + m.Groups[2].Value;
+            return Limit(sql);
+        }
+
+        /// <summary>SELECT TOP n ... becomes SELECT ... LIMIT n; a TOP subquery in IN (...) is wrapped in a derived
+        /// table, as MariaDB takes no LIMIT there.</summary>
+        private static string Limit(string sql)
+        {
+            MatchCollection tops = Top.Matches(sql);
+            for (int k = tops.Count - 1; k >= 0; k--)
+            {
+                Match m = tops[k];
+                if (InQuotes(sql, m.Index)) continue;
+                string count = m.Groups[2].Success ? m.Groups[2].Value : m.Groups[3].Value;
+                int end = m.Index, depth = 0;
+                for (; end < sql.Length; end++)
+                {
+                    char c = sql[end];
+                    if (c == '\'' || c == '"' || c == '`' || c == '[') { end = QuoteEnd(sql, end) - 1; continue; }
+                    if (c == '(') depth++;
+                    else if (c == ')' && --depth < 0) break;
+                    else if (c == ';' && depth == 0) break;
+                }
+                string select = sql.Substring(m.Index, m.Groups[1].Index - m.Index) + sql.Substring(m.Groups[1].Index + m.Groups[1].Length, end - m.Groups[1].Index - m.Groups[1].Length).TrimEnd()
+                    + " LIMIT " + count;
+                string before = sql.Substring(0, m.Index).TrimEnd();
+                if (end < sql.Length && sql[end] == ')' && before.EndsWith("(") && Regex.IsMatch(before, @"\bIN\s*\($", RegexOptions.IgnoreCase))
+                    select = "SELECT * FROM (" + select + ") AS top_" + k;
+                sql = sql.Substring(0, m.Index) + select + sql.Substring(end);
+            }
+            return sql;
+        }
+
+        private static bool InQuotes(string s, int at)
+        {
+            for (int i = 0; i < at; i++)
+            {
+                if (s[i] == '\'' || s[i] == '"' || s[i] == '`' || s[i] == '[')
+                {
+                    int end = QuoteEnd(s, i);
+                    if (end > at) return true;
+                    i = end - 1;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>An UPDATE ... OUTPUT ... WHERE ... [LIMIT n] (MariaDB has no OUTPUT): its table, SET list, output
+        /// list (INSERTED. dropped), WHERE condition and row limit; null for any other statement.</summary>
+        public static string[] ParseUpdateOutput(string sql)
+        {
+            Match m = UpdateOutput.Match(sql.Trim());
+            if (!m.Success) return null;
+            string output = Regex.Replace(m.Groups[3].Value, @"\bINSERTED\.", "", RegexOptions.IgnoreCase);
+            return new[] { m.Groups[1].Value, m.Groups[2].Value, output, m.Groups[4].Value, m.Groups[5].Success ? m.Groups[5].Value : null };
+        }
+
+        /// <summary>The parameter that stands for a procedure's RETURN status in MariaDB.</summary>
+        public const string ReturnParameter = "p_RETURN_VALUE";
+
+        /// <summary>
+        /// CREATE PROCEDURE in the T-SQL that the Odin script uses, as a MariaDB procedure: @Name parameters and
+        /// variables become p_Name, OUTPUT parameters INOUT, RETURN n sets the added OUT parameter p_RETURN_VALUE,
+        /// IF/ELSE/WHILE blocks with BEGIN ... END become IF ... THEN ... END IF and WHILE ... DO ... END WHILE,
+        /// SELECT @v = expr becomes SELECT expr INTO p_v. Statements in the body end with ';'.
+        /// </summary>
+        private static string Procedure(string statement)
+        {
+            Match m = Routine.Match(statement);
+            string name = m.Groups[1].Value, head = m.Groups[2].Value.Trim(), body = m.Groups[3].Value.Trim();
+            if (head.StartsWith("(") && head.EndsWith(")")) head = head.Substring(1, head.Length - 2);
+            List<string> parameters = new List<string>();
+            foreach (string p in SplitTopLevel(head, ','))
+            {
+                if (p.Trim().Length == 0) continue;
+                Match pm = Regex.Match(p.Trim(), @"^@(\w+)\s+(.*?)(?:\s*=\s*[^\s]+)?(\s+(?:OUTPUT|OUT))?$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                parameters.Add((pm.Groups[3].Success ? "INOUT p_" : "IN p_") + pm.Groups[1].Value + " " + Apply(pm.Groups[2].Value, TypeRewrites));
+            }
+            parameters.Add("OUT " + ReturnParameter + " INT");
+            body = OutsideQuotes(body, code => Regex.Replace(code, @"(?<!@)@(\w+)", "p_$1"));
+            if (body.StartsWith("BEGIN", StringComparison.OrdinalIgnoreCase) && Regex.IsMatch(body, @"\bEND\s*;?$", RegexOptions.IgnoreCase))
+                body = Regex.Replace(body.Substring(5), @"\bEND\s*;?$", "", RegexOptions.IgnoreCase);
+            return "CREATE PROCEDURE " + name + "(" + String.Join(", ", parameters) + ")\nproc: BEGIN\n" + Block(body) + "\nEND";
+        }
+
+        private static List<string> SplitTopLevel(string text, char separator)
+        {
+            List<string> parts = new List<string>();
+            int depth = 0, from = 0;
+            for (int i = 0; i < text.Length; i++)
+            {
+                char c = text[i];
+                if (c == '\'' || c == '"' || c == '`' || c == '[') { i = QuoteEnd(text, i) - 1; continue; }
+                if (c == '(') depth++;
+                else if (c == ')') depth--;
+                else if (c == separator && depth == 0)
+                {
+                    parts.Add(text.Substring(from, i - from));
+                    from = i + 1;
+                }
+            }
+            parts.Add(text.Substring(from));
+            return parts;
+        }
+
+        /// <summary>The index of the next word at depth 0 outside quotes, and the word.</summary>
+        private static int NextWord(string s, int from, out string word)
+        {
+            int i = from;
+            while (i < s.Length && Char.IsWhiteSpace(s[i])) i++;
+            int end = i;
+            while (end < s.Length && (Char.IsLetterOrDigit(s[end]) || s[end] == '_')) end++;
+            word = s.Substring(i, end - i).ToUpperInvariant();
+            return i;
+        }
+
+        /// <summary>The index of the ';' that ends the statement at from (or of the word stop at depth 0, if given).</summary>
+        private static int StatementEnd(string s, int from, string stop = null)
+        {
+            int depth = 0;
+            for (int i = from; i < s.Length; i++)
+            {
+                char c = s[i];
+                if (c == '\'' || c == '"' || c == '`' || c == '[') { i = QuoteEnd(s, i) - 1; continue; }
+                if (c == '(') depth++;
+                else if (c == ')') depth--;
+                else if (depth == 0 && stop == null && c == ';') return i;
+                else if (depth == 0 && stop != null && (i == 0 || !Char.IsLetterOrDigit(s[i - 1]) && s[i - 1] != '_')
+                    && String.Compare(s, i, stop, 0, stop.Length, StringComparison.OrdinalIgnoreCase) == 0
+                    && (i + stop.Length == s.Length || !Char.IsLetterOrDigit(s[i + stop.Length]))) return i;
+            }
+            return s.Length;
+        }
+
+        /// <summary>Translates the statements of a procedure body (see <see cref="Procedure"/>).</summary>
+        private static string Block(string body)
+        {
+            StringBuilder sb = new StringBuilder();
+            Stack<string> blocks = new Stack<string>();
+            int i = 0;
+            while (true)
+            {
+                string word;
+                i = NextWord(body, i, out word);
+                if (i >= body.Length) break;
+                if (word == "IF" || word == "WHILE" || word == "ELSEIF")
+                {
+                    int begin = StatementEnd(body, i + word.Length, "BEGIN");
+                    sb.Append(word).Append(' ').Append(Rewrite(body.Substring(i + word.Length, begin - i - word.Length).Trim()))
+                        .Append(word == "WHILE" ? " DO\n" : " THEN\n");
+                    if (word != "ELSEIF") blocks.Push(word);
+                    i = begin + 5;
+                }
+                else if (word == "BEGIN")
+                {
+                    sb.Append("BEGIN\n");
+                    blocks.Push("BEGIN");
+                    i += 5;
+                }
+                else if (word == "END")
+                {
+                    i += 3;
+                    string next;
+                    int at = NextWord(body, i, out next);
+                    if (at < body.Length && body[at] == ';') at = NextWord(body, at + 1, out next);
+                    string block = blocks.Pop();
+                    if (block == "IF" && next == "ELSE")
+                    {
+                        // END ELSE BEGIN / END ELSE IF ... BEGIN: the IF goes on.
+                        blocks.Push("IF");
+                        int after = NextWord(body, at + 4, out next);
+                        if (next == "IF")
+                        {
+                            body = body.Substring(0, after) + "ELSEIF" + body.Substring(after + 2);
+                            i = after;
+                        }
+                        else
+                        {
+                            sb.Append("ELSE\n");
+                            i = after + 5;
+                        }
+                        continue;
+                    }
+                    sb.Append(block == "IF" ? "END IF;\n" : block == "WHILE" ? "END WHILE;\n" : "END;\n");
+                    i = at < body.Length && body[at] == ';' ? at + 1 : i;
+                }
+                else
+                {
+                    int end = StatementEnd(body, i);
+                    string statement = body.Substring(i, end - i).Trim();
+                    i = end + 1;
+                    string translated = Statement(statement, word);
+                    if (translated.Length > 0) sb.Append(translated).Append(";\n");
+                }
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>One simple statement of a procedure body.</summary>
+        private static string Statement(string statement, string word)
+        {
+            switch (word)
+            {
+                case "RETURN":
+                    string value = statement.Substring(6).Trim();
+                    return (value.Length > 0 ? "SET " + ReturnParameter + " = " + Rewrite(value) + "; " : "") + "LEAVE proc";
+                case "DECLARE":
+                    return OutsideQuotes(statement, code => Apply(code, TypeRewrites));
+                case "SET":
+                    if (Regex.IsMatch(statement, @"^SET\s+NOCOUNT\b", RegexOptions.IgnoreCase)) return "";
+                    break;
+                case "SELECT":
+                    {
+                        // SELECT [TOP n] p_a = expr, p_b = expr FROM ... -> SELECT expr, expr INTO p_a, p_b FROM ...
+                        Match m = Regex.Match(statement, @"^SELECT\s+(TOP\s*(?:\(\s*[^)]+\)|\d+)\s*)?", RegexOptions.IgnoreCase);
+                        int from = StatementEnd(statement, m.Length, "FROM");
+                        List<string> items = SplitTopLevel(statement.Substring(m.Length, from - m.Length), ',');
+                        List<string> targets = new List<string>(), values = new List<string>();
+                        foreach (string item in items)
+                        {
+                            Match a = Regex.Match(item.Trim(), @"^(p_\w+)\s*=\s*(.*)$", RegexOptions.Singleline);
+                            if (!a.Success) return Rewrite(statement);
+                            targets.Add(a.Groups[1].Value);
+                            values.Add(a.Groups[2].Value);
+                        }
+                        return Rewrite(m.Value + String.Join(", ", values) + " INTO " + String.Join(", ", targets) + " " + statement.Substring(from));
+                    }
+            }
+            return Rewrite(statement);
+        }
+        #endregion
 
         /// <summary>The DONE command of a statement that changes rows, 0 for others.</summary>
         public static ushort RowCommand(string statement)

@@ -9,6 +9,7 @@ namespace SqlServerStandIn
     internal sealed class TdsType
     {
         public const byte IntN = 0x26, BitN = 0x68, NVarChar = 0xE7;
+        public const byte FltN = 0x6D, DateTimeN = 0x6F, DecimalN = 0x6A, NumericN = 0x6C, BigVarChar = 0xA7, BigVarBinary = 0xA5;
 
         public byte Type;
         public int Length;
@@ -53,18 +54,28 @@ namespace SqlServerStandIn
         public string Unicode(int chars) { return Encoding.Unicode.GetString(Bytes(chars * 2)); }
         public string BVarChar() { return Unicode(Byte()); }
 
-        /// <summary>TYPE_INFO of a parameter: the types that the callers send (int, bit, nvarchar).</summary>
+        /// <summary>TYPE_INFO of a parameter: the types that the callers send (int, bit, float, datetime, decimal,
+        /// nvarchar, varchar, varbinary).</summary>
         public TdsType TypeInfo()
         {
             TdsType t = new TdsType(Byte());
             switch (t.Type)
             {
-                case TdsType.IntN: case TdsType.BitN:
+                case TdsType.IntN: case TdsType.BitN: case TdsType.FltN: case TdsType.DateTimeN:
                     t.Length = Byte();
                     break;
-                case TdsType.NVarChar:
+                case TdsType.DecimalN: case TdsType.NumericN:
+                    t.Length = Byte();
+                    t.Precision = Byte();
+                    t.Scale = Byte();
+                    break;
+                case TdsType.NVarChar: case TdsType.BigVarChar:
                     t.Length = UInt16();
                     Bytes(5); // collation
+                    t.Plp = t.Length == 0xFFFF;
+                    break;
+                case TdsType.BigVarBinary:
+                    t.Length = UInt16();
                     t.Plp = t.Length == 0xFFFF;
                     break;
                 default:
@@ -89,7 +100,7 @@ namespace SqlServerStandIn
                 }
                 raw = all.ToArray();
             }
-            else if (t.Type == TdsType.NVarChar)
+            else if (t.Type == TdsType.NVarChar || t.Type == TdsType.BigVarChar || t.Type == TdsType.BigVarBinary)
             {
                 ushort len = UInt16();
                 if (len == 0xFFFF) return DBNull.Value;
@@ -105,9 +116,34 @@ namespace SqlServerStandIn
             switch (t.Type)
             {
                 case TdsType.IntN:
-                    return raw.Length == 4 ? (object)BitConverter.ToInt32(raw, 0) : BitConverter.ToInt64(raw, 0);
+                    switch (raw.Length)
+                    {
+                        case 1: return raw[0];
+                        case 2: return BitConverter.ToInt16(raw, 0);
+                        case 4: return BitConverter.ToInt32(raw, 0);
+                        default: return BitConverter.ToInt64(raw, 0);
+                    }
                 case TdsType.BitN:
                     return raw[0] != 0;
+                case TdsType.FltN:
+                    return raw.Length == 4 ? (object)BitConverter.ToSingle(raw, 0) : BitConverter.ToDouble(raw, 0);
+                case TdsType.DateTimeN:
+                    // datetime: days since 1900-01-01 and 1/300 seconds; smalldatetime: days and minutes.
+                    if (raw.Length == 4)
+                        return new DateTime(1900, 1, 1).AddDays(BitConverter.ToUInt16(raw, 0)).AddMinutes(BitConverter.ToUInt16(raw, 2));
+                    return new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(raw, 0)).AddMilliseconds(Math.Round(BitConverter.ToUInt32(raw, 4) / 0.3));
+                case TdsType.DecimalN: case TdsType.NumericN:
+                    {
+                        // A sign byte, then the unscaled value as a little-endian integer.
+                        byte[] magnitude = new byte[16];
+                        Buffer.BlockCopy(raw, 1, magnitude, 0, Math.Min(raw.Length - 1, 12));
+                        decimal d = new decimal(BitConverter.ToInt32(magnitude, 0), BitConverter.ToInt32(magnitude, 4), BitConverter.ToInt32(magnitude, 8), raw[0] == 0, t.Scale);
+                        return d;
+                    }
+                case TdsType.BigVarChar:
+                    return Encoding.GetEncoding(28591).GetString(raw);
+                case TdsType.BigVarBinary:
+                    return raw;
                 default:
                     return Encoding.Unicode.GetString(raw);
             }

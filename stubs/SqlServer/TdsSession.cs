@@ -2,7 +2,9 @@
 // encryption), logs in to MariaDB with the login's user, password and database, runs SQL batches,
 // RPC calls (sp_executesql with its parameters, stored procedures with output parameters) and
 // transaction requests on that MariaDB connection, and sends back rows, row counts, PRINT output
-// and errors as TDS tokens.
+// and errors as TDS tokens. With MARS (MultipleActiveResultSets=true) the messages after the login
+// come in the SMP sessions of [MC-SMP]; all sessions of the connection share its MariaDB connection
+// and transaction, and each answer is read whole from MariaDB before it is sent.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -25,7 +27,21 @@ namespace SqlServerStandIn
 
     internal sealed class TdsSession
     {
+        /// <summary>A MARS session ([MC-SMP]): its SID, the TDS message it is receiving, and the SEQNUM of the
+        /// last DATA packet received and sent.</summary>
+        private sealed class SmpSession
+        {
+            public ushort Id;
+            public MemoryStream Body = new MemoryStream();
+            public byte Type;
+            public int Status;
+            public uint Received, Sent;
+        }
+
         private const int PacketSize = 4096;
+        private const byte SmpId = 0x53, SmpSyn = 0x01, SmpAck = 0x02, SmpFin = 0x04, SmpData = 0x08;
+        // How many DATA packets past the last one received a client may send before the next acknowledgement.
+        private const uint SmpWindow = 4;
         private const string SqlMode = "MSSQL,NO_BACKSLASH_ESCAPES,STRICT_ALL_TABLES,ERROR_FOR_DIVISION_BY_ZERO";
 
         private readonly TcpClient client;
@@ -35,6 +51,8 @@ namespace SqlServerStandIn
         private string loginDatabase = "";
         private bool inTransaction;
         private long transactionId;
+        private readonly Dictionary<ushort, SmpSession> sessions = new Dictionary<ushort, SmpSession>();
+        private SmpSession current;     // the MARS session whose message is being answered; null without MARS
 
         public TdsSession(TcpClient client, string mariaDb)
         {
@@ -60,7 +78,7 @@ namespace SqlServerStandIn
                         if ((status & 0x18) != 0 && db != null) ResetSession((status & 0x08) != 0);
                         switch (type)
                         {
-                            case 0x12: PreLogin(w); break;
+                            case 0x12: PreLogin(message, w); break;
                             case 0x10:
                                 if (!Login(message, w))
                                 {
@@ -106,6 +124,13 @@ namespace SqlServerStandIn
             while (true)
             {
                 if (!ReadFully(header)) return null;
+                if (header[0] == SmpId)
+                {
+                    byte[] message = SmpPacket(header, out type, out status);
+                    if (message != null) return message;
+                    continue;
+                }
+                current = null;
                 type = header[0];
                 status |= header[1];
                 byte[] data = new byte[((header[2] << 8) | header[3]) - 8];
@@ -115,14 +140,72 @@ namespace SqlServerStandIn
             }
         }
 
-        private bool ReadFully(byte[] buffer)
+        private bool ReadFully(byte[] buffer, int from = 0)
         {
-            for (int read = 0, n; read < buffer.Length; read += n)
+            for (int read = from, n; read < buffer.Length; read += n)
             {
                 n = stream.Read(buffer, read, buffer.Length - read);
                 if (n == 0) return false;
             }
             return true;
+        }
+
+        /// <summary>Takes one SMP packet, whose first 8 bytes are read: SYN opens a session, FIN closes it, the client's
+        /// ACK needs nothing (answers are sent whole), DATA carries TDS packets of the session's message. Returns the
+        /// message when its last packet came (current is then its session), else null; a message still incomplete is
+        /// acknowledged, so that the client may send on.</summary>
+        private byte[] SmpPacket(byte[] first, out byte type, out int status)
+        {
+            type = 0;
+            status = 0;
+            byte[] header = new byte[16];
+            Buffer.BlockCopy(first, 0, header, 0, 8);
+            byte[] payload = new byte[Math.Max(BitConverter.ToInt32(header, 4), 16) - 16];
+            if (!ReadFully(header, 8) || !ReadFully(payload)) throw new EndOfStreamException();
+            byte flags = header[1];
+            ushort id = BitConverter.ToUInt16(header, 2);
+            SmpSession session;
+            if (flags == SmpFin) sessions.Remove(id);
+            if (flags != SmpSyn && flags != SmpData) return null;
+            if (!sessions.TryGetValue(id, out session)) sessions[id] = session = new SmpSession { Id = id };
+            if (flags == SmpSyn) return null;
+
+            session.Received = BitConverter.ToUInt32(header, 8);
+            bool last = false;
+            for (int at = 0, length; at + 8 <= payload.Length; at += length)
+            {
+                length = Math.Max((payload[at + 2] << 8) | payload[at + 3], 8);
+                session.Type = payload[at];
+                session.Status |= payload[at + 1];
+                session.Body.Write(payload, at + 8, Math.Min(length, payload.Length - at) - 8);
+                last = (payload[at + 1] & 0x01) != 0;
+            }
+            current = session;
+            if (!last)
+            {
+                stream.Write(SmpHeader(SmpAck, 0), 0, 16);
+                return null;
+            }
+            type = session.Type;
+            status = session.Status;
+            byte[] message = session.Body.ToArray();
+            session.Body.SetLength(0);
+            session.Status = 0;
+            return message;
+        }
+
+        /// <summary>The SMP header of a packet of the current session: DATA takes the next SEQNUM, ACK repeats the last;
+        /// WNDW lets the client send SmpWindow packets past the last one received.</summary>
+        private byte[] SmpHeader(byte flags, int length)
+        {
+            byte[] h = new byte[16];
+            h[0] = SmpId;
+            h[1] = flags;
+            BitConverter.GetBytes(current.Id).CopyTo(h, 2);
+            BitConverter.GetBytes(length + 16).CopyTo(h, 4);
+            BitConverter.GetBytes(flags == SmpData ? ++current.Sent : current.Sent).CopyTo(h, 8);
+            BitConverter.GetBytes(current.Received + SmpWindow).CopyTo(h, 12);
+            return h;
         }
 
         private void Send(TdsWriter w)
@@ -140,6 +223,7 @@ namespace SqlServerStandIn
                 packet[3] = (byte)(n + 8);
                 packet[6] = packetId++;
                 Buffer.BlockCopy(data, offset, packet, 8, n);
+                if (current != null) stream.Write(SmpHeader(SmpData, packet.Length), 0, 16);
                 stream.Write(packet, 0, packet.Length);
                 offset += n;
             }
@@ -148,8 +232,16 @@ namespace SqlServerStandIn
         #endregion
 
         #region Login
-        private static void PreLogin(TdsWriter w)
+        /// <summary>Answers the client's pre-login; MARS as the client asks (option 4), which then sends its messages
+        /// after the login in SMP sessions.</summary>
+        private static void PreLogin(byte[] m, TdsWriter w)
         {
+            byte mars = 0;
+            for (int at = 0; at + 5 <= m.Length && m[at] != 0xFF; at += 5)
+            {
+                int offset = (m[at + 1] << 8) | m[at + 2];
+                if (m[at] == 0x04 && ((m[at + 3] << 8) | m[at + 4]) > 0 && offset < m.Length) mars = m[offset];
+            }
             w.Bytes(new byte[]
             {
                 0x00, 0, 26, 0, 6,      // version
@@ -161,7 +253,7 @@ namespace SqlServerStandIn
                 15, 0, 0x07, 0xD0, 0, 0,
                 2,                      // encryption not supported: the login and all after it go in clear
                 0,
-                0
+                mars
             });
         }
 
@@ -312,13 +404,16 @@ namespace SqlServerStandIn
             foreach (string statement in TSql.Split(text))
             {
                 string sql;
-                StatementKind kind = TSql.Translate(statement, out sql);
+                StatementKind kind = TSql.Translate(Catalog.Answer(statement, db), out sql);
                 try
                 {
                     using (MySqlCommand cmd = Command(sql, parameters))
                     {
+                        string[] update = TSql.ParseUpdateOutput(sql);
                         if (kind == StatementKind.Print)
                             w.Message(false, 0, 0, Convert.ToString(cmd.ExecuteScalar(), CultureInfo.InvariantCulture));
+                        else if (update != null)
+                            UpdateOutput(update, parameters, w, doneToken);
                         else
                             Results(cmd, w, doneToken, TSql.RowCommand(sql));
                     }
@@ -332,24 +427,71 @@ namespace SqlServerStandIn
             return true;
         }
 
-        /// <summary>Calls a MariaDB procedure; output parameters come back as return values.</summary>
+        /// <summary>Calls a MariaDB procedure: the RPC parameters are matched by name to the procedure's (Name or p_Name,
+        /// see TSql.Procedure), output parameters go through user variables and come back as return values, and the
+        /// procedure's p_RETURN_VALUE, if it has one, as its return status (0 when it has none or it is NULL).</summary>
         private bool Call(string procedure, List<RpcParameter> parameters, TdsWriter w)
         {
             // "dbo.Name" or "[dbo].[Name]": MariaDB has no schema level, the name is enough.
             string name = procedure.Split('.').Last().Trim('[', ']');
             try
             {
-                using (MySqlCommand cmd = new MySqlCommand(name, db) { CommandType = CommandType.StoredProcedure })
+                List<string[]> declared = new List<string[]>();
+                using (MySqlCommand cmd = new MySqlCommand("SELECT PARAMETER_NAME, PARAMETER_MODE FROM information_schema.PARAMETERS WHERE SPECIFIC_SCHEMA = DATABASE()"
+                    + " AND SPECIFIC_NAME = @name AND ROUTINE_TYPE = 'PROCEDURE' AND ORDINAL_POSITION > 0 ORDER BY ORDINAL_POSITION", db))
                 {
-                    foreach (RpcParameter p in parameters)
-                        cmd.Parameters.Add(new MySqlParameter(p.Name, p.Value) { Direction = p.Output ? ParameterDirection.InputOutput : ParameterDirection.Input });
+                    cmd.Parameters.AddWithValue("@name", name);
+                    using (MySqlDataReader r = cmd.ExecuteReader())
+                        while (r.Read()) declared.Add(new[] { r.GetString(0), r.GetString(1) });
+                }
+                using (MySqlCommand cmd = new MySqlCommand("", db))
+                {
+                    List<string> args = new List<string>(), outputs = new List<string>();
+                    Dictionary<int, int> outputOf = new Dictionary<int, int>();
+                    int returnAt = -1;
+                    for (int i = 0; i < declared.Count; i++)
+                    {
+                        string dn = declared[i][0];
+                        int pi = parameters.FindIndex(p => String.Equals(p.Name.TrimStart('@'), dn, StringComparison.OrdinalIgnoreCase)
+                            || String.Equals("p_" + p.Name.TrimStart('@'), dn, StringComparison.OrdinalIgnoreCase));
+                        object value = pi >= 0 ? parameters[pi].Value : DBNull.Value;
+                        if (declared[i][1] == "IN")
+                        {
+                            args.Add("@a" + i);
+                            cmd.Parameters.AddWithValue("@a" + i, value);
+                            continue;
+                        }
+                        if (String.Equals(dn, TSql.ReturnParameter, StringComparison.OrdinalIgnoreCase)) returnAt = outputs.Count;
+                        else if (pi >= 0 && parameters[pi].Output) outputOf[pi] = outputs.Count;
+                        args.Add("@o" + i);
+                        outputs.Add("@o" + i);
+                        Exec("SET @o" + i + " = NULL");
+                        if (declared[i][1] == "INOUT")
+                        {
+                            using (MySqlCommand set = new MySqlCommand("SET @o" + i + " = @v", db))
+                            {
+                                set.Parameters.AddWithValue("@v", value);
+                                set.ExecuteNonQuery();
+                            }
+                        }
+                    }
+                    cmd.CommandText = "CALL " + name + "(" + String.Join(", ", args) + ")";
                     Results(cmd, w, TdsWriter.DoneInProc, 0);
-                    // MariaDB procedures have no return status; SQL Server's is 0 for a procedure that ends without RETURN.
-                    w.ReturnStatus(0);
+                    object[] values = new object[outputs.Count];
+                    if (outputs.Count > 0)
+                    {
+                        using (MySqlCommand get = new MySqlCommand("SELECT " + String.Join(", ", outputs), db))
+                        using (MySqlDataReader r = get.ExecuteReader())
+                        {
+                            r.Read();
+                            r.GetValues(values);
+                        }
+                    }
+                    w.ReturnStatus(returnAt >= 0 && !(values[returnAt] is DBNull) ? Convert.ToInt32(values[returnAt]) : 0);
                     for (int i = 0; i < parameters.Count; i++)
                     {
                         if (parameters[i].Output)
-                            w.ReturnValue(i, parameters[i].Name, parameters[i].Type, cmd.Parameters[i].Value);
+                            w.ReturnValue(i, parameters[i].Name, parameters[i].Type, outputOf.ContainsKey(i) ? values[outputOf[i]] : DBNull.Value);
                     }
                 }
                 return true;
@@ -358,6 +500,45 @@ namespace SqlServerStandIn
             {
                 Error(w, e);
                 return false;
+            }
+        }
+
+        /// <summary>UPDATE ... OUTPUT ... WHERE ... (see TSql.ParseUpdateOutput): the keys of the rows that the WHERE
+        /// selects are read and locked, the rows updated by key, and the output read from them.</summary>
+        private void UpdateOutput(string[] update, List<RpcParameter> parameters, TdsWriter w, byte doneToken)
+        {
+            string table = update[0], key;
+            using (MySqlCommand cmd = new MySqlCommand("SELECT COLUMN_NAME FROM information_schema.COLUMNS WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = @t AND COLUMN_KEY = 'PRI'", db))
+            {
+                cmd.Parameters.AddWithValue("@t", table);
+                key = Convert.ToString(cmd.ExecuteScalar());
+            }
+            bool own = !inTransaction;
+            if (own) Exec("START TRANSACTION");
+            try
+            {
+                List<object> keys = new List<object>();
+                using (MySqlCommand cmd = Command("SELECT " + key + " FROM " + table + " WHERE " + update[3] + (update[4] != null ? " LIMIT " + update[4] : "") + " FOR UPDATE", parameters))
+                using (MySqlDataReader r = cmd.ExecuteReader())
+                    while (r.Read()) keys.Add(r.GetValue(0));
+                string byKey = keys.Count == 0 ? "1 = 0" : key + " IN (" + String.Join(", ", keys.Select((k, i) => "@k" + i)) + ")";
+                long count;
+                using (MySqlCommand cmd = Command("UPDATE " + table + " SET " + update[1] + " WHERE " + byKey, parameters))
+                {
+                    for (int i = 0; i < keys.Count; i++) cmd.Parameters.AddWithValue("@k" + i, keys[i]);
+                    count = cmd.ExecuteNonQuery();
+                }
+                using (MySqlCommand cmd = Command("SELECT " + update[2] + " FROM " + table + " WHERE " + byKey, null))
+                {
+                    for (int i = 0; i < keys.Count; i++) cmd.Parameters.AddWithValue("@k" + i, keys[i]);
+                    Results(cmd, w, doneToken, 0);
+                }
+                if (own) Exec("COMMIT");
+            }
+            catch
+            {
+                if (own) Exec("ROLLBACK");
+                throw;
             }
         }
 
@@ -399,7 +580,8 @@ namespace SqlServerStandIn
             }
         }
 
-        /// <summary>The SQL Server type of each result column, from MariaDB's: bit, int, bigint, or else nvarchar.</summary>
+        /// <summary>The SQL Server type of each result column, from MariaDB's: bit, tinyint, smallint, int, bigint,
+        /// float, real, datetime, decimal, varbinary, or else nvarchar.</summary>
         private static List<Column> Columns(MySqlDataReader r, List<object[]> rows)
         {
             DataTable schema = r.GetSchemaTable();
@@ -407,19 +589,40 @@ namespace SqlServerStandIn
             for (int i = 0; i < r.FieldCount; i++)
             {
                 Type clr = r.GetFieldType(i);
+                bool computed = String.IsNullOrEmpty(schema.Rows[i]["BaseTableName"] as string);
                 TdsType t;
                 if (clr == typeof(bool) || r.GetDataTypeName(i).Equals("BIT", StringComparison.OrdinalIgnoreCase))
                     t = new TdsType(TdsType.BitN, 1);
-                else if (clr == typeof(int) || (clr == typeof(long) && String.IsNullOrEmpty(schema.Rows[i]["BaseTableName"] as string)
-                    && rows.All(row => row[i] is DBNull || ((long)row[i] >= int.MinValue && (long)row[i] <= int.MaxValue))))
-                    t = new TdsType(TdsType.IntN, 4);   // with COUNT(*) and the like, which are int on SQL Server
-                else if (clr == typeof(long))
+                else if (clr == typeof(byte) || clr == typeof(sbyte))
+                    t = new TdsType(TdsType.IntN, 1);
+                else if (clr == typeof(short) || clr == typeof(ushort) && !computed)
+                    t = new TdsType(TdsType.IntN, 2);
+                else if (clr == typeof(int) || clr == typeof(ushort) || ((clr == typeof(long) || clr == typeof(decimal) && Scale(schema, i) == 0) && computed
+                    && rows.All(row => row[i] is DBNull || (Convert.ToDecimal(row[i]) >= int.MinValue && Convert.ToDecimal(row[i]) <= int.MaxValue))))
+                    t = new TdsType(TdsType.IntN, 4);   // with COUNT(*), SUM(int) and the like, which are int on SQL Server
+                else if (clr == typeof(long) || clr == typeof(uint) || clr == typeof(ulong) || clr == typeof(decimal) && Scale(schema, i) == 0 && computed)
                     t = new TdsType(TdsType.IntN, 8);
+                else if (clr == typeof(double))
+                    t = new TdsType(TdsType.FltN, 8);
+                else if (clr == typeof(float))
+                    t = new TdsType(TdsType.FltN, 4);
+                else if (clr == typeof(DateTime))
+                    t = new TdsType(TdsType.DateTimeN, 8);
+                else if (clr == typeof(decimal))
+                    t = new TdsType(TdsType.DecimalN, 17, 38, (byte)Scale(schema, i));
+                else if (clr == typeof(byte[]))
+                    t = new TdsType(TdsType.BigVarBinary);
                 else
                     t = new TdsType(TdsType.NVarChar);
                 columns.Add(new Column { Name = r.GetName(i), Type = t });
             }
             return columns;
+        }
+
+        private static int Scale(DataTable schema, int i)
+        {
+            object scale = schema.Rows[i]["NumericScale"];
+            return scale is DBNull ? 0 : Math.Min(Convert.ToInt32(scale), 38);
         }
 
         private void Error(TdsWriter w, Exception e)

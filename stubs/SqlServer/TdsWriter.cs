@@ -128,7 +128,7 @@ namespace SqlServerStandIn
             foreach (Column c in columns)
             {
                 Int32(0);   // user type
-                UInt16(1);  // nullable
+                UInt16(0x0009);  // nullable, updatable unknown (as SQL Server says of a plain select; 0 would make the columns read-only)
                 TypeInfo(c.Type);
                 BVarChar(c.Name);
             }
@@ -140,7 +140,8 @@ namespace SqlServerStandIn
             for (int i = 0; i < columns.Count; i++) Value(columns[i].Type, values[i]);
         }
 
-        /// <summary>TYPE_INFO of the types the stand-in sends (int, bit, and strings as nvarchar(max)).</summary>
+        /// <summary>TYPE_INFO of the types the stand-in sends (int, bit, float, datetime, decimal, varbinary(max), and
+        /// strings as nvarchar(max)).</summary>
         public void TypeInfo(TdsType t)
         {
             Byte(t.Type);
@@ -149,6 +150,13 @@ namespace SqlServerStandIn
                 UInt16(0xFFFF);
                 Bytes(Collation);
             }
+            else if (t.Type == TdsType.BigVarBinary) UInt16(0xFFFF);
+            else if (t.Type == TdsType.DecimalN || t.Type == TdsType.NumericN)
+            {
+                Byte(17);
+                Byte(t.Precision);
+                Byte(t.Scale);
+            }
             else Byte(t.Length);
         }
 
@@ -156,7 +164,7 @@ namespace SqlServerStandIn
         {
             if (v == null || v is DBNull)
             {
-                if (t.Type == TdsType.NVarChar) Int64(-1);
+                if (t.Type == TdsType.NVarChar || t.Type == TdsType.BigVarBinary) Int64(-1);
                 else Byte(0);
                 return;
             }
@@ -164,9 +172,53 @@ namespace SqlServerStandIn
             {
                 case TdsType.IntN:
                     Byte(t.Length);
-                    if (t.Length == 4) Int32(Convert.ToInt32(v));
+                    if (t.Length == 1) Byte(Convert.ToByte(v));
+                    else if (t.Length == 2) UInt16(Convert.ToInt16(v));
+                    else if (t.Length == 4) Int32(Convert.ToInt32(v));
                     else Int64(Convert.ToInt64(v));
                     break;
+                case TdsType.FltN:
+                    Byte(t.Length);
+                    if (t.Length == 4) Bytes(BitConverter.GetBytes(Convert.ToSingle(v)));
+                    else Bytes(BitConverter.GetBytes(Convert.ToDouble(v)));
+                    break;
+                case TdsType.DateTimeN:
+                    {
+                        // days since 1900-01-01 and the time of day in 1/300 seconds
+                        DateTime d = Convert.ToDateTime(v, CultureInfo.InvariantCulture);
+                        long ticks = (long)Math.Round(d.TimeOfDay.TotalMilliseconds * 0.3);
+                        int days = (d.Date - new DateTime(1900, 1, 1)).Days;
+                        if (ticks >= 300L * 86400) { days++; ticks = 0; }
+                        Byte(8);
+                        Int32(days);
+                        Int32((int)ticks);
+                        break;
+                    }
+                case TdsType.DecimalN: case TdsType.NumericN:
+                    {
+                        decimal d = Convert.ToDecimal(v, CultureInfo.InvariantCulture);
+                        for (int i = 0; i < t.Scale; i++) d *= 10;
+                        int[] bits = decimal.GetBits(decimal.Truncate(Math.Abs(d)));
+                        Byte(17);
+                        Byte(d < 0 ? 0 : 1);
+                        Int32(bits[0]);
+                        Int32(bits[1]);
+                        Int32(bits[2]);
+                        Int32(0);
+                        break;
+                    }
+                case TdsType.BigVarBinary:
+                    {
+                        byte[] blob = (byte[])v;
+                        Int64(blob.Length);
+                        if (blob.Length > 0)
+                        {
+                            Int32(blob.Length);
+                            Bytes(blob);
+                        }
+                        Int32(0);
+                        break;
+                    }
                 case TdsType.BitN:
                     Byte(1);
                     Byte(Convert.ToBoolean(v) ? 1 : 0);

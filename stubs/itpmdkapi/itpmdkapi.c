@@ -1,9 +1,11 @@
 /*
  * Stand-in for itpmdkapi.dll, the native repository engine of the repository REST service; see
  * itpmdkapi.h. It keeps projects, folders, versioned objects with their revisions (status,
- * locks, content with generation ids), users, roles and sessions in memory, and writes them to
- * repository.txt (content to content/<revision>.bin) in the folder its configuration file names
- * after every change. Built by 035_DorvivioALMELIXRepository's project with gcc as
+ * locks, content with generation ids), users, roles, authorizations, changesets, user messages,
+ * test data, configuration settings and sessions in memory, and writes them to repository.txt
+ * (content to content/<revision>.bin) in the folder its configuration file names after every
+ * change. Where the composition engine would compile or run templates and server jobs, it gives a
+ * plain answer built from what it is sent. Built by 035_DorvivioALMELIXRepository's project with gcc as
  * libitpmdkapi.so; Mono finds it through the dllmap in Dorvivio.ALMELIX.Repository.dll.config.
  */
 #define _GNU_SOURCE
@@ -284,7 +286,19 @@ typedef struct {
     ObjectRef working;
     ObjectRef *clip;
     int nclip, cut, ended;
+    uint32_t *changesets; /* the working changeset of each project the session has chosen one for */
+    size_t nchangesets;
 } Session;
+
+/* A configuration text kept under a key such as "general 12" or "instance". */
+typedef struct {
+    char *key, *value;
+} Setting;
+
+/* A role a user has on an object. */
+typedef struct {
+    uint32_t user, cls, obj, role;
+} Auth;
 
 #define DEFINE_LIST(T, name) static T **name; static size_t name##_n, name##_cap; \
     static T *name##_add(void) { if (name##_n == name##_cap) { name##_cap = name##_cap ? name##_cap * 2 : 64; \
@@ -295,6 +309,8 @@ DEFINE_LIST(Rev, revs)
 DEFINE_LIST(User, users)
 DEFINE_LIST(Role, roles)
 DEFINE_LIST(Session, sessions)
+DEFINE_LIST(Setting, settings)
+DEFINE_LIST(Auth, auths)
 
 static uint32_t next_id = 1;
 static int initialized;
@@ -467,6 +483,13 @@ static void save_store(void)
         put_field(f, o->extension); put_field(f, o->group); put_field(f, o->created); put_field(f, o->modified);
         fputc('\n', f);
     }
+    for (size_t i = 0; i < settings_n; i++) {
+        fputs("setting", f);
+        put_field(f, settings[i]->key); put_field(f, settings[i]->value);
+        fputc('\n', f);
+    }
+    for (size_t i = 0; i < auths_n; i++)
+        fprintf(f, "auth\t%u\t%u\t%u\t%u\n", auths[i]->user, auths[i]->cls, auths[i]->obj, auths[i]->role);
     for (size_t i = 0; i < revs_n; i++) {
         Rev *r = revs[i];
         fprintf(f, "revision\t%u\t%u\t%u\t%u\t%u\t%u\t%d", r->id, r->obj, r->number, r->gen, r->lockUser, r->modifiedBy, r->deleted);
@@ -539,6 +562,13 @@ static void load_store(void)
             o->deleted = atoi(v[5]);
             o->name = xstrdup(v[6]); o->description = xstrdup(v[7]); o->subtype = xstrdup(v[8]);
             o->extension = xstrdup(v[9]); o->group = xstrdup(v[10]); o->created = xstrdup(v[11]); o->modified = xstrdup(v[12]);
+        } else if (strcmp(v[0], "setting") == 0 && n >= 3) {
+            Setting *t = settings_add();
+            t->key = xstrdup(v[1]); t->value = xstrdup(v[2]);
+        } else if (strcmp(v[0], "auth") == 0 && n >= 5) {
+            Auth *a = auths_add();
+            a->user = (uint32_t)strtoul(v[1], NULL, 10); a->cls = (uint32_t)strtoul(v[2], NULL, 10);
+            a->obj = (uint32_t)strtoul(v[3], NULL, 10); a->role = (uint32_t)strtoul(v[4], NULL, 10);
         } else if (strcmp(v[0], "revision") == 0 && n >= 12) {
             Rev *r = revs_add();
             r->id = (uint32_t)strtoul(v[1], NULL, 10); r->obj = (uint32_t)strtoul(v[2], NULL, 10);
@@ -894,10 +924,17 @@ ApiError *ITPMDKAPI_FreeMsg(void *message)
 /* ------------------------------------------------------------------------------------------ */
 /* Objects: reading.                                                                           */
 
+/* A reference names an object of its class: any class, any versioned object or any folder may stand for it. */
+static int class_fits(uint32_t cls, const Obj *o)
+{
+    return cls == o->cls || cls == C_Unknown || (cls == C_VersionedObject && !is_folder_class(o->cls)) ||
+           (is_folder_class(cls) && is_folder_class(o->cls));
+}
+
 static ApiError *get_obj(ObjectRef *ref, Obj **out)
 {
     Obj *o = ref ? find_obj(ref->objectId) : NULL;
-    if (!o)
+    if (!o || !class_fits(ref->classId, o))
         return fail(E_NotFound, "REP0020", "There is no object %u", ref ? ref->objectId : 0);
     *out = o;
     return NULL;
@@ -1049,7 +1086,7 @@ static ApiError *list_objects(ObjectRef *parent, uint32_t cls, BOOL32 recurse, B
     *size = 0;
     *data = NULL;
     int everywhere = parent->classId == C_Repository;
-    if (!everywhere) {
+    if (!everywhere && !find_rev(parent->objectId)) {
         Obj *p;
         TRY(get_obj(parent, &p));
     }
@@ -1179,6 +1216,14 @@ static Obj *add_obj(uint32_t cls, Obj *parent, const char *name, const char *sub
     return o;
 }
 
+/* Leaves a message for a user; it is read when the extension says so. */
+static void post_message(uint32_t user, const char *text)
+{
+    Obj *m = add_obj(C_UserMessage, NULL, text, "");
+    free(m->subtype);
+    m->subtype = format("%u", user);
+}
+
 /* Creates a versioned object of class cls under a project or folder, with a first revision. */
 static ApiError *create_object(void *session, ObjectRef *parent, uint32_t cls, const char16 *name, const char *subtype,
                                const char *extension, void **data)
@@ -1217,7 +1262,7 @@ static const char *user_of(Session *s)
 static ApiError *view_revision(Session *s, Obj *o, const char *status, BOOL32 userIndependent, Rev **out)
 {
     Rev *lock = locked_rev(o->id);
-    if (is_empty(status)) {
+    if (is_empty(status) || strcmp(status, "wip") == 0) {
         if (!userIndependent && lock && lock->lockUser == s->user) {
             *out = lock;
             return NULL;
@@ -1388,6 +1433,9 @@ static ApiError *reject(Obj *o, Rev *r, const char16 *reason)
     char *why = to_utf8(reason);
     set_str(&r->status, "rejected");
     set_str(&r->reason, why);
+    char *text = format("Revision %u of '%s' was rejected: %s", r->number, o->name, why);
+    post_message(r->modifiedBy, text);
+    free(text);
     free(why);
     touch(o);
     save_store();
@@ -2045,7 +2093,8 @@ static ApiError *list_revisions(void *session, ObjectRef *parent, uint32_t cls, 
             continue;
         int mine = p && !is_folder_class(p->cls) ? r->obj == p->id
                    : o->cls == cls && (everywhere || o->parent == p->id || (recursive && is_under(o, p->id)));
-        if (!mine || (!is_empty(status) && strcmp(r->status, status) != 0))
+        int wip = !is_empty(status) && strcmp(status, "wip") == 0;
+        if (!mine || (wip ? tip_rev(o->id) != r : !is_empty(status) && strcmp(r->status, status) != 0))
             continue;
         found = realloc(found, (n + 1) * sizeof(Rev *));
         found[n++] = r;
@@ -2347,8 +2396,18 @@ ApiError *CreateNewMetadata(void *session, ObjectRef *parent, DataBuffer *initia
 /* ------------------------------------------------------------------------------------------ */
 /* Batches, actions and reports.                                                               */
 
+/* Whether the changeset holds the object: its members are kept as ",id,id," in its group. */
+static int cs_has(const Obj *cs, uint32_t id)
+{
+    char key[16];
+    snprintf(key, sizeof key, ",%u,", id);
+    return strstr(cs->group, key) != NULL;
+}
+
 static int in_scope(const Obj *o, const Obj *scope)
 {
+    if (scope->cls == C_Changeset)
+        return cs_has(scope, o->id);
     return is_project(scope) ? o->project == scope->id : is_under(o, scope->id);
 }
 
@@ -2480,7 +2539,7 @@ ApiError *StatusInfo(void *session, ObjectRef *changesetOrProject, char16 **info
     int objects = 0, locked = 0, accepted = 0, published = 0, rejected = 0;
     for (size_t i = 0; i < objs_n; i++) {
         Obj *o = objs[i];
-        if (o->deleted || is_folder_class(o->cls) || !in_scope(o, scope))
+        if (o->deleted || is_folder_class(o->cls) || o->cls == C_Changeset || !in_scope(o, scope))
             continue;
         Rev *tip = tip_rev(o->id);
         objects++;
@@ -2596,15 +2655,13 @@ ApiError *GetUser(void *session, ObjectRef *user, void **userInfo)
     return NULL;
 }
 
+/* The user joins the list only once its name has been checked against the others. */
 static ApiError *new_user(const UserData *userInfo, User **out)
 {
+    User made = { 0 };
+    TRY(apply_user(&made, userInfo, 1));
     User *u = users_add();
-    ApiError *e = apply_user(u, userInfo, 1);
-    if (e) {
-        users_n--;
-        free(u);
-        return e;
-    }
+    *u = made;
     u->id = new_id();
     *out = u;
     return NULL;
@@ -2855,4 +2912,1693 @@ ApiError *WriteLog(const char16 *message)
 ApiError *WriteLogLine(const char16 *message)
 {
     return write_log(message, 1);
+}
+
+/* ------------------------------------------------------------------------------------------ */
+/* Helpers of the calls below: texts, results, settings and references in content.             */
+
+/* The content of a revision as a string. */
+static char *rev_text(uint32_t rev)
+{
+    uint8_t *data;
+    uint32_t size;
+    read_content(rev, &data, &size);
+    char *text = malloc(size + 1);
+    if (size)
+        memcpy(text, data, size);
+    text[size] = 0;
+    free(data);
+    return text;
+}
+
+static char *tip_text(const Obj *o)
+{
+    Rev *tip = tip_rev(o->id);
+    return tip ? rev_text(tip->id) : xstrdup("");
+}
+
+/* Bytes handed out as one DataBuffer block. */
+static DataBuffer *buffer_out(const char *bytes, size_t size)
+{
+    DataBuffer *b = block_new(sizeof(DataBuffer));
+    b->size = (uint32_t)size;
+    b->data = block_extra(b, size);
+    memcpy(b->data, bytes, size);
+    return b;
+}
+
+/* A text made here, handed out as the read-only content of the revision it was made for. */
+static ContentData *text_content(ObjectRef *revRef, uint32_t gen, const char *text)
+{
+    size_t size = strlen(text);
+    ContentData *d = block_new(sizeof(ContentData));
+    d->revision = *revRef;
+    d->generationId = gen;
+    d->readOnly = 1;
+    d->content.size = (uint32_t)size;
+    d->content.data = block_extra(d, size);
+    memcpy(d->content.data, text, size);
+    return d;
+}
+
+static void put_xml(FILE *f, const char *s)
+{
+    for (; s && *s; s++)
+        switch (*s) {
+        case '&': fputs("&amp;", f); break;
+        case '<': fputs("&lt;", f); break;
+        case '>': fputs("&gt;", f); break;
+        case '"': fputs("&quot;", f); break;
+        default: fputc(*s, f);
+        }
+}
+
+static const char *get_setting(const char *kind, uint32_t id)
+{
+    char *key = id ? format("%s %u", kind, id) : xstrdup(kind);
+    const char *value = NULL;
+    for (size_t i = 0; i < settings_n && !value; i++)
+        if (strcmp(settings[i]->key, key) == 0)
+            value = settings[i]->value;
+    free(key);
+    return value;
+}
+
+static void put_setting(const char *kind, uint32_t id, const char16 *value)
+{
+    char *key = id ? format("%s %u", kind, id) : xstrdup(kind);
+    Setting *t = NULL;
+    for (size_t i = 0; i < settings_n && !t; i++)
+        if (strcmp(settings[i]->key, key) == 0)
+            t = settings[i];
+    if (!t) {
+        t = settings_add();
+        t->key = key;
+    } else {
+        free(key);
+        free(t->value);
+    }
+    t->value = to_utf8(value);
+}
+
+/* A setting of the object, else of the nearest folder above it that has one. */
+static const char *inherited_setting(const char *kind, const Obj *o)
+{
+    const char *value = NULL;
+    for (; o && !value; o = find_obj(o->parent))
+        value = get_setting(kind, o->id);
+    return value ? value : "";
+}
+
+/* Whether the text refers to the object, written as the reference "class.id" that 034's ObjectRef reads. */
+static int refers_to(const char *text, const Obj *o)
+{
+    char ref[32];
+    int n = snprintf(ref, sizeof ref, "%u.%u", o->cls, o->id);
+    for (const char *p = strstr(text, ref); p; p = strstr(p + 1, ref))
+        if ((p == text || !isdigit((unsigned char)p[-1])) && !isdigit((unsigned char)p[n]))
+            return 1;
+    return 0;
+}
+
+/* The value of an attribute of the tag at tag, or NULL. */
+static char *attr_of(const char *tag, const char *name)
+{
+    size_t n = strlen(name);
+    for (const char *p = tag + 1; *p && *p != '>'; p++)
+        if (isspace((unsigned char)p[-1]) && strncmp(p, name, n) == 0 && p[n] == '=' && (p[n + 1] == '"' || p[n + 1] == '\'')) {
+            const char *close = strchr(p + n + 2, p[n + 1]);
+            return close ? strndup(p + n + 2, (size_t)(close - p - n - 2)) : NULL;
+        }
+    return NULL;
+}
+
+/* The next tag with the local name (any prefix), or NULL. */
+static const char *next_tag(const char *p, const char *local)
+{
+    size_t n = strlen(local);
+    for (p = p ? strchr(p, '<') : NULL; p; p = strchr(p + 1, '<')) {
+        const char *name = p + 1, *colon = name;
+        while (*colon && (isalnum((unsigned char)*colon) || *colon == '-' || *colon == '_'))
+            colon++;
+        if (*colon == ':')
+            name = colon + 1;
+        if (strncmp(name, local, n) == 0 && !isalnum((unsigned char)name[n]) && name[n] != '-' && name[n] != ':')
+            return p;
+    }
+    return NULL;
+}
+
+/* The fields of a fieldset: each <object name="..."> of its newest content, as 007's fieldset files list them. */
+static size_t fieldset_fields(const Obj *fieldset, char ***out)
+{
+    char *text = tip_text(fieldset), **names = NULL;
+    size_t n = 0;
+    for (const char *p = next_tag(text, "object"); p; p = next_tag(p + 1, "object")) {
+        char *name = attr_of(p, "name");
+        if (name) {
+            names = realloc(names, (n + 1) * sizeof(char *));
+            names[n++] = name;
+        }
+    }
+    free(text);
+    *out = names;
+    return n;
+}
+
+static void free_strings(char **list, size_t n)
+{
+    for (size_t i = 0; i < n; i++)
+        free(list[i]);
+    free(list);
+}
+
+/* The project of the object a revision belongs to. */
+static ApiError *rev_project(ObjectRef *revRef, Rev **rev, Obj **obj, Obj **project)
+{
+    TRY(get_rev(revRef, rev));
+    *obj = find_obj((*rev)->obj);
+    *project = *obj ? find_obj((*obj)->project) : NULL;
+    return *project ? NULL : fail(E_NotFound, "REP0020", "Revision %u belongs to no project", revRef->objectId);
+}
+
+/* Hands out the objects of a class (and document kind) in a project. */
+static ApiError *project_objects(const Obj *project, uint32_t cls, const char *subtype, uint32_t *size, void **data)
+{
+    ObjectRef parent = { C_Folder, project->id };
+    return list_objects(&parent, cls, 1, 0, subtype, NULL, NULL, size, data);
+}
+
+/* ------------------------------------------------------------------------------------------ */
+/* User messages: left by rejections and promotions, one list per user.                         */
+
+static void fill_message(void *block, UserMessageData *d, const Obj *m)
+{
+    d->ref.classId = C_UserMessage;
+    d->ref.objectId = m->id;
+    d->text = block_str(block, m->name);
+    d->date = block_str(block, m->created);
+    d->read = strcmp(m->extension, "read") == 0;
+}
+
+static int message_of(const Obj *m, uint32_t user)
+{
+    return m->cls == C_UserMessage && !m->deleted && strtoul(m->subtype, NULL, 10) == user;
+}
+
+ApiError *GetMessageCollection(void *session, BOOL32 includeReadMessages, uint32_t *count, void **msgs)
+{
+    GUARD;
+    SESSION(s);
+    size_t n = 0;
+    for (size_t i = 0; i < objs_n; i++)
+        n += message_of(objs[i], s->user) && (includeReadMessages || strcmp(objs[i]->extension, "read") != 0);
+    UserMessageData *d = block_new(n * sizeof(UserMessageData));
+    n = 0;
+    for (size_t i = 0; i < objs_n; i++)
+        if (message_of(objs[i], s->user) && (includeReadMessages || strcmp(objs[i]->extension, "read") != 0))
+            fill_message(d, d + n++, objs[i]);
+    *count = (uint32_t)n;
+    *msgs = d;
+    return NULL;
+}
+
+ApiError *SetMessageAsRead(void *session, ObjectRef *msgid, void **msg)
+{
+    GUARD;
+    SESSION(s);
+    Obj *m;
+    *msg = NULL;
+    TRY(get_obj(msgid, &m));
+    if (!message_of(m, s->user))
+        return fail(E_NotFound, "REP0130", "There is no message %u for %s", msgid->objectId, user_of(s));
+    set_str(&m->extension, "read");
+    save_store();
+    UserMessageData *d = block_new(sizeof(UserMessageData));
+    fill_message(d, d, m);
+    *msg = d;
+    return NULL;
+}
+
+/* ------------------------------------------------------------------------------------------ */
+/* Changesets: objects of a project promoted together. A changeset is "open" until it is       */
+/* promoted (its status becomes the status given) or disbanded.                                */
+
+static ApiError *get_changeset(ObjectRef *ref, int open, Obj **out)
+{
+    TRY(get_obj(ref, out));
+    if ((*out)->cls != C_Changeset)
+        return fail(E_NotFound, "REP0140", "Object %u is not a changeset", ref->objectId);
+    if (open && strcmp((*out)->subtype, "open") != 0)
+        return fail(E_Invalid, "REP0141", "Changeset '%s' is %s", (*out)->name, (*out)->subtype);
+    return NULL;
+}
+
+static void fill_changeset(void *block, ChangesetData *d, const Obj *cs)
+{
+    d->ref.classId = C_Changeset;
+    d->ref.objectId = cs->id;
+    d->project.classId = C_Folder;
+    d->project.objectId = cs->project;
+    d->name = block_str(block, cs->name);
+    d->description = block_str(block, cs->description);
+    d->status = block_str(block, cs->subtype);
+    d->active = strcmp(cs->subtype, "open") == 0;
+    d->deleted = cs->deleted;
+}
+
+static ChangesetData *changeset_data(const Obj *cs)
+{
+    ChangesetData *d = block_new(sizeof(ChangesetData));
+    fill_changeset(d, d, cs);
+    return d;
+}
+
+/* The members of a changeset that still exist. */
+static size_t cs_members(const Obj *cs, Obj ***out)
+{
+    size_t n = 0;
+    *out = NULL;
+    for (const char *p = cs->group; *p; p++) {
+        Obj *o = *p == ',' && p[1] ? find_obj((uint32_t)strtoul(p + 1, NULL, 10)) : NULL;
+        if (o) {
+            *out = realloc(*out, (n + 1) * sizeof(Obj *));
+            (*out)[n++] = o;
+        }
+    }
+    return n;
+}
+
+ApiError *CreateNewChangeset(void *session, ObjectRef *project, const char16 *name, const char16 *description, void **changeset)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    *changeset = NULL;
+    Obj *p;
+    TRY(get_project(project, &p));
+    char *n = to_utf8(name);
+    if (is_empty(n)) {
+        free(n);
+        return fail(E_Invalid, "REP0031", "A changeset needs a name");
+    }
+    Obj *cs = add_obj(C_Changeset, p, n, "open");
+    free(cs->description);
+    cs->description = to_utf8(description);
+    free(n);
+    save_store();
+    *changeset = changeset_data(cs);
+    return NULL;
+}
+
+ApiError *ChangesetCollection(void *session, ObjectRef *project, BOOL32 includeDeleted, BOOL32 restrictToActive, uint32_t *size, void **changesets)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    Obj *p;
+    TRY(get_project(project, &p));
+    size_t n = 0;
+    Obj **found = NULL;
+    for (size_t i = 0; i < objs_n; i++) {
+        Obj *cs = objs[i];
+        if (cs->cls == C_Changeset && cs->project == p->id && (includeDeleted || !cs->deleted) &&
+            (!restrictToActive || strcmp(cs->subtype, "open") == 0)) {
+            found = realloc(found, (n + 1) * sizeof(Obj *));
+            found[n++] = cs;
+        }
+    }
+    ChangesetData *d = block_new(n * sizeof(ChangesetData));
+    for (size_t i = 0; i < n; i++)
+        fill_changeset(d, d + i, found[i]);
+    free(found);
+    *size = (uint32_t)n;
+    *changesets = d;
+    return NULL;
+}
+
+ApiError *GetChangeset(void *session, ObjectRef *stampRef, void **changesets)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    Obj *cs;
+    *changesets = NULL;
+    TRY(get_changeset(stampRef, 0, &cs));
+    *changesets = changeset_data(cs);
+    return NULL;
+}
+
+/* Releases the objects of an open changeset; it stays, disbanded. */
+ApiError *DisbandChangeset(void *session, ObjectRef *changeset)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    Obj *cs;
+    TRY(get_changeset(changeset, 1, &cs));
+    set_str(&cs->group, "");
+    set_str(&cs->subtype, "disbanded");
+    touch(cs);
+    save_store();
+    return NULL;
+}
+
+/* Gives the newest revision of every object of the changeset the status, all or none. */
+ApiError *PromoteChangeset(void *session, ObjectRef *changeset, const char16 *status, const char16 *description, char16 **message)
+{
+    GUARD;
+    SESSION(s);
+    *message = NULL;
+    Obj *cs, **members;
+    TRY(get_changeset(changeset, 1, &cs));
+    char *st = to_utf8(status), *why = to_utf8(description);
+    size_t n = cs_members(cs, &members);
+    ApiError *e = n == 0 ? fail(E_Invalid, "REP0142", "Changeset '%s' holds no objects", cs->name) : NULL;
+    if (!e && strcmp(st, "accepted") != 0 && strcmp(st, "published") != 0)
+        e = fail(E_Argument, "REP0060", "'%s' is not a status a revision can be given", st);
+    for (size_t i = 0; i < n && !e; i++) {
+        Rev *tip = tip_rev(members[i]->id);
+        if (!tip || members[i]->deleted)
+            e = fail(E_Invalid, "REP0143", "'%s' has no revision to promote", members[i]->name);
+        else if (tip->lockUser)
+            e = fail(E_Invalid, "REP0063", "Revision %u of '%s' is being edited by %s", tip->number, members[i]->name, user_name(tip->lockUser));
+    }
+    if (!e) {
+        char *names = xstrdup("");
+        for (size_t i = 0; i < n; i++) {
+            Rev *tip = tip_rev(members[i]->id);
+            set_status(members[i], tip, st);
+            char *longer = format("%s%s'%s'", names, i ? ", " : "", members[i]->name);
+            free(names);
+            names = longer;
+            char *text = format("'%s' was %s with changeset '%s'", members[i]->name, st, cs->name);
+            if (tip->modifiedBy != s->user)
+                post_message(tip->modifiedBy, text);
+            free(text);
+        }
+        set_str(&cs->subtype, st);
+        touch(cs);
+        save_store();
+        char *text = format("Changeset '%s' %s: %zu objects (%s)%s%s", cs->name, st, n, names, is_empty(why) ? "" : ". ", why);
+        log_line(text);
+        *message = to_utf16(text);
+        free(text);
+        free(names);
+    }
+    free(members);
+    free(st);
+    free(why);
+    return e;
+}
+
+/* The working changeset of each project is kept with the session. */
+static size_t working_index(Session *s, uint32_t project)
+{
+    for (size_t i = 0; i < s->nchangesets; i++) {
+        Obj *cs = find_obj(s->changesets[i]);
+        if (cs && cs->project == project)
+            return i;
+    }
+    return s->nchangesets;
+}
+
+ApiError *GetWorkingChangesetForProject(void *session, ObjectRef *project, ObjectRef *changeset)
+{
+    GUARD;
+    SESSION(s);
+    Obj *p;
+    TRY(get_project(project, &p));
+    size_t i = working_index(s, p->id);
+    changeset->classId = i < s->nchangesets ? C_Changeset : 0;
+    changeset->objectId = i < s->nchangesets ? s->changesets[i] : 0;
+    return NULL;
+}
+
+ApiError *SetWorkingChangesetForProject(void *session, ObjectRef *project, ObjectRef *newActiveChangeset, void **activeChangeset)
+{
+    GUARD;
+    SESSION(s);
+    *activeChangeset = NULL;
+    Obj *p, *cs;
+    TRY(get_project(project, &p));
+    TRY(get_changeset(newActiveChangeset, 1, &cs));
+    if (cs->project != p->id)
+        return fail(E_Invalid, "REP0144", "Changeset '%s' is not a changeset of '%s'", cs->name, p->name);
+    size_t i = working_index(s, p->id);
+    if (i == s->nchangesets)
+        s->changesets = realloc(s->changesets, ++s->nchangesets * sizeof(uint32_t));
+    s->changesets[i] = cs->id;
+    *activeChangeset = changeset_data(cs);
+    return NULL;
+}
+
+ApiError *ClearWorkingChangesetForProject(void *session, ObjectRef *project)
+{
+    GUARD;
+    SESSION(s);
+    Obj *p;
+    TRY(get_project(project, &p));
+    size_t i = working_index(s, p->id);
+    if (i < s->nchangesets)
+        s->changesets[i] = s->changesets[--s->nchangesets];
+    return NULL;
+}
+
+ApiError *GetChangesetObjects(void *session, ObjectRef *changeset, uint32_t *count, void **collection)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    Obj *cs, **members;
+    TRY(get_changeset(changeset, 0, &cs));
+    size_t n = cs_members(cs, &members);
+    ObjectRef *refs = block_new(n * sizeof(ObjectRef));
+    for (size_t i = 0; i < n; i++) {
+        refs[i].classId = members[i]->cls;
+        refs[i].objectId = members[i]->id;
+    }
+    free(members);
+    *count = (uint32_t)n;
+    *collection = refs;
+    return NULL;
+}
+
+/*
+ * Adds (mode 0), sets (1) or removes (2) objects of an open changeset. Each must be a versioned
+ * object of the changeset's project and in no other open changeset.
+ */
+static ApiError *change_members(void *session, ObjectRef *changeset, uint32_t count, ObjectRef *refs, int mode)
+{
+    SESSION(s);
+    (void)s;
+    Obj *cs;
+    TRY(get_changeset(changeset, 1, &cs));
+    for (uint32_t i = 0; i < count && mode != 2; i++) {
+        Obj *o;
+        TRY(get_obj(&refs[i], &o));
+        if (is_folder_class(o->cls) || !tip_rev(o->id) || o->deleted)
+            return fail(E_Invalid, "REP0145", "'%s' is not a versioned object", o->name);
+        if (o->project != cs->project)
+            return fail(E_Invalid, "REP0146", "'%s' is not in the project of changeset '%s'", o->name, cs->name);
+        for (size_t j = 0; j < objs_n; j++)
+            if (objs[j] != cs && objs[j]->cls == C_Changeset && !objs[j]->deleted && strcmp(objs[j]->subtype, "open") == 0 &&
+                cs_has(objs[j], o->id))
+                return fail(E_Invalid, "REP0147", "'%s' is already in changeset '%s'", o->name, objs[j]->name);
+    }
+    if (mode == 1)
+        set_str(&cs->group, "");
+    for (uint32_t i = 0; i < count; i++) {
+        char key[16];
+        snprintf(key, sizeof key, ",%u,", refs[i].objectId);
+        char *at = strstr(cs->group, key);
+        if (mode == 2 && at) {
+            memmove(at, at + strlen(key) - 1, strlen(at + strlen(key) - 1) + 1);
+            if (strcmp(cs->group, ",") == 0)
+                set_str(&cs->group, "");
+        } else if (mode != 2 && !at) {
+            char *longer = format("%s%s%u,", cs->group, *cs->group ? "" : ",", refs[i].objectId);
+            free(cs->group);
+            cs->group = longer;
+        }
+    }
+    touch(cs);
+    save_store();
+    return NULL;
+}
+
+ApiError *AddChangesetObjects(void *session, ObjectRef *changeset, uint32_t count, ObjectRef *collection)
+{
+    GUARD;
+    return change_members(session, changeset, count, collection, 0);
+}
+
+ApiError *SetChangesetObjects(void *session, ObjectRef *changeset, uint32_t count, ObjectRef *collection)
+{
+    GUARD;
+    return change_members(session, changeset, count, collection, 1);
+}
+
+ApiError *RemoveChangesetObjects(void *session, ObjectRef *changeset, uint32_t count, ObjectRef *collection)
+{
+    GUARD;
+    return change_members(session, changeset, count, collection, 2);
+}
+
+/* The objects of a changeset with their newest revisions, as XML. */
+ApiError *ChangesetSummary(void *session, ObjectRef *changeset, void **summary)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    *summary = NULL;
+    Obj *cs, **members;
+    TRY(get_changeset(changeset, 0, &cs));
+    size_t n = cs_members(cs, &members), size;
+    char *text;
+    FILE *f = open_memstream(&text, &size);
+    fputs("<ChangesetSummary name=\"", f);
+    put_xml(f, cs->name);
+    fprintf(f, "\" status=\"%s\" objects=\"%zu\">\n", cs->subtype, n);
+    for (size_t i = 0; i < n; i++) {
+        Rev *tip = tip_rev(members[i]->id), *lock = locked_rev(members[i]->id);
+        fprintf(f, "  <Object class=\"%u\" id=\"%u\" name=\"", members[i]->cls, members[i]->id);
+        put_xml(f, members[i]->name);
+        fprintf(f, "\" revision=\"%u\" status=\"%s\" lockedBy=\"", tip ? tip->number : 0, tip ? tip->status : "");
+        put_xml(f, lock ? user_name(lock->lockUser) : "");
+        fputs("\"/>\n", f);
+    }
+    fputs("</ChangesetSummary>\n", f);
+    fclose(f);
+    free(members);
+    *summary = buffer_out(text, size);
+    free(text);
+    return NULL;
+}
+
+/* ------------------------------------------------------------------------------------------ */
+/* Authorizations: roles users have on objects.                                                */
+
+ApiError *GetAllAutorizationsForUserAndObject(void *session, uint32_t userId, ObjectRef *objRef, uint32_t *count, void **authsPtr)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    size_t n = 0;
+    AuthorizationData *d = block_new(auths_n * sizeof(AuthorizationData));
+    for (size_t i = 0; i < auths_n; i++) {
+        Auth *a = auths[i];
+        if ((!userId || a->user == userId) && (!objRef->objectId || a->obj == objRef->objectId) && find_user(a->user) && find_role(a->role)) {
+            d[n].userId = a->user;
+            d[n].object.classId = a->cls;
+            d[n].object.objectId = a->obj;
+            d[n++].roleId = a->role;
+        }
+    }
+    *count = (uint32_t)n;
+    *authsPtr = d;
+    return NULL;
+}
+
+static Auth *find_auth(uint32_t user, uint32_t obj, uint32_t role)
+{
+    for (size_t i = 0; i < auths_n; i++)
+        if (auths[i]->user == user && auths[i]->obj == obj && auths[i]->role == role)
+            return auths[i];
+    return NULL;
+}
+
+static void remove_auths(uint32_t user, uint32_t obj, uint32_t role)
+{
+    size_t keep = 0;
+    for (size_t i = 0; i < auths_n; i++) {
+        Auth *a = auths[i];
+        if (a->user == user && (!obj || a->obj == obj) && (!role || a->role == role))
+            free(a);
+        else
+            auths[keep++] = a;
+    }
+    auths_n = keep;
+}
+
+static void add_auth(uint32_t user, const Obj *o, uint32_t role)
+{
+    if (find_auth(user, o->id, role))
+        return;
+    Auth *a = auths_add();
+    a->user = user;
+    a->cls = o->cls;
+    a->obj = o->id;
+    a->role = role;
+}
+
+/* Mode 0 replaces the user's roles on the object with those given, 1 adds them, 2 takes them away. */
+ApiError *PutAuthorizations(void *session, uint32_t userId, ObjectRef *objRef, uint32_t count, AuthorizationData *auths, int32_t mode)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    Obj *o;
+    if (!find_user(userId))
+        return fail(E_NotFound, "REP0070", "There is no user %u", userId);
+    TRY(get_obj(objRef, &o));
+    if (mode < 0 || mode > 2)
+        return fail(E_Argument, "REP0150", "%d is not a mode of putting authorizations", mode);
+    for (uint32_t i = 0; i < count; i++)
+        if (!find_role(auths[i].roleId))
+            return fail(E_NotFound, "REP0072", "There is no role %u", auths[i].roleId);
+    if (mode == 0)
+        remove_auths(userId, o->id, 0);
+    for (uint32_t i = 0; i < count; i++) {
+        if (mode == 2)
+            remove_auths(userId, o->id, auths[i].roleId);
+        else
+            add_auth(userId, o, auths[i].roleId);
+    }
+    save_store();
+    return NULL;
+}
+
+/* Gives (add) or takes away the roles named on the projects named, both comma-separated; reset first takes every role away. */
+ApiError *ChangeAuthorization(void *session, const char16 *userName, const char16 *roleNames, const char16 *projectNames, BOOL32 add, BOOL32 reset)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    char *un = to_utf8(userName), *rn = to_utf8(roleNames), *pn = to_utf8(projectNames), *save1 = NULL, *save2 = NULL;
+    User *u = find_user_name(un);
+    ApiError *e = u ? check_roles(rn) : fail(E_NotFound, "REP0070", "There is no user '%s'", un);
+    char *projects = xstrdup(pn);
+    for (char *p = strtok_r(projects, ",", &save1); p && !e; p = strtok_r(NULL, ",", &save1))
+        if (!find_project_name(trim(p)))
+            e = fail(E_NotFound, "REP0023", "There is no project '%s'", trim(p));
+    if (!e) {
+        if (reset)
+            remove_auths(u->id, 0, 0);
+        strcpy(projects, pn);
+        for (char *p = strtok_r(projects, ",", &save1); p; p = strtok_r(NULL, ",", &save1)) {
+            Obj *project = find_project_name(trim(p));
+            char *roles = xstrdup(rn);
+            for (char *r = strtok_r(roles, ",", &save2); r; r = strtok_r(NULL, ",", &save2)) {
+                Role *role = find_role_name(trim(r));
+                if (add)
+                    add_auth(u->id, project, role->id);
+                else
+                    remove_auths(u->id, project->id, role->id);
+            }
+            free(roles);
+        }
+        save_store();
+    }
+    free(projects);
+    free(un);
+    free(rn);
+    free(pn);
+    return e;
+}
+
+/* ------------------------------------------------------------------------------------------ */
+/* Template code and libraries. Compiling and running them is the composition engine's work;   */
+/* here a line "parameter <name> [<type>]" of template code declares a parameter, a line       */
+/* "function <name>..." of a library a function, and a run puts out the code's other lines     */
+/* with each $name replaced by the parameter's value, then the data it was given.              */
+
+typedef struct { char **names, **details; size_t n; } Decls;
+
+/* The declarations of the keyword in the text; what is wrong with them goes to errors, a line each. */
+static void read_decls(const char *text, const char *keyword, Decls *d, FILE *errors)
+{
+    size_t k = strlen(keyword), line = 0;
+    memset(d, 0, sizeof *d);
+    for (const char *p = text; *p; ) {
+        const char *end = strchr(p, '\n');
+        size_t len = end ? (size_t)(end - p) : strlen(p);
+        char *l = strndup(p, len), *t = trim(l);
+        line++;
+        if (strncmp(t, keyword, k) == 0 && (t[k] == 0 || isspace((unsigned char)t[k]))) {
+            char *name = trim(t + k), *rest = name;
+            while (*rest && (isalnum((unsigned char)*rest) || *rest == '_'))
+                rest++;
+            char *detail = xstrdup(trim(rest));
+            *rest = 0;
+            int twice = 0;
+            for (size_t i = 0; i < d->n; i++)
+                twice |= strcmp(d->names[i], name) == 0;
+            if (!*name && errors)
+                fprintf(errors, "line %zu: a %s needs a name\n", line, keyword);
+            else if (twice && errors)
+                fprintf(errors, "line %zu: %s '%s' is declared twice\n", line, keyword, name);
+            if (*name && !twice) {
+                d->names = realloc(d->names, (d->n + 1) * sizeof(char *));
+                d->details = realloc(d->details, (d->n + 1) * sizeof(char *));
+                d->names[d->n] = xstrdup(name);
+                d->details[d->n++] = detail;
+            } else {
+                free(detail);
+            }
+        }
+        free(l);
+        p += len + (end ? 1 : 0);
+    }
+}
+
+static void free_decls(Decls *d)
+{
+    free_strings(d->names, d->n);
+    free_strings(d->details, d->n);
+}
+
+/* The errors of the code of a revision, "" when it compiles. */
+static char *code_errors(const Rev *r, Decls *decls)
+{
+    Obj *o = find_obj(r->obj);
+    char *text = rev_text(r->id), *errors;
+    size_t size;
+    Decls own;
+    FILE *f = open_memstream(&errors, &size);
+    read_decls(text, o && o->cls == C_Library ? "function" : "parameter", decls ? decls : &own, f);
+    fclose(f);
+    if (!decls)
+        free_decls(&own);
+    free(text);
+    return errors;
+}
+
+static ApiError *code_revision(ObjectRef *revRef, Rev **r)
+{
+    TRY(get_rev(revRef, r));
+    Obj *o = find_obj((*r)->obj);
+    if (!o || (o->cls != C_Model && o->cls != C_Library))
+        return fail(E_Invalid, "REP0160", "Revision %u is not a revision of template code or a library", revRef->objectId);
+    return NULL;
+}
+
+ApiError *CompileMastertemplatecode(void *session, ObjectRef *mastertemplatecodeRevRef, uint32_t *genId, BOOL32 *isCompiled)
+{
+    GUARD;
+    SESSION(s);
+    Rev *r;
+    TRY(code_revision(mastertemplatecodeRevRef, &r));
+    char *errors = code_errors(r, NULL);
+    *isCompiled = is_empty(errors);
+    *genId = r->gen;
+    char *text = format("%s compiled revision %u of template code %u: %s", user_of(s), r->number, r->obj, *isCompiled ? "no errors" : errors);
+    log_line(text);
+    free(text);
+    free(errors);
+    return NULL;
+}
+
+ApiError *CompileMastertemplatecode2(void *session, ObjectRef *mastertemplatecodeRevRef, BOOL32 *isCompiled)
+{
+    uint32_t genId;
+    return CompileMastertemplatecode(session, mastertemplatecodeRevRef, &genId, isCompiled);
+}
+
+ApiError *ErrorDocumentContent(void *session, ObjectRef *objRef, void **objRefContent)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    *objRefContent = NULL;
+    Rev *r;
+    TRY(code_revision(objRef, &r));
+    char *errors = code_errors(r, NULL);
+    *objRefContent = text_content(objRef, r->gen, errors);
+    free(errors);
+    return NULL;
+}
+
+/* Hands out declarations as NamedData: the name, and the type or signature as description. */
+static void decls_out(Decls *d, const char *prefix, uint32_t *size, void **data)
+{
+    NamedData *out = block_new(d->n * sizeof(NamedData));
+    for (size_t i = 0; i < d->n; i++) {
+        char *description = format("%s%s", prefix, is_empty(d->details[i]) && !*prefix ? "string" : d->details[i]);
+        out[i].id = (uint32_t)(i + 1);
+        out[i].name = block_str(out, d->names[i]);
+        out[i].description = block_str(out, description);
+        free(description);
+    }
+    *size = (uint32_t)d->n;
+    *data = out;
+}
+
+ApiError *GetMasterTemplateCodeParameters(void *session, ObjectRef *revision, uint32_t *size, void **parameters)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    Rev *r;
+    Decls d;
+    TRY(code_revision(revision, &r));
+    free(code_errors(r, &d));
+    decls_out(&d, "", size, parameters);
+    free_decls(&d);
+    return NULL;
+}
+
+/* The functions the newest revisions of the project's libraries declare. */
+ApiError *AvailableLibraryFunctions(void *session, ObjectRef *project, uint32_t *count, void **functions)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    Obj *p;
+    TRY(get_project(project, &p));
+    Decls all = { 0 };
+    for (size_t i = 0; i < objs_n; i++) {
+        Rev *tip = objs[i]->cls == C_Library && objs[i]->project == p->id && !objs[i]->deleted ? tip_rev(objs[i]->id) : NULL;
+        Decls d;
+        if (!tip)
+            continue;
+        free(code_errors(tip, &d));
+        for (size_t j = 0; j < d.n; j++) {
+            all.names = realloc(all.names, (all.n + 1) * sizeof(char *));
+            all.details = realloc(all.details, (all.n + 1) * sizeof(char *));
+            all.names[all.n] = xstrdup(d.names[j]);
+            all.details[all.n++] = format("%s: %s", objs[i]->name, d.details[j]);
+        }
+        free_decls(&d);
+    }
+    decls_out(&all, "", count, functions);
+    free_decls(&all);
+    return NULL;
+}
+
+/* The value of a parameter in lines of "name<TAB>type<TAB>value" or "name=value", or NULL. */
+static char *value_of(const char *values, const char *name, size_t n)
+{
+    for (const char *p = values; p && *p; p = strchr(p, '\n') ? strchr(p, '\n') + 1 : NULL) {
+        if (strncmp(p, name, n) != 0 || (p[n] != '\t' && p[n] != '='))
+            continue;
+        const char *v = p + n + 1, *end = strchr(v, '\n');
+        if (p[n] == '\t') {
+            const char *tab = strchr(v, '\t');
+            v = tab && (!end || tab < end) ? tab + 1 : end ? end : v + strlen(v);
+        }
+        return strndup(v, end ? (size_t)(end - v) : strlen(v));
+    }
+    return NULL;
+}
+
+/* What a run of the code gives: its lines but the declarations, with $name replaced, then the data. */
+static char *compose(const char *title, const char *code, const char *values, const char *data)
+{
+    char *out;
+    size_t size;
+    FILE *f = open_memstream(&out, &size);
+    fprintf(f, "%s\n\n", title);
+    for (const char *p = code; *p; ) {
+        const char *end = strchr(p, '\n');
+        size_t len = end ? (size_t)(end - p) : strlen(p);
+        char *l = strndup(p, len), *copy = xstrdup(l), *t = trim(copy);
+        if (strncmp(t, "parameter", 9) != 0 || (t[9] && !isspace((unsigned char)t[9]))) {
+            for (const char *c = l; *c; ) {
+                size_t n = 0;
+                if (*c == '$')
+                    while (isalnum((unsigned char)c[1 + n]) || c[1 + n] == '_')
+                        n++;
+                char *name = n ? strndup(c + 1, n) : NULL, *v = n ? value_of(values, name, n) : NULL;
+                if (v) {
+                    fputs(v, f);
+                    c += n + 1;
+                } else {
+                    fputc(*c++, f);
+                }
+                free(v);
+                free(name);
+            }
+            fputc('\n', f);
+        }
+        free(copy);
+        free(l);
+        p += len + (end ? 1 : 0);
+    }
+    if (!is_empty(data))
+        fprintf(f, "\n%s\n", data);
+    fclose(f);
+    return out;
+}
+
+ApiError *RunMastertemplatecode(void *session, ObjectRef *mastertemplatecode, void **testModelData)
+{
+    GUARD;
+    SESSION(s);
+    *testModelData = NULL;
+    Obj *o;
+    Rev *r;
+    TRY(get_obj(mastertemplatecode, &o));
+    TRY(view_revision(s, o, "", 0, &r));
+    char *code = rev_text(r->id), *title = format("%s, revision %u", o->name, r->number), *doc = compose(title, code, "", "");
+    *testModelData = buffer_out(doc, strlen(doc));
+    free(code);
+    free(title);
+    free(doc);
+    return NULL;
+}
+
+/* ------------------------------------------------------------------------------------------ */
+/* Document templates. A revision's content is the reference "class.id" of the template code,  */
+/* quick or static document it is based on, then its parameters, a line each.                  */
+
+static char *template_text(const DocumenttemplateRevisionData *d)
+{
+    char *parameters = to_utf8(d ? d->parameters : NULL);
+    char *text = format("%u.%u\n%s", d ? d->masterTemplateCode.classId : 0, d ? d->masterTemplateCode.objectId : 0, parameters);
+    free(parameters);
+    return text;
+}
+
+/* The object a template is based on, and its parameter lines. */
+static Obj *template_base(const char *text, const char **values)
+{
+    const char *dot = strchr(text, '.'), *end = strchr(text, '\n');
+    *values = end ? end + 1 : "";
+    Obj *o = dot ? find_obj((uint32_t)strtoul(dot + 1, NULL, 10)) : NULL;
+    return o && !o->deleted ? o : NULL;
+}
+
+static ApiError *check_base(ObjectRef *ref)
+{
+    Obj *o;
+    if (!ref->objectId)
+        return NULL;
+    TRY(get_obj(ref, &o));
+    if (o->cls != C_Model && o->cls != C_Quickdocument && o->cls != C_Staticdocument)
+        return fail(E_Invalid, "REP0161", "'%s' is not template code, a quick document or a static document", o->name);
+    return NULL;
+}
+
+ApiError *CreateNewDocumenttemplate(void *session, ObjectRef *project, const char16 *name, const char16 *description, const char16 *revisionTitle,
+                                    DocumenttemplateRevisionData *newRevision, void **newDocumenttemplate)
+{
+    GUARD;
+    if (newRevision)
+        TRY(check_base(&newRevision->masterTemplateCode));
+    TRY(create_object(session, project, C_Documenttemplate, name, "", "", newDocumenttemplate));
+    Obj *o = find_obj(((ObjectData *)*newDocumenttemplate)->ref.objectId);
+    Rev *r = tip_rev(o->id);
+    free(o->description);
+    o->description = to_utf8(description);
+    free(r->description);
+    r->description = to_utf8(revisionTitle);
+    char *text = template_text(newRevision);
+    write_content(r->id, (const uint8_t *)text, (uint32_t)strlen(text));
+    free(text);
+    save_store();
+    return NULL;
+}
+
+/* A template beside the object, based on it, with the parameters its code declares. */
+ApiError *CreateNewDocumenttemplateFromObject(void *session, ObjectRef *objectRef, void **newDocumenttemplate)
+{
+    GUARD;
+    Obj *o;
+    *newDocumenttemplate = NULL;
+    TRY(get_obj(objectRef, &o));
+    ObjectRef base = { o->cls, o->id }, parent = { C_Folder, o->parent };
+    TRY(check_base(&base));
+    char16 *name = to_utf16(o->name);
+    ApiError *e = create_object(session, &parent, C_Documenttemplate, name, "", "", newDocumenttemplate);
+    free(name);
+    if (e)
+        return e;
+    Rev *r = tip_rev(((ObjectData *)*newDocumenttemplate)->ref.objectId), *code = tip_rev(o->id);
+    Decls d = { 0 };
+    if (o->cls == C_Model && code)
+        free(code_errors(code, &d));
+    char *text = format("%u.%u\n", o->cls, o->id);
+    for (size_t i = 0; i < d.n; i++) {
+        char *longer = format("%s%s\t%s\t\n", text, d.names[i], is_empty(d.details[i]) ? "string" : d.details[i]);
+        free(text);
+        text = longer;
+    }
+    free_decls(&d);
+    write_content(r->id, (const uint8_t *)text, (uint32_t)strlen(text));
+    free(text);
+    return NULL;
+}
+
+ApiError *SaveDocumenttemplateRevision(void *session, ObjectRef *documenttemplateRevision, uint32_t generationId,
+                                       DocumenttemplateRevisionData *documenttemplateContent, uint32_t *genId)
+{
+    GUARD;
+    SESSION(s);
+    *genId = 0;
+    if (documenttemplateContent)
+        TRY(check_base(&documenttemplateContent->masterTemplateCode));
+    char *text = template_text(documenttemplateContent);
+    DataBuffer buffer = { (uint32_t)strlen(text), (uint8_t *)text };
+    ApiError *e = save_content(s, documenttemplateRevision, generationId, &buffer, genId);
+    free(text);
+    if (e || !documenttemplateContent || !documenttemplateContent->description)
+        return e;
+    Rev *r = find_rev(documenttemplateRevision->objectId);
+    free(r->description);
+    r->description = to_utf8(documenttemplateContent->description);
+    save_store();
+    return NULL;
+}
+
+/* The revision of a template to run: the newest with the status ("" or "wip": the newest of all). */
+static ApiError *template_revision(Session *s, ObjectRef *ref, const char16 *status, Obj **o, Rev **r, char **text)
+{
+    TRY(get_obj(ref, o));
+    char *st = to_utf8(status);
+    ApiError *e = view_revision(s, *o, st, 1, r);
+    free(st);
+    if (!e)
+        *text = rev_text((*r)->id);
+    return e;
+}
+
+ApiError *RunDocumenttemplate(void *session, ObjectRef *documenttemplate, const char16 *status, TestParameters *parameters, void **testModelData)
+{
+    GUARD;
+    SESSION(s);
+    *testModelData = NULL;
+    Obj *o, *data = NULL;
+    Rev *r;
+    char *text;
+    const char *own;
+    if (parameters && parameters->testdata.objectId)
+        TRY(get_obj(&parameters->testdata, &data));
+    TRY(template_revision(s, documenttemplate, status, &o, &r, &text));
+    Obj *base = template_base(text, &own);
+    char *given = to_utf8(parameters ? parameters->parameters : NULL), *language = to_utf8(parameters ? parameters->language : NULL);
+    char *values = format("%s\n%s", given, own), *code = base ? tip_text(base) : xstrdup("");
+    char *title = format("%s, revision %u%s%s", o->name, r->number, is_empty(language) ? "" : ", ", language);
+    char *testdata = data ? tip_text(data) : xstrdup("");
+    char *doc = compose(title, code, values, testdata);
+    *testModelData = buffer_out(doc, strlen(doc));
+    free(doc);
+    free(testdata);
+    free(title);
+    free(code);
+    free(values);
+    free(language);
+    free(given);
+    free(text);
+    return NULL;
+}
+
+/* The model data a run would take: the template, what it is based on, the parameters and the test data. */
+static void prepare_xml(FILE *f, Obj *o, Rev *r, const char *text, const char *given, const char *language, ObjectRef *testdata)
+{
+    const char *own;
+    Obj *base = template_base(text, &own);
+    fprintf(f, "  <Documenttemplate id=\"%u\" revision=\"%u\" name=\"", o->id, r->number);
+    put_xml(f, o->name);
+    fprintf(f, "\" base=\"%u.%u\" language=\"", base ? base->cls : 0, base ? base->id : 0);
+    put_xml(f, language);
+    fprintf(f, "\" testdata=\"%u\">\n", testdata ? testdata->objectId : 0);
+    char *values = format("%s\n%s", given, own), *seen = xstrdup("\n");
+    for (const char *p = values; *p; ) {
+        const char *end = strchr(p, '\n'), *sep = strpbrk(p, "\t=");
+        size_t len = end ? (size_t)(end - p) : strlen(p);
+        char *name = sep && sep < p + len ? strndup(p, (size_t)(sep - p)) : NULL, *key = format("\n%s\n", name);
+        if (name && !strstr(seen, key)) {
+            char *value = value_of(values, name, strlen(name)), *more = format("%s%s\n", seen, name);
+            free(seen);
+            seen = more;
+            fputs("    <Parameter name=\"", f);
+            put_xml(f, name);
+            fputs("\" value=\"", f);
+            put_xml(f, value);
+            fputs("\"/>\n", f);
+            free(value);
+        }
+        free(name);
+        free(key);
+        p += len + (end ? 1 : 0);
+    }
+    free(seen);
+    free(values);
+    fputs("  </Documenttemplate>\n", f);
+}
+
+static ApiError *prepare(void *session, ObjectRef *ref, const char16 *status, TestParameters *parameters, int pack, void **prepareModelData)
+{
+    SESSION(s);
+    *prepareModelData = NULL;
+    Obj *o;
+    Rev *r;
+    char *text, *out;
+    size_t size;
+    TRY(template_revision(s, ref, status, &o, &r, &text));
+    char *given = to_utf8(parameters ? parameters->parameters : NULL), *language = to_utf8(parameters ? parameters->language : NULL);
+    FILE *f = open_memstream(&out, &size);
+    fputs("<PrepareModelData>\n", f);
+    if (!pack) {
+        prepare_xml(f, o, r, text, given, language, parameters ? &parameters->testdata : NULL);
+    } else {
+        /* A pack holds the document templates of its project that its content refers to. */
+        for (size_t i = 0; i < objs_n; i++) {
+            Obj *t = objs[i];
+            Rev *tip = t->cls == C_Documenttemplate && !t->deleted && t->project == o->project && refers_to(text, t) ? tip_rev(t->id) : NULL;
+            if (tip) {
+                char *own = rev_text(tip->id);
+                prepare_xml(f, t, tip, own, given, language, parameters ? &parameters->testdata : NULL);
+                free(own);
+            }
+        }
+    }
+    fputs("</PrepareModelData>\n", f);
+    fclose(f);
+    *prepareModelData = buffer_out(out, size);
+    free(out);
+    free(given);
+    free(language);
+    free(text);
+    return NULL;
+}
+
+ApiError *PrepareDocumenttemplatecode(void *session, ObjectRef *documenttemplate, const char16 *status, TestParameters *parameters, void **prepareModelData)
+{
+    GUARD;
+    return prepare(session, documenttemplate, status, parameters, 0, prepareModelData);
+}
+
+ApiError *PrepareDocumentTemplatePackRun(void *session, ObjectRef *documentpacktemplate, const char16 *status, TestParameters *parameters,
+                                         void **prepareModelData)
+{
+    GUARD;
+    return prepare(session, documentpacktemplate, status, parameters, 1, prepareModelData);
+}
+
+/* The templates whose revision of the status (the newest for none) is based on or names the object. */
+ApiError *DocumenttemplateCollectionUsing(void *session, ObjectRef *objectref, const char16 *status, BOOL32 includeDeleted, uint32_t *size,
+                                          void **documenttemplates)
+{
+    GUARD;
+    SESSION(s);
+    Obj *used;
+    TRY(get_obj(objectref, &used));
+    char *st = to_utf8(status);
+    ObjList l = { 0 };
+    for (size_t i = 0; i < objs_n; i++) {
+        Obj *t = objs[i];
+        Rev *r;
+        if (t->cls != C_Documenttemplate || (t->deleted && !includeDeleted))
+            continue;
+        ApiError *none = view_revision(s, t, st, 1, &r);
+        if (none) {
+            free(none);
+            continue;
+        }
+        char *text = rev_text(r->id);
+        if (refers_to(text, used))
+            objlist_add(&l, t);
+        free(text);
+    }
+    free(st);
+    objlist_out(&l, size, documenttemplates);
+    return NULL;
+}
+
+/* ------------------------------------------------------------------------------------------ */
+/* Editor support: what the project of the revision being edited offers.                       */
+
+#define AVAILABLE_ENTRY(fn, cls, subtype) \
+    ApiError *fn(void *session, ObjectRef *editRevision, uint32_t *count, void **data) \
+    { GUARD; SESSION(s); (void)s; Rev *r; Obj *o, *p; TRY(rev_project(editRevision, &r, &o, &p)); \
+      return project_objects(p, cls, subtype, count, data); }
+
+AVAILABLE_ENTRY(AvailableTextblocks, C_Textblock, NULL) AVAILABLE_ENTRY(AvailableQForms, C_Form, "qform")
+AVAILABLE_ENTRY(AvailableViews, C_View, NULL)
+
+/* Each field of each fieldset of the project. */
+ApiError *AvailableFields(void *session, ObjectRef *editRevision, uint32_t *count, void **textblocks)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    Rev *r;
+    Obj *o, *p;
+    TRY(rev_project(editRevision, &r, &o, &p));
+    size_t n = 0;
+    for (int pass = 0; pass < 2; pass++) {
+        FieldData *d = pass ? block_new(n * sizeof(FieldData)) : NULL;
+        n = 0;
+        for (size_t i = 0; i < objs_n; i++) {
+            Obj *fs = objs[i];
+            char **fields;
+            if (fs->cls != C_Fieldset || fs->deleted || fs->project != p->id)
+                continue;
+            size_t nf = fieldset_fields(fs, &fields);
+            for (size_t j = 0; j < nf; j++, n++)
+                if (d) {
+                    d[n].fieldset.classId = C_Fieldset;
+                    d[n].fieldset.objectId = fs->id;
+                    d[n].fieldsetName = block_str(d, fs->name);
+                    d[n].fieldsetDescription = block_str(d, fs->description);
+                    d[n].projectName = block_str(d, p->name);
+                    d[n].fieldId = (uint32_t)(j + 1);
+                    d[n].fieldName = block_str(d, fields[j]);
+                    d[n].fieldDescription = block_str(d, "");
+                }
+            free_strings(fields, nf);
+        }
+        *textblocks = d;
+    }
+    *count = (uint32_t)n;
+    return NULL;
+}
+
+/* The objects of a class (and kind) of the project as XML elements; with refs, each lists the objects of class refs its content names. */
+static void objects_xml(FILE *f, const Obj *p, uint32_t cls, const char *subtype, const char *element, uint32_t refs, const char *refElement)
+{
+    for (size_t i = 0; i < objs_n; i++) {
+        Obj *o = objs[i];
+        if (o->cls != cls || o->deleted || o->project != p->id || (subtype && strcmp(o->subtype, subtype) != 0))
+            continue;
+        fprintf(f, "  <%s id=\"%u\" name=\"", element, o->id);
+        put_xml(f, o->name);
+        fputc('"', f);
+        char *text = refs ? tip_text(o) : NULL, **fields = NULL;
+        size_t nf = cls == C_Fieldset ? fieldset_fields(o, &fields) : 0;
+        fputs(refs || nf ? ">\n" : "/>\n", f);
+        for (size_t j = 0; j < nf; j++) {
+            fputs("    <object name=\"", f);
+            put_xml(f, fields[j]);
+            fputs("\"/>\n", f);
+        }
+        for (size_t j = 0; refs && j < objs_n; j++)
+            if (objs[j]->cls == refs && !objs[j]->deleted && refers_to(text, objs[j])) {
+                fprintf(f, "    <%s id=\"%u\" name=\"", refElement, objs[j]->id);
+                put_xml(f, objs[j]->name);
+                fputs("\"/>\n", f);
+            }
+        if (refs || nf)
+            fprintf(f, "  </%s>\n", element);
+        free(text);
+        free_strings(fields, nf);
+    }
+}
+
+/* Kinds of document: 1 databackbone, 2 fieldsets, 3 qforms, 4 textblocks, 5 views, 6 views with their textblocks. */
+ApiError *GetDataXML(void *session, uint32_t xmltype, ObjectRef *contentwizardRevision, void **objRevisionContent)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    *objRevisionContent = NULL;
+    Rev *r;
+    Obj *o, *p;
+    TRY(rev_project(contentwizardRevision, &r, &o, &p));
+    static const char *roots[] = { "", "databackbone", "fieldsets", "qforms", "textblocks", "views", "views" };
+    if (xmltype < 1 || xmltype > 6)
+        return fail(E_Argument, "REP0170", "%u is not a kind of editor document", xmltype);
+    char *text;
+    size_t size;
+    FILE *f = open_memstream(&text, &size);
+    if (xmltype == 1) {
+        char *dbb = NULL;
+        for (size_t i = 0; i < objs_n && !dbb; i++)
+            if (objs[i]->cls == C_Databackbone && objs[i]->project == p->id && !objs[i]->deleted)
+                dbb = tip_text(objs[i]);
+        fputs(dbb ? dbb : "", f);
+        free(dbb);
+    } else {
+        fprintf(f, "<%s project=\"", roots[xmltype]);
+        put_xml(f, p->name);
+        fputs("\">\n", f);
+        if (xmltype == 2)
+            objects_xml(f, p, C_Fieldset, NULL, "fieldset", 0, NULL);
+        else if (xmltype == 3)
+            objects_xml(f, p, C_Form, "qform", "qform", 0, NULL);
+        else if (xmltype == 4)
+            objects_xml(f, p, C_Textblock, NULL, "textblock", 0, NULL);
+        else
+            objects_xml(f, p, C_View, NULL, "view", xmltype == 6 ? C_Textblock : 0, "textblock");
+        fprintf(f, "</%s>\n", roots[xmltype]);
+    }
+    fclose(f);
+    *objRevisionContent = text_content(contentwizardRevision, r->gen, text);
+    free(text);
+    return NULL;
+}
+
+/* The objects of the project whose newest content names the textblock. */
+ApiError *TextblockRevisionImpactCollection(void *session, ObjectRef *textblockRevision, uint32_t *size, void **textblockImpactCollection)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    Rev *r;
+    Obj *textblock, *p;
+    TRY(rev_project(textblockRevision, &r, &textblock, &p));
+    ObjList l = { 0 };
+    for (size_t i = 0; i < objs_n; i++) {
+        Obj *o = objs[i];
+        if (o == textblock || o->deleted || o->project != p->id || is_folder_class(o->cls) || !tip_rev(o->id))
+            continue;
+        char *text = tip_text(o);
+        if (refers_to(text, textblock))
+            objlist_add(&l, o);
+        free(text);
+    }
+    objlist_out(&l, size, textblockImpactCollection);
+    return NULL;
+}
+
+/* ------------------------------------------------------------------------------------------ */
+/* Configuration of folders, projects and the instance. A folder without settings of its own   */
+/* has those of the nearest folder above it.                                                   */
+
+static SettingsData *settings_out(const char *value)
+{
+    SettingsData *d = block_new(sizeof(SettingsData));
+    d->settings = block_str(d, value);
+    return d;
+}
+
+static ApiError *config_of(void *session, ObjectRef *ref, const char *kind, int folder, void **out)
+{
+    SESSION(s);
+    (void)s;
+    Obj *o;
+    *out = NULL;
+    TRY(get_obj(ref, &o));
+    if (folder && !is_folder_class(o->cls))
+        return fail(E_Invalid, "REP0180", "'%s' is not a folder", o->name);
+    *out = settings_out(inherited_setting(kind, o));
+    return NULL;
+}
+
+#define TAB_ENTRY(fn, kind) \
+    ApiError *fn(void *session, ObjectRef *objRef, void **tabPtr) { GUARD; return config_of(session, objRef, kind, 0, tabPtr); }
+
+TAB_ENTRY(GetGeneralTab, "general") TAB_ENTRY(GetTestModelTab, "testmodel") TAB_ENTRY(GetStyleDocumentTab, "styledocument")
+TAB_ENTRY(GetProjectTab, "project")
+
+/* A tab left out (or without settings) stays as it is. */
+ApiError *SetProjectConfig(void *session, ObjectRef *objRef, SettingsData *cfgGeneral, SettingsData *cfgTest, SettingsData *cfgStyle,
+                           SettingsData *cfgProject)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    Obj *o;
+    TRY(get_obj(objRef, &o));
+    SettingsData *tabs[] = { cfgGeneral, cfgTest, cfgStyle, cfgProject };
+    static const char *kinds[] = { "general", "testmodel", "styledocument", "project" };
+    for (int i = 0; i < 4; i++)
+        if (tabs[i] && tabs[i]->settings)
+            put_setting(kinds[i], o->id, tabs[i]->settings);
+    save_store();
+    return NULL;
+}
+
+ApiError *GetTextblockFolderConfig(void *session, ObjectRef *folderOrProject, void **textblockFolderConfig)
+{
+    GUARD;
+    return config_of(session, folderOrProject, "textblockfolder", 1, textblockFolderConfig);
+}
+
+ApiError *SetTextblockFolderConfig(void *session, ObjectRef *folderOrProject, SettingsData *textblockFolderConfig)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    Obj *o;
+    TRY(get_obj(folderOrProject, &o));
+    if (!is_folder_class(o->cls))
+        return fail(E_Invalid, "REP0180", "'%s' is not a folder", o->name);
+    put_setting("textblockfolder", o->id, textblockFolderConfig ? textblockFolderConfig->settings : NULL);
+    save_store();
+    return NULL;
+}
+
+ApiError *SetInstanceConfig(SettingsData *config)
+{
+    GUARD;
+    TRY(need_init());
+    put_setting("instance", 0, config ? config->settings : NULL);
+    save_store();
+    return NULL;
+}
+
+static void put_json(FILE *f, const char *s)
+{
+    fputc('"', f);
+    for (; *s; s++)
+        if (*s == '"' || *s == '\\')
+            fprintf(f, "\\%c", *s);
+        else if ((unsigned char)*s < 0x20)
+            fprintf(f, "\\u%04x", *s);
+        else
+            fputc(*s, f);
+    fputc('"', f);
+}
+
+/* The bill-of-materials configuration: the organization, the formats and languages documents are made in, and the instance settings. */
+ApiError *BomConfigJson(void *session, char16 **config)
+{
+    GUARD;
+    SESSION(s);
+    (void)s;
+    const char *instance = get_setting("instance", 0);
+    char *text;
+    size_t size;
+    FILE *f = open_memstream(&text, &size);
+    fputs("{\"organization\":", f);
+    put_json(f, organization);
+    fputs(",\"documentTypes\":", f);
+    put_json(f, document_types);
+    fputs(",\"modelLanguages\":", f);
+    put_json(f, model_languages);
+    fputs(",\"instance\":", f);
+    put_json(f, instance ? instance : "");
+    fputs("}", f);
+    fclose(f);
+    *config = to_bstr(text);
+    free(text);
+    return NULL;
+}
+
+/* Running server jobs is the composition engine's work: the job is logged and answered with what it was sent. */
+ApiError *ExecuteServerJob(void *session, ServerParameters *parameters, char16 **job2Ptr)
+{
+    GUARD;
+    SESSION(s);
+    *job2Ptr = NULL;
+    char *job = to_utf8(parameters ? parameters->job : NULL), *given = to_utf8(parameters ? parameters->parameters : NULL);
+    ApiError *e = is_empty(job) ? fail(E_Invalid, "REP0190", "A server job needs a name") : NULL;
+    if (!e) {
+        char *text = format("Job '%s' ran for %s with parameters '%s'", job, user_of(s), given);
+        log_line(text);
+        *job2Ptr = to_utf16(text);
+        free(text);
+    }
+    free(job);
+    free(given);
+    return e;
+}
+
+/* ------------------------------------------------------------------------------------------ */
+/* Databackbones: synchronising, schemas and test data.                                        */
+
+static ApiError *get_databackbone(ObjectRef *ref, Obj **out)
+{
+    TRY(get_obj(ref, out));
+    return (*out)->cls == C_Databackbone ? NULL : fail(E_NotFound, "REP0110", "Object %u is not a databackbone", ref->objectId);
+}
+
+static Obj *project_databackbone(uint32_t project)
+{
+    for (size_t i = 0; i < objs_n; i++)
+        if (objs[i]->cls == C_Databackbone && objs[i]->project == project && !objs[i]->deleted)
+            return objs[i];
+    return NULL;
+}
+
+/* Takes over the newest content of the other project's databackbone as a new revision. */
+ApiError *SyncDatabackbone(void *session, ObjectRef *dbbRef, SyncProject *syncPrj)
+{
+    GUARD;
+    SESSION(s);
+    Obj *dbb, *other;
+    TRY(get_databackbone(dbbRef, &dbb));
+    TRY(get_project(&syncPrj->project, &other));
+    Obj *from = project_databackbone(other->id);
+    Rev *lock = locked_rev(dbb->id);
+    if (!from)
+        return fail(E_NotFound, "REP0110", "Project '%s' has no databackbone", other->name);
+    if (lock)
+        return fail(E_Invalid, "REP0063", "Revision %u of '%s' is being edited by %s", lock->number, dbb->name, user_name(lock->lockUser));
+    Rev *tip = tip_rev(from->id), *r = add_rev(dbb, s->user);
+    if (tip)
+        copy_content(tip->id, r->id);
+    free(r->description);
+    r->description = format("Synchronised with project '%s'", other->name);
+    save_store();
+    return NULL;
+}
+
+static void put16(FILE *f, unsigned v)
+{
+    fputc(v & 0xFF, f);
+    fputc((v >> 8) & 0xFF, f);
+}
+
+static void put32(FILE *f, uint32_t v)
+{
+    put16(f, v & 0xFFFF);
+    put16(f, v >> 16);
+}
+
+/* One file in a zip archive, stored without compression. */
+static void zip_one(FILE *f, const char *name, const char *data, size_t size)
+{
+    uint32_t crc = 0xFFFFFFFF;
+    for (size_t i = 0; i < size; i++) {
+        crc ^= (unsigned char)data[i];
+        for (int k = 0; k < 8; k++)
+            crc = crc & 1 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+    }
+    crc = ~crc;
+    size_t n = strlen(name);
+    for (int central = 0; central < 2; central++) {
+        put32(f, central ? 0x02014b50 : 0x04034b50);
+        if (central)
+            put16(f, 20);
+        put16(f, 20); put16(f, 0); put16(f, 0); put16(f, 0); put16(f, 0x21);
+        put32(f, crc); put32(f, (uint32_t)size); put32(f, (uint32_t)size);
+        put16(f, (unsigned)n); put16(f, 0);
+        if (central) {
+            put16(f, 0); put16(f, 0); put16(f, 0); put32(f, 0); put32(f, 0);
+        }
+        fputs(name, f);
+        if (!central)
+            fwrite(data, 1, size, f);
+    }
+    put32(f, 0x06054b50); put16(f, 0); put16(f, 0); put16(f, 1); put16(f, 1);
+    put32(f, (uint32_t)(46 + n)); put32(f, (uint32_t)(30 + n + size)); put16(f, 0);
+}
+
+/* The type of a member of a databackbone structure: a fieldset's name or a record's structure name. */
+static char *member_type(const char *backbone, const char *member)
+{
+    char *type = attr_of(member, "type"), *result = NULL;
+    if (type && strcmp(type, "FIELDSET") == 0)
+        result = attr_of(member, "fieldset-type");
+    else if (type && strcmp(type, "RECORD") == 0) {
+        char *id = attr_of(member, "record-id");
+        for (const char *p = next_tag(backbone, "structure"); p && id && !result; p = next_tag(p + 1, "structure")) {
+            char *sid = attr_of(p, "id");
+            if (sid && strcmp(sid, id) == 0)
+                result = attr_of(p, "name");
+            free(sid);
+        }
+        free(id);
+    }
+    free(type);
+    return result ? result : xstrdup("xs:string");
+}
+
+/*
+ * The schema of a databackbone written as 007 DbbToXsd reads it (structures whose members are
+ * fieldsets, records or arrays), with a type for each fieldset of the project.
+ */
+static void write_xsd(FILE *f, const char *backbone, const Obj *dbb)
+{
+    fputs("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n"
+          "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\" elementFormDefault=\"qualified\">\n", f);
+    const char *root = next_tag(backbone, "root-node");
+    char *rootId = root ? attr_of(root, "structure-id") : NULL, *rootName = NULL;
+    for (const char *p = next_tag(backbone, "structure"); p; ) {
+        const char *next = next_tag(p + 1, "structure");
+        char *name = attr_of(p, "name"), *id = attr_of(p, "id");
+        if (rootId && id && strcmp(rootId, id) == 0 && name)
+            rootName = xstrdup(name);
+        fputs("  <xs:complexType name=\"", f);
+        put_xml(f, name);
+        fputs("\">\n    <xs:sequence>\n", f);
+        for (const char *m = next_tag(p + 1, "member"); m && (!next || m < next); m = next_tag(m + 1, "member")) {
+            char *mname = attr_of(m, "name"), *kind = attr_of(m, "type");
+            const char *element = kind && strcmp(kind, "ARRAY") == 0 ? next_tag(m, "element") : NULL;
+            char *type = member_type(backbone, element ? element : m);
+            fputs("      <xs:element name=\"", f);
+            put_xml(f, mname);
+            fputs("\" type=\"", f);
+            put_xml(f, type);
+            fprintf(f, "\" minOccurs=\"0\"%s/>\n", element ? " maxOccurs=\"unbounded\"" : "");
+            free(type);
+            free(kind);
+            free(mname);
+        }
+        fputs("    </xs:sequence>\n  </xs:complexType>\n", f);
+        free(name);
+        free(id);
+        p = next;
+    }
+    fputs("  <xs:element name=\"", f);
+    put_xml(f, rootName ? rootName : dbb->name);
+    fputs("\" type=\"", f);
+    put_xml(f, rootName ? rootName : "xs:anyType");
+    fputs("\"/>\n", f);
+    for (size_t i = 0; i < objs_n; i++) {
+        char **fields;
+        if (objs[i]->cls != C_Fieldset || objs[i]->deleted || objs[i]->project != dbb->project)
+            continue;
+        size_t nf = fieldset_fields(objs[i], &fields);
+        fputs("  <xs:complexType name=\"", f);
+        put_xml(f, objs[i]->name);
+        fputs("\">\n    <xs:sequence>\n", f);
+        for (size_t j = 0; j < nf; j++) {
+            fputs("      <xs:element name=\"", f);
+            put_xml(f, fields[j]);
+            fputs("\" type=\"xs:string\" minOccurs=\"0\"/>\n", f);
+        }
+        fputs("    </xs:sequence>\n  </xs:complexType>\n", f);
+        free_strings(fields, nf);
+    }
+    fputs("</xs:schema>\n", f);
+    free(rootId);
+    free(rootName);
+}
+
+/* The schema of the project's databackbone at the level (a status; none for the newest), zipped as <project>.xsd. */
+ApiError *ProjectDatabackboneGetXsd(void *session, const char16 *projectName, const char16 *level, void **xsdzip)
+{
+    GUARD;
+    SESSION(s);
+    *xsdzip = NULL;
+    ObjectRef ref;
+    TRY(resolve_path(projectName, NULL, &ref));
+    Obj *p = find_obj(ref.objectId), *dbb = project_databackbone(p->id);
+    Rev *r;
+    if (!dbb)
+        return fail(E_NotFound, "REP0110", "Project '%s' has no databackbone", p->name);
+    char *st = to_utf8(level);
+    ApiError *e = view_revision(s, dbb, st, 1, &r);
+    free(st);
+    if (e)
+        return e;
+    char *backbone = rev_text(r->id), *xsd, *zip, *name = format("%s.xsd", p->name);
+    size_t xsdSize, zipSize;
+    FILE *f = open_memstream(&xsd, &xsdSize);
+    write_xsd(f, backbone, dbb);
+    fclose(f);
+    f = open_memstream(&zip, &zipSize);
+    zip_one(f, name, xsd, xsdSize);
+    fclose(f);
+    *xsdzip = buffer_out(zip, zipSize);
+    free(zip);
+    free(xsd);
+    free(name);
+    free(backbone);
+    return NULL;
+}
+
+/*
+ * Keeps test data with a databackbone revision, as a new test data object whose parent is the
+ * revision. genId, when given, is the generation of the revision the data was made for.
+ */
+ApiError *DatabackboneRevisionSetTestdata(void *session, ObjectRef *dbbRef, int32_t genId, DataBuffer *testdataContent, void **testData)
+{
+    GUARD;
+    SESSION(s);
+    *testData = NULL;
+    Rev *r;
+    TRY(get_rev(dbbRef, &r));
+    Obj *dbb = find_obj(r->obj);
+    if (!dbb || dbb->cls != C_Databackbone)
+        return fail(E_NotFound, "REP0022", "Revision %u is not a databackbone revision", dbbRef->objectId);
+    if (genId && (uint32_t)genId != r->gen)
+        return fail(E_Invalid, "REP0091", "The test data was made for generation %d of revision %u, it is now at %u", genId, r->number, r->gen);
+    size_t n = 1;
+    for (size_t i = 0; i < objs_n; i++)
+        n += objs[i]->cls == C_Testdata && objs[i]->parent == r->id;
+    char *name = format("Testdata %zu", n);
+    Obj *t = add_obj(C_Testdata, dbb, name, "");
+    free(name);
+    t->parent = r->id;
+    Rev *content = add_rev(t, s->user);
+    write_content(content->id, testdataContent ? testdataContent->data : NULL, testdataContent ? testdataContent->size : 0);
+    save_store();
+    *testData = obj_data(t, "");
+    return NULL;
 }

@@ -77,4 +77,32 @@ typedef struct { uint32_t id; char16 *name; char16 *description; } RoleData;
 
 typedef struct { char16 *modelLanguages; char16 *documentTypes; } RepositorySettings;
 
+typedef struct { ObjectRef ref; char16 *text, *date; BOOL32 read; } UserMessageData;
+
+typedef struct {
+    ObjectRef ref, project;
+    char16 *name, *description, *status;
+    BOOL32 active, deleted;
+} ChangesetData;
+
+typedef struct {
+    ObjectRef fieldset;
+    char16 *fieldsetName, *fieldsetDescription, *projectName;
+    uint32_t fieldId;
+    char16 *fieldName, *fieldDescription;
+} FieldData;
+
+typedef struct { uint32_t userId; ObjectRef object; uint32_t roleId; } AuthorizationData;
+
+/* A configuration tab, a textblock folder's settings or the instance configuration. */
+typedef struct { char16 *settings; } SettingsData;
+
+typedef struct { char16 *parameters, *language; ObjectRef testdata; } TestParameters;
+
+typedef struct { ObjectRef masterTemplateCode; char16 *description, *parameters; } DocumenttemplateRevisionData;
+
+typedef struct { char16 *job, *parameters; } ServerParameters;
+
+typedef struct { ObjectRef project; } SyncProject;
+
 #endif

@@ -1,6 +1,10 @@
 using System;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
+using System.Text;
+using System.Xml.Linq;
 using Xunit;
 
 namespace Dorvivio.ALMELIX.Repository.Tests
@@ -38,6 +42,42 @@ namespace Dorvivio.ALMELIX.Repository.Tests
             Assert.Equal(HttpStatusCode.OK, client.Send("PUT", "databackbonerevision/id/databackbonerevision/" + published.Value("Id") + "/rejectionproperty", Client.Element("Rejection", Client.Element("Reason", "Wrong fields"))).Status);
             Reply revisions = client.Send("GET", "databackbonerevisions/id/databackbone/" + id);
             Assert.Equal("rejected", revisions.Body.Elements().Single().Element(ServiceFixture.Ns + "Status").Value);
+        }
+
+        [Fact]
+        public void ASchemaIsMadeFromTheFieldsetsAndTestDataIsKeptWithARevision()
+        {
+            string name = "Schema" + Guid.NewGuid().ToString("N");
+            string project = ProjectTests.NewProject(client, name);
+            string fieldset = client.Send("POST", "fieldset/id/project/" + project, Client.Element("Fieldset", Client.Element("Name", "Person"))).Body.Element(ServiceFixture.Ns + "Result").Element(ServiceFixture.Ns + "ObjectId").Value;
+            TemplateTests.Save(client, "fieldset", fieldset, "<fieldset name=\"Person\"><object name=\"FirstName\"/></fieldset>");
+            byte[] zip = Convert.FromBase64String(client.Send("GET", "dbbxsd/path/" + name + "?status=").Value("Data"));
+            using (ZipArchive archive = new ZipArchive(new MemoryStream(zip)))
+            using (Stream xsd = archive.GetEntry(name + ".xsd").Open())
+            {
+                XNamespace xs = "http://www.w3.org/2001/XMLSchema";
+                XElement type = XElement.Load(xsd).Elements(xs + "complexType").Single(t => t.Attribute("name").Value == "Person");
+                Assert.Equal("FirstName", type.Descendants(xs + "element").Single().Attribute("name").Value);
+            }
+
+            string databackbone = client.Send("GET", "Databackbone/id/project/" + project).Value("Id");
+            string revision = client.Send("GET", "databackbonerevisions/id/databackbone/" + databackbone).Body.Elements().Single().Element(ServiceFixture.Ns + "Id").Value;
+            XElement data = Client.Element("TestdataContent", Client.Element("Content", Convert.ToBase64String(Encoding.UTF8.GetBytes("<Person/>"))));
+            string testdata = client.Send("PUT", "../../v0/demo/testdata/id/databackbonerevision/" + revision, data).Value("Id");
+            Reply listed = client.Send("GET", "testdatas/id/databackbonerevision/" + revision);
+            Assert.Equal(new[] { testdata }, listed.Body.Elements().Select(t => t.Element(ServiceFixture.Ns + "Id").Value));
+            Assert.Equal("<Person/>", Encoding.UTF8.GetString(Convert.FromBase64String(client.Send("GET", "testdatacontent/id/testdata/" + testdata).Value("Content"))));
+        }
+
+        [Fact]
+        public void SynchronisingMakesARevisionFromTheOtherProjectsDatabackbone()
+        {
+            string project = ProjectTests.NewProject(client, "Synced" + Guid.NewGuid().ToString("N"));
+            string other = ProjectTests.NewProject(client, "Source" + Guid.NewGuid().ToString("N"));
+            string databackbone = client.Send("GET", "Databackbone/id/project/" + project).Value("Id");
+            Reply synced = client.Send("PUT", "databackbone/id/databackbone/" + databackbone + "/sync", Client.Element("ObjectRefClass", Client.Element("ClassId", 2), Client.Element("ObjectId", other)));
+            Assert.Equal("2", synced.Value("Revisions"));
+            Assert.StartsWith("Synchronised with project 'Source", client.Send("GET", "databackbonerevisions/id/databackbone/" + databackbone).Body.Elements().Last().Element(ServiceFixture.Ns + "Description").Value);
         }
     }
 }

@@ -71,6 +71,22 @@ namespace Dorvivio.ALMELIX.Repository.Tests
         }
 
         [Fact]
+        public void AMethodNoOperationOfTheAddressTakesIsNotAllowed()
+        {
+            string id = NewProject(client, "Kept" + Guid.NewGuid().ToString("N"));
+            Assert.Equal(HttpStatusCode.MethodNotAllowed, client.Send("DELETE", "project/id/project/" + id).Status);
+            Assert.Equal(HttpStatusCode.MethodNotAllowed, client.Send("GET", "session").Status);
+            Assert.Equal(HttpStatusCode.OK, client.Send("GET", "project/id/project/" + id).Status);
+        }
+
+        [Fact]
+        public void AProjectIsNotReadAsAnotherKindOfObject()
+        {
+            string id = NewProject(client, "Kind" + Guid.NewGuid().ToString("N"));
+            Assert.Equal(HttpStatusCode.NotFound, client.Send("GET", "textblock/id/textblock/" + id).Status);
+        }
+
+        [Fact]
         public void AnUnknownObjectIsNotFound()
         {
             Reply reply = client.Send("GET", "textblock/id/textblock/999999");

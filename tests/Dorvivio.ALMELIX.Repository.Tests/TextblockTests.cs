@@ -123,6 +123,17 @@ namespace Dorvivio.ALMELIX.Repository.Tests
         }
 
         [Fact]
+        public void TheWorkInProgressIsTheNewestRevision()
+        {
+            string id = NewTextblock("Draft");
+            Assert.Equal(HttpStatusCode.OK, client.Send("POST", "textblock/id/textblock/" + id + "/acceptedrevisionproperty/tip").Status);
+            string second = client.Send("POST", "textblockrevision/id/textblock/" + id + "/lock").Value("Id");
+            Assert.Equal(second, client.Send("GET", "textblockrevision/id/textblock/" + id + "?status=wip&userindependent=true").Value("Id"));
+            Reply tips = client.Send("GET", "textblockrevisions/id/project/" + project + "?status=wip&recursive=true");
+            Assert.Equal(new[] { second }, tips.Body.Elements().Select(r => r.Element(ServiceFixture.Ns + "Id").Value));
+        }
+
+        [Fact]
         public void CutAndPasteMovesATextblockIntoAFolder()
         {
             string id = NewTextblock("Moving");

@@ -205,6 +205,36 @@ namespace FormEditorGUI.Tests
         }
 
         [Fact]
+        public void SmartTimeDialogAcceptsASharedAnswerFieldOnlyOnYes()
+        {
+            formObject.fillUsedFields();
+            DialogQuestionTypeTime dialog = new DialogQuestionTypeTime(false, formObject.formObject, true, formObject);
+            ((IQuestionDialog)dialog).Initialize(formObject.FieldSets, formObject.Views);
+            dialog.Show();
+            ((ComboBox)dialog.Controls.Find("comboBoxAnswerField", true)[0]).SelectedItem = formObject.getField("Person", "ArrivalTime");
+            Button ok = (Button)dialog.Controls.Find("buttonOK", true)[0];
+            foreach (string reply in new[] { "No", "Yes" })
+            {
+                // The Yes/No warning box is modal: a timer in its message loop answers it.
+                Timer timer = new Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != dialog && f != editor && f.Visible);
+                    if (box == null)
+                        return;
+                    timer.Stop();
+                    box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == reply).PerformClick();
+                };
+                timer.Start();
+                ok.PerformClick();
+                timer.Dispose();
+                Assert.Equal(reply == "Yes" ? DialogResult.OK : DialogResult.None, dialog.DialogResult);
+            }
+            Assert.Equal(2u, formObject.findNumberUsedField(formObject.getField("Person", "ArrivalTime")));
+            dialog.Close();
+        }
+
+        [Fact]
         public void PropertyGridShowsTheLocalizedQuestionClass()
         {
             PropertyGrid grid = (PropertyGrid)editor.Controls.Find("propertyGrid", true)[0];

@@ -81,6 +81,7 @@ namespace FormObjectConverter.Tests
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(Encoding.UTF8.GetString(XMLConverter.FormObject2XMLByteArray(form, false, true)));
             Assert.Null(doc.SelectSingleNode("//attribute[@type='show' or @type='view']"));
+            Assert.Equal("Letter paragraphs", doc.SelectSingleNode("//element[attribute[@type='id']/expression='q_letters']/attribute[@type='label']").InnerText);
         }
 
         [Fact]

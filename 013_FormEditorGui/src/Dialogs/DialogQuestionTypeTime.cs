@@ -611,7 +611,7 @@ namespace FormEditorGUI.Dialogs
                     validSelection = MessageBox.Show((this.WARNING_DOUBLE_ANSWER_FIELD.Replace("$1", theField.Name)).Replace("$2", labelList) +
                             "\n" + this.MESS_CONTINUE,
                              Resources.MessageBoxTitle,
-                             MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No;
+                             MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes;
                     if (!validSelection)
                     {
                         this.comboBoxAnswerField.Select();

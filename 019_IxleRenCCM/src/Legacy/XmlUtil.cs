@@ -65,7 +65,7 @@ namespace IxleRen.CCM.Legacy
 			return subelements;
 		}
 
-		public static XElement GetSubElement(XElement element, XNamespace subelementNamespace, string subelementName, bool optional)
+		public static XElement GetSubElement(XElement element, XNamespace subelementNamespace, string subelementName, bool optional = false)
 		{
 			// At most one is allowed in either case; optional only lowers the minimum to zero.
 			var subElements = GetSubElements(element, subelementNamespace, subelementName, optional ? 0 : 1, 1);

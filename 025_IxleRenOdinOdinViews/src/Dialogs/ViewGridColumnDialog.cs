@@ -135,7 +135,7 @@ public partial class ViewGridColumnDialog : Form {
 			var field = fView.GetField(col.DataPropertyName);
 			// -1 stands for a column sized to its contents.
 			var size = col.AutoSize == ColumnAutoSizeMode.Contents ? -1 : col.Width;
-			var row = new GridDataObjects.GridDBFieldRow(field, $"{col.HeaderText} ({col.DataPropertyName.ToUpper()})", size.ToString(), col.Visible ? SR.Yes : SR.No) {
+			var row = new GridDataObjects.GridDBFieldRow(field, new[] { $"{col.HeaderText} ({col.DataPropertyName.ToUpper()})", size.ToString(), col.Visible ? SR.Yes : SR.No }) {
 				Tag = col
 			};
 			// Placed by DisplayIndex so the list shows columns in on-screen order; this assumes

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using IxleRen.Common.Resources.Properties;
 using IxleRen.Odin.OdinViews.Properties;
 using IxleRen.Odin.Omr;
 using IxleRen.Odin.Stream;

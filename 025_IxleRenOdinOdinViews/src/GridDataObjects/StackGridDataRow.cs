@@ -35,7 +35,7 @@ namespace IxleRen.Odin.OdinViews.GridDataObjects
         /// True if any of the given states has all its flag bits set in StackState. An empty array
         /// returns false. A state whose value is 0 always matches.
         /// </summary>
-        public bool IsInState(OdinStackState[] states)
+        public bool IsInState(params OdinStackState[] states)
         {
             foreach (OdinStackState state in states)
             {

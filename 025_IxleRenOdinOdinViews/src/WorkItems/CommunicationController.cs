@@ -12,16 +12,11 @@ using Microsoft.Practices.CompositeUI.Utility;
 
 using IxleRen.Common.Forms;
 using IxleRen.Common.Types;
-using IxleRen.Common.Resources.IconResources;
-using IxleRen.Common.Security;
-using IxleRen.Common.Misc;
 using IxleRen.Odin.Types;
 
 using IxleRen.Odin.OdinViews.GridDataObjects;
 using IxleRen.Repository.Types;
 
-using StudioEvents = IxleRen.Odin.OdinViews.WorkItems.StudioEvents;
-using Configuration = IxleRen.Common.Misc.Configuration;
 
 namespace IxleRen.Odin.OdinViews.WorkItems
 {

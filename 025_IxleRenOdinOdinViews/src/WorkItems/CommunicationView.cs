@@ -11,7 +11,6 @@ using IxleRen.Common.Foundation;
 using IxleRen.Common.Forms;
 using IxleRen.Common.Types;
 using IxleRen.Common.Utils;
-using IxleRen.Odin.Interfaces;
 using IxleRen.Odin.OdinViews.GridDataObjects;
 using IxleRen.Odin.Types;
 using Divelements.SandGrid;

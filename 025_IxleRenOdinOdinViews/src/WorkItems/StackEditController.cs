@@ -5,7 +5,6 @@ namespace IxleRen.Odin.OdinViews.WorkItems {
 	using System.Windows.Forms;
 	using IxleRen.Common.DataAccess;
 	using Divelements.SandGrid;
-	using IxleRen.Odin.Types.Data;
 	using IxleRen.Common.Resources;
 	using IxleRen.Common.Types;
 	using IxleRen.Common.Forms;

@@ -13,7 +13,6 @@ using Microsoft.Practices.CompositeUI.SmartParts;
 using IxleRen.Studio.Common;
 using IxleRen.Odin.DataAccess;
 using IxleRen.Odin.Types;
-using IxleRen.Odin.WebServices.OdinService;
 using IxleRen.Odin.OdinViews.Dialogs;
 
 using SR = IxleRen.Odin.OdinViews.Properties.Resources;

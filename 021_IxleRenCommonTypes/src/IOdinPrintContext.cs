@@ -1,0 +1,9 @@
+namespace IxleRen.Common.Types
+{
+    /// <summary>
+    /// The script context of the Odin print component.
+    /// </summary>
+    public interface IOdinPrintContext : IOdinStackContext
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxleRen.Odin.OdinViews.WorkItems
+{
+	public partial class StackEditView : AbstractOdinView
+	{
+	}
+}

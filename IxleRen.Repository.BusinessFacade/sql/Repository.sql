@@ -1,0 +1,68 @@
+-- IxleRen repository database: the tables that IxleRen.Repository.BusinessFacade reads and writes,
+-- after the typed DataSets of IxleRen.Repository.TypedDataSet (MrItem, MrSystemAttr, MrReference).
+-- Plain DDL; load it into an empty database with 009 ExecuteSQLScript.
+
+-- Every repository object: the systems (ITM_SYSTEM_DBID NULL) and the objects of a system.
+CREATE TABLE [MR_ITEM] (
+    [ITM_DBID] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [ITM_OID] NVARCHAR(100) NOT NULL,
+    [ITM_LABEL] NVARCHAR(255) NULL,
+    [ITM_DESCRIPTION] NVARCHAR(1000) NULL,
+    [ITM_ITEM_TYPE_DBID] SMALLINT NOT NULL,
+    [ITM_VERSION_NR] INT NOT NULL,
+    [ITM_VERSION_LABEL] NVARCHAR(100) NULL,
+    [ITM_IS_DELETED] CHAR(1) NOT NULL,
+    [ITM_REVISION] BIGINT NOT NULL,
+    [ITM_SYSTEM_DBID] BIGINT NULL
+);
+
+-- The attributes of a system of its own type.
+CREATE TABLE [MR_SYSTEM_ATTR] (
+    [SYA_DBID] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [SYA_ITEM_DBID] BIGINT NOT NULL,
+    [SYA_REVISION] BIGINT NOT NULL,
+    [SYA_ALIAS] NVARCHAR(100) NULL,
+    FOREIGN KEY ([SYA_ITEM_DBID]) REFERENCES [MR_ITEM] ([ITM_DBID])
+);
+
+-- Further attributes of an item by alias, such as importworkversions of a system.
+CREATE TABLE [MR_ITEM_ATTR] (
+    [IAT_ITEM_DBID] BIGINT NOT NULL,
+    [IAT_ALIAS] NVARCHAR(100) NOT NULL,
+    [IAT_VALUE] NVARCHAR(MAX) NULL,
+    PRIMARY KEY ([IAT_ITEM_DBID], [IAT_ALIAS]),
+    FOREIGN KEY ([IAT_ITEM_DBID]) REFERENCES [MR_ITEM] ([ITM_DBID])
+);
+
+-- The custom attributes of an item.
+CREATE TABLE [MR_CUSTOM_ATTR] (
+    [CUA_ITEM_DBID] BIGINT NOT NULL,
+    [CUA_NAME] NVARCHAR(100) NOT NULL,
+    [CUA_VALUE] NVARCHAR(MAX) NULL,
+    PRIMARY KEY ([CUA_ITEM_DBID], [CUA_NAME]),
+    FOREIGN KEY ([CUA_ITEM_DBID]) REFERENCES [MR_ITEM] ([ITM_DBID])
+);
+
+-- The references of an item to the items it uses, by OId and system OId.
+CREATE TABLE [MR_REFERENCE] (
+    [ITR_DBID] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [ITR_USER_ITEM_DBID] BIGINT NOT NULL,
+    [ITR_USED_ITEM_OID] NVARCHAR(100) NOT NULL,
+    [ITR_SYSTEM_OID_OF_USED_ITEM] NVARCHAR(100) NOT NULL,
+    [ITR_REFERENCE_TYPE_DBID] SMALLINT NOT NULL,
+    FOREIGN KEY ([ITR_USER_ITEM_DBID]) REFERENCES [MR_ITEM] ([ITM_DBID])
+);
+
+-- The system administration layout.
+CREATE TABLE [MR_LAYOUT] (
+    [LAY_XML] NVARCHAR(MAX) NOT NULL
+);
+
+-- The imports into a system and their state (RepositoryTransferState).
+CREATE TABLE [MR_TRANSFER] (
+    [TRF_DBID] BIGINT IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    [TRF_SYSTEM_DBID] BIGINT NOT NULL,
+    [TRF_DIRECTORY] NVARCHAR(255) NOT NULL,
+    [TRF_USER] NVARCHAR(100) NULL,
+    [TRF_STATE] INT NOT NULL
+);

@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using PdfSharp.Pdf;
+using PdfSharp.Pdf.IO;
+using UglyToad.PdfPig;
+using Xunit;
+using ZENVAFEN.Conversion.PDF;
+using Pig = UglyToad.PdfPig.PdfDocument;
+
+// DocxToPDF keeps its licence key and last error in static fields.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ZENVAFEN.Conversion.PDF.Tests
+{
+    /// <summary>
+    /// Each call of DocxToPDF on the sample documents of examples/DocxToPdf, its output read back
+    /// with PdfPig (text, images) and PDFsharp (outline, links, encryption, attachments).
+    /// </summary>
+    public class DocxToPdfTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "docxtopdf-" + Guid.NewGuid().ToString("N"));
+        private static readonly string Sample = Path.Combine(Path.GetDirectoryName(typeof(DocxToPdfTests).Assembly.Location), "sample", "sample.docx");
+        private static readonly string Watermark = Path.Combine(Path.GetDirectoryName(typeof(DocxToPdfTests).Assembly.Location), "sample", "watermark.docx");
+
+        public DocxToPdfTests()
+        {
+            Directory.CreateDirectory(_dir);
+            Assert.True(DocxToPDF.Init(null), DocxToPDF.GetLastError());
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+        }
+
+        private string Out(string name)
+        {
+            return Path.Combine(_dir, name);
+        }
+
+        private string Converted(string docx, string name, int outline = 2)
+        {
+            string pdf = Out(name);
+            Assert.True(DocxToPDF.Convert(docx, pdf, new DocxToPdfOptions { Outline = outline }), DocxToPDF.GetLastError());
+            return pdf;
+        }
+
+        private static string[] Texts(string pdf)
+        {
+            using (var doc = Pig.Open(pdf))
+            {
+                return doc.GetPages().Select(p => p.Text).ToArray();
+            }
+        }
+
+        private static List<string> Outline(PdfOutlineCollection outlines, string indent = "")
+        {
+            var result = new List<string>();
+            foreach (PdfOutline outline in outlines)
+            {
+                result.Add(indent + outline.Title);
+                result.AddRange(Outline(outline.Outlines, indent + "  "));
+            }
+
+            return result;
+        }
+
+        private static List<PdfDictionary> Links(PdfPage page)
+        {
+            return page.Annotations.Cast<PdfDictionary>().Where(a => a.Elements.GetName("/Subtype") == "/Link").ToList();
+        }
+
+        [Fact]
+        public void Convert_LaysOutHeadingsFontsTableImageAndLinks()
+        {
+            string pdf = Converted(Sample, "sample.pdf");
+            using (var doc = Pig.Open(pdf))
+            {
+                Assert.Equal(2, doc.NumberOfPages);
+                var page = doc.GetPage(1);
+                foreach (var text in new[] { "Quarterly Report", "Region", "Sales", "1430", "the example site", "overview" })
+                {
+                    Assert.Contains(text, page.Text);
+                }
+
+                Assert.Contains("Appendix", doc.GetPage(2).Text);
+                Assert.Single(page.GetImages());
+                // The heading face and the body face.
+                Assert.True(page.Letters.Select(l => l.FontName).Distinct().Count() >= 2);
+                // Without a licence key each page carries the demo stamp.
+                Assert.All(doc.GetPages(), p => Assert.Contains("demo stamp", p.Text));
+            }
+
+            var read = PdfReader.Open(pdf, PdfDocumentOpenMode.Import);
+            Assert.Equal(new[] { "Quarterly Report", "  Figures", "  Chart", "Appendix" }, Outline(read.Outlines));
+            var links = Links(read.Pages[0]);
+            Assert.Equal(2, links.Count);
+            Assert.Contains(links, a => a.Elements.GetDictionary("/A").Elements.GetString("/URI") == "https://example.com/report");
+        }
+
+        [Fact]
+        public void Convert_MissingInput_IsReportedThroughGetLastError()
+        {
+            Assert.False(DocxToPDF.Convert(Out("missing.docx"), Out("x.pdf"), null));
+            Assert.NotNull(DocxToPDF.GetLastError());
+            Assert.False(DocxToPDF.Copy(Out("missing.pdf"), Out("x.pdf"), "1", false));
+            Assert.Contains("missing.pdf", DocxToPDF.GetLastError());
+        }
+
+        [Fact]
+        public void Init_WithLicenceKey_FailsAsInvalid()
+        {
+            try
+            {
+                Assert.False(DocxToPDF.Init("ABC-123"));
+                Assert.Contains("license", DocxToPDF.GetLastError(), StringComparison.OrdinalIgnoreCase);
+            }
+            finally
+            {
+                DocxToPDF.Init(null);
+            }
+        }
+
+        [Fact]
+        public void Concat_TwoFilesAndAList_WithBookmarks()
+        {
+            string a = Converted(Sample, "a.pdf"), b = Converted(Watermark, "b.pdf", 0);
+            Assert.True(DocxToPDF.Concat(a, b, Out("two.pdf"), false, true, true), DocxToPDF.GetLastError());
+            var two = PdfReader.Open(Out("two.pdf"), PdfDocumentOpenMode.Import);
+            Assert.Equal(3, two.PageCount);
+            Assert.Equal(new[] { "a", "  Quarterly Report", "    Figures", "    Chart", "  Appendix", "b" }, Outline(two.Outlines));
+            // The web link and the link to the bookmark are copied with the page.
+            Assert.Equal(2, Links(two.Pages[0]).Count);
+
+            Assert.True(DocxToPDF.Concat(a, "," + b + ",," + a, Out("list.pdf"), false, false, false), DocxToPDF.GetLastError());
+            var texts = Texts(Out("list.pdf"));
+            Assert.Equal(5, texts.Length);
+            Assert.Contains("DRAFT", texts[2]);
+            Assert.Contains("Quarterly Report", texts[3]);
+        }
+
+        [Fact]
+        public void Merge_WatermarkAsUnderlayOrOverlay_RepeatedOrNot()
+        {
+            string src = Converted(Sample, "src.pdf"), mark = Converted(Watermark, "mark.pdf", 0);
+            Assert.True(DocxToPDF.Merge(src, Out("under.pdf"), mark, false, false, false), DocxToPDF.GetLastError());
+            Assert.True(DocxToPDF.Merge(src, Out("over.pdf"), mark, true, true, false), DocxToPDF.GetLastError());
+            using (var under = Pig.Open(Out("under.pdf")))
+            using (var over = Pig.Open(Out("over.pdf")))
+            {
+                // Content order: the underlay is drawn before the page, the overlay after it.
+                Assert.StartsWith("DRAFT", under.GetPage(1).Text);
+                Assert.StartsWith("Quarterly", over.GetPage(1).Text);
+                Assert.Contains("DRAFT", over.GetPage(1).Text);
+                // One watermark page: without repeat the second page has none.
+                Assert.DoesNotContain("DRAFT", under.GetPage(2).Text);
+                Assert.Contains("DRAFT", over.GetPage(2).Text);
+            }
+        }
+
+        [Fact]
+        public void Secure_OpenPasswordAndNoPrint_InPlace()
+        {
+            string pdf = Converted(Sample, "secure.pdf");
+            Assert.True(DocxToPDF.Secure(pdf, new SecureOptions { PermPassword = "owner1", OpenPassword = "user1", Print = false }), DocxToPDF.GetLastError());
+            Assert.False(File.Exists(pdf + ".secured"));
+            Assert.ThrowsAny<Exception>(() => PdfReader.Open(pdf, PdfDocumentOpenMode.Import));
+            var doc = PdfReader.Open(pdf, "user1", PdfDocumentOpenMode.Import);
+            Assert.Equal(2, doc.PageCount);
+            int permissions = doc.SecurityHandler.Elements.GetInteger("/P");
+            Assert.Equal(0, permissions & 4);
+            Assert.NotEqual(0, permissions & 16);
+        }
+
+        [Fact]
+        public void Copy_PageSet_KeepsIncludedLessExcluded()
+        {
+            string a = Converted(Sample, "a.pdf"), b = Converted(Watermark, "b.pdf", 0);
+            Assert.True(DocxToPDF.Concat(a, b, Out("three.pdf"), false, false, true), DocxToPDF.GetLastError());
+            Assert.True(DocxToPDF.Copy(Out("three.pdf"), Out("copy.pdf"), "1-3,!2", false), DocxToPDF.GetLastError());
+            var texts = Texts(Out("copy.pdf"));
+            Assert.Equal(2, texts.Length);
+            Assert.Contains("Quarterly Report", texts[0]);
+            Assert.Contains("DRAFT", texts[1]);
+            // The bookmark of the dropped page 2 goes; the others point at their new pages.
+            var copy = PdfReader.Open(Out("copy.pdf"), PdfDocumentOpenMode.Import);
+            Assert.Equal(new[] { "Quarterly Report", "  Figures", "  Chart" }, Outline(copy.Outlines));
+
+            Assert.False(DocxToPDF.Copy(Out("three.pdf"), Out("bad.pdf"), "3-1", false));
+            Assert.Contains("Invalid page range", DocxToPDF.GetLastError());
+        }
+
+        [Fact]
+        public void Attach_NamedAndPlainFiles()
+        {
+            string pdf = Converted(Sample, "attach-src.pdf");
+            Assert.True(DocxToPDF.Attach(pdf, Out("attached.pdf"), "[Report data] " + Sample + "," + Watermark), DocxToPDF.GetLastError());
+            var doc = PdfReader.Open(Out("attached.pdf"), PdfDocumentOpenMode.Import);
+            var names = doc.Internals.Catalog.Elements.GetDictionary("/Names").Elements.GetDictionary("/EmbeddedFiles").Elements.GetArray("/Names");
+            var attached = Enumerable.Range(0, names.Elements.Count / 2).Select(i => names.Elements.GetString(2 * i)).ToList();
+            Assert.Equal(new[] { "Report data", "watermark.docx" }, attached);
+
+            Assert.False(DocxToPDF.Attach(pdf, Out("bad.pdf"), Out("nothere.txt")));
+            Assert.Contains("does not exist", DocxToPDF.GetLastError());
+            Assert.False(DocxToPDF.Attach(pdf, Out("bad.pdf"), "[] " + Sample));
+            Assert.Contains("without a name", DocxToPDF.GetLastError());
+        }
+    }
+}
