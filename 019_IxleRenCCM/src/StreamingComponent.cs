@@ -346,7 +346,7 @@ namespace IxleRen.CCM
 
             while (enumerator.MoveNext())
             {
-                yield return enumerator.Current;
+                yield return (EnvelopeDataRow)enumerator.Current;
             }
         }
 
@@ -362,7 +362,7 @@ namespace IxleRen.CCM
 
             while (enumerator.MoveNext())
             {
-                yield return enumerator.Current;
+                yield return (JobDataRow)enumerator.Current;
             }
         }
 

@@ -15,11 +15,26 @@ namespace IxleRen.Common.Foundation
     {
 
         /// <summary>
-        /// Only EnvelopeMapper, FormMapper and InputBinMapper fill this field in a static
-        /// constructor; in this mapper nothing assigns it, so PropertyCollection returns null
-        /// unless set elsewhere.
+        /// Filled once by the static constructor.
         /// </summary>
         private static PropertyDescriptorCollection fPropertyCollection;
+
+        /// <summary>
+        /// A view's select: its name, the tables (FROM clause) its columns and conditions read, and
+        /// the rows of one page.
+        /// </summary>
+        static DataProviderDefinitionMapper()
+        {
+            IxleRenPropertyDescriptor[] descriptors = new IxleRenPropertyDescriptor[]
+            {
+				new IxleRenPropertyDescriptor("objectname", "ObjectName", typeof(string), string.Empty, false, false, true, false, SR.Descrobjname, SR.Common, (RepositoryTable)(-1), -1),
+				new IxleRenPropertyDescriptor("description", "Description", typeof(string), string.Empty, false, false, true, true, SR.Description, SR.Common, (RepositoryTable)(-1), -1),
+				new IxleRenPropertyDescriptor("tables", "Tables", typeof(string), string.Empty, false, false, true, true, SR.Description, SR.Common, (RepositoryTable)(-1), -1),
+				new IxleRenPropertyDescriptor("rowsperpage", "RowsPerPage", typeof(int), 50, false, false, true, true, SR.RowsPerPage, SR.Common, (RepositoryTable)(-1), -1)
+            };
+            fPropertyCollection = CreatePropertyDescriptorCollection(descriptors, typeof(DataProviderDefinitionMapper));
+        }
+
 
         /// <summary>
         /// Gets the DataSetDataProviderDefinition properties

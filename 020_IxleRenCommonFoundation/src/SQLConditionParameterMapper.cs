@@ -17,6 +17,23 @@ namespace IxleRen.Common.Foundation
 		//
 		private static PropertyDescriptorCollection fPropertyCollection;
 
+		/// <summary>
+		/// A parameter of a view's condition: its name, title, default value and whether the user is
+		/// asked for it.
+		/// </summary>
+		static SQLConditionParameterMapper()
+		{
+			IxleRenPropertyDescriptor[] descriptors = new IxleRenPropertyDescriptor[]
+			{
+				new IxleRenPropertyDescriptor("objectname", "ObjectName", typeof(string), string.Empty, false, false, true, false, SR.Descrobjname, SR.Common, (RepositoryTable)(-1), -1),
+				new IxleRenPropertyDescriptor("title", "Title", typeof(string), string.Empty, false, false, true, true, SR.Description, SR.Common, (RepositoryTable)(-1), -1),
+				new IxleRenPropertyDescriptor("defaultvalue", "DefaultValue", typeof(string), string.Empty, false, false, true, true, SR.Description, SR.Common, (RepositoryTable)(-1), -1),
+				new IxleRenPropertyDescriptor("prompt", "Prompt", typeof(bool), true, false, false, true, true, SR.Description, SR.Common, (RepositoryTable)(-1), -1)
+			};
+			fPropertyCollection = CreatePropertyDescriptorCollection(descriptors, typeof(SQLConditionParameterMapper));
+		}
+
+
 		//	Properties
 		//----------------------------------------------------------------
 		//
@@ -26,8 +43,7 @@ namespace IxleRen.Common.Foundation
 		{
 			get
 			{ 
-				// Returns the static collection; this class assigns it nowhere in the code shown
-				// here.
+				// Returns the static collection that the static constructor fills.
 				return fPropertyCollection; 
 			}
 		}

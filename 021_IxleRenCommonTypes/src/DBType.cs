@@ -28,5 +28,6 @@ namespace IxleRen.Common.Types {
         Void = DBNone,
         SQLServer = DBMsSql,
         Oracle = DBOracle,
+        DBTypeOracle = DBOracle,
     }
 }

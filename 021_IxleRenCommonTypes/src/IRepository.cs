@@ -488,6 +488,7 @@ namespace IxleRen.Common.Types
     WeakLabelAndType = None,
     // The names 019 gives plain references: resolved in the system the process runs in.
     Null = None,
+    OId = None,
     Published = None,
     BaselineExactOrPrevious = None
   }

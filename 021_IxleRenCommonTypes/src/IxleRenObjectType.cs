@@ -515,6 +515,7 @@ namespace IxleRen.Common.Types
         // The names 019 gives the printer and the postage definition of its bundling.
         OdinServerPrinter = Printer,
         OdinPostageDefinition = PostageDefinition,
+        Channel = BomChannel,
         // The name 025 gives a view definition (select, columns, conditions).
         OdinView = DataProviderDefinition
     }

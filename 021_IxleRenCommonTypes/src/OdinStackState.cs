@@ -40,6 +40,10 @@ namespace IxleRen.Common.Types
         OnDeleteHold = Delete,
         AbandonedSetup = Delete,
         Deleted = Delete,
-        Close = PrintFinalized
+        Close = PrintFinalized,
+        // The names 026's rendition gives a direct-print stack: ready to print, or a testing stack
+        // held until its delete time.
+        Active = Wait,
+        Waiting = Hold
     }
 }

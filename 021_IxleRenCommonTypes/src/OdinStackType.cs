@@ -37,6 +37,14 @@ namespace IxleRen.Common.Types
         ConversionOfAfp = Convert,
         Distribution = Distribute,
         Local = Finished,
-        Unknown = -1
+        Unknown = -1,
+        // The direct-print stack types of 026's rendition: a testing stack (held, deleted after its
+        // hold time) or a holding one, and the generic values that its StackType refuses.
+        NormalStackTesting = 1,
+        NormalStackHolding = 2,
+        Testing = 3,
+        Standard = 4,
+        True = 5,
+        False = 6
     }
 }

@@ -6,8 +6,8 @@
 -- blocks, so that the SQL Server stand-in (stubs/SqlServer) can hand them on to MariaDB.
 --
 -- Status columns (*_STATUS) hold ItemStatus: 0 waiting, 1 busy, 2 finished, 3 error, 4 abandoned.
--- ODP_STATE holds OdinProcessState (0 imported, 1 rendition created, 2 locked/suspended, 3 delete,
--- 4 put in stack), ODS_STATE OdinStackState (0 wait, 1 in work, 2 hold, 3 locked, 4 delete),
+-- ODP_STATE holds OdinProcessState (0 imported = waiting for the rendition, 1 rendition created,
+-- 2 locked/suspended, 3 delete), ODS_STATE OdinStackState (0 wait, 1 in work, 2 hold, 3 locked, 4 delete),
 -- ODJ_STATE OdinJobState, ODS_STACKTYPE OdinStackType.
 -- Procedures return 0 on success, -1 when the object is not found, -2 when another user holds
 -- its lock, -3 for a wrong parameter and -4 when the object is not in the state the call needs.
@@ -103,7 +103,7 @@ CREATE TABLE dbo.ODIN_ENVELOPE (
     ODE_CREATE_BY NVARCHAR(256) NULL,
     ODE_PRINTERGROUP NVARCHAR(256) NULL,
     ODE_POSTAGE NVARCHAR(256) NULL,
-    ODE_WEIGHT INT NULL,
+    ODE_WEIGHT DECIMAL(18,3) NULL,
     ODE_NAME NVARCHAR(256) NULL,
     ODE_DEVICE NVARCHAR(256) NULL,
     ODE_DVF NVARCHAR(256) NULL,
@@ -141,7 +141,7 @@ CREATE TABLE dbo.ODIN_PROCESS (
     ODP_TITLE NVARCHAR(256) NULL,
     ODP_BUNDLE_NAME NVARCHAR(256) NULL,
     ODP_BUNDLE_OID NVARCHAR(64) NULL,
-    ODP_DIRECT_PRINT_STACK_ID BIGINT NULL,
+    ODP_DIRECT_PRINT_STACK_ID BIGINT NOT NULL DEFAULT 0,
     ODP_DIRECT_PRINT_STACK_PARAM NVARCHAR(MAX) NULL,
     ODP_LOCKBY NVARCHAR(256) NULL,
     ODP_MESSAGETEXT NVARCHAR(MAX) NULL,
@@ -176,7 +176,7 @@ CREATE TABLE dbo.ODIN_JOB (
     ODJ_ARCHIVED CHAR(1) NULL,
     ODJ_TO_ARCHIVE CHAR(1) NULL,
     ODJ_IS_COPY CHAR(1) NULL,
-    ODJ_DIRECTPRINT CHAR(1) NULL,
+    ODJ_DIRECTPRINT CHAR(1) NULL DEFAULT '0',
     ODJ_REC_NAME NVARCHAR(256) NULL,
     ODJ_REC_AKZ NVARCHAR(64) NULL,
     ODJ_REC_ZIP NVARCHAR(16) NULL,
@@ -902,7 +902,7 @@ BEGIN
     END
     UPDATE dbo.ODIN_JOB SET ODJ_STACK_ID = NULL, ODJ_STATE = @JobState WHERE ODJ_STACK_ID = @StackId;
     UPDATE dbo.ODIN_ENVELOPE SET ODE_STACK_ID = NULL, ODE_SEQ_IN_STACK = NULL, ODE_STATUS = 0 WHERE ODE_STACK_ID = @StackId;
-    UPDATE dbo.ODIN_PROCESS SET ODP_DIRECT_PRINT_STACK_ID = NULL WHERE ODP_DIRECT_PRINT_STACK_ID = @StackId;
+    UPDATE dbo.ODIN_PROCESS SET ODP_DIRECT_PRINT_STACK_ID = 0 WHERE ODP_DIRECT_PRINT_STACK_ID = @StackId;
     DELETE FROM dbo.ODIN_STACK WHERE ODS_ID = @StackId;
     RETURN 0;
 END
@@ -1048,7 +1048,7 @@ END
 GO
 
 -- The direct-print stack of a process (ODP_DIRECT_PRINT_STACK_ID): suspend (its id comes back in
--- StackId), resume, delete; -1 when the process has none.
+-- StackId), resume, delete; -1 when the process has none (0, as 023/026 read it).
 DROP PROCEDURE IF EXISTS dbo.SUSPEND_DPSTACK_OF_PROCESS
 GO
 CREATE PROCEDURE dbo.SUSPEND_DPSTACK_OF_PROCESS @ProcId NVARCHAR(64), @UserId NVARCHAR(256), @StackId BIGINT OUTPUT
@@ -1056,7 +1056,7 @@ AS
 BEGIN
     SET @StackId = NULL;
     SELECT @StackId = ODP_DIRECT_PRINT_STACK_ID FROM dbo.ODIN_PROCESS WHERE ODP_ID = @ProcId;
-    IF @StackId IS NULL
+    IF ISNULL(@StackId, 0) = 0
     BEGIN
         RETURN -1;
     END
@@ -1071,7 +1071,7 @@ AS
 BEGIN
     DECLARE @StackId BIGINT;
     SELECT @StackId = ODP_DIRECT_PRINT_STACK_ID FROM dbo.ODIN_PROCESS WHERE ODP_ID = @ProcId;
-    IF @StackId IS NULL
+    IF ISNULL(@StackId, 0) = 0
     BEGIN
         RETURN -1;
     END
@@ -1086,7 +1086,7 @@ AS
 BEGIN
     DECLARE @StackId BIGINT;
     SELECT @StackId = ODP_DIRECT_PRINT_STACK_ID FROM dbo.ODIN_PROCESS WHERE ODP_ID = @ProcId;
-    IF @StackId IS NULL
+    IF ISNULL(@StackId, 0) = 0
     BEGIN
         RETURN -1;
     END

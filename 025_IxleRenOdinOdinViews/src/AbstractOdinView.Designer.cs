@@ -309,7 +309,7 @@ namespace IxleRen.Odin.OdinViews
 				foreach (IxleRenDesignTimeObject dto in DataProviderDefinition.ObjectDictionary)
 				{
 					// add condition children to ribbonbar dropdown
-					if (dto.RepositoryItem.ObjectType == IxleRenObjectType.Condition)
+					if (dto.RepositoryItem.ObjectType == IxleRenObjectType.SQLCondition)
 					{
 						string localizedTitle = StrUtil.GetLocalizedString(dto.RepositoryItem.GetAttribute<string>("title"));
 						if (string.IsNullOrEmpty(localizedTitle))

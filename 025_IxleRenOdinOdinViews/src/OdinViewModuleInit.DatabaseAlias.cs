@@ -17,7 +17,7 @@ namespace IxleRen.Odin.OdinViews
             string aliasName = IxleRenConfigurationManager.AppSettings[fConst_CfgDbAlias];
             if (string.IsNullOrEmpty(aliasName))
             {
-                throw new ConfigurationErrorsException(SR.OdinViewDbAliasNotConfigured);
+                throw new ConfigurationErrorsException(SR.OdinViewDBAliasNotConfigured);
             }
             RepositoryItem aliasItem = RepositoryService.ReadItemByLabelAndType(OdinViewSystemOId, aliasName, IxleRenObjectType.DbAlias, 0, false);
             if (aliasItem != null)

@@ -601,12 +601,6 @@ namespace IxleRen.Odin.OdinViews {
             }
         }
         
-        internal static string OdinViewDbAliasNotConfigured {
-            get {
-                return Keys.GetString(Keys.OdinViewDbAliasNotConfigured);
-            }
-        }
-        
         internal static string MenuTitleProcessView {
             get {
                 return Keys.GetString(Keys.MenuTitleProcessView);
@@ -1621,7 +1615,6 @@ namespace IxleRen.Odin.OdinViews {
             internal const string CommunicationViewPrefix = "CommunicationViewPrefix";
             internal const string RequestViewPrefix = "RequestViewPrefix";
             internal const string RequestSummaryViewPrefix = "RequestSummaryViewPrefix";
-            internal const string OdinViewDbAliasNotConfigured = "OdinViewDbAliasNotConfigured";
             internal const string MenuTitleProcessView = "MenuTitleProcessView";
             internal const string MenuTitleRequestSummaryView = "MenuTitleRequestSummaryView";
             internal const string MenuTitleRequestView = "MenuTitleRequestView";

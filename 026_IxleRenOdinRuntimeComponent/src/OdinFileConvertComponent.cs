@@ -7,7 +7,6 @@ using IxleRen.Runtime.Types;
 using IxleRen.Common.Types;
 using IxleRen.Common.Utils;
 using IxleRen.Common.SystemFramework;
-using IxleRen.Common.VirtualDatabase;
 using IxleRen.Odin.Convert.DocBridge;
 using IxleRen.Security.Types;
 using IxleRen.Odin.BusinessFacade;

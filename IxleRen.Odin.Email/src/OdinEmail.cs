@@ -4,7 +4,6 @@ namespace IxleRen.Odin.Email
    using System;
    using System.Collections.Generic;
    using System.IO;
-   using System.Linq;
    using System.Net;
    using System.Net.Mail;
    using System.Net.Mime;
@@ -218,6 +217,11 @@ namespace IxleRen.Odin.Email
             AddAddresses(message.Bcc, MailBcc);
             AddAddresses(message.ReplyToList, MailReplyTo);
             Encoding encoding = fEncoding ?? Encoding.UTF8;
+            if (encoding is UTF8Encoding)
+            {
+               // Without its byte order mark, which would otherwise open the body.
+               encoding = new UTF8Encoding(false);
+            }
             message.Subject = MailSubject ?? string.Empty;
             message.SubjectEncoding = encoding;
             message.BodyEncoding = encoding;

@@ -42,7 +42,7 @@ namespace IxleRen.Odin.Omr
 	/// the sheet counter, which starts at the bit sequenceshift; the annex mask of the envelope
 	/// (ODE_OMR_ANNEX) starts at the bit annexshift.
 	/// </summary>
-	public class OdinOmrSettings
+	public partial class OdinOmrSettings
 	{
 		private static readonly string[] Keys = { "start", "end", "parity", "sequence", "sequenceshift", "annexshift" };
 		private readonly Dictionary<string, int> fValues = new Dictionary<string, int>();

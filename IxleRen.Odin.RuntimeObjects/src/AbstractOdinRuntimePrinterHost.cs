@@ -47,16 +47,12 @@ namespace IxleRen.Odin.RuntimeObjects
 
 		public OdinPrintManagerState State { get; protected set; }
 
-		/// <summary>The files written since Initialize.</summary>
-		public IList<string> PrintedFiles { get; private set; }
-
 		protected abstract RuntimePrinter Printer { get; }
 
 		public void Initialize()
 		{
 			IsActive = true;
 			State = OdinPrintManagerState.Wait;
-			PrintedFiles = new List<string>();
 		}
 
 		public void PrintJobs(OdinPrintJobData[] jobs, string title, bool useOneSpoolFile)
@@ -102,10 +98,6 @@ namespace IxleRen.Odin.RuntimeObjects
 				{
 					target = Path.Combine(output, name + "_" + job.Id + Path.GetExtension(file));
 					File.Copy(file, target, true);
-				}
-				if (!PrintedFiles.Contains(target))
-				{
-					PrintedFiles.Add(target);
 				}
 				job.Row.SetValue("ODJ_STATE", ((int)OdinJobState.Printed).ToString());
 				State = OdinPrintManagerState.Wait;

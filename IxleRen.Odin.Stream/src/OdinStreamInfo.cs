@@ -26,7 +26,7 @@ namespace IxleRen.Odin.Stream
 	/// the counters, the printers, forms, trays, documents and images used, and the named
 	/// properties ("VirtualPageDescription", "OMRType", "OMRCode", "EnvelopeEnd", "OMRReset").
 	/// </summary>
-	public class OdinStreamInfo : IDisposable
+	public partial class OdinStreamInfo : IDisposable
 	{
 		private readonly Dictionary<string, object> fProperties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 		private readonly List<string> fPrinters = new List<string>();

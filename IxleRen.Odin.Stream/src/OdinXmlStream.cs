@@ -100,6 +100,10 @@ namespace IxleRen.Odin.Stream
 				{
 					w.WriteString(page.ExtendedText);
 				}
+				foreach (System.Xml.Linq.XElement mark in document.GetPageMarks(number - 1))
+				{
+					mark.WriteTo(w);
+				}
 				w.WriteEndElement();
 			}
 			w.WriteEndElement();

@@ -71,11 +71,6 @@ namespace IxleRen.Odin.Stream
 			return bookmark;
 		}
 
-		public IList<OdinBookmark> Bookmarks
-		{
-			get { return fBookmarks.AsReadOnly(); }
-		}
-
 		public void Dispose()
 		{
 			fBookmarks.Clear();
@@ -86,7 +81,7 @@ namespace IxleRen.Odin.Stream
 	/// A document of a stream: its rendition file, the trays of its first and following sheets,
 	/// its duplex setting and copies, and its pages.
 	/// </summary>
-	public class OdinXmlStreamDocument : IOdinStreamDocument, IOdinDocument, IDisposable
+	public partial class OdinXmlStreamDocument : IOdinStreamDocument, IOdinDocument, IDisposable
 	{
 		private readonly List<OdinXmlStreamPage> fPages = new List<OdinXmlStreamPage>();
 		private readonly List<string> fImageFileNames = new List<string>();

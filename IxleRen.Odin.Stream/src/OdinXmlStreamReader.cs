@@ -95,7 +95,7 @@ namespace IxleRen.Odin.Stream
 		StartJob
 	}
 
-	public class OdinStreamReadDataEventArgs : EventArgs
+	public partial class OdinStreamReadDataEventArgs : EventArgs
 	{
 		public OdinStreamReadDataEventArgs(OdinStreamInfoType infoType, IOdinDataRow data)
 		{
@@ -232,7 +232,12 @@ namespace IxleRen.Odin.Stream
 			fDocuments = reader.Stream.Document.Root.Descendants("document").Where(d => d.Parent.Name != "streaminfo").ToList();
 		}
 
-		public object Current { get; private set; }
+		public IOdinDocument Current { get; private set; }
+
+		object IEnumerator.Current
+		{
+			get { return Current; }
+		}
 
 		public bool MoveNext()
 		{

@@ -158,7 +158,8 @@ namespace IxleRen.Studio.Common.CAB
             {
                 if (!(item is ToolStripComboBox))
                 {
-                    item.Text = widget.Text;
+                    // A widget without text (an icon button) shows its tool tip's title instead.
+                    item.Text = string.IsNullOrEmpty(widget.Text) && widget.ToolTip != null ? widget.ToolTip.Title : widget.Text;
                 }
                 item.Image = widget.Image;
                 item.Enabled = widget.Enabled;

@@ -109,8 +109,9 @@ namespace RuntimeHost
             // A mapper with property descriptors names the constructor's values in their order.
             string[] aliases = mapper.PropertyCollection == null ? new string[0]
                 : mapper.PropertyCollection.Cast<PropertyDescriptor>().Select(d => d is IxleRenPropertyDescriptor ? ((IxleRenPropertyDescriptor)d).Alias : d.Name).ToArray();
-            // The constructor that takes the mapper's values, else the one that takes the most.
-            ConstructorInfo constructor = type.GetConstructors().OrderByDescending(c => c.GetParameters().Length == aliases.Length).ThenByDescending(c => c.GetParameters().Length).First();
+            // The constructor that takes the mapper's values (when it describes them), else the one
+            // that takes the most.
+            ConstructorInfo constructor = type.GetConstructors().OrderByDescending(c => mapper.PropertyCollection != null && c.GetParameters().Length == aliases.Length).ThenByDescending(c => c.GetParameters().Length).First();
             ParameterInfo[] parameters = constructor.GetParameters();
             object[] arguments = new object[parameters.Length];
             for (int i = 0; i < parameters.Length; i++)
@@ -183,7 +184,10 @@ namespace RuntimeHost
                 MethodInfo getNextStack = type.GetMethod("GetNextStack", Type.EmptyTypes);
                 MethodInfo start = type.GetMethod("Start", new[] { typeof(string) });
                 MethodInfo end = type.GetMethod("End", Type.EmptyTypes);
-                if (getNextStack != null && start != null && end != null)
+                // A job method without parameters (019's Run, ConvertStack, DistributeStack) claims
+                // its stack itself.
+                if (getNextStack != null && start != null && end != null
+                    && (methodName == "-" || FindMethod(type, methodName, -1).GetParameters().Length > 0))
                 {
                     string stackId;
                     while (!string.IsNullOrEmpty(stackId = (string)getNextStack.Invoke(component, null)))
@@ -222,6 +226,24 @@ namespace RuntimeHost
             finally
             {
                 component.ProcessRunComplete(myComponentNames[component], new ProcessInfo { ProcessErrorMessage = error });
+            }
+        }
+
+        /// <summary>
+        /// Calls a method of the component once with the given arguments; returns what it returned
+        /// (null for nothing).
+        /// </summary>
+        public string Call(IxleRenRuntimeHostObject component, string methodName, params string[] args)
+        {
+            MethodInfo method = FindMethod(component.GetType(), methodName, args.Length);
+            try
+            {
+                object result = method.Invoke(component, method.GetParameters().Select((p, i) => ConvertArgument(args[i], p.ParameterType)).ToArray());
+                return result == null ? null : System.Convert.ToString(result, System.Globalization.CultureInfo.InvariantCulture);
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException;
             }
         }
 

@@ -147,6 +147,11 @@ namespace RuntimeHost
                 {
                     system.SetAttribute(attribute.Name.LocalName, attribute.Value);
                 }
+                // <ref name="requestaccounting" item="..."/>: a system value that references an item.
+                foreach (XElement systemReference in (myRoot.Element("system") ?? new XElement("system")).Elements("ref"))
+                {
+                    system.SetAttribute((string)systemReference.Attribute("name"), ReferenceTo(Find((string)systemReference.Attribute("item"))));
+                }
                 return system;
             }
             RepositoryItem item = !string.IsNullOrEmpty(reference.ItemOId)

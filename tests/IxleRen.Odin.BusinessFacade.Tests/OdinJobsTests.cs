@@ -84,8 +84,8 @@ namespace IxleRen.Odin.BusinessFacade.Tests
             processes.ResumeProcess(null, id, (int)OdinProcessState.RenditionCreated);
             Assert.Equal(1, Process("ODP_STATE", id));
 
-            // The rendition step claims the process once it is put in a stack.
-            db.Execute("UPDATE ODIN_PROCESS SET ODP_STATE = 4 WHERE ODP_ID = '" + id + "'");
+            // The rendition step claims a process that waits for its rendition (state 0).
+            db.Execute("UPDATE ODIN_PROCESS SET ODP_STATE = 0 WHERE ODP_ID = '" + id + "'");
             using (DBAccess access = DBAccessFactory.CreateConcreteDataAccessObject(db.Alias))
             {
                 Assert.Equal(id, access.ClaimProcessForXpsConversion(User));

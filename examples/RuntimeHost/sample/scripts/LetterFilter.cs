@@ -32,7 +32,7 @@ public class LetterFilter : IMonalisaScript
 
         IOdinEnvelope envelopes = filter.EnumEnvelopes();
         envelopes.Init("ODJ_PROCESS_ID",
-            "Select * From ODIN_JOB Where ODJ_ENV_ID Is Null And ODJ_STACK_ID Is Null Order By ODJ_PROCESS_ID, ODJ_ID",
+            "Select * From ODIN_JOB Where ODJ_ENV_ID Is Null And ODJ_STACK_ID Is Null And ODJ_FORM_NAME <> 'Notice' Order By ODJ_PROCESS_ID, ODJ_ID",
             string.Empty, string.Empty);
         envelopes.StartTransaction();
         try
