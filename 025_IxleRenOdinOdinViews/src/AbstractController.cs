@@ -118,7 +118,7 @@ namespace IxleRen.Odin.OdinViews
     /// Publish the change to the model Xps Viewer
     /// </summary>
     //----------------------------------------------------------------------
-    [EventPublication("topic://RalnoFen/OdinViews/ShowXpsViewer")]
+    [EventPublication("topic://CalvetroStudio/OdinViews/ShowXpsViewer")]
     public event EventHandler<DataEventArgs<XpsViewerEventArgs>> ShowXpsViewerEvent;
 
     public void ShowXps(long id, bool isJob, string viewTitle)

@@ -132,7 +132,7 @@ namespace IxleRen.Odin.OdinViews
             return errors;
         }
 
-        [EventPublication("topic://RalnoFen/OdinViews/ShowStack")]
+        [EventPublication("topic://CalvetroStudio/OdinViews/ShowStack")]
         public event EventHandler<DataEventArgs<StackEditEventArgs>> ShowStackEvent;
         /// <summary>
         /// Opens the stack read-only; the false flag passed to StackEditEventArgs is what separates

@@ -68,11 +68,6 @@ namespace IxleRen.Common.DataAccess
             fDataSets[datasetIndex] = new DataSet { AliasName = table.AliasName, Table = table, Sql = table.SqlCommand };
         }
 
-        public VirtualDatabaseTable GetDataTable(string datasetIndex)
-        {
-            return Get(datasetIndex).Table;
-        }
-
         private DataSet Get(string datasetIndex)
         {
             DataSet dataSet;

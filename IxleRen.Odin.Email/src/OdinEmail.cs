@@ -75,7 +75,8 @@ namespace IxleRen.Odin.Email
       public bool UseSsl { get; set; }
 
       /// <summary>
-      /// The images of the HTML body, "id=file" pairs separated by ';' (cid:id in the HTML).
+      /// The images of the HTML body, "id=file" pairs separated by ';' or line breaks (cid:id in the
+      /// HTML).
       /// </summary>
       public string BodyHtmlImages { get; set; }
 
@@ -239,7 +240,7 @@ namespace IxleRen.Odin.Email
                   message.AlternateViews.Add(AlternateView.CreateAlternateViewFromString(BodyText, encoding, MediaTypeNames.Text.Plain));
                }
                AlternateView html = AlternateView.CreateAlternateViewFromString(BodyHtml ?? string.Empty, encoding, MediaTypeNames.Text.Html);
-               foreach (string image in (BodyHtmlImages ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+               foreach (string image in (BodyHtmlImages ?? string.Empty).Split(new[] { ';', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
                {
                   int separator = image.IndexOf('=');
                   if (separator <= 0)

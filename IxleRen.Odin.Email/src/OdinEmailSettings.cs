@@ -4,7 +4,7 @@ namespace IxleRen.Odin.Email
 {
    /// <summary>
    /// The values an e-mail starts from: SMTP server, delivery and the message's addresses, body and
-   /// images ("id=file" pairs separated by ';').
+   /// images ("id=file" pairs separated by ';' or line breaks).
    /// </summary>
    public class OdinEmailSettings
    {

@@ -96,7 +96,7 @@ namespace IxleRen.Studio.Common.CAB
                 {
                     items.Add(new ToolStripSeparator());
                 }
-                items.AddRange(chunk.Items.Select(CreateItem));
+                items.AddRange(chunk.Items.Select(w => CreateItem(w, chunk)));
                 foreach (ToolStripItem item in items)
                 {
                     item.Tag = item.Tag ?? chunk;
@@ -118,7 +118,7 @@ namespace IxleRen.Studio.Common.CAB
             }
         }
 
-        private static ToolStripItem CreateItem(WidgetBase widget)
+        private static ToolStripItem CreateItem(WidgetBase widget, RibbonChunk chunk)
         {
             ToolStripItem item;
             if (widget is Separator)
@@ -163,7 +163,7 @@ namespace IxleRen.Studio.Common.CAB
                 }
                 item.Image = widget.Image;
                 item.Enabled = widget.Enabled;
-                item.Available = widget.Visible;
+                item.Available = widget.Visible && chunk.Visible;
                 item.ToolTipText = widget.ToolTip == null ? widget.Text : widget.ToolTip.ToString();
             };
             widget.Changed += update;

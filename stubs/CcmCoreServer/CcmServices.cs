@@ -6,7 +6,7 @@
 //   ...</slot>
 //   </template>
 // where {a/b} is the text of the data backbone's element a/b (matched by local name) and format
-// is xps or html. The HTML conversion resources are <project>/<channel>.xslt and
+// is xps, html or docx. The HTML conversion resources are <project>/<channel>.xslt and
 // <project>/<brand>.css. Delivered electronic communications are written to the delivery folder.
 //   BOMComposeDocumentPackTemplate: data backbone -> documentpack.zip (version, manifest.xml, files)
 //   BOMRetrieveHTMLConversionResources: -> XSLT, CSS
@@ -154,7 +154,7 @@ namespace CcmCoreServer
                         string format = ((string)slot.Attribute("format") ?? "xps").ToLowerInvariant();
                         string[] lines = Fill(slot.Value, data).Replace("\r\n", "\n").Split('\n');
                         string file = name + "." + format;
-                        byte[] content = format == "html" ? WriteHtml(lines) : WriteXps(lines);
+                        byte[] content = format == "html" ? WriteHtml(lines) : format == "docx" ? WriteDocx(lines) : WriteXps(lines);
                         AddEntry(zip, file, content);
                         var item = new XElement(Manifest + "item", new XAttribute("name", name));
                         if ((bool?)slot.Attribute("coverLetter") == true)
@@ -253,6 +253,31 @@ namespace CcmCoreServer
             {
             }
             return Encoding.UTF8.GetString(document).Replace("\r\n", "\n").Split('\n');
+        }
+
+        /// <summary>
+        /// A Word document with one paragraph per line.
+        /// </summary>
+        private static byte[] WriteDocx(string[] lines)
+        {
+            XNamespace w = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
+            using (var package = new MemoryStream())
+            {
+                using (var zip = new ZipArchive(package, ZipArchiveMode.Create, true))
+                {
+                    AddEntry(zip, "[Content_Types].xml", Encoding.UTF8.GetBytes(
+                        "<Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\">"
+                        + "<Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/>"
+                        + "<Default Extension=\"xml\" ContentType=\"application/xml\"/>"
+                        + "<Override PartName=\"/word/document.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml\"/></Types>"));
+                    AddEntry(zip, "_rels/.rels", Encoding.UTF8.GetBytes(
+                        "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\">"
+                        + "<Relationship Id=\"R0\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument\" Target=\"word/document.xml\"/></Relationships>"));
+                    AddEntry(zip, "word/document.xml", Encoding.UTF8.GetBytes(new XElement(w + "document", new XAttribute(XNamespace.Xmlns + "w", w),
+                        new XElement(w + "body", lines.Select(l => new XElement(w + "p", new XElement(w + "r", new XElement(w + "t", l)))))).ToString()));
+                }
+                return package.ToArray();
+            }
         }
 
         private static byte[] WriteHtml(string[] lines)

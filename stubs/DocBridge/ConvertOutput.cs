@@ -1,7 +1,7 @@
 // Stand-in for the DocBridge converter: the pages it has been given, written as one output file
 // (or one file a page) of the asked format: "pdf" (the text of each page at its place, in a
 // standard font) or "txt" (the text of each page). Input files are XPS documents, whose glyph
-// runs give the text; any other file is read as lines of text.
+// runs give the text; a PDF is refused; any other file is read as lines of text.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -36,9 +36,14 @@ namespace IxleRen.Odin.Convert.DocBridge
 			{
 				throw new FileNotFoundException("The input file does not exist.", fileName);
 			}
-			if (IsZip(fileName))
+			string head = Head(fileName);
+			if (head.StartsWith("PK"))
 			{
 				AddXps(fileName);
+			}
+			else if (head.StartsWith("%PDF"))
+			{
+				throw new NotSupportedException("The DocBridge stand-in reads XPS and text files, not PDF: " + fileName);
 			}
 			else
 			{
@@ -55,11 +60,12 @@ namespace IxleRen.Odin.Convert.DocBridge
 			}
 		}
 
-		private static bool IsZip(string fileName)
+		private static string Head(string fileName)
 		{
+			byte[] bytes = new byte[4];
 			using (FileStream stream = File.OpenRead(fileName))
 			{
-				return stream.ReadByte() == 'P' && stream.ReadByte() == 'K';
+				return Encoding.ASCII.GetString(bytes, 0, stream.Read(bytes, 0, bytes.Length));
 			}
 		}
 

@@ -35,7 +35,8 @@ namespace IxleRen.Odin.Convert.DocBridge
 		public string ImagePath { get; set; }
 
 		/// <summary>
-		/// When false at Close, the output file written by EndConvert is removed again.
+		/// Whether the profile's post-processing runs on the output at Close; the stand-in has no
+		/// profiles, so it only traces it.
 		/// </summary>
 		public bool PostProcessFile { get; set; }
 
@@ -174,12 +175,9 @@ namespace IxleRen.Odin.Convert.DocBridge
 
 		public void Close()
 		{
-			if (!PostProcessFile && OutputFileName != null && File.Exists(OutputFileName))
-			{
-				File.Delete(OutputFileName);
-			}
 			if (fReader != null)
 			{
+				WriteTrace(string.Format("Close: post-process {0}: {1}", OutputFileName, PostProcessFile));
 				fReader.Close();
 				fReader = null;
 			}

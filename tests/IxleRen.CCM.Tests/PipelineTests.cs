@@ -229,5 +229,27 @@ namespace IxleRen.CCM.Tests
                     File.ReadAllLines(Path.Combine(sandbox.Folder, "accounting.txt")));
             }
         }
+    
+        [Fact]
+        public void DocumentComposition_ComposesTheLegacyRequestIntoAnOdinImport()
+        {
+            using (var sandbox = new Sandbox())
+            {
+                string request = File.ReadAllText(Path.Combine(sandbox.Folder, "legacy.xml")).Replace("\r", string.Empty).Replace("\n", " ");
+                sandbox.Run("documentcomposition", "ProcessRequest \"" + request.Replace("\"", "\\\"") + "\"");
+
+                string import = Path.Combine(sandbox.Folder, "work", "odinimport");
+                XElement process = XDocument.Load(Directory.GetFiles(import, "*.xml").Single()).Root;
+                Assert.Equal("LEG-1", (string)process.Attribute("requestref"));
+                XElement document = process.Element("docs").Element("doc");
+                Assert.Equal("Printer1", (string)document.Attribute("printername"));
+                Assert.Equal("Ada Lovelace", process.Descendants("custom").Single(c => (string)c.Attribute("name") == "REC_NAME").Value);
+                using (ZipArchive docx = ZipFile.OpenRead(Path.Combine(import, (string)process.Attribute("id"), (string)document.Attribute("filename"))))
+                using (var reader = new StreamReader(docx.GetEntry("word/document.xml").Open()))
+                {
+                    Assert.Contains("Your customer number is 1815.", reader.ReadToEnd());
+                }
+            }
+        }
     }
 }

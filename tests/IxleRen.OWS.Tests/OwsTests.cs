@@ -121,6 +121,36 @@ namespace IxleRen.OWS.Tests
         }
 
         [Fact]
+        public void DirectPrintStackOfProcessIsSuspendedRepointedResumedAndDeleted()
+        {
+            string id = ImportProcess("a.docx", "b.docx");
+            long[] jobs = Jobs(id);
+            string result;
+            Assert.Equal(-1, ows.Call(out result, "SuspendDirectPrintStackOfProcess", id));
+
+            // The runtime makes the direct-print stack of the process's jobs.
+            Call("CreateStackFromOpenJobs", (int)OdinStackState.Wait, "direct", 0, 1, "Printer", "PRN-1", (int)OdinPrinterType.Online, true, string.Join(",", jobs));
+            long stack = Convert.ToInt64(ows.Value("SELECT ODJ_STACK_ID FROM ODIN_JOB WHERE ODJ_ID = @p0", jobs[0]));
+            ows.Value("UPDATE ODIN_PROCESS SET ODP_DIRECT_PRINT_STACK_ID = @p0 WHERE ODP_ID = @p1", stack, id);
+            Func<string, object> column = name => ows.Value("SELECT " + name + " FROM ODIN_STACK WHERE ODS_ID = @p0", stack);
+
+            Call("SuspendDirectPrintStackOfProcess", id);
+            Assert.Equal(2, column("ODS_STATE"));
+            Call("ResumeDirectPrintStackOfProcess", id);
+            Assert.Equal(0, column("ODS_STATE"));
+
+            Call("SetProcessPrinter", "<process id=\"" + id + "\" holdtime=\"15\"><jobs><job id=\"" + jobs[1]
+                + "\" formname=\"Form 2\" formoid=\"FORM-2\" printername=\"Printer 2\" printeroid=\"PRN-2\" /></jobs></process>");
+            Assert.Equal(15, column("ODS_HOLDTIME"));
+            Assert.Equal(0, column("ODS_STATE"));
+            Assert.Equal("PRN-2", ows.Value("SELECT ODJ_PRINTER_OID FROM ODIN_JOB WHERE ODJ_ID = @p0", jobs[1]));
+            Assert.Equal("FORM-2", ows.Value("SELECT ODJ_FORM_OID FROM ODIN_JOB WHERE ODJ_ID = @p0", jobs[1]));
+
+            Call("DeleteDirectPrintStackOfProcess", id);
+            Assert.Equal(4, column("ODS_STATE"));
+        }
+
+        [Fact]
         public void StackMadeFromOpenJobsIsWorkedAndFreed()
         {
             string id = ImportProcess("a.docx", "b.docx", "c.docx");

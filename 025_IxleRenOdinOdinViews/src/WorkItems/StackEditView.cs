@@ -24,10 +24,10 @@ namespace IxleRen.Odin.OdinViews.WorkItems
 	{
 		private const string IdParameter = "ID";
 
-		private readonly SandGridEx fStackGrid = new SandGridEx();
-		private readonly SandGridEx fEnvelopeGrid = new SandGridEx();
-		private readonly SandGridEx fEnvelopeJobGrid = new SandGridEx();
-		private readonly SandGridEx fJobGrid = new SandGridEx();
+		private readonly SandGridEx fStackGrid = new SandGridEx { Name = "fStackGrid" };
+		private readonly SandGridEx fEnvelopeGrid = new SandGridEx { Name = "fEnvelopeGrid" };
+		private readonly SandGridEx fEnvelopeJobGrid = new SandGridEx { Name = "fEnvelopeJobGrid" };
+		private readonly SandGridEx fJobGrid = new SandGridEx { Name = "fJobGrid" };
 		private readonly NumericUpDown fPriority = new NumericUpDown { Minimum = 0, Maximum = short.MaxValue, Width = 80 };
 		private readonly NumericUpDown fHoldTime = new NumericUpDown { Minimum = 0, Maximum = int.MaxValue, Width = 80 };
 		private readonly ContextMenuStrip fEnvelopeMenu = new ContextMenuStrip();

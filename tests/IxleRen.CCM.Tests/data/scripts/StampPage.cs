@@ -15,7 +15,7 @@ public class StampPage : IMonalisaScript
     public object ContextObject { get; set; }
     public string FileName { get { return "StampPage.cs"; } }
     public bool DebugMode { get { return false; } }
-    public Type ContextInterfaceType { get { return typeof(IStampPageScriptContext); } }
+    public Type ContextInterfaceType { get { return typeof(IxleRen.CCM.ICcmPageContext); } }
 
     public void Execute(DynamicMethod dynamicMethod)
     {
@@ -26,7 +26,7 @@ public class StampPage : IMonalisaScript
     {
         IxleRen.CCM.ICcmPageContext page = (IxleRen.CCM.ICcmPageContext)ContextObject;
         page.EditPage();
-        page.TextOut(96, 1080, "Department " + page.GetOrganisationalMetadata("Department"));
+        page.TextOut(96, 1080, "Department " + page.GetOrganisationalMetadata("Department"), false, false);
         page.Post();
     }
 }

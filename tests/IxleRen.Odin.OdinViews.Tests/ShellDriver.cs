@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Data;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Divelements.SandGrid;
+using IxleRen.Common.Types;
+using IxleRen.Odin.OdinViews;
+using IxleRen.Odin.OdinViews.GridDataObjects;
+using IxleRen.Odin.OdinViews.WorkItems;
+using IxleRen.Security.Types;
+using IxleRen.Studio.Common.CAB;
+using OdinViewsShell;
+
+namespace IxleRen.Odin.OdinViews.Tests
+{
+    /// <summary>
+    /// The shell in its own application domain: opens views from its ribbon menu, reads their grids
+    /// and runs their actions through the views' controllers, as the views' menus do.
+    /// </summary>
+    public class ShellDriver : MarshalByRefObject
+    {
+        private Shell fShell;
+
+        public void Start(string settingsFile)
+        {
+            Thread.CurrentPrincipal = new CalvetroPrincipal(FakeUser.Create());
+            fShell = new Shell(settingsFile, ConfigurationManager.AppSettings["owsendpoint"]);
+            fShell.Show();
+            Application.DoEvents();
+        }
+
+        /// <summary>Opens the view of the menu title; the message of the error it raises, or null.</summary>
+        public string Open(string title)
+        {
+            try
+            {
+                Program.OpenView(fShell, title);
+                Application.DoEvents();
+                return null;
+            }
+            catch (Exception ex)
+            {
+                return ex.Message;
+            }
+        }
+
+        public string ActiveTitle
+        {
+            get { return fShell.Workspace.SelectedTab.Text; }
+        }
+
+        /// <summary>The rows of the active view's grid (in control order), each as "value|value|...".</summary>
+        public string[] Rows(string grid)
+        {
+            return Grid(grid).DisplayedRows.Select(r => string.Join("|", r.Cells.Select(c => System.Convert.ToString(c.GetValue())).ToArray())).ToArray();
+        }
+
+        private SandGrid Grid(string name)
+        {
+            return Grids().Single(g => g.Name == name);
+        }
+
+        private List<SandGrid> Grids()
+        {
+            List<SandGrid> grids = new List<SandGrid>();
+            Collect((Control)fShell.Workspace.ActiveSmartPart, grids);
+            return grids;
+        }
+
+        private static void Collect(Control control, List<SandGrid> grids)
+        {
+            if (control is SandGrid)
+            {
+                grids.Add((SandGrid)control);
+            }
+            foreach (Control child in control.Controls)
+            {
+                Collect(child, grids);
+            }
+        }
+
+        private DataRow[] DataRows(string grid, string idColumn, params long[] ids)
+        {
+            return Grid(grid).DisplayedRows.OfType<BaseGridDataRow>().Select(r => r.DataRow)
+                .Where(r => ids.Contains(System.Convert.ToInt64(r[idColumn]))).ToArray();
+        }
+
+        private T Controller<T>() where T : CommonStudioController
+        {
+            return (T)((CommonStudioView)fShell.Workspace.ActiveSmartPart).Controller;
+        }
+
+        public void UpdateView()
+        {
+            fShell.RootWorkItem.Commands["UpdateView"].Execute();
+        }
+
+        private static string Errors(Dictionary<DataRow, string> errors)
+        {
+            return string.Join("; ", errors.Values.ToArray());
+        }
+
+        public string Process(string command, long processId)
+        {
+            return Errors(Controller<ProcessController>().ExecuteCommand((ProcessCommand)Enum.Parse(typeof(ProcessCommand), command), DataRows("fProcessGrid", "ODP_ID", processId)));
+        }
+
+        public string Stack(string command, long stackId)
+        {
+            return Errors(Controller<StackViewController>().ExecuteStackCommand((StackCommand)Enum.Parse(typeof(StackCommand), command), DataRows("gridStack", "ODS_ID", stackId)));
+        }
+
+        public void ShowStack(long stackId, bool edit)
+        {
+            if (edit)
+            {
+                Controller<StackViewController>().EditStack(stackId.ToString());
+            }
+            else
+            {
+                Controller<StackViewController>().ShowStack(stackId.ToString());
+            }
+            Application.DoEvents();
+        }
+
+        /// <summary>In the open stack edit view: sets priority and hold time and saves as the ribbon's Save does.</summary>
+        public bool SaveStack(int priority, int holdTime)
+        {
+            StackEditView view = (StackEditView)fShell.Workspace.ActiveSmartPart;
+            NumericUpDown[] values = view.Controls.OfType<FlowLayoutPanel>().First().Controls.OfType<NumericUpDown>().ToArray();
+            values[0].Value = priority;
+            values[1].Value = holdTime;
+            bool enabled = fShell.Module.StackEditSaveButton.Enabled;
+            fShell.RootWorkItem.Commands["SaveDocument"].Execute();
+            return enabled;
+        }
+
+        public string CreateStackFromOpenJobs(params long[] jobIds)
+        {
+            Controller<OpenJobController>().CreateStackFromOpenJobs(OdinStackState.Wait, DataRows("fJobGrid", "ODJ_ID", jobIds));
+            return null;
+        }
+
+        public string Envelope(string action, long envelopeId)
+        {
+            EnvelopeController controller = Controller<EnvelopeController>();
+            DataRow[] rows = DataRows("fEnvelopeGrid", "ODE_ID", envelopeId);
+            switch (action)
+            {
+                case "Free": return Errors(controller.FreeEnvelopes(rows));
+                case "MoveToError": return Errors(controller.MoveEnvelopeToError(rows));
+                case "Abandon": return Errors(controller.AbandonEnvelope(rows));
+                default: return Errors(controller.ResubmitEnvelope(rows));
+            }
+        }
+
+        public void ResubmitCorrespondence(long id)
+        {
+            ((CorrespondenceViewWorkItem)Controller<CorrespondenceController>().DocumentWorkItem).ReSubmitCorrespondence(DataRows("fCorrespondenceGrid", "REC_ID", id).Single());
+        }
+
+        public void ResubmitCommunication(long id)
+        {
+            ((CommunicationViewWorkItem)Controller<CommunicationController>().DocumentWorkItem).ResubmitCommunication(DataRows("fCommunicationGrid", "PC_ID", id).Single());
+        }
+
+        public void AbandonRequest(long id)
+        {
+            Controller<RequestController>().AbandonRequest(DataRows("fRequestGrid", "REQ_ID", id).Single());
+        }
+
+        public void Close()
+        {
+            fShell.Close();
+            fShell.Dispose();
+        }
+    }
+}
