@@ -25,10 +25,11 @@ namespace IxleRen.Common.Foundation
         /// </summary>
         static DataProviderDefinitionMapper()
         {
+            DataSetDataProviderDefinition.MrItemDataTable itemDataTable = new DataSetDataProviderDefinition.MrItemDataTable();
             IxleRenPropertyDescriptor[] descriptors = new IxleRenPropertyDescriptor[]
             {
-				new IxleRenPropertyDescriptor("objectname", "ObjectName", typeof(string), string.Empty, false, false, true, false, SR.Descrobjname, SR.Common, (RepositoryTable)(-1), -1),
-				new IxleRenPropertyDescriptor("description", "Description", typeof(string), string.Empty, false, false, true, true, SR.Description, SR.Common, (RepositoryTable)(-1), -1),
+				new IxleRenPropertyDescriptor("objectname", "ObjectName", typeof(string), string.Empty, false, false, true, false, SR.Descrobjname, SR.Identification, RepositoryTable.MrItem, itemDataTable.ITM_LABELColumn.Ordinal),
+				new IxleRenPropertyDescriptor("description", "Description", typeof(string), string.Empty, false, false, true, true, SR.Description, SR.Common, RepositoryTable.MrItem, itemDataTable.ITM_DESCRIPTIONColumn.Ordinal),
 				new IxleRenPropertyDescriptor("tables", "Tables", typeof(string), string.Empty, false, false, true, true, SR.Description, SR.Common, (RepositoryTable)(-1), -1),
 				new IxleRenPropertyDescriptor("rowsperpage", "RowsPerPage", typeof(int), 50, false, false, true, true, SR.RowsPerPage, SR.Common, (RepositoryTable)(-1), -1)
             };

@@ -57,25 +57,18 @@ namespace IxleRen.Common.Types
         /// </summary>
         public enum DataType
         {
-            ptString,
-            ptAnsiString,
-            ptInteger,
-            ptBigInteger,
-            ptDateTime
+            ptAnsiString
         }
 
         public enum DBParamDirection
         {
-            In,
-            Out,
-            InOut,
-            ReturnValue
+            In
         }
 
         public DBParameter(string paramName, DataType paramType, DBParamDirection paramDirection)
             : this(paramName,
-                   new[] { "string", "ansistring", "integer", "biginteger", "datetime" }[(int)paramType],
-                   new[] { "i", "o", "b", "r" }[(int)paramDirection])
+                   new[] { "ansistring" }[(int)paramType],
+                   new[] { "i" }[(int)paramDirection])
         {
         }
 

@@ -154,29 +154,15 @@ namespace SqlServerStandIn
             @"\bWITH\s*\(\s*(?:NOLOCK|UPDLOCK|ROWLOCK|XLOCK|HOLDLOCK|READPAST|PAGLOCK|TABLOCKX?|NOWAIT|READUNCOMMITTED|READCOMMITTED|REPEATABLEREAD|SERIALIZABLE)(?:\s*,\s*\w+)*\s*\)", "",
             @"\bGETDATE\s*\(\s*\)", "NOW(3)",
             @"\bGETUTCDATE\s*\(\s*\)", "UTC_TIMESTAMP(3)",
-            @"\bSYSDATETIME\s*\(\s*\)", "NOW(6)",
-            @"\bNEWID\s*\(\s*\)", "UUID()",
-            @"\bSCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY\b", "LAST_INSERT_ID()",
-            @"@@ROWCOUNT\b", "ROW_COUNT()",
+            @"\bSCOPE_IDENTITY\s*\(\s*\)", "LAST_INSERT_ID()",
             @"\bISNULL\s*\(", "IFNULL(",
-            @"\bLEN\s*\(", "CHAR_LENGTH(",
-            @"\bCHARINDEX\s*\(", "LOCATE(",
-            @"\bDATEADD\s*\(\s*(?:mi|n)\s*,", "TIMESTAMPADD(MINUTE,",
-            @"\bDATEADD\s*\(\s*(?:ss|s)\s*,", "TIMESTAMPADD(SECOND,",
-            @"\bDATEADD\s*\(\s*(?:dd|d)\s*,", "TIMESTAMPADD(DAY,",
-            @"\bDATEADD\s*\(", "TIMESTAMPADD(",
-            @"\bDATEDIFF\s*\(", "TIMESTAMPDIFF(");
+            @"\bCHARINDEX\s*\(", "LOCATE(");
 
         // Rewrites of T-SQL types in table, sequence, parameter and variable definitions.
         private static readonly KeyValuePair<Regex, string>[] TypeRewrites = Rewrites(
             @"\bIDENTITY\s*\(\s*\d+\s*,\s*\d+\s*\)", "AUTO_INCREMENT",
             @"\bN?VARCHAR\s*\(\s*MAX\s*\)|\bN?TEXT\b", "LONGTEXT",
-            @"\bVARBINARY\s*\(\s*MAX\s*\)|\bIMAGE\b", "LONGBLOB",
-            @"\bDATETIME2\b", "DATETIME(6)",
             @"\bDATETIME\b(?!\s*\()", "DATETIME(3)",
-            @"\bTINYINT\b", "TINYINT UNSIGNED",
-            @"\bUNIQUEIDENTIFIER\b", "CHAR(36)",
-            @"\b(?:NON)?CLUSTERED\b", "",
             @"\bON\s+\[?PRIMARY\]?", "",
             @"^(CREATE\s+SEQUENCE\s+\w+)\s+AS\s+\w+", "$1");
 

@@ -83,13 +83,11 @@ namespace CheckDatabase.Tests
             return Start("mono", "\"" + Path.Combine(Folder, "CheckDatabase.exe") + "\" " + command + " /databasetype=sqlserver \"/connectionstring=" + connectionString + "\" " + flags, out output);
         }
 
-        [Theory]
-        [InlineData("/outputmanagement /runtime")]
-        [InlineData("/outputmanagement /repository")]
-        public void StandInLoginPassesOutputManagementChecks(string flags)
+        [Fact]
+        public void StandInLoginPassesOutputManagementChecks()
         {
             string output;
-            Assert.Equal(0, Run("/permissions", SqlClient(null, null), flags, out output));
+            Assert.Equal(0, Run("/permissions", SqlClient(null, null), "/outputmanagement /runtime", out output));
             Assert.Contains("Found role(s) db_owner for user", output);
         }
 

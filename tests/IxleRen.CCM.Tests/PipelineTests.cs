@@ -175,6 +175,25 @@ namespace IxleRen.CCM.Tests
         }
     
         [Fact]
+        public void CleanUpAndAccount_RemovesARequestWhoseCommunicationWasAbandonedUnfinished()
+        {
+            using (var sandbox = new Sandbox())
+            {
+                sandbox.AddRequest("req1.xml", "REQ-1");
+                sandbox.Run("registration", "RegisterRequest");
+                sandbox.Run("application", "ProcessRequest");
+                sandbox.Run("communication", "CommunicateCorrespondence");
+                sandbox.Execute("UPDATE PRINT_COMMUNICATION SET PC_STATUS = 3, PC_ABANDONED_AT = GETUTCDATE()");
+                sandbox.Execute("UPDATE REQUEST SET REQ_ABANDONED_COMMS = 1");
+
+                sandbox.Run("garbagecollection", "CleanUpAndAccount");
+
+                Assert.Equal(0, Convert.ToInt32(sandbox.Value("SELECT COUNT(*) FROM PRINT_COMMUNICATION")));
+                Assert.Equal(0, Convert.ToInt32(sandbox.Value("SELECT COUNT(*) FROM REQUEST")));
+            }
+        }
+
+        [Fact]
         public void PrintPipeline_RendersBundlesStacksStreamsAndDistributes()
         {
             using (var sandbox = new Sandbox())

@@ -7,22 +7,24 @@ namespace IxleRen.Odin.OdinViews.Tests
 {
     /// <summary>
     /// The views of each family opened from the shell's ribbon menu on the sample database, and
-    /// their actions run through the views' controllers and the Basic OWS service.
+    /// their actions run through the views' controllers and the Basic OWS service; each test on a
+    /// sandbox (database, service, shell) of its own.
     /// </summary>
-    public class OdinViewsTests : IClassFixture<ShellSandbox>, IDisposable
+    public class OdinViewsTests : IDisposable
     {
         private readonly ShellSandbox fSandbox;
         private readonly ShellDriver fShell;
 
-        public OdinViewsTests(ShellSandbox sandbox)
+        public OdinViewsTests()
         {
-            fSandbox = sandbox;
-            fShell = sandbox.Shell(sandbox.ShellConfig);
+            fSandbox = new ShellSandbox();
+            fShell = fSandbox.Shell(fSandbox.ShellConfig);
         }
 
         public void Dispose()
         {
             fShell.Close();
+            fSandbox.Dispose();
         }
 
         [Fact]
@@ -66,8 +68,7 @@ namespace IxleRen.Odin.OdinViews.Tests
         public void OpenJobViewCreatesAStackFromOpenJobs()
         {
             Assert.Null(fShell.Open("Menu title open job view"));
-            string[] openJobs = fShell.Rows("fJobGrid").Select(r => r.Split('|')[0]).ToArray();
-            Assert.Subset(new System.Collections.Generic.HashSet<string>(openJobs), new System.Collections.Generic.HashSet<string> { "1003", "1004", "1005" });
+            Assert.Equal(new[] { "1003", "1004", "1005" }, fShell.Rows("fJobGrid").Select(r => r.Split('|')[0]).ToArray());
             fShell.CreateStackFromOpenJobs(1003, 1004);
             Assert.Equal(2, System.Convert.ToInt32(fSandbox.Value("SELECT COUNT(*) FROM ODIN_JOB WHERE ODJ_ID IN (1003, 1004) AND ODJ_STACK_ID IS NOT NULL")));
         }
