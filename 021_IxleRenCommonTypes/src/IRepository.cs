@@ -532,15 +532,17 @@ namespace IxleRen.Common.Types
     V1_1_0 = 4,
     V1_2_0 = 5,
     // The names 025's views give the versions: the 5.x ranges, the current Odin runtime database
-    // (ODIN) and older product lines that this database is not.
+    // (ODIN) and older product lines.
     Version_5_0_3_0_to_5_1_0_0 = V5_0_0,
     Version_5_1_0_1_to_5_1_0_6 = V5_1_0,
     ODIN = V1_2_0,
     ODIN_LP = V1_1_0,
     CalvetroMediaOffice = 6,
     CalvetroMailLetter = 7,
-    OdysseyIP3EMEAToIP4_2 = 8,
-    UnknownorLowerThanIP3EMEA = 9
+    // The versions on which the stack view offers its lock-based items (free, edit, suspend,
+    // set back, unlock), as the process view does on ODIN and ODIN_LP: the Odin runtime database.
+    OdysseyIP3EMEAToIP4_2 = ODIN,
+    UnknownorLowerThanIP3EMEA = ODIN_LP
   }
   
   /// <summary>

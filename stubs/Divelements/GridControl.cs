@@ -225,12 +225,58 @@ namespace Divelements.SandGrid
                 SetSelection(new GridElement[] { row });
             }
             fAnchor = row;
+            if (e.Button == MouseButtons.Left && MouseEditMode == MouseEditMode.SingleClick)
+            {
+                BeginEdit(row, e.X);
+            }
+        }
+
+        /// <summary>
+        /// Edits the cell at x of a column whose editor is a drop-down: BeforeEdit fills the editor,
+        /// and the chosen value goes to the row (as text where the cell holds text).
+        /// </summary>
+        private void BeginEdit(GridRow row, int x)
+        {
+            GridColumn column = DisplayedColumns.FirstOrDefault(c => c.Bounds.Left <= x && x < c.Bounds.Right);
+            if (column == null || !column.AllowEditing || column.EditorType != typeof(GridComboBoxEditor) || column.Index >= row.Cells.Count)
+            {
+                return;
+            }
+            GridComboBoxEditor editor = new GridComboBoxEditor();
+            GridBeforeEditEventArgs args = new GridBeforeEditEventArgs(row.Cells[column.Index], column, editor);
+            if (BeforeEdit != null)
+            {
+                BeforeEdit(this, args);
+            }
+            if (args.Cancel)
+            {
+                return;
+            }
+            object current = row.GetCellValue(column);
+            ComboBox box = new ComboBox { DropDownStyle = editor.DropDownStyle };
+            box.Bounds = new Rectangle(column.Bounds.X, HeaderHeight + (DisplayedRows.IndexOf(row) - fScroll.Value) * RowHeight, column.Bounds.Width, RowHeight);
+            box.Items.AddRange(editor.Items.ToArray());
+            box.SelectedItem = editor.Items.FirstOrDefault(p => p.Name == Convert.ToString(current) || Equals(p.Value, current));
+            box.SelectionChangeCommitted += (s, a) =>
+            {
+                object value = ((NameValuePair)box.SelectedItem).Value;
+                row.SetCellValue(column, current is string ? Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture) : value);
+                Invalidate();
+            };
+            box.LostFocus += (s, a) => BeginInvoke((Action)(() => { Controls.Remove(box); box.Dispose(); }));
+            Controls.Add(box);
+            box.Focus();
+            box.DroppedDown = true;
         }
 
         protected override void OnMouseDoubleClick(MouseEventArgs e)
         {
             base.OnMouseDoubleClick(e);
             GridRow row = RowAt(e.Location);
+            if (row != null && e.Button == MouseButtons.Left && MouseEditMode == MouseEditMode.DoubleClick)
+            {
+                BeginEdit(row, e.X);
+            }
             if (row != null && RowActivated != null)
             {
                 RowActivated(this, new GridRowEventArgs(row));

@@ -330,6 +330,7 @@ namespace Divelements.SandGrid
         {
             Width = 100;
             MinimumWidth = 10;
+            AllowEditing = true;
             HorizontalAlignment = StringAlignment.Near;
             DisplayIndex = -1;
         }

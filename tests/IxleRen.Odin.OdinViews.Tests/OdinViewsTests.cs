@@ -60,8 +60,17 @@ namespace IxleRen.Odin.OdinViews.Tests
         public void StackViewFreesALockedStack()
         {
             Assert.Null(fShell.Open("Menu title stack view"));
+            Assert.True(fShell.Offered("cmiStackFree"));
             Assert.Equal(string.Empty, fShell.Stack("Free", 10));
             Assert.NotEqual(3, System.Convert.ToInt32(fSandbox.Value("SELECT ODS_STATE FROM ODIN_STACK WHERE ODS_ID = 10")));
+        }
+
+        [Fact]
+        public void ProcessViewSetsAJobPrinterChosenInThePrinterSelectDialog()
+        {
+            Assert.Null(fShell.Open("Menu title process view"));
+            Assert.Equal(string.Empty, fShell.SetJobPrinter(3, 1005));
+            Assert.Equal("PRN-1", fSandbox.Value("SELECT ODJ_PRINTER_OID FROM ODIN_JOB WHERE ODJ_ID = 1005"));
         }
 
         [Fact]

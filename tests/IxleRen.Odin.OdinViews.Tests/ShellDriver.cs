@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Divelements.SandGrid;
@@ -111,6 +112,43 @@ namespace IxleRen.Odin.OdinViews.Tests
         public string Stack(string command, long stackId)
         {
             return Errors(Controller<StackViewController>().ExecuteStackCommand((StackCommand)Enum.Parse(typeof(StackCommand), command), DataRows("gridStack", "ODS_ID", stackId)));
+        }
+
+        /// <summary>Whether the active view offers its context menu item of that field name.</summary>
+        public bool Offered(string menuItem)
+        {
+            object view = fShell.Workspace.ActiveSmartPart;
+            return ((ToolStripItem)view.GetType().GetField(menuItem, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).Available;
+        }
+
+        /// <summary>
+        /// The process view's Set job printer on a job of a process, the printer select dialog
+        /// accepted with its first printer; the errors the view lists.
+        /// </summary>
+        public string SetJobPrinter(long processId, long jobId)
+        {
+            Grid("fProcessGrid").SelectElement(Grid("fProcessGrid").DisplayedRows.OfType<BaseGridDataRow>().Single(r => System.Convert.ToInt64(r.DataRow["ODP_ID"]) == processId));
+            Invoke("fProcessGrid_DoubleClick", this, EventArgs.Empty);
+            Grid("fJobGrid").SelectElement(Grid("fJobGrid").DisplayedRows.OfType<BaseGridDataRow>().Single(r => System.Convert.ToInt64(r.DataRow["ODJ_ID"]) == jobId));
+            System.Windows.Forms.Timer accept = new System.Windows.Forms.Timer { Interval = 200 };
+            accept.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms.OfType<PrinterSelectDialog>().ToArray())
+                {
+                    accept.Stop();
+                    form.DialogResult = DialogResult.OK;
+                }
+            };
+            accept.Start();
+            Invoke("cmiSetJobPrinter_Click", this, EventArgs.Empty);
+            accept.Dispose();
+            return string.Join("; ", Rows("gridError"));
+        }
+
+        private void Invoke(string method, params object[] arguments)
+        {
+            object view = fShell.Workspace.ActiveSmartPart;
+            view.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, arguments);
         }
 
         public void ShowStack(long stackId, bool edit)

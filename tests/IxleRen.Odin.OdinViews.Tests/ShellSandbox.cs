@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Xml.Linq;
 using Xunit;
 
@@ -26,6 +27,8 @@ namespace IxleRen.Odin.OdinViews.Tests
 
         public ShellSandbox()
         {
+            // The shells' OWS calls complete on pool threads, which the earlier shells' connections keep busy.
+            ThreadPool.SetMinThreads(64, 64);
             string root = Path.GetFullPath(Path.Combine(TestFolder, "../../../../.."));
             string output;
             Assert.True(Run("bash", Quote(Path.Combine(root, "stubs/SqlServer/start.sh")), out output) == 0, output);
