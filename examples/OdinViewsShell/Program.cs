@@ -23,6 +23,9 @@ namespace OdinViewsShell
         public static int Main(string[] args)
         {
             Application.EnableVisualStyles();
+            // The views call OWS on the UI thread; under Mono the HTTP client's continuations would be
+            // posted to that waiting thread through the WinForms synchronization context, so none is set.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             Application.ThreadException += (s, e) => ShowError(e.Exception);
             Thread.CurrentPrincipal = new CalvetroPrincipal(FakeUser.Create());
             string settings = args.FirstOrDefault(a => !a.StartsWith("--") && !IsOpenArgument(args, a)) ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sample", "odinviews.xml");

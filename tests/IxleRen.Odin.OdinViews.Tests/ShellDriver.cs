@@ -28,6 +28,9 @@ namespace IxleRen.Odin.OdinViews.Tests
         public void Start(string settingsFile)
         {
             Thread.CurrentPrincipal = new CalvetroPrincipal(FakeUser.Create());
+            // As Program.Main: no WinForms synchronization context for the OWS calls made on this thread.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            SynchronizationContext.SetSynchronizationContext(null);
             fShell = new Shell(settingsFile, ConfigurationManager.AppSettings["owsendpoint"]);
             fShell.Show();
             Application.DoEvents();
@@ -172,7 +175,24 @@ namespace IxleRen.Odin.OdinViews.Tests
             values[0].Value = priority;
             values[1].Value = holdTime;
             bool enabled = fShell.Module.StackEditSaveButton.Enabled;
+            // An error box of the save is closed, and fails the test, instead of waiting for a click.
+            string message = null;
+            System.Windows.Forms.Timer dismiss = new System.Windows.Forms.Timer { Interval = 200 };
+            dismiss.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms.OfType<Form>().Where(f => f != fShell).ToArray())
+                {
+                    message = form.Text;
+                    form.Close();
+                }
+            };
+            dismiss.Start();
             fShell.RootWorkItem.Commands["SaveDocument"].Execute();
+            dismiss.Dispose();
+            if (message != null)
+            {
+                throw new InvalidOperationException(message);
+            }
             return enabled;
         }
 
