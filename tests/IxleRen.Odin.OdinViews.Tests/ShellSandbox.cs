@@ -27,8 +27,6 @@ namespace IxleRen.Odin.OdinViews.Tests
 
         public ShellSandbox()
         {
-            // The shells' OWS calls complete on pool threads, which the earlier shells' connections keep busy.
-            ThreadPool.SetMinThreads(64, 64);
             string root = Path.GetFullPath(Path.Combine(TestFolder, "../../../../.."));
             string output;
             Assert.True(Run("bash", Quote(Path.Combine(root, "stubs/SqlServer/start.sh")), out output) == 0, output);
