@@ -59,7 +59,7 @@ namespace IxleRen.Odin.OdinViews.Tests
             });
             Assert.Equal("started OWSBasic", host.StandardOutput.ReadLine());
             // The host's later output is read off so that it never blocks on a full pipe.
-            new System.Threading.Thread(() => host.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
+            new Thread(() => host.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
 
             // The shell's repository: its sample items with the alias on this database.
             XDocument settings = XDocument.Load(Path.Combine(TestFolder, "sample/odinviews.xml"));
