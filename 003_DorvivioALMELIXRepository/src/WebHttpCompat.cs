@@ -5,11 +5,13 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Runtime.Serialization;
+using System.Runtime.Serialization.Json;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.ServiceModel.Dispatcher;
 using System.ServiceModel.Web;
+using System.Xml;
 using WcfMessage = System.ServiceModel.Channels.Message;
 
 namespace Dorvivio.ALMELIX.Repository {
@@ -18,19 +20,31 @@ namespace Dorvivio.ALMELIX.Repository {
      * What the REST interface relies on from the .NET web service host and Mono's WCF lacks:
      * requests without a body or content type (a POST or DELETE without a body) and text/xml
      * bodies are read, UriTemplate literals and query names match without regard to case, a
-     * request whose method no operation of its URI takes is answered 405, and a
-     * WebFaultException is answered with its status code and its detail as the body.
+     * request whose method no operation of its URI takes is answered 405, a WebFaultException
+     * is answered with its status code and its detail as the body, a body that can't be read is
+     * answered 400 (Mono would end the process), and operations without WebGet or WebInvoke take
+     * and give wrapped bodies when the default body style says so (Mono's formatters wrap none, and
+     * its configuration reader refuses defaultBodyStyle, so Apply takes it). OWS's REST service
+     * (029) compiles this file too.
      */
     internal static class WebHttpCompat {
 
-        // Adds the service's endpoint at the address with the binding and the behavior below.
+        // Adds the service's endpoint at the address with the binding and the behavior below (the
+        // service class is its own contract).
         internal static ServiceEndpoint AddEndpoint(ServiceHost host, WebHttpBinding binding, Uri address) {
-            BindingElementCollection elements = binding.CreateBindingElements();
+            ServiceEndpoint endpoint = host.AddServiceEndpoint(host.Description.ServiceType, binding, address);
+            Apply(endpoint, WebMessageBodyStyle.Bare, WebMessageFormat.Xml);
+            return endpoint;
+        }
+
+        // Gives a web endpoint the encoding and the behavior below in place of its own.
+        internal static void Apply(ServiceEndpoint endpoint, WebMessageBodyStyle bodyStyle, WebMessageFormat responseFormat) {
+            BindingElementCollection elements = endpoint.Binding.CreateBindingElements();
             MessageEncodingBindingElement encoding = elements.Find<MessageEncodingBindingElement>();
             elements[elements.IndexOf(encoding)] = new EncodingElement(encoding);
-            ServiceEndpoint endpoint = host.AddServiceEndpoint(typeof(RepositoryService), new CustomBinding(elements), address);
-            endpoint.Behaviors.Add(new Behavior());
-            return endpoint;
+            endpoint.Binding = new CustomBinding(elements);
+            endpoint.Behaviors.Remove<WebHttpBehavior>();
+            endpoint.Behaviors.Add(new Behavior { DefaultBodyStyle = bodyStyle, DefaultOutgoingResponseFormat = responseFormat });
         }
 
         // Reads requests without a content type as XML, and text/xml as application/xml.
@@ -126,7 +140,15 @@ namespace Dorvivio.ALMELIX.Repository {
                     return WcfMessage.CreateMessage(MessageVersion, (string)null);
                 }
                 body.Position = 0;
-                return inner.ReadMessage(body, maxSizeOfHeaders, Readable(contentType));
+                try {
+                    return inner.ReadMessage(body, maxSizeOfHeaders, Readable(contentType));
+                }
+                catch (Exception e) {
+                    // Mono reads here, outside any error handler: the selector answers it instead.
+                    WcfMessage unreadable = WcfMessage.CreateMessage(MessageVersion, (string)null);
+                    unreadable.Properties.Add(Unreadable, e);
+                    return unreadable;
+                }
             }
 
             public override ArraySegment<byte> WriteMessage(WcfMessage message, int maxMessageSize, BufferManager bufferManager, int messageOffset) {
@@ -151,7 +173,104 @@ namespace Dorvivio.ALMELIX.Repository {
                 endpointDispatcher.ChannelDispatcher.ErrorHandlers.Add(new FaultHandler());
                 base.AddServerErrorHandlers(endpoint, endpointDispatcher);
             }
+
+            protected override IDispatchMessageFormatter GetRequestDispatchFormatter(OperationDescription operationDescription, ServiceEndpoint endpoint) {
+                return Wraps(operationDescription, WebMessageBodyStyle.WrappedRequest) ? new WrappedFormatter(operationDescription, DefaultOutgoingResponseFormat)
+                    : base.GetRequestDispatchFormatter(operationDescription, endpoint);
+            }
+
+            protected override IDispatchMessageFormatter GetReplyDispatchFormatter(OperationDescription operationDescription, ServiceEndpoint endpoint) {
+                return Wraps(operationDescription, WebMessageBodyStyle.WrappedResponse) ? new WrappedFormatter(operationDescription, DefaultOutgoingResponseFormat)
+                    : base.GetReplyDispatchFormatter(operationDescription, endpoint);
+            }
+
+            // An operation without WebGet or WebInvoke takes the default body style.
+            private bool Wraps(OperationDescription operation, WebMessageBodyStyle oneWay) {
+                return operation.Behaviors.Find<WebGetAttribute>() == null && operation.Behaviors.Find<WebInvokeAttribute>() == null
+                    && (DefaultBodyStyle == WebMessageBodyStyle.Wrapped || DefaultBodyStyle == oneWay);
+            }
         }
+
+        // Reads the parameters by name from the members of a wrapped XML or JSON body, and writes the
+        // result and the out parameters as members named as .NET names them ("<operation>Result").
+        private sealed class WrappedFormatter : IDispatchMessageFormatter {
+            private readonly OperationDescription operation;
+            private readonly WebMessageFormat format;
+
+            internal WrappedFormatter(OperationDescription operation, WebMessageFormat format) {
+                this.operation = operation;
+                this.format = format;
+            }
+
+            private static XmlObjectSerializer Serializer(MessagePartDescription part, bool json) {
+                return json ? (XmlObjectSerializer)new DataContractJsonSerializer(part.Type, part.Name) : new DataContractSerializer(part.Type, part.Name, part.Namespace);
+            }
+
+            public void DeserializeRequest(WcfMessage message, object[] parameters) {
+                MessagePartDescriptionCollection parts = operation.Messages[0].Body.Parts;
+                foreach (MessagePartDescription part in parts) {
+                    parameters[part.Index] = part.Type.IsValueType ? Activator.CreateInstance(part.Type) : null;
+                }
+                if (message.IsEmpty) {
+                    return;
+                }
+                object property;
+                bool json = message.Properties.TryGetValue(WebBodyFormatMessageProperty.Name, out property) && ((WebBodyFormatMessageProperty)property).Format == WebContentFormat.Json;
+                try {
+                    XmlDictionaryReader reader = message.GetReaderAtBodyContents();
+                    reader.ReadStartElement();
+                    while (reader.IsStartElement()) {
+                        MessagePartDescription part = parts.FirstOrDefault(p => p.Name == reader.LocalName);
+                        if (part == null) {
+                            reader.Skip();
+                        } else {
+                            parameters[part.Index] = Serializer(part, json).ReadObject(reader);
+                        }
+                    }
+                }
+                catch (Exception e) {
+                    throw new RequestException(HttpStatusCode.BadRequest, "The body of the request can't be read: " + e.Message);
+                }
+            }
+
+            public WcfMessage SerializeReply(MessageVersion messageVersion, object[] parameters, object result) {
+                MessageBodyDescription body = operation.Messages[1].Body;
+                bool json = format == WebMessageFormat.Json;
+                WcfMessage reply = WcfMessage.CreateMessage(messageVersion, null, new WrappedBody(writer => {
+                    writer.WriteStartElement(json ? "root" : body.WrapperName, json ? String.Empty : body.WrapperNamespace);
+                    if (json) {
+                        writer.WriteAttributeString("type", "object");
+                    }
+                    if (body.ReturnValue != null && body.ReturnValue.Type != typeof(void)) {
+                        Serializer(body.ReturnValue, json).WriteObject(writer, result);
+                    }
+                    foreach (MessagePartDescription part in body.Parts) {
+                        Serializer(part, json).WriteObject(writer, parameters[part.Index]);
+                    }
+                    writer.WriteEndElement();
+                }));
+                reply.Properties.Add(WebBodyFormatMessageProperty.Name, new WebBodyFormatMessageProperty(json ? WebContentFormat.Json : WebContentFormat.Xml));
+                HttpResponseMessageProperty response = new HttpResponseMessageProperty();
+                response.Headers[HttpResponseHeader.ContentType] = (json ? "application/json" : "application/xml") + "; charset=utf-8";
+                reply.Properties.Add(HttpResponseMessageProperty.Name, response);
+                return reply;
+            }
+        }
+
+        private sealed class WrappedBody : BodyWriter {
+            private readonly Action<XmlDictionaryWriter> write;
+
+            internal WrappedBody(Action<XmlDictionaryWriter> write) : base(false) {
+                this.write = write;
+            }
+
+            protected override void OnWriteBodyContents(XmlDictionaryWriter writer) {
+                write(writer);
+            }
+        }
+
+        // The message property that marks a request whose body the encoder could not read.
+        private const string Unreadable = "WebHttpCompat.Unreadable";
 
         // Stands for a query value the request leaves out: Mono would read such a parameter from
         // the body instead.
@@ -185,11 +304,14 @@ namespace Dorvivio.ALMELIX.Repository {
 
             protected override string SelectOperation(ref WcfMessage message, out bool uriMatched) {
                 object property;
+                if (message.Properties.TryGetValue(Unreadable, out property)) {
+                    throw new RequestException(HttpStatusCode.BadRequest, "The body of the request can't be read: " + ((Exception)property).Message);
+                }
                 if (message.Headers.To != null && message.Properties.TryGetValue(HttpRequestMessageProperty.Name, out property)) {
                     string method = ((HttpRequestMessageProperty)property).Method;
                     Uri canonical = Canonical(message.Headers.To, method);
                     if (canonical == null) {
-                        throw new MethodNotAllowedException("The method " + method + " is not allowed on " + message.Headers.To.AbsolutePath);
+                        throw new RequestException(HttpStatusCode.MethodNotAllowed, "The method " + method + " is not allowed on " + message.Headers.To.AbsolutePath);
                     }
                     message.Headers.To = canonical;
                 }
@@ -269,8 +391,12 @@ namespace Dorvivio.ALMELIX.Repository {
             }
         }
 
-        private sealed class MethodNotAllowedException : Exception {
-            internal MethodNotAllowedException(string message) : base(message) {
+        // A request answered with its status code (405, 400) and the message.
+        private sealed class RequestException : Exception {
+            internal readonly HttpStatusCode Status;
+
+            internal RequestException(HttpStatusCode status, string message) : base(message) {
+                Status = status;
             }
         }
 
@@ -288,9 +414,10 @@ namespace Dorvivio.ALMELIX.Repository {
                 Type type = error.GetType();
                 bool webFault = type.IsGenericType && type.GetGenericTypeDefinition().FullName == "System.ServiceModel.Web.WebFaultException`1";
                 object detail = webFault ? type.GetProperty("Detail").GetValue(error, null) : error.Message;
+                RequestException request = error as RequestException;
                 HttpStatusCode status = webFault ? (HttpStatusCode)type.GetProperty("StatusCode").GetValue(error, null)
-                    : error is MethodNotAllowedException ? HttpStatusCode.MethodNotAllowed : HttpStatusCode.InternalServerError;
-                if (!webFault && !(error is MethodNotAllowedException)) {
+                    : request != null ? request.Status : HttpStatusCode.InternalServerError;
+                if (!webFault && request == null) {
                     Trace.TraceError("Request failed: " + error);
                 }
                 fault = detail == null ? WcfMessage.CreateMessage(version, null) : WcfMessage.CreateMessage(version, null, detail, new DataContractSerializer(detail.GetType()));

@@ -8,7 +8,7 @@
 -- Status columns (*_STATUS) hold ItemStatus: 0 waiting, 1 busy, 2 finished, 3 error, 4 abandoned.
 -- ODP_STATE holds OdinProcessState (0 imported = waiting for the rendition, 1 rendition created,
 -- 2 locked/suspended, 3 delete), ODS_STATE OdinStackState (0 wait, 1 in work, 2 hold, 3 locked, 4 delete),
--- ODJ_STATE OdinJobState, ODS_STACKTYPE OdinStackType.
+-- ODJ_STATE OdinJobState (-1, NoChange, given to a procedure leaves it as it is), ODS_STACKTYPE OdinStackType.
 -- Procedures return 0 on success, -1 when the object is not found, -2 when another user holds
 -- its lock, -3 for a wrong parameter and -4 when the object is not in the state the call needs.
 
@@ -720,7 +720,7 @@ BEGIN
     BEGIN
         RETURN -1;
     END
-    UPDATE dbo.ODIN_JOB SET ODJ_STATE = @JobState WHERE ODJ_ID = @JobId;
+    UPDATE dbo.ODIN_JOB SET ODJ_STATE = CASE WHEN @JobState = -1 THEN ODJ_STATE ELSE @JobState END WHERE ODJ_ID = @JobId;
     RETURN 0;
 END
 GO
@@ -900,7 +900,8 @@ BEGIN
     BEGIN
         RETURN -2;
     END
-    UPDATE dbo.ODIN_JOB SET ODJ_STACK_ID = NULL, ODJ_STATE = @JobState WHERE ODJ_STACK_ID = @StackId;
+    UPDATE dbo.ODIN_JOB SET ODJ_STACK_ID = NULL, ODJ_STATE = CASE WHEN @JobState = -1 THEN ODJ_STATE ELSE @JobState END
+        WHERE ODJ_STACK_ID = @StackId;
     UPDATE dbo.ODIN_ENVELOPE SET ODE_STACK_ID = NULL, ODE_SEQ_IN_STACK = NULL, ODE_STATUS = 0 WHERE ODE_STACK_ID = @StackId;
     UPDATE dbo.ODIN_PROCESS SET ODP_DIRECT_PRINT_STACK_ID = 0 WHERE ODP_DIRECT_PRINT_STACK_ID = @StackId;
     DELETE FROM dbo.ODIN_STACK WHERE ODS_ID = @StackId;
@@ -955,7 +956,7 @@ END
 GO
 
 -- A stack of the open jobs whose ids are listed, comma separated, in JobIDs (jobs already in a
--- stack are left out); -1 when no listed job is open.
+-- stack are left out); -1 when no listed job is open (StackId 0, as DBAccess and 023 read it).
 DROP PROCEDURE IF EXISTS dbo.CREATE_STACK_FROM_OPENJOBS
 GO
 CREATE PROCEDURE dbo.CREATE_STACK_FROM_OPENJOBS
@@ -979,6 +980,7 @@ BEGIN
         WHERE ODJ_STACK_ID IS NULL AND CHARINDEX(CONCAT(',', ODJ_ID, ','), CONCAT(',', REPLACE(@JobIDs, ' ', ''), ',')) > 0;
     IF @Jobs = 0
     BEGIN
+        SET @StackId = 0;
         RETURN -1;
     END
     SET @StackId = NEXT VALUE FOR dbo.ODIN_STACK_SEQ;

@@ -991,8 +991,8 @@ namespace IxleRen.Odin.OdinViews {
             // 
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.Controls.Add(this.toolStripBookmark);
             this.Controls.Add(this.splitContainer);
+            this.Controls.Add(this.toolStripBookmark);
             this.Name = "StackView";
             this.contextMenuStack.ResumeLayout(false);
             this.splitContainer.Panel1.ResumeLayout(false);

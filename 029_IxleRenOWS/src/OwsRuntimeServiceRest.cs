@@ -1,4 +1,7 @@
 using System.ServiceModel;
+using System.ServiceModel.Description;
+using System.ServiceModel.Web;
+using Dorvivio.ALMELIX.Repository;
 
 namespace IxleRen.OWS
 {
@@ -22,6 +25,12 @@ namespace IxleRen.OWS
 			if (fOWSHost == null)
 			{
 				fOWSHost = new ServiceHost(typeof(OWSServiceRest));
+
+				// Wrapped JSON bodies, which Mono's webHttp neither reads nor can be configured for.
+				foreach (ServiceEndpoint endpoint in fOWSHost.Description.Endpoints)
+				{
+					WebHttpCompat.Apply(endpoint, WebMessageBodyStyle.Wrapped, WebMessageFormat.Json);
+				}
 
 				// Registering this object lets service code reach the runtime through the host's
 				// extensions.

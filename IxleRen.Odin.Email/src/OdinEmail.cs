@@ -232,13 +232,11 @@ namespace IxleRen.Odin.Email
             {
                message.Headers.Add(header.Key, header.Value);
             }
+            // The text body is the message's body, and the plain alternative of an HTML body (Mono's
+            // SmtpClient opens the alternatives next to attachments only when the message has a body).
+            message.Body = BodyText ?? string.Empty;
             if (IsBodyHtml)
             {
-               // The text body, when given, goes along as the plain alternative of the HTML.
-               if (!string.IsNullOrEmpty(BodyText))
-               {
-                  message.AlternateViews.Add(AlternateView.CreateAlternateViewFromString(BodyText, encoding, MediaTypeNames.Text.Plain));
-               }
                AlternateView html = AlternateView.CreateAlternateViewFromString(BodyHtml ?? string.Empty, encoding, MediaTypeNames.Text.Html);
                foreach (string image in (BodyHtmlImages ?? string.Empty).Split(new[] { ';', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
                {
@@ -252,10 +250,6 @@ namespace IxleRen.Odin.Email
                   html.LinkedResources.Add(resource);
                }
                message.AlternateViews.Add(html);
-            }
-            else
-            {
-               message.Body = BodyText ?? string.Empty;
             }
             foreach (string fileName in fAttachments)
             {

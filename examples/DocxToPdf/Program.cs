@@ -30,7 +30,9 @@ namespace DocxToPdf
                 return arg == null ? null : arg.Contains("=") ? arg.Substring(arg.IndexOf('=') + 1) : string.Empty;
             };
             Func<string, bool> flag = name => option(name) != null;
-            if (positional.Length < 2)
+            // Each call's positional arguments, the call included; secure needs /permpassword.
+            var call = positional.FirstOrDefault();
+            if (positional.Length < (call == "secure" ? 2 : call == "convert" ? 3 : 4) || call == "secure" && option("permpassword") == null)
             {
                 Console.Error.WriteLine(Usage);
                 return 2;

@@ -13,7 +13,7 @@ namespace OwsClient {
         private const string Usage =
             "usage: OwsClient.exe [--endpoint <name>] <operation> [<argument>...]\n" +
             "  <operation> is an operation of IOWSService (Ping, CheckInstallation, SuspendProcess, ...);\n" +
-            "  the arguments are its in parameters in order (systemOId dbAlias userId ...), out parameters left out.\n" +
+            "  the arguments are its in parameters in order (systemOId dbAlias userId ...; a user by its id), out parameters left out.\n" +
             "  Prints the return value, then each out parameter as <name>=<value>.\n" +
             "  --endpoint names the client endpoint of OwsClient.exe.config (default OWSBasic).\n" +
             "The call is made as the account that runs it (FakeUser), which the proxy hands on through SetClientUser.";
@@ -41,7 +41,8 @@ namespace OwsClient {
                     Console.Error.WriteLine("missing argument <{0}>", parameters[i].Name);
                     return 2;
                 }
-                values[i] = Convert.ChangeType(args[next++], parameters[i].ParameterType, CultureInfo.InvariantCulture);
+                values[i] = parameters[i].ParameterType == typeof(CalvetroUserInfo) ? new CalvetroUserInfo(args[next++])
+                    : Convert.ChangeType(args[next++], parameters[i].ParameterType, CultureInfo.InvariantCulture);
             }
 
             Thread.CurrentPrincipal = new CalvetroPrincipal(FakeUser.Create());

@@ -27,6 +27,8 @@ namespace RuntimeHost
         private readonly SettingsRepositoryService myRepository;
         private readonly MonalisaPoolManager myPools = new MonalisaPoolManager();
         private readonly Dictionary<object, string> myComponentNames = new Dictionary<object, string>();
+        // The job methods that take where to look (a folder, a select, a count) and claim one item a call.
+        private static readonly string[] ClaimingMethods = { "SearchAndImportProcessFile", "DeleteStack", "DeleteProcessRecords" };
 
         public Host(string settingsFile)
         {
@@ -171,8 +173,9 @@ namespace RuntimeHost
         /// returns what each call returned. A component with stacks (GetNextStack, Start, End)
         /// takes the stacks one by one: the method then runs between Start and End, once per
         /// envelope when it takes an envelope, once per job when it takes a job, once when it takes
-        /// nothing; "-" runs no method. Other methods take the given arguments and run again while
-        /// they return a value (not null, "", false or 0); a method returning nothing runs once.
+        /// nothing; "-" runs no method. A job method that claims its work item by item (one without
+        /// parameters, or one of ClaimingMethods) runs again while it reports a claim: a text, flag
+        /// or count other than "", false or 0. Any other method is a single call: it runs once.
         /// </summary>
         public List<string> RunJob(IxleRenRuntimeHostObject component, string methodName, params string[] args)
         {
@@ -204,6 +207,8 @@ namespace RuntimeHost
                 }
                 MethodInfo method = FindMethod(type, methodName, args.Length);
                 object[] arguments = method.GetParameters().Select((p, i) => ConvertArgument(args[i], p.ParameterType)).ToArray();
+                bool claims = (arguments.Length == 0 || ClaimingMethods.Contains(methodName))
+                    && new[] { typeof(string), typeof(bool), typeof(int) }.Contains(method.ReturnType);
                 while (true)
                 {
                     object result = method.Invoke(component, arguments);
@@ -211,11 +216,15 @@ namespace RuntimeHost
                     {
                         return results;
                     }
-                    if (result == null || result.Equals(string.Empty) || result.Equals(false) || result.Equals(0))
+                    if (result == null || (claims && (result.Equals(string.Empty) || result.Equals(false) || result.Equals(0))))
                     {
                         return results;
                     }
                     results.Add(System.Convert.ToString(result, System.Globalization.CultureInfo.InvariantCulture));
+                    if (!claims)
+                    {
+                        return results;
+                    }
                 }
             }
             catch (TargetInvocationException e)

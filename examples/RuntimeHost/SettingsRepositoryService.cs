@@ -80,12 +80,24 @@ namespace RuntimeHost
             return new RuntimeException("Repository", "DataNotFound", "The repository holds no " + what + ".");
         }
 
+        /// <summary>
+        /// The repository answers for its own system (and for a caller that names none).
+        /// </summary>
+        private void CheckSystem(string systemOId)
+        {
+            if (!string.IsNullOrEmpty(systemOId) && systemOId != SystemOId)
+            {
+                throw NotFound("system '" + systemOId + "'");
+            }
+        }
+
         #region IRepositoryService
         /// <summary>
         /// %name% stands for the variable of that name.
         /// </summary>
         public string ResolveVariables(string systemOId, string text)
         {
+            CheckSystem(systemOId);
             if (string.IsNullOrEmpty(text))
             {
                 return text;
@@ -103,6 +115,7 @@ namespace RuntimeHost
 
         public SystemInfo GetSystemInfo(string systemOId)
         {
+            CheckSystem(systemOId);
             XElement system = myRoot.Element("system") ?? new XElement("system");
             Func<string, string> value = name => (string)system.Attribute(name);
             string alias = value("runtimedbalias");
@@ -140,6 +153,7 @@ namespace RuntimeHost
             {
                 throw new ArgumentNullException("reference");
             }
+            CheckSystem(reference.SystemOId);
             if (!string.IsNullOrEmpty(reference.ItemOId) && reference.ItemOId == SystemOId)
             {
                 RepositoryItem system = new RepositoryItem(IxleRenObjectType.Abstract) { ObjectId = SystemOId };

@@ -250,10 +250,12 @@ namespace Divelements.SandGrid
             }
         }
 
+        /// <summary>Inserts the row at index; a row already in the collection is moved there.</summary>
         public void Insert(int index, GridRow row)
         {
             row.Grid = fGrid;
             row.ParentRow = fParent;
+            fRows.Remove(row);
             fRows.Insert(index, row);
             Changed();
         }

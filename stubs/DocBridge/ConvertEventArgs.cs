@@ -13,12 +13,6 @@ namespace IxleRen.Odin.Convert
 	/// </summary>
 	public class OdinConvertDocumentEventArgs : EventArgs
 	{
-		public OdinConvertDocumentEventArgs(OdinXmlStreamDocument document)
-		{
-			Document = document;
-			ConvertDocument = true;
-		}
-
 		public OdinXmlStreamDocument Document { get; private set; }
 
 		public bool ConvertDocument { get; set; }

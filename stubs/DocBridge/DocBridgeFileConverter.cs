@@ -1,7 +1,9 @@
-// Stand-in for the DocBridge converter: merges files (or documents loaded from files) into one
-// output file, written when the converter is closed (see ConvertOutput).
+// Stand-in for the DocBridge converter: the calls that 026 makes to merge files (or documents
+// loaded from files) into one output file. The licence file is checked when a converter is
+// created, and the stand-in accepts no licence (see DocBridgeLicence): Create ends with the
+// licence error, so no converter or document is ever made and the members that 026 calls on
+// them are declared only.
 using System;
-using System.IO;
 using IxleRen.Common.Types;
 
 namespace IxleRen.Odin.Convert.DocBridge
@@ -9,99 +11,38 @@ namespace IxleRen.Odin.Convert.DocBridge
 	/// <summary>
 	/// A file loaded for a later AddDocument.
 	/// </summary>
-	public class DocBridgeDocument : IOdinStreamDocument
+	public abstract class DocBridgeDocument : IOdinStreamDocument
 	{
-		internal DocBridgeDocument(string fileName)
+		private DocBridgeDocument()
 		{
-			FileName = fileName;
 		}
 
-		public string FileName { get; private set; }
+		public abstract string FileName { get; }
 	}
 
-	public class DocBridgeFileConverter : IDisposable
+	public abstract class DocBridgeFileConverter : IDisposable
 	{
-		private readonly ConvertOutput fOutput = new ConvertOutput();
-		private bool fSinglePage;
-		private StreamWriter fTrace;
-		private OdinTraceLevel fTraceLevel;
-		private string fTraceFileName;
-
 		private DocBridgeFileConverter()
 		{
 		}
 
-		public string OutputFileName { get; private set; }
+		public abstract string OutputFileName { get; }
 
 		public static DocBridgeFileConverter Create(string outputFileName, string licenceFile, string profilePath, string traceFileName, bool singlePage, string options, OdinTraceLevel traceLevel)
 		{
-			DocBridgeFileConverter converter = new DocBridgeFileConverter();
-			converter.OutputFileName = outputFileName;
-			converter.fSinglePage = singlePage;
-			converter.fTraceFileName = traceFileName;
-			converter.fTraceLevel = traceLevel;
-			converter.WriteTrace(string.Format("Create {0} (licence {1}, profile {2}, options '{3}')", outputFileName, licenceFile, profilePath, options));
-			return converter;
+			throw DocBridgeLicence.Refuse(licenceFile);
 		}
 
-		public void WriteTrace(string text)
-		{
-			if (fTraceLevel == OdinTraceLevel.Off || string.IsNullOrEmpty(fTraceFileName))
-			{
-				return;
-			}
-			if (fTrace == null)
-			{
-				string folder = Path.GetDirectoryName(fTraceFileName);
-				if (!string.IsNullOrEmpty(folder))
-				{
-					Directory.CreateDirectory(folder);
-				}
-				fTrace = new StreamWriter(fTraceFileName, true);
-			}
-			fTrace.WriteLine("{0:yyyy-MM-dd HH:mm:ss} {1}", DateTime.Now, text);
-		}
+		public abstract void WriteTrace(string text);
 
-		public void AddFile(string fileName)
-		{
-			fOutput.AddFile(fileName);
-		}
+		public abstract void AddFile(string fileName);
 
-		public DocBridgeDocument CreateDocument(string fileName)
-		{
-			if (!File.Exists(fileName))
-			{
-				throw new FileNotFoundException("The input file does not exist.", fileName);
-			}
-			return new DocBridgeDocument(fileName);
-		}
+		public abstract DocBridgeDocument CreateDocument(string fileName);
 
-		public void AddDocument(DocBridgeDocument document)
-		{
-			fOutput.AddFile(document.FileName);
-		}
+		public abstract void AddDocument(DocBridgeDocument document);
 
-		/// <summary>
-		/// Writes the output file(s); closing twice writes once.
-		/// </summary>
-		public void Close()
-		{
-			if (OutputFileName != null)
-			{
-				fOutput.Write(OutputFileName, fSinglePage);
-				WriteTrace(string.Format("Close: {0} page/s written to {1}", fOutput.PageCount, OutputFileName));
-				OutputFileName = null;
-			}
-			if (fTrace != null)
-			{
-				fTrace.Close();
-				fTrace = null;
-			}
-		}
+		public abstract void Close();
 
-		public void Dispose()
-		{
-			Close();
-		}
+		public abstract void Dispose();
 	}
 }

@@ -1,7 +1,7 @@
-// Stand-in for the DocBridge converter: converts the documents of an Odin print stream into one
-// output file of the format that the output file's extension names (see ConvertOutput), reading
-// the stream with IxleRen.Odin.Stream. Licence file, profile path and options are kept and
-// traced; it has no licence of its own to check and no profiles to apply.
+// Stand-in for the DocBridge converter: the calls that 026 and 019 make to convert the documents
+// of an Odin print stream into one output file. The licence file is checked when the conversion
+// starts, and the stand-in accepts no licence (see DocBridgeLicence): StartConvert, and every
+// later step, ends with the licence error, so the events are never raised and nothing is written.
 using System;
 using System.IO;
 using IxleRen.Common.Types;
@@ -11,12 +11,8 @@ namespace IxleRen.Odin.Convert.DocBridge
 {
 	public class DocBridgeStreamConverter : IDisposable
 	{
-		private OdinXmlStreamReader fReader;
-		private ConvertOutput fOutput;
-		private string fStackId;
-		private string fEnvelopeId;
-		private StreamWriter fTrace;
-
+		// Never raised: no conversion starts.
+#pragma warning disable 0067
 		public event EventHandler<OdinConvertEventArgs> ConvertStart;
 		public event OdinStreamReadDataEventHandler StackStart;
 		public event OdinStreamReadEventHandler StackEnd;
@@ -24,6 +20,7 @@ namespace IxleRen.Odin.Convert.DocBridge
 		public event OdinStreamReadEventHandler EnvelopeEnd;
 		public event OdinStreamReadDataEventHandler JobStart;
 		public event EventHandler<OdinConvertDocumentEventArgs> DocumentConvert;
+#pragma warning restore 0067
 
 		public string OutputFileName { get; set; }
 		public string LicenceFile { get; set; }
@@ -35,8 +32,7 @@ namespace IxleRen.Odin.Convert.DocBridge
 		public string ImagePath { get; set; }
 
 		/// <summary>
-		/// Whether the profile's post-processing runs on the output at Close; the stand-in has no
-		/// profiles, so it only traces it.
+		/// Whether the profile's post-processing runs on the output at Close.
 		/// </summary>
 		public bool PostProcessFile { get; set; }
 
@@ -57,135 +53,39 @@ namespace IxleRen.Odin.Convert.DocBridge
 			{
 				return;
 			}
-			if (fTrace == null)
+			string folder = Path.GetDirectoryName(TraceFileName);
+			if (!string.IsNullOrEmpty(folder))
 			{
-				string folder = Path.GetDirectoryName(TraceFileName);
-				if (!string.IsNullOrEmpty(folder))
-				{
-					Directory.CreateDirectory(folder);
-				}
-				fTrace = new StreamWriter(TraceFileName, true);
+				Directory.CreateDirectory(folder);
 			}
-			fTrace.WriteLine("{0:yyyy-MM-dd HH:mm:ss} {1}", DateTime.Now, text);
+			File.AppendAllText(TraceFileName, string.Format("{0:yyyy-MM-dd HH:mm:ss} {1}{2}", DateTime.Now, text, Environment.NewLine));
 		}
 
 		public void StartConvert(string streamFileName)
 		{
-			WriteTrace(string.Format("StartConvert {0} -> {1} (licence {2}, profile {3}, options '{4}')", streamFileName, OutputFileName, LicenceFile, ProfilePath, Options));
-			fOutput = new ConvertOutput();
-			fReader = new OdinXmlStreamReader();
-			fReader.Initialize(streamFileName, true);
-			fReader.StackStart += (sender, e) =>
-			{
-				EndEnvelope();
-				EndStack();
-				fStackId = e.Id;
-				Raise(StackStart, e);
-			};
-			fReader.EnvelopeStart += (sender, e) =>
-			{
-				EndEnvelope();
-				fEnvelopeId = e.Id;
-				Raise(EnvelopeStart, e);
-			};
-			fReader.JobStart += (sender, e) => Raise(JobStart, e);
-			if (ConvertStart != null)
-			{
-				ConvertStart(this, new OdinConvertEventArgs());
-			}
-		}
-
-		private void Raise(OdinStreamReadDataEventHandler handler, OdinStreamReadDataEventArgs e)
-		{
-			if (handler != null)
-			{
-				handler(this, e);
-			}
-		}
-
-		private void EndStack()
-		{
-			if (fStackId != null && StackEnd != null)
-			{
-				StackEnd(this, new OdinStreamReadEventArgs(fStackId));
-			}
-			fStackId = null;
-		}
-
-		private void EndEnvelope()
-		{
-			if (fEnvelopeId != null && EnvelopeEnd != null)
-			{
-				EnvelopeEnd(this, new OdinStreamReadEventArgs(fEnvelopeId));
-			}
-			fEnvelopeId = null;
-		}
-
-		private void IsStarted()
-		{
-			if (fReader == null)
-			{
-				throw new InvalidOperationException("The conversion has not been started.");
-			}
+			throw DocBridgeLicence.Refuse(LicenceFile);
 		}
 
 		public OdinStreamDocumentEnumerator DocumentEnumerator
 		{
-			get
-			{
-				IsStarted();
-				return fReader.DocumentEnumerator;
-			}
+			get { throw DocBridgeLicence.Refuse(LicenceFile); }
 		}
 
-		/// <summary>
-		/// Adds the pages of the document's file to the output, unless a DocumentConvert handler
-		/// leaves it out; returns whether it was converted.
-		/// </summary>
 		public bool ConvertDocument(OdinXmlStreamDocument document)
 		{
-			IsStarted();
-			if (document == null)
-			{
-				throw new ArgumentNullException("document");
-			}
-			OdinConvertDocumentEventArgs e = new OdinConvertDocumentEventArgs(document);
-			if (DocumentConvert != null)
-			{
-				DocumentConvert(this, e);
-			}
-			if (!e.ConvertDocument)
-			{
-				return false;
-			}
-			fOutput.AddFile(document.FileName);
-			return true;
+			throw DocBridgeLicence.Refuse(LicenceFile);
 		}
 
 		public void EndConvert()
 		{
-			IsStarted();
-			EndEnvelope();
-			EndStack();
-			string folder = Path.GetDirectoryName(Path.GetFullPath(OutputFileName));
-			Directory.CreateDirectory(folder);
-			fOutput.Write(OutputFileName, false);
-			WriteTrace(string.Format("EndConvert: {0} page/s written to {1}", fOutput.PageCount, OutputFileName));
+			throw DocBridgeLicence.Refuse(LicenceFile);
 		}
 
+		/// <summary>
+		/// No conversion was started, so there is nothing to close.
+		/// </summary>
 		public void Close()
 		{
-			if (fReader != null)
-			{
-				WriteTrace(string.Format("Close: post-process {0}: {1}", OutputFileName, PostProcessFile));
-				fReader.Close();
-				fReader = null;
-			}
-			if (fTrace != null)
-			{
-				fTrace.Close();
-				fTrace = null;
-			}
 		}
 
 		public void Dispose()

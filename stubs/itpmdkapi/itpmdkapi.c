@@ -924,6 +924,22 @@ ApiError *ITPMDKAPI_FreeMsg(void *message)
 /* ------------------------------------------------------------------------------------------ */
 /* Objects: reading.                                                                           */
 
+/* The class of the revisions of an object class. */
+static uint32_t rev_class(uint32_t cls)
+{
+    switch (cls) {
+    case C_Model: return C_ModelRevision;
+    case C_Pagestyle: return C_PagestyleRevision;
+    case C_Textblock: return C_TextblockRevision;
+    case C_Contentwizard: return C_ContentwizardRevision;
+    case C_Fieldset: return C_FieldsetRevision;
+    case C_View: return C_ViewRevision;
+    case C_Form: return C_FormRevision;
+    case C_Testdata: return C_Testdata;
+    default: return cls + 1;
+    }
+}
+
 /* A reference names an object of its class: any class, any versioned object or any folder may stand for it. */
 static int class_fits(uint32_t cls, const Obj *o)
 {
@@ -948,10 +964,12 @@ static ApiError *get_project(ObjectRef *ref, Obj **out)
     return NULL;
 }
 
+/* A revision is named by the class of its object's revisions, or by any class that names its object. */
 static ApiError *get_rev(ObjectRef *ref, Rev **out)
 {
     Rev *r = ref ? find_rev(ref->objectId) : NULL;
-    if (!r)
+    Obj *o = r ? find_obj(r->obj) : NULL;
+    if (!r || (o && ref->classId != rev_class(o->cls) && !class_fits(ref->classId, o)))
         return fail(E_NotFound, "REP0022", "There is no revision %u", ref ? ref->objectId : 0);
     *out = r;
     return NULL;
@@ -999,22 +1017,6 @@ static ObjectData *obj_data(const Obj *o, const char *warning)
     ObjectData *d = block_new(sizeof(ObjectData));
     fill_obj(d, d, o, warning);
     return d;
-}
-
-/* The class of the revisions of an object class. */
-static uint32_t rev_class(uint32_t cls)
-{
-    switch (cls) {
-    case C_Model: return C_ModelRevision;
-    case C_Pagestyle: return C_PagestyleRevision;
-    case C_Textblock: return C_TextblockRevision;
-    case C_Contentwizard: return C_ContentwizardRevision;
-    case C_Fieldset: return C_FieldsetRevision;
-    case C_View: return C_ViewRevision;
-    case C_Form: return C_FormRevision;
-    case C_Testdata: return C_Testdata;
-    default: return cls + 1;
-    }
 }
 
 static void fill_rev(void *block, RevisionData *d, const Rev *r)
@@ -2081,8 +2083,9 @@ static ApiError *list_revisions(void *session, ObjectRef *parent, uint32_t cls, 
     *size = 0;
     *data = NULL;
     int everywhere = parent->classId == C_Repository;
-    Obj *p = NULL;
-    if (!everywhere)
+    /* An object's revisions are asked for by its class or by the class of its revisions. */
+    Obj *p = everywhere ? NULL : find_obj(parent->objectId);
+    if (!everywhere && (!p || is_folder_class(p->cls) || parent->classId != rev_class(p->cls)))
         TRY(get_obj(parent, &p));
     Rev **found = NULL;
     size_t n = 0;
@@ -4458,7 +4461,7 @@ static void zip_one(FILE *f, const char *name, const char *data, size_t size)
     put32(f, (uint32_t)(46 + n)); put32(f, (uint32_t)(30 + n + size)); put16(f, 0);
 }
 
-/* The type of a member of a databackbone structure: a fieldset's name or a record's structure name. */
+/* The type of a member of a databackbone structure: a fieldset's name, a record's structure name or NULL for a string. */
 static char *member_type(const char *backbone, const char *member)
 {
     char *type = attr_of(member, "type"), *result = NULL;
@@ -4475,7 +4478,30 @@ static char *member_type(const char *backbone, const char *member)
         free(id);
     }
     free(type);
-    return result ? result : xstrdup("xs:string");
+    return result;
+}
+
+/*
+ * A name of the schema as an XML name, in the form of .NET's XmlConvert.EncodeLocalName: every
+ * character but an ASCII letter (a digit, '-' or '.' after the first), or '_' not before 'x', is
+ * written _xHHHH_ (_xHHHHHHHH_ beyond 0xFFFF), so every name makes a valid schema and
+ * XmlConvert.DecodeName gives it back. Without a name, the schema's own type is written.
+ */
+static void put_name(FILE *f, const char *name, const char *otherwise)
+{
+    if (!name)
+        fputs(otherwise, f);
+    for (const unsigned char *p = (const unsigned char *)name; p && *p; ) {
+        if (isalpha(*p) || (p > (const unsigned char *)name && (isdigit(*p) || *p == '-' || *p == '.')) || (*p == '_' && p[1] != 'x')) {
+            fputc(*p++, f);
+            continue;
+        }
+        int more = *p >= 0xF0 ? 3 : *p >= 0xE0 ? 2 : *p >= 0xC0 ? 1 : 0;
+        uint32_t c = *p++ & (more ? 0x3F >> more : 0xFF);
+        for (; more && (*p & 0xC0) == 0x80; more--)
+            c = c << 6 | (*p++ & 0x3F);
+        fprintf(f, c > 0xFFFF ? "_x%08X_" : "_x%04X_", c);
+    }
 }
 
 /*
@@ -4494,16 +4520,16 @@ static void write_xsd(FILE *f, const char *backbone, const Obj *dbb)
         if (rootId && id && strcmp(rootId, id) == 0 && name)
             rootName = xstrdup(name);
         fputs("  <xs:complexType name=\"", f);
-        put_xml(f, name);
+        put_name(f, name, "");
         fputs("\">\n    <xs:sequence>\n", f);
         for (const char *m = next_tag(p + 1, "member"); m && (!next || m < next); m = next_tag(m + 1, "member")) {
             char *mname = attr_of(m, "name"), *kind = attr_of(m, "type");
             const char *element = kind && strcmp(kind, "ARRAY") == 0 ? next_tag(m, "element") : NULL;
             char *type = member_type(backbone, element ? element : m);
             fputs("      <xs:element name=\"", f);
-            put_xml(f, mname);
+            put_name(f, mname, "");
             fputs("\" type=\"", f);
-            put_xml(f, type);
+            put_name(f, type, "xs:string");
             fprintf(f, "\" minOccurs=\"0\"%s/>\n", element ? " maxOccurs=\"unbounded\"" : "");
             free(type);
             free(kind);
@@ -4515,9 +4541,9 @@ static void write_xsd(FILE *f, const char *backbone, const Obj *dbb)
         p = next;
     }
     fputs("  <xs:element name=\"", f);
-    put_xml(f, rootName ? rootName : dbb->name);
+    put_name(f, rootName ? rootName : dbb->name, "");
     fputs("\" type=\"", f);
-    put_xml(f, rootName ? rootName : "xs:anyType");
+    put_name(f, rootName, "xs:anyType");
     fputs("\"/>\n", f);
     for (size_t i = 0; i < objs_n; i++) {
         char **fields;
@@ -4525,11 +4551,11 @@ static void write_xsd(FILE *f, const char *backbone, const Obj *dbb)
             continue;
         size_t nf = fieldset_fields(objs[i], &fields);
         fputs("  <xs:complexType name=\"", f);
-        put_xml(f, objs[i]->name);
+        put_name(f, objs[i]->name, "");
         fputs("\">\n    <xs:sequence>\n", f);
         for (size_t j = 0; j < nf; j++) {
             fputs("      <xs:element name=\"", f);
-            put_xml(f, fields[j]);
+            put_name(f, fields[j], "");
             fputs("\" type=\"xs:string\" minOccurs=\"0\"/>\n", f);
         }
         fputs("    </xs:sequence>\n  </xs:complexType>\n", f);

@@ -4,7 +4,9 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.Xml;
 using System.Xml.Linq;
+using System.Xml.Schema;
 using Xunit;
 
 namespace Dorvivio.ALMELIX.Repository.Tests
@@ -67,6 +69,26 @@ namespace Dorvivio.ALMELIX.Repository.Tests
             Reply listed = client.Send("GET", "testdatas/id/databackbonerevision/" + revision);
             Assert.Equal(new[] { testdata }, listed.Body.Elements().Select(t => t.Element(ServiceFixture.Ns + "Id").Value));
             Assert.Equal("<Person/>", Encoding.UTF8.GetString(Convert.FromBase64String(client.Send("GET", "testdatacontent/id/testdata/" + testdata).Value("Content"))));
+        }
+
+        [Fact]
+        public void TheSchemaIsValidWhateverTheProjectFieldsetAndFieldAreNamed()
+        {
+            string name = "Harbour Letters " + Guid.NewGuid().ToString("N");
+            string project = ProjectTests.NewProject(client, name);
+            string fieldset = client.Send("POST", "fieldset/id/project/" + project, Client.Element("Fieldset", Client.Element("Name", "Customer fields"))).Body.Element(ServiceFixture.Ns + "Result").Element(ServiceFixture.Ns + "ObjectId").Value;
+            TemplateTests.Save(client, "fieldset", fieldset, "<fieldset><object name=\"1st name\"/></fieldset>");
+            byte[] zip = Convert.FromBase64String(client.Send("GET", "dbbxsd/path/" + Uri.EscapeDataString(name) + "?status=").Value("Data"));
+            XmlSchemaSet schemas = new XmlSchemaSet();
+            using (ZipArchive archive = new ZipArchive(new MemoryStream(zip)))
+            using (XmlReader xsd = XmlReader.Create(archive.GetEntry(name + ".xsd").Open()))
+            {
+                schemas.Add(null, xsd);
+            }
+            schemas.Compile();
+            Assert.True(schemas.GlobalElements.Contains(new XmlQualifiedName(XmlConvert.EncodeLocalName(name))));
+            XmlSchemaComplexType type = (XmlSchemaComplexType)schemas.GlobalTypes[new XmlQualifiedName(XmlConvert.EncodeLocalName("Customer fields"))];
+            Assert.Equal("1st name", XmlConvert.DecodeName(((XmlSchemaElement)((XmlSchemaSequence)type.Particle).Items[0]).Name));
         }
 
         [Fact]

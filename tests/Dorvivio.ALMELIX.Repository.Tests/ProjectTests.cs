@@ -87,6 +87,32 @@ namespace Dorvivio.ALMELIX.Repository.Tests
         }
 
         [Fact]
+        public void TheRevisionsOfALibraryFormAndMetadataAreListedByTheirObject()
+        {
+            string project = NewProject(client, "Revisions" + Guid.NewGuid().ToString("N"));
+            Func<Reply, string> created = reply => reply.Body.Element(ServiceFixture.Ns + "Result").Element(ServiceFixture.Ns + "ObjectId").Value;
+            string library = created(client.Send("POST", "library/id/project/" + project, Client.Element("Library", Client.Element("Name", "Functions"))));
+            string form = created(client.Send("POST", "form/id/project/" + project, Client.Element("Form", Client.Element("Name", "Claim"))));
+            string metadata = created(client.Send("POST", "../../v2/demo/metadata/id/project/" + project, Client.Element("MetadataContent", Client.Element("Content", ""))));
+            foreach (string[] listing in new[] { new[] { "libraryrevisions/id/library/", library }, new[] { "formrevisions/id/form/", form }, new[] { "metadatarevisions/id/metadata/", metadata } })
+            {
+                Reply revisions = client.Send("GET", listing[0] + listing[1]);
+                Assert.Equal(HttpStatusCode.OK, revisions.Status);
+                Assert.Equal(listing[1], revisions.Body.Elements().Single().Element(ServiceFixture.Ns + "ObjectId").Value);
+            }
+        }
+
+        [Fact]
+        public void ARevisionIsNotReadAsAnotherKindOfRevision()
+        {
+            string project = NewProject(client, "RevisionKind" + Guid.NewGuid().ToString("N"));
+            string textblock = ChangesetTests.NewTextblock(client, project, "Greeting");
+            string revision = client.Send("GET", "textblockrevisions/id/textblock/" + textblock).Body.Elements().Single().Element(ServiceFixture.Ns + "Id").Value;
+            Assert.Equal(HttpStatusCode.OK, client.Send("GET", "textblockrevisioncontent/id/textblockrevision/" + revision).Status);
+            Assert.Equal(HttpStatusCode.NotFound, client.Send("GET", "corporatebrandrevisioncontent/id/corporatebrandrevision/" + revision).Status);
+        }
+
+        [Fact]
         public void AnUnknownObjectIsNotFound()
         {
             Reply reply = client.Send("GET", "textblock/id/textblock/999999");

@@ -72,6 +72,9 @@ namespace Dorvivio.ALMELIX.Repository.Tests
                 Client.Element("Description", "Second draft"), Client.Element("GenerationId", 1), codeRef, Client.Element("Parameters", parameter("customer", "Ann Smith"), parameter("amount", "12.50"))));
             Assert.Equal("2", saved.Value("GenerationId"));
             Assert.Equal(HttpStatusCode.OK, client.Send("DELETE", "documenttemplaterevision/id/documenttemplate/" + template + "/lock").Status);
+            XElement shown = client.Send("GET", "documenttemplaterevision/id/documenttemplate/" + template + "?status=").Body;
+            Assert.Equal(code, (string)shown.Element(ServiceFixture.Ns + "MasterTemplateCode").Element(ServiceFixture.Ns + "Mastertemplatecode"));
+            Assert.Equal(new[] { "customer=Ann Smith", "amount=12.50" }, shown.Element(ServiceFixture.Ns + "Parameters").Elements().Select(p => p.Element(ServiceFixture.Ns + "Name").Value + "=" + p.Element(ServiceFixture.Ns + "Value").Value));
 
             string databackbone = client.Send("GET", "Databackbone/id/project/" + project).Value("Id");
             string databackboneRevision = client.Send("GET", "databackbonerevisions/id/databackbone/" + databackbone).Body.Elements().Single().Element(ServiceFixture.Ns + "Id").Value;

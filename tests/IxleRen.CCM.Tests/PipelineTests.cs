@@ -229,16 +229,26 @@ namespace IxleRen.CCM.Tests
                 Assert.Equal((string)sandbox.Value("SELECT ODJ_RENDITION FROM ODIN_JOB"), (string)document.Attribute("file"));
                 Assert.Equal("Department Sales", document.Element("page").Element("text").Value);
 
-                // Conversion stays behind its DocBridge licence check: no licence file, no conversion.
+                // Conversion stops at the licence: without a licence file at its own check, with the
+                // stack untouched; with one, made up, at DocBridge's, with the stack in error and
+                // nothing converted.
                 string output;
                 Assert.Equal(1, sandbox.Run("conversion", "Run", out output));
                 Assert.Contains("docbridge/licence.lic' does not exist", output);
                 Assert.Equal(30, Convert.ToInt32(sandbox.Value("SELECT ODS_STACKTYPE FROM ODIN_STACK")));
+                Directory.CreateDirectory(Path.Combine(sandbox.Folder, "docbridge", "profiles"));
+                File.WriteAllText(Path.Combine(sandbox.Folder, "docbridge", "licence.lic"), "Key=0F3A-9C21-77D4-B610\nExpires=2099-12-31\n");
+                Assert.Equal(1, sandbox.Run("conversion", "Run", out output));
+                Assert.Contains("DocBridge licence 'docbridge/licence.lic' refused", output);
+                Assert.Equal(3, Convert.ToInt32(sandbox.Value("SELECT ODS_STATUS FROM ODIN_STACK")));
+                Assert.Contains("DocBridge licence", (string)sandbox.Value("SELECT ODS_MESSAGETEXT FROM ODIN_STACK"));
+                Assert.False(Directory.Exists(Path.Combine(sandbox.Folder, "work", "storage", "PrintFiles")));
 
-                // Distribution of the stack as ConvertStack leaves it: its print file in storage, type 70.
+                // Distribution of the stack as ConvertStack leaves it (the README's commands): its print
+                // file in storage, type 70, waiting.
                 Directory.CreateDirectory(Path.Combine(sandbox.Folder, "work", "storage", "PrintFiles", "100"));
                 File.WriteAllText(Path.Combine(sandbox.Folder, "work", "storage", "PrintFiles", "100", "1.pdf"), "%PDF-1.4");
-                sandbox.Execute("UPDATE ODIN_STACK SET ODS_STACKTYPE = 70");
+                sandbox.Execute("UPDATE ODIN_STACK SET ODS_STACKTYPE = 70, ODS_STATUS = 0");
                 sandbox.Run("distribution", "DistributeStack");
                 Assert.Equal(99, Convert.ToInt32(sandbox.Value("SELECT ODS_STACKTYPE FROM ODIN_STACK")));
                 Assert.Equal(1, Convert.ToInt32(sandbox.Value("SELECT REQ_DISTRIBUTED_COMMS FROM REQUEST")));

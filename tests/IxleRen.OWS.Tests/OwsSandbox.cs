@@ -19,7 +19,8 @@ namespace IxleRen.OWS.Tests
     /// <summary>
     /// An Odin runtime database of its own on the SQL Server stand-in (stubs/SqlServer, started by its
     /// start.sh when it isn't running), made by 009 from 024's sql/OdinRuntime.sql; examples/RuntimeHost
-    /// serving OwsRuntimeServiceBasic on a free port of 127.0.0.1 with that database as alias "OdinDb";
+    /// serving OwsRuntimeServiceBasic and OwsRuntimeServiceRest on a free port of 127.0.0.1 with that
+    /// database as alias "OdinDb";
     /// and examples/OwsClient, whose endpoint points at it.
     /// </summary>
     public sealed class OwsSandbox : IDisposable
@@ -57,11 +58,13 @@ namespace IxleRen.OWS.Tests
                 string config = File.ReadAllText(Path.Combine(TestFolder, program + ".exe.config"));
                 File.WriteAllText(Path.Combine(Folder, program + ".exe.config"), config.Replace("127.0.0.1:8731/", "127.0.0.1:" + port + "/"));
             }
+            RestAddress = "http://127.0.0.1:" + port + "/OWSRest/";
             new XElement("runtime", new XAttribute("system", SystemOId), new XAttribute("user", "odin"),
                 new XElement("item", new XAttribute("type", "DbAlias"), new XAttribute("name", AliasName),
                     new XElement("attribute", new XAttribute("name", "dbtype"), new XAttribute("value", "SQLServer")),
                     new XElement("attribute", new XAttribute("name", "connectionstring"), new XAttribute("value", ConnectionString))),
-                new XElement("service", new XAttribute("type", "IxleRen.OWS.OwsRuntimeServiceBasic, IxleRen.OWS.RuntimeService")))
+                new XElement("service", new XAttribute("type", "IxleRen.OWS.OwsRuntimeServiceBasic, IxleRen.OWS.RuntimeService")),
+                new XElement("service", new XAttribute("type", "IxleRen.OWS.OwsRuntimeServiceRest, IxleRen.OWS.RuntimeService")))
                 .Save(Path.Combine(Folder, "settings.xml"));
 
             host = Process.Start(new ProcessStartInfo("mono", Quote(Path.Combine(Folder, "RuntimeHost.exe")) + " settings.xml serve")
@@ -70,6 +73,7 @@ namespace IxleRen.OWS.Tests
             });
             string started = host.StandardOutput.ReadLine();
             Assert.Equal("started OWSBasic", started);
+            Assert.Equal("started OWSRest", host.StandardOutput.ReadLine());
 
             // OwsClient runs in an application domain of its own, with its own configuration file, so
             // that each call doesn't pay for starting a process.
@@ -101,6 +105,9 @@ namespace IxleRen.OWS.Tests
         public string ConnectionString { get; private set; }
 
         public DatabaseAlias Alias { get; private set; }
+
+        /// <summary>The address of the REST service, to which an operation's name is added.</summary>
+        public string RestAddress { get; private set; }
 
         /// <summary>
         /// Calls an operation through OwsClient (028's OWSServiceClient on the OWSBasic endpoint): the

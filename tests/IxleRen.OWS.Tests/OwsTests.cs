@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Text;
 using IxleRen.Common.Types;
 using IxleRen.Common.Types.CcmDbAccess;
@@ -73,15 +74,23 @@ namespace IxleRen.OWS.Tests
         }
 
         [Fact]
-        public void PingAndCheckInstallationAnswer()
+        public void PingCheckInstallationAndSetClientUserAnswer()
         {
             Assert.Equal(new[] { "Odin .NET Webservice" }, ows.Call("Ping"));
+            // The folders that the host's configuration names, relative to its settings (the sample's work folders).
+            Directory.CreateDirectory(Path.Combine(ows.Folder, "work", "documents"));
 
             string report = string.Join("\n", ows.Call("CheckInstallation"));
 
             Assert.Contains("<InstallationCheck>", report);
-            Assert.Contains("<TestResult>", report);
+            Assert.Contains("<TestResult>Succeeded</TestResult>", report);
             Assert.Contains("<Notice>An Exception was written to the log", report);
+
+            // The user is given by its id; 028's proxy refuses it, as it hands on the caller's own user.
+            int exit;
+            string output = ows.Domain(Path.Combine(ows.Folder, "OwsClient.exe.config")).Run(Path.Combine(ows.Folder, "OwsClient.exe"), new[] { "SetClientUser", "someone" }, out exit);
+            Assert.Equal(1, exit);
+            Assert.Equal(new NotSupportedException().Message, output.Trim());
         }
 
         [Fact]
@@ -315,17 +324,76 @@ namespace IxleRen.OWS.Tests
         }
 
         [Fact]
-        public void WrongDatabaseAliasGivesTheServicesError()
+        public void WrongDatabaseAliasOrSystemGivesTheServicesError()
         {
             string id = ImportProcess("a.docx");
 
             string[] unknown = ows.Call("SuspendProcess", OwsSandbox.SystemOId, "NoSuchAlias", User, id);
             string[] empty = ows.Call("SuspendProcess", OwsSandbox.SystemOId, "", User, id);
+            string[] otherSystem = ows.Call("SuspendProcess", "OTHER-SYS", OwsSandbox.AliasName, User, id);
 
             Assert.Equal("-100", unknown[0]);
             Assert.Contains("NoSuchAlias", string.Join("\n", unknown));
+            Assert.Equal(new[] { "-100", "result=Category: <Repository>, Token: <DataNotFound> Message: The repository holds no system 'OTHER-SYS'." }, otherSystem);
             Assert.Equal(new[] { "-100", "result=The parameter 'dbAliasName' is null or empty." }, empty);
             Assert.Equal(0, ows.Value("SELECT ODP_STATE FROM ODIN_PROCESS WHERE ODP_ID = @p0", id));
+        }
+
+        /// <summary>
+        /// POSTs a JSON body to an operation of the REST service: the body of the answer, and its status.
+        /// </summary>
+        private string Post(string operation, string body, out HttpStatusCode status)
+        {
+            var request = (HttpWebRequest)WebRequest.Create(ows.RestAddress + operation);
+            request.Method = "POST";
+            request.ContentType = "application/json";
+            byte[] bytes = Encoding.UTF8.GetBytes(body);
+            using (Stream stream = request.GetRequestStream())
+            {
+                stream.Write(bytes, 0, bytes.Length);
+            }
+            HttpWebResponse response;
+            try
+            {
+                response = (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException e) when (e.Response != null)
+            {
+                response = (HttpWebResponse)e.Response;
+            }
+            using (response)
+            using (var reader = new StreamReader(response.GetResponseStream()))
+            {
+                status = response.StatusCode;
+                return reader.ReadToEnd();
+            }
+        }
+
+        [Fact]
+        public void RestServiceTakesWrappedJsonParametersAndAnswersValueAndOutParameters()
+        {
+            string id = ImportProcess("a.docx");
+            string given = "\"systemOId\":\"" + OwsSandbox.SystemOId + "\",\"dbAlias\":\"" + OwsSandbox.AliasName + "\",\"userId\":\"" + User + "\"";
+            HttpStatusCode status;
+
+            string suspended = Post("SuspendProcess", "{" + given + ",\"procIndex\":\"" + id + "\"}", out status);
+            string document = Post("DownloadDocument", "{" + given + ",\"jobIndex\":\"" + Jobs(id)[0] + "\"}", out status);
+
+            Assert.Equal("{\"SuspendProcessResult\":0,\"result\":\"\"}", suspended);
+            Assert.Equal(2, ows.Value("SELECT ODP_STATE FROM ODIN_PROCESS WHERE ODP_ID = @p0", id));
+            Assert.Equal(HttpStatusCode.OK, status);
+            Assert.Equal("{\"DownloadDocumentResult\":0,\"result\":\"" + Convert.ToBase64String(Encoding.UTF8.GetBytes("content of a.docx")) + "\",\"docType\":1}", document);
+        }
+
+        [Fact]
+        public void UnreadableRestRequestIsAnsweredAndTheHostServesOn()
+        {
+            HttpStatusCode status;
+            Post("SuspendProcess", "{\"systemOId\":", out status);
+            Assert.Equal(HttpStatusCode.BadRequest, status);
+
+            Assert.Equal("{\"PingResult\":\"Odin .NET Webservice\"}", Post("Ping", "", out status));
+            Assert.Equal(new[] { "Odin .NET Webservice" }, ows.Call("Ping"));
         }
     }
 }

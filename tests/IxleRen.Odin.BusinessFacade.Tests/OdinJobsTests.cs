@@ -116,6 +116,9 @@ namespace IxleRen.Odin.BusinessFacade.Tests
             Assert.Equal(2, db.Value("SELECT ODS_STATE FROM ODIN_STACK WHERE ODS_ID = " + stackId));
             Assert.Equal(2, db.Value("SELECT ODS_JOB_COUNT FROM ODIN_STACK WHERE ODS_ID = " + stackId));
             Assert.Equal(2, db.Value("SELECT COUNT(*) FROM ODIN_JOB WHERE ODJ_STACK_ID = " + stackId + " AND ODJ_PRINTER_OID = 'PRN-1'"));
+            // None of the listed jobs is open any more: the procedure's code, not the stack id it left unset.
+            Assert.Equal(-1, Assert.Throws<OdinException>(() => stacks.CreateStackFromOpenJobs((int)OdinStackState.Hold, "F", 5, 3, "Printer", "PRN-1",
+                OdinPrinterType.Online, false, first + "," + last)).ErrorCode);
 
             // The stack edited as a whole (the stack editor's save): loaded, changed and written back.
             var stack = new OdinStack(db.Alias, stackId, User);
@@ -126,11 +129,15 @@ namespace IxleRen.Odin.BusinessFacade.Tests
             Assert.Equal(9, db.Value("SELECT ODS_PRIORITY FROM ODIN_STACK WHERE ODS_ID = " + stackId));
             Assert.Equal(User, db.Value("SELECT ODS_EDIT_BY FROM ODIN_STACK WHERE ODS_ID = " + stackId));
 
-            stacks.FreeStack(stackId, (int)OdinJobState.RenditionCreated);
+            // NoChange (-1, as the stack view frees a stack and sets a job's state) leaves the jobs' state as it is.
+            db.Execute("UPDATE ODIN_JOB SET ODJ_STATE = 1 WHERE ODJ_ID = " + first);
+            new OdinJob(db.Alias, User).SetJobState(first, OdinJobState.NoChange);
+            stacks.FreeStack(stackId, (int)OdinJobState.NoChange);
 
             Assert.Null(db.Value("SELECT ODS_ID FROM ODIN_STACK WHERE ODS_ID = " + stackId));
             Assert.Equal(0, db.Value("SELECT COUNT(*) FROM ODIN_JOB WHERE ODJ_STACK_ID IS NOT NULL AND ODJ_PROCESS_ID = '" + id + "'"));
-            Assert.Equal(2, db.Value("SELECT COUNT(*) FROM ODIN_JOB WHERE ODJ_STATE = 1 AND ODJ_PROCESS_ID = '" + id + "'"));
+            Assert.Equal(1, db.Value("SELECT ODJ_STATE FROM ODIN_JOB WHERE ODJ_ID = " + first));
+            Assert.Equal(0, db.Value("SELECT ODJ_STATE FROM ODIN_JOB WHERE ODJ_ID = " + last));
         }
 
         [Fact]

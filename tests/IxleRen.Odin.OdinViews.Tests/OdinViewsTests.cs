@@ -57,20 +57,30 @@ namespace IxleRen.Odin.OdinViews.Tests
         }
 
         [Fact]
-        public void StackViewFreesALockedStack()
+        public void StackViewKeepsItsHeadersInSightAndFreesALockedStack()
         {
             Assert.Null(fShell.Open("Menu title stack view"));
+            // The bookmark strip shows with a bookmark only, and then above the grid's column headers.
+            Assert.Empty(fShell.ControlsBeside("gridStack"));
+            fShell.Bookmark(10);
+            Assert.Equal(new[] { "toolStripBookmark" }, fShell.ControlsBeside("gridStack"));
             Assert.True(fShell.Offered("cmiStackFree"));
             Assert.Equal(string.Empty, fShell.Stack("Free", 10));
             Assert.NotEqual(3, System.Convert.ToInt32(fSandbox.Value("SELECT ODS_STATE FROM ODIN_STACK WHERE ODS_ID = 10")));
         }
 
         [Fact]
-        public void ProcessViewSetsAJobPrinterChosenInThePrinterSelectDialog()
+        public void ProcessViewSetsAJobPrinterAndSortsTheProcessesInItsDialogs()
         {
             Assert.Null(fShell.Open("Menu title process view"));
             Assert.Equal(string.Empty, fShell.SetJobPrinter(3, 1005));
             Assert.Equal("PRN-1", fSandbox.Value("SELECT ODJ_PRINTER_OID FROM ODIN_JOB WHERE ODJ_ID = 1005"));
+
+            // Down and Up move the first column of the sort dialog and back; Ok sorts by it, descending.
+            string[][] columns = fShell.SortProcesses();
+            Assert.Equal(new[] { columns[0][1], columns[0][0] }.Concat(columns[0].Skip(2)), columns[1]);
+            Assert.Equal(columns[0], columns[2]);
+            Assert.Equal(new[] { "3", "2", "1" }, fShell.Rows("fProcessGrid").Select(r => r.Split('|')[0]).ToArray());
         }
 
         [Fact]
@@ -94,6 +104,7 @@ namespace IxleRen.Odin.OdinViews.Tests
         {
             Assert.Null(fShell.Open("Menu title correspondence view"));
             Assert.Single(fShell.Rows("fCorrespondenceGrid"));
+            Assert.Equal(fShell.Sizes("fCorrespondenceGrid")[0], fShell.Sizes("fCorrespondenceGrid")[1]);
             fShell.ResubmitCorrespondence(1);
             Assert.NotEqual(3, System.Convert.ToInt32(fSandbox.Value("SELECT REC_STATUS FROM REGISTERED_CORRESPONDENCE WHERE REC_ID = 1")));
 

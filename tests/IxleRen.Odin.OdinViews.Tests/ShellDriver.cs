@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -62,6 +63,21 @@ namespace IxleRen.Odin.OdinViews.Tests
             return Grid(grid).DisplayedRows.Select(r => string.Join("|", r.Cells.Select(c => System.Convert.ToString(c.GetValue())).ToArray())).ToArray();
         }
 
+        /// <summary>The names of the active view's other visible controls, each "over the grid" where it lies over it.</summary>
+        public string[] ControlsBeside(string grid)
+        {
+            SandGrid target = Grid(grid);
+            Rectangle area = target.RectangleToScreen(target.ClientRectangle);
+            return ((Control)fShell.Workspace.ActiveSmartPart).Controls.Cast<Control>().Where(c => c.Visible && !c.Contains(target))
+                .Select(c => c.Name + (c.RectangleToScreen(c.ClientRectangle).IntersectsWith(area) ? " over the grid" : string.Empty)).ToArray();
+        }
+
+        /// <summary>The client size of the active view and the size of its grid.</summary>
+        public Size[] Sizes(string grid)
+        {
+            return new[] { ((Control)fShell.Workspace.ActiveSmartPart).ClientSize, Grid(grid).Size };
+        }
+
         private SandGrid Grid(string name)
         {
             return Grids().Single(g => g.Name == name);
@@ -115,6 +131,53 @@ namespace IxleRen.Odin.OdinViews.Tests
         public string Stack(string command, long stackId)
         {
             return Errors(Controller<StackViewController>().ExecuteStackCommand((StackCommand)Enum.Parse(typeof(StackCommand), command), DataRows("gridStack", "ODS_ID", stackId)));
+        }
+
+        /// <summary>The stack view's Stack bookmark on a stack.</summary>
+        public void Bookmark(long stackId)
+        {
+            Grid("gridStack").SelectElement(Grid("gridStack").DisplayedRows.OfType<BaseGridDataRow>().Single(r => System.Convert.ToInt64(r.DataRow["ODS_ID"]) == stackId));
+            Invoke("cmiStackBookmark_Click", this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The process view's Multi column sort: in the dialog the first column is set to descending,
+        /// moved down and up again, then Ok; the dialog's column names before and after each move.
+        /// </summary>
+        public string[][] SortProcesses()
+        {
+            List<string[]> names = new List<string[]>();
+            System.Windows.Forms.Timer drive = new System.Windows.Forms.Timer { Interval = 200 };
+            drive.Tick += delegate
+            {
+                foreach (Form dialog in Application.OpenForms.OfType<Dialogs.ViewGridSortColumnsDialog>().ToArray())
+                {
+                    drive.Stop();
+                    // Cancel unless Ok is reached, so that the dialog never waits for a click.
+                    dialog.DialogResult = DialogResult.Cancel;
+                    try
+                    {
+                        SandGrid columns = dialog.Controls.OfType<SandGrid>().Single();
+                        Action snapshot = () => names.Add(columns.Rows.Select(r => System.Convert.ToString(r.Cells[0].GetValue())).ToArray());
+                        snapshot();
+                        columns.Rows[0].Cells[1].SetValue("Sort descending");
+                        columns.SelectElement(columns.Rows[0]);
+                        ((Button)dialog.Controls["buttonDown"]).PerformClick();
+                        snapshot();
+                        ((Button)dialog.Controls["buttonUp"]).PerformClick();
+                        snapshot();
+                        ((Button)dialog.Controls["buttonOk"]).PerformClick();
+                    }
+                    catch (Exception ex)
+                    {
+                        names.Add(new[] { ex.Message });
+                    }
+                }
+            };
+            drive.Start();
+            Invoke("cmiMultiColumnSortProcess_Click", this, EventArgs.Empty);
+            drive.Dispose();
+            return names.ToArray();
         }
 
         /// <summary>Whether the active view offers its context menu item of that field name.</summary>

@@ -39,11 +39,6 @@ namespace IxleRen.Odin.RuntimeComponent.Tests
             return host;
         }
 
-        private static string Pdf(string fileName)
-        {
-            return Encoding.GetEncoding(1252).GetString(File.ReadAllBytes(fileName));
-        }
-
         [Fact]
         public void RenditionOfXpsDocumentsStoresRenditionStateAndPageCounts()
         {
@@ -106,23 +101,33 @@ namespace IxleRen.Odin.RuntimeComponent.Tests
             }
         }
 
+        /// <summary>
+        /// The DocBridge stand-in accepts no licence, a made-up licence file neither.
+        /// </summary>
+        private static void MakeUpLicence(OdinSystem system)
+        {
+            Directory.CreateDirectory(Path.Combine(system.WorkFolder, "docbridge/profiles"));
+            File.WriteAllText(Path.Combine(system.WorkFolder, "docbridge/licence.lic"), "Key=0F3A-9C21-77D4-B610\nExpires=2099-12-31\n");
+        }
+
         [Fact]
-        public void ConvertWritesTheDocumentsOfTheStackStreamIntoOnePdf()
+        public void ConvertStopsAtTheDocBridgeLicenceWithTheStackInError()
         {
             using (var system = new OdinSystem())
             {
                 Host host = ImportAndRender(system);
                 Run(host, "Filter", "Run");
-                string stackId = System.Convert.ToString(system.Value("SELECT ODS_ID FROM ODIN_STACK"));
                 system.Execute("UPDATE ODIN_STACK SET ODS_STACKTYPE = 20");
-                Assert.Equal(new[] { stackId }, Run(host, "StreamToConvert", "StreamDocuments"));
+                Run(host, "StreamToConvert", "StreamDocuments");
+                MakeUpLicence(system);
 
-                Assert.Equal(new[] { stackId }, Run(host, "Convert", "ConvertDocument"));
-                string pdf = Pdf(Path.Combine(system.WorkFolder, "work/converted", stackId + ".pdf"));
-                Assert.Contains("/Count 3", pdf);
-                Assert.True(pdf.IndexOf("(Invoice 4711) Tj") < pdf.IndexOf("(Thank you) Tj") && pdf.IndexOf("(Thank you) Tj") < pdf.IndexOf("(General terms) Tj"));
-                Assert.Equal(99, System.Convert.ToInt32(system.Value("SELECT ODS_STACKTYPE FROM ODIN_STACK")));
-                Assert.Empty(Run(host, "Convert", "ConvertDocument"));
+                Exception error = Assert.ThrowsAny<Exception>(() => Run(host, "Convert", "ConvertDocument"));
+                Assert.Equal("Initialize", ((OdinRuntimeException)error).Token);
+                Assert.Contains("DocBridge licence 'docbridge/licence.lic' refused", error.Message);
+                Assert.Equal((int)OdinStackState.ERROR, System.Convert.ToInt32(system.Value("SELECT ODS_STATE FROM ODIN_STACK")));
+                Assert.Equal(30, System.Convert.ToInt32(system.Value("SELECT ODS_STACKTYPE FROM ODIN_STACK")));
+                Assert.Contains("DocBridge licence", System.Convert.ToString(system.Value("SELECT ODS_MESSAGETEXT FROM ODIN_STACK")));
+                Assert.False(Directory.Exists(Path.Combine(system.WorkFolder, "work/converted")));
             }
         }
 
@@ -152,28 +157,22 @@ namespace IxleRen.Odin.RuntimeComponent.Tests
         }
 
         [Fact]
-        public void FileConvertMergesItsFilesAndLeavesNoOutputWithoutThem()
+        public void FileConvertStopsAtTheDocBridgeLicenceWithNoSessionOpen()
         {
             using (var system = new OdinSystem())
             {
                 var host = new Host(system.SettingsFile);
-                File.WriteAllText(Path.Combine(system.WorkFolder, "note.txt"), "Plain line 1\nPlain line 2\n");
+                MakeUpLicence(system);
                 using (IxleRenRuntimeHostObject component = host.CreateComponent("FileConvert"))
                 {
-                    host.Call(component, "Start", "out/merged.xps");
-                    host.Call(component, "AddFile", "xpsimport/invoice/terms.xps");
-                    host.Call(component, "AddFile", "note.txt");
-                    Assert.Equal("2", host.Call(component, "get_NumberOfFilesConverted"));
-                    host.Call(component, "End");
-                    string pdf = Pdf(Path.Combine(system.WorkFolder, "out/merged.pdf"));
-                    Assert.Contains("/Count 2", pdf);
-                    Assert.True(pdf.IndexOf("(General terms) Tj") < pdf.IndexOf("(Plain line 2) Tj"));
-
-                    host.Call(component, "Start", "out/empty.pdf");
-                    host.Call(component, "End");
-                    Assert.False(File.Exists(Path.Combine(system.WorkFolder, "out/empty.pdf")));
-                    // End without Start has no session to close.
+                    Exception error = Assert.ThrowsAny<Exception>(() => host.Call(component, "Start", "out/merged.pdf"));
+                    Assert.Equal("FileConvertInitialize", ((OdinRuntimeException)error).Token);
+                    Assert.Contains("DocBridge licence 'docbridge/licence.lic' refused", error.Message);
+                    // No session was opened: a file can't be added, and End has nothing to close.
+                    Assert.Equal("FileConvert", ((OdinRuntimeException)Assert.ThrowsAny<Exception>(() => host.Call(component, "AddFile", "files/terms.xps"))).Token);
                     Assert.Equal("FileConvertFinalize", ((OdinRuntimeException)Assert.ThrowsAny<Exception>(() => host.Call(component, "End"))).Token);
+                    Assert.Contains("DocBridge licence", Assert.ThrowsAny<Exception>(() => host.Call(component, "ConvertSingleFile", "files/terms.xps", "out/single.pdf")).Message);
+                    Assert.Empty(Directory.GetFiles(Path.Combine(system.WorkFolder, "out")));
                 }
             }
         }
@@ -211,7 +210,13 @@ namespace IxleRen.Odin.RuntimeComponent.Tests
                         Assert.Contains("Subject: Your documents", message);
                         Assert.Contains("To: customer@example.org", message);
                         Assert.Contains("content-type: text/html; charset=utf-8", message.ToLowerInvariant());
-                        Assert.Contains("<h1>Invoice 4711</h1>", message);
+                        // The HTML, among the alternatives, and the attachment are the message's two parts.
+                        string boundary = message.Split('\n').First(l => l.Contains("multipart/mixed")).Split('=')[1].Trim();
+                        string[] parts = message.Split(new[] { "--" + boundary }, StringSplitOptions.None);
+                        Assert.Equal(4, parts.Length);
+                        Assert.Contains("multipart/alternative", parts[1]);
+                        Assert.Contains("<h1>Invoice 4711</h1>", parts[1]);
+                        Assert.Contains("filename=terms.xps", parts[2]);
                         Assert.Equal(File.ReadAllBytes(attachment), System.Convert.FromBase64String(Part(message, "filename=terms.xps")));
                     }
                     finally

@@ -53,7 +53,9 @@ namespace IxleRen.Odin.RuntimeComponent.Tests
             using (var system = new OdinSystem())
             {
                 var host = new Host(system.SettingsFile);
-                Assert.Equal(new[] { LetterProcess, NoticeProcess }, Run(host, "Importer", "SearchAndImportProcessFile", "import", "import").OrderBy(id => id));
+                // A single call runs once (a second would find its file gone); the job method claims the files left.
+                Assert.Equal(new[] { LetterProcess }, Run(host, "Importer", "ImportProcessFile", "import/letter1.xml", "import/letter1"));
+                Assert.Equal(new[] { NoticeProcess }, Run(host, "Importer", "SearchAndImportProcessFile", "import", "import"));
 
                 Assert.Equal(2, System.Convert.ToInt32(system.Value("SELECT COUNT(*) FROM ODIN_JOB WHERE ODJ_PROCESS_ID = '" + LetterProcess + "'")));
                 Assert.Equal(1, System.Convert.ToInt32(system.Value("SELECT COUNT(*) FROM ODIN_JOB WHERE ODJ_PROCESS_ID = '" + NoticeProcess + "'")));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using PdfSharp.Pdf;
@@ -107,6 +108,23 @@ namespace ZENVAFEN.Conversion.PDF.Tests
             Assert.NotNull(DocxToPDF.GetLastError());
             Assert.False(DocxToPDF.Copy(Out("missing.pdf"), Out("x.pdf"), "1", false));
             Assert.Contains("missing.pdf", DocxToPDF.GetLastError());
+        }
+
+        [Fact]
+        public void Program_EachCallWithTooFewArguments_GivesUsageAndExit2()
+        {
+            // examples/DocxToPdf, each call one argument short (secure without /permpassword).
+            string exe = Path.Combine(Path.GetDirectoryName(typeof(DocxToPdfTests).Assembly.Location), "DocxToPdf.exe");
+            foreach (string args in new[] { "convert \"" + Sample + "\"", "concat a.pdf b.pdf", "merge a.pdf b.pdf", "secure s.pdf /openpassword=u", "copy a.pdf b.pdf", "attach a.pdf b.pdf" })
+            {
+                var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + args) { UseShellExecute = false, RedirectStandardError = true, WorkingDirectory = _dir };
+                using (var process = Process.Start(info))
+                {
+                    string error = process.StandardError.ReadToEnd();
+                    process.WaitForExit();
+                    Assert.True(process.ExitCode == 2 && error.StartsWith("usage:"), args + ": exit " + process.ExitCode + ", " + error);
+                }
+            }
         }
 
         [Fact]

@@ -58,7 +58,7 @@ namespace Dorvivio.ALMELIX.Repository
 
         public static DocumenttemplateRevision ViewDocumenttemplate(AuthenticationHandle authenticationHandle, string id, string status, bool userIndependent)
         {
-            return Objects.View<DocumenttemplateRevision>(authenticationHandle, ClassIds.Documenttemplate, id, status, userIndependent, NativeMethods.GetDocumenttemplateRevision);
+            return Objects.View<DocumenttemplateRevision>(authenticationHandle, ClassIds.Documenttemplate, id, status, userIndependent, NativeMethods.GetDocumenttemplateRevision).WithBaseAndParameters(authenticationHandle);
         }
     }
 
@@ -80,7 +80,7 @@ namespace Dorvivio.ALMELIX.Repository
 
         public static DocumenttemplateRevision GetById(AuthenticationHandle authenticationHandle, string id)
         {
-            return Objects.Revision<DocumenttemplateRevision>(authenticationHandle, ClassIds.DocumenttemplateRevision, id, NativeMethods.GetDocumenttemplateRevision);
+            return Objects.Revision<DocumenttemplateRevision>(authenticationHandle, ClassIds.DocumenttemplateRevision, id, NativeMethods.GetDocumenttemplateRevision).WithBaseAndParameters(authenticationHandle);
         }
 
         public static DocumenttemplateRevision RejectDocumenttemplateRevision(AuthenticationHandle authenticationHandle, string id, string reason)

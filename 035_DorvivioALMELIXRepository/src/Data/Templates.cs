@@ -3,8 +3,10 @@ namespace Dorvivio.ALMELIX.Repository
     using System;
     using System.Collections.Generic;
     using System.Globalization;
+    using System.Linq;
     using System.Runtime.InteropServices;
     using System.Runtime.Serialization;
+    using System.Text;
 
     /// <summary>
     /// The parameters of a document template test run (v3 clients).
@@ -296,6 +298,24 @@ namespace Dorvivio.ALMELIX.Repository
                 lines.Add(parameter.Name + "\t" + parameter.Type + "\t" + parameter.Value);
             }
             return String.Join("\n", lines);
+        }
+
+        /// <summary>
+        /// The engine keeps what a revision is based on and its parameters as the revision's
+        /// content: the reference "class.id", then the parameter lines it was saved with.
+        /// </summary>
+        internal DocumenttemplateRevision WithBaseAndParameters(AuthenticationHandle authenticationHandle)
+        {
+            string[] lines = Encoding.UTF8.GetString(Objects.Content<ObjectContent>(authenticationHandle, ClassIds.DocumenttemplateRevision, Id).Content).Split('\n');
+            ObjectRefClass basedOn = new ObjectRefClass(lines[0]);
+            MasterTemplateCode = basedOn.ObjectRef.Filled() ? basedOn : null;
+            Parameters = new List<DocumenttemplateParameter>();
+            foreach (string line in lines.Skip(1).Where(l => l.Length > 0))
+            {
+                string[] parts = line.Split('\t');
+                Parameters.Add(new DocumenttemplateParameter { Name = parts[0], Type = parts.Length > 1 ? parts[1] : null, Value = parts.Length > 2 ? parts[2] : null });
+            }
+            return this;
         }
     }
 
