@@ -655,6 +655,21 @@ namespace DataInputEditorObjectConverter
 			}
         }
 
+        /// <summary>
+        /// Finds the hStructures key of the structure with the given id that was read from the same
+        /// document as the referencing member, falling back to the id itself.
+        /// </summary>
+        private string findStructKey(XmlNode member, string recordId)
+        {
+            foreach (KeyValuePair<string, XmlNode> entry in hStructures)
+            {
+                XmlAttribute a = entry.Value.Attributes["id"];
+                if (entry.Value.OwnerDocument == member.OwnerDocument && a != null && a.Value == recordId)
+                    return entry.Key;
+            }
+            return recordId;
+        }
+
         /* <summary>
         // Writes out an XSD file with the structure defined by Data Input.
         // </summary>
@@ -815,9 +830,9 @@ namespace DataInputEditorObjectConverter
 
                         if (t.Equals("RECORD"))
                         {
-                            // The raw record-id is looked up without any import suffix, so it must
-                            // match a key in hStructures exactly or the indexer throws.
-                            s = structMap[noddy.Attributes["record-id"].Value];
+                            // The record-id is resolved to the key of the structure read from the
+                            // same document, so imported structures are found under their suffixed key.
+                            s = structMap[findStructKey(noddy, noddy.Attributes["record-id"].Value)];
                         }
                         else if (t.Equals("FIELDSET"))
                         {
