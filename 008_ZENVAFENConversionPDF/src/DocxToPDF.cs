@@ -513,7 +513,7 @@ namespace ZENVAFEN.Conversion.PDF
                 // swap old with new version
                 File.Delete(Path.GetFullPath(file));
                 // Delete followed by Move is not atomic, so a failure between the two leaves only
-                // the ".secured" file. The finally block then deletes that too.
+                // the ".secured" file. The finally block then leaves it in place.
                 File.Move(Path.GetFullPath(file + ".secured"), Path.GetFullPath(file));
             }
             catch (PDFlibException e)
@@ -531,7 +531,10 @@ namespace ZENVAFEN.Conversion.PDF
                 {
                     // This clean-up also runs after a successful swap, when the file is already
                     // gone. Any exception here is swallowed.
-                    File.Delete(Path.GetFullPath(file + ".secured"));
+                    if (File.Exists(Path.GetFullPath(file)))
+                    {
+                        File.Delete(Path.GetFullPath(file + ".secured"));
+                    }
                 }
                 catch
                 {
