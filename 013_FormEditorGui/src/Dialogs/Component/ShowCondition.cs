@@ -248,7 +248,8 @@ namespace FormEditorGui.Dialogs.Component
 
         private void listViewConditions_DoubleClick(object sender, EventArgs e)
         {
-            editListView();
+            if (!amReadOnly)
+                editListView();
         }
 
         public void setReadOnly(bool value)
