@@ -277,7 +277,8 @@ namespace FormEditorGui.Dialogs.Component
 
         private void listViewConditions_DoubleClick(object sender, EventArgs e)
         {
-            editListView();
+            if (!amReadOnly)
+                editListView();
         }
 
         protected void OnPropertyChanged(string name)
