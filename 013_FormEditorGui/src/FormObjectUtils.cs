@@ -74,7 +74,7 @@ namespace FormEditorGUI {
     [MethodImplAttribute(MethodImplOptions.PreserveSig)]
     uint SetData([In] ref FORMATETC pFormatectIn, [In] ref STGMEDIUM pmedium, [In,MarshalAs(UnmanagedType.Bool)] bool fRelease );
     [MethodImplAttribute(MethodImplOptions.PreserveSig)]
-    uint EnumFormatEtc ( uint dwDirection,IEnumFORMATETC penum );
+    uint EnumFormatEtc ( uint dwDirection,[MarshalAs(UnmanagedType.Interface)] out IEnumFORMATETC penum );
     [MethodImplAttribute(MethodImplOptions.PreserveSig)]
     uint DAdvise([In] ref FORMATETC pFormatetc, int advf,[In,MarshalAs(UnmanagedType.Interface)] IAdviseSink pAdvSink, out uint pdwConnection );
     [MethodImplAttribute(MethodImplOptions.PreserveSig)]
