@@ -27,8 +27,7 @@ namespace FormEditorGUI
         public static void initializeTreeView(TreeView pTreeView, ElementForm pFormElement)
         {
             // Any exception while building the tree is swallowed, so a failure can leave the view
-            // empty or partly filled and, if thrown before EndUpdate, with drawing still
-            // suspended.
+            // empty or partly filled, but drawing is always resumed.
             try
             {
                 // BeginUpdate suspends repainting while every node is rebuilt; EndUpdate must
@@ -38,12 +37,15 @@ namespace FormEditorGUI
                 // The root form becomes the single top-level node and all other elements are added
                 // below it recursively.
                 addElementToTreeNodeCollection(pTreeView, pTreeView.Nodes, pFormElement);
-                pTreeView.EndUpdate();
-                pTreeView.Refresh();
             }
             catch (Exception)
             {
             }
+            finally
+            {
+                pTreeView.EndUpdate();
+            }
+            pTreeView.Refresh();
         }
 
         /// <summary>
