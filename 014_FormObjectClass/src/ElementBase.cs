@@ -572,7 +572,7 @@ namespace FormObjectClass
 		public void AssignParent(ElementBase parent)
 		{
 			this.myParent = parent;
-			this.myForm = (parent != null) ? parent.myForm : null;
+			this.myForm = (parent != null) ? parent.myForm : this as ElementForm;
 			foreach(ElementBase child in myChildren)
 			{
 				child.AssignParent(this);
@@ -587,8 +587,8 @@ namespace FormObjectClass
 				string uniqueId = generateNewUniqueIDIfNotUnique();
 				if (((ElementQuestion)this).QuestionID != uniqueId)
 				{
-					// Add throws if two questions had the same old ID.
-					listOfChangedIDs.Add(((ElementQuestion)this).QuestionID, this as ElementQuestion);
+					// A later question with the same old ID replaces the earlier entry.
+					listOfChangedIDs[((ElementQuestion)this).QuestionID] = this as ElementQuestion;
 					((ElementQuestion)this).QuestionID = uniqueId;
 					((ElementQuestion)this).GeneratedID = true;
 				}
@@ -610,7 +610,8 @@ namespace FormObjectClass
 			Dictionary<string, ElementQuestion> questionslist = new Dictionary<string, ElementQuestion>();
 			this.myForm.RetrieveNamedQuestions(ref questionslist, null);
 			// The ID is trimmed for lookup but the untrimmed ID is the one returned.
-			if (questionslist.ContainsKey(this.ID.Trim()))
+			ElementQuestion holder;
+			if (questionslist.TryGetValue(this.ID.Trim(), out holder) && !ReferenceEquals(holder, this))
 			{
 				string newID = myForm.generateNewID();
 				bool unique = false;
