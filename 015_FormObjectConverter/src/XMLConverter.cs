@@ -877,7 +877,11 @@ namespace FormObjectConverter
                 }
                 catch (Exception e)
                 {
-                    MessageBox.Show(e.Message, MessageBoxTitle);
+                    // Nested calls only pass the error on, so the message is shown once, for the
+                    // element at the top.
+                    if (pChild.Parent == null)
+                        MessageBox.Show(e.Message, MessageBoxTitle);
+                    throw;
                 }
             }
         }
