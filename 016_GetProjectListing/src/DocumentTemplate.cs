@@ -38,12 +38,12 @@ namespace GetProjectListing
             }
 
             // BasedOn, BasedOnName and BasedOnPath are set only by a successful ReadRevision that
-            // found a source template; this must not run before that or on a template without one.
+            // found a source template; the source template element is left out when there is none.
             return new XElement(Type.OutputTypeName,
                     new XAttribute("Name", this.Name),
                     new XAttribute("ModificationDate", this.ModifyDate),
                     new XAttribute("ModificationDescription", this.ModifyDescription),
-                    new XElement(BasedOn.Singular,
+                    BasedOn == null ? null : new XElement(BasedOn.Singular,
                         new XAttribute("Name", BasedOnName),
                         new XAttribute("Path", BasedOnPath)),
                     parameters);
