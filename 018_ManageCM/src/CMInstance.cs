@@ -38,6 +38,8 @@ namespace ManageCM
         private SqlConnection myConnection;
         private SqlTransaction myTransaction = null;
         private int myTransactionLevel = 0;
+        // Contents of the exposed services configuration before the current import changed it.
+        private byte[] myExposedServicesOriginal = null;
 
         private int[] myDatabaseVersion = new int[2];
 
@@ -234,6 +236,8 @@ namespace ManageCM
                             // The config is copied to "<cfg>.new" and the line is appended there.
                             // File.Replace then swaps it in as a whole, so a failed write leaves
                             // the original file intact.
+                            if (myExposedServicesOriginal == null)
+                                myExposedServicesOriginal = File.ReadAllBytes(cfg);
                             File.Copy(cfg, tempFileName, true);
                             using (var writer = new StreamWriter(tempFileName, true))
                                 writer.WriteLine(service);
@@ -489,6 +493,7 @@ namespace ManageCM
                 ImportApplications(xml, update);
                 ImportPrivileges(xml, update);
                 Commit();
+                myExposedServicesOriginal = null;
             }
             catch (Exception)
             {
@@ -500,6 +505,15 @@ namespace ManageCM
                 catch (Exception e)
                 {
                     Console.Error.WriteLine("Failed to roll back database import: {0} ({1})", e.Message, e.GetType());
+                }
+                if (myExposedServicesOriginal != null)
+                {
+                    try { File.WriteAllBytes(ConfigurationManager.AppSettings["ExposedServicesCfg"], myExposedServicesOriginal); }
+                    catch (Exception e)
+                    {
+                        Console.Error.WriteLine("Failed to restore the exposed web services configuration: {0} ({1})", e.Message, e.GetType());
+                    }
+                    myExposedServicesOriginal = null;
                 }
                 // The original import error is rethrown, not the rollback failure.
                 throw;
