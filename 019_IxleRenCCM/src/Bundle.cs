@@ -64,8 +64,8 @@ namespace IxleRen.CCM
             Channel = channel;
             PrinterManager = printerManager;
             Communications = communications;
-            // DocumentCount excludes the composed cover letter here; ComposeNewCoverLetter does
-            // not add it.
+            // DocumentCount excludes the composed cover letter here; ComposeNewCoverLetter adds
+            // it.
             DocumentCount = 0;
             PrintMetrics = PrintMetrics.Zero();
             foreach (BundleCommunication comm in Communications)
@@ -110,6 +110,7 @@ namespace IxleRen.CCM
             // The cover letter's metrics are added after construction, so SetPortoClass must run
             // after this call to include its weight.
             PrintMetrics.Add(CoverLetter.PrintMetrics);
+            ++DocumentCount;
         }
 
         /// <summary>
