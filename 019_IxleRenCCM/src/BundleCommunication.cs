@@ -151,9 +151,8 @@ namespace IxleRen.CCM
         /// <param name="removeDisposableCoverLetter">If true, the metrics are returned without the disposable cover letter.</param>
         public IEnumerable<BundleDocument> GetDocuments(bool removeDisposableCoverLetter)
         {
-            // _documents[0] is read unguarded, so this requires at least one document, i.e.
-            // ReadDocumentsFromDatabase must have loaded some.
-            if (removeDisposableCoverLetter && _documents[0].IsDisposableCoverLetter)
+            // A communication with no documents yields no documents.
+            if (removeDisposableCoverLetter && _documents.Count > 0 && _documents[0].IsDisposableCoverLetter)
             {
                 return _documents.Skip(1);
             }
@@ -168,7 +167,7 @@ namespace IxleRen.CCM
         {
             // Same first-document rule as GetDocuments, so count and enumerated documents always
             // agree.
-            return removeDisposableCoverLetter && _documents[0].IsDisposableCoverLetter ? _documents.Count - 1 : _documents.Count;
+            return removeDisposableCoverLetter && _documents.Count > 0 && _documents[0].IsDisposableCoverLetter ? _documents.Count - 1 : _documents.Count;
         }
 
         /// <summary>
@@ -179,7 +178,7 @@ namespace IxleRen.CCM
         {
             // Returns the cached instance itself, so callers that add to it change this
             // communication's totals.
-            return removeDisposableCoverLetter && _documents[0].IsDisposableCoverLetter ? _metricsExcludingDisposableCoverLetter : _metricsIncludingDisposableCoverLetter;
+            return removeDisposableCoverLetter && _documents.Count > 0 && _documents[0].IsDisposableCoverLetter ? _metricsExcludingDisposableCoverLetter : _metricsIncludingDisposableCoverLetter;
 
         }
 
