@@ -406,6 +406,8 @@ namespace IxleRen.CCM
 			// File.Copy does not overwrite, so an existing target makes the copy throw.
 			string outputPrintFile = Path.Combine(_outputPath, String.Format("{0}.{1}", Path.GetFileNameWithoutExtension(CurrentStack.PrintStream), _outputFormat));
 			string outputStackDescriptionFile = Path.ChangeExtension(outputPrintFile, "xml");
+			bool printExisted = File.Exists(outputPrintFile);
+			bool descriptionExisted = File.Exists(outputStackDescriptionFile);
 
 			try
 			{
@@ -414,8 +416,14 @@ namespace IxleRen.CCM
 			}
 			catch
 			{
-				SafeDeleteFile(outputPrintFile);
-				SafeDeleteFile(outputStackDescriptionFile);
+				if (!printExisted)
+				{
+					SafeDeleteFile(outputPrintFile);
+				}
+				if (!descriptionExisted)
+				{
+					SafeDeleteFile(outputStackDescriptionFile);
+				}
 				throw;
 			}
 		}
