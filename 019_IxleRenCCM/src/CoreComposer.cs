@@ -187,6 +187,13 @@ namespace IxleRen.CCM
                 throw new CcmException("Databackbone has no nodes");
             }
 
+            // Remove a documentation pack left by an earlier run.
+            var earlierPackFile = Path.Combine(workFolder, DocumentPackFile);
+            if (File.Exists(earlierPackFile))
+            {
+                File.Delete(earlierPackFile);
+            }
+
             // Submit job to CCM/Core.
             var importDocuments = importDocumentsFile == null ? "False" : "True";
             // The job arguments are positional: the import flag is sent as the text "True" or
@@ -209,8 +216,8 @@ namespace IxleRen.CCM
 
             // Expect documentation pack file.
             var documentPackFile = Path.Combine(workFolder, DocumentPackFile);
-            // A documentpack.zip left in workFolder by an earlier run would pass this check,
-            // because the folder is not cleared first.
+            // A documentpack.zip left in workFolder by an earlier run was deleted before Submit,
+            // so only a pack returned by this job passes this check.
             if (!File.Exists(documentPackFile))
             {
                 throw new CcmException("Composition failed to return '{0}' file.", DocumentPackFile);
