@@ -80,6 +80,7 @@ namespace IxleRen.CCM
             // The record is declared outside both try blocks so that the outer catch can mark it
             // in error once it has been claimed.
             DbElectronicCommunication @record = null;
+            bool communicationFinished = false;
             try
             {
                 // The inner catch wraps every non-component exception with the record ID, so the
@@ -106,14 +107,15 @@ namespace IxleRen.CCM
 
                     // Finish the ElectronicCommunication
                     bool requestFinished = FinishCommunication(record);
+                    communicationFinished = true;
                     Trace.TraceEvent(TraceEventType.Information, 0, "Finished delivery of ElectronicCommunication with label '{0}' and ID {1} by updating the database.", communication.Label, communication.Id);
 
                     // Account
                     if (_accounter.AccountCommunications)
                     {
                         // Accounting runs after the database is already updated; an accounting
-                        // failure still reaches the outer catch and then tries to mark the
-                        // finished record in error.
+                        // failure still reaches the outer catch, which leaves the finished
+                        // record as it is.
                         _accounter.AccountDistributedCommunication(new AccountedCommunication(communication, DateTime.UtcNow, Context));
                     }
 
@@ -141,7 +143,7 @@ namespace IxleRen.CCM
 
                 // Finish failures are not marked in error, because that database update failed
                 // once already; mark-in-error failures carry the same token.
-                if (@record != null && x.Token != ErrorTokenErrorFinishingCommunication && SetCommunicationInError(@record, x.AggregateMessages(), out setInErrorException))
+                if (@record != null && !communicationFinished && x.Token != ErrorTokenErrorFinishingCommunication && SetCommunicationInError(@record, x.AggregateMessages(), out setInErrorException))
                 {
                     // The exception is still rethrown after it is marked handled, so callers see
                     // every failure.
