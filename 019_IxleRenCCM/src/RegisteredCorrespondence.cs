@@ -260,7 +260,7 @@ namespace IxleRen.CCM
                     BundlingAllowed.HasValue ? new XAttribute(XName.Get("BundlingAllowed"), BundlingAllowed.Value ? "true" : "false") : null,
                     (_preferredChannels.Count > 0) ? new XElement(CcmNamespaces.Ccm + "Channels",
                         new XElement(CcmNamespaces.Ccm + "Preferred", _preferredChannels[0].ObjectId),
-                        _preferredChannels.Skip(1).Select(channel => new XElement(CcmNamespaces.Ccm + "Allowed", channel.ObjectId))) : null),
+                        _preferredChannels.Skip(1).Select(channel => new XElement(CcmNamespaces.Ccm + "Fallback", channel.ObjectId))) : null),
                 CorrespondenceType.DocumentPackTemplate.ToXml());
         }
 
