@@ -73,6 +73,7 @@ namespace IxleRen.Common.Foundation
         {
             Stack<ElementType> parentElementTypeStack = new Stack<ElementType>();
             Stack<RepositoryItem> fParentObjectStack = new Stack<RepositoryItem>();
+            Stack<AbstractORMapper> fParentMapperStack = new Stack<AbstractORMapper>();
 
             bool moveToChild = true;
             bool objectTreeStarted = false;
@@ -96,7 +97,9 @@ namespace IxleRen.Common.Foundation
                         parentElementTypeStack.Push(ElementType.Unknown);
                     else if (parentElementTypeStack.Peek() == ElementType.IxleRenProperty)
                     {
-                        ReadComponentProperty(navigator, propertyName, mapper, repositoryItem);
+                        ReadComponentProperty(navigator, propertyName,
+                            fParentMapperStack.Count > 0 ? fParentMapperStack.Peek() : null,
+                            fParentObjectStack.Count > 0 ? fParentObjectStack.Peek() : null);
                         parentElementTypeStack.Push(ElementType.IxleRenComponent);
                     }
                     else
@@ -121,6 +124,7 @@ namespace IxleRen.Common.Foundation
                             strategy.OpenObject(mapper, repositoryItem);
                             parentElementTypeStack.Push(ElementType.IxleRenObject);
                             fParentObjectStack.Push(repositoryItem);
+                            fParentMapperStack.Push(mapper);
                         }
                         else
                             parentElementTypeStack.Push(ElementType.Unknown);
@@ -146,7 +150,10 @@ namespace IxleRen.Common.Foundation
                 if (!moveToChild)
                 {
                     if (parentElementTypeStack.Pop() == ElementType.IxleRenObject)
+                    {
+                        fParentMapperStack.Pop();
                         strategy.CloseObject(fParentObjectStack.Pop());
+                    }
 
                     moveToChild = navigator.MoveToNext(XPathNodeType.Element);
 
@@ -158,7 +165,10 @@ namespace IxleRen.Common.Foundation
                             break;
 
                         if (parentElementTypeStack.Pop() == ElementType.IxleRenObject)
+                        {
+                            fParentMapperStack.Pop();
                             strategy.CloseObject(fParentObjectStack.Pop());
+                        }
 
                         moveToChild = navigator.MoveToNext(XPathNodeType.Element);
                     }
@@ -182,8 +192,7 @@ namespace IxleRen.Common.Foundation
         }
 
         /// <summary>
-        /// The component goes onto the object read most recently, which is the innermost object
-        /// opened before this property element.
+        /// The component goes onto the innermost object still open around this property element.
         /// </summary>
         private static void ReadComponentProperty(XPathNavigator navigator, String property_name, AbstractORMapper mapper, RepositoryItem repositoryItem)
         {
