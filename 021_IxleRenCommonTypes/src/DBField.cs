@@ -7,8 +7,8 @@ namespace IxleRen.Common.Types
 
     public override string ToString()
     {
-      // Throws when FieldValue is null.
-      return fFieldValue.ToString();
+      // Returns an empty string when FieldValue is null.
+      return fFieldValue == null ? string.Empty : fFieldValue.ToString();
     }
 
     /// <summary>
