@@ -92,9 +92,9 @@ namespace IxleRen.Common.Types
         {
             Dictionary<string, string> connectionParameters = new Dictionary<string, string>();
             string pwdKeyword = GetPasswordKeyword(DBType.DBSap);
-            // A quoted value runs greedily to the last quote in the string, so it may take in
-            // later pairs.
-            Regex csParser = new Regex("\\w+=(\\\".+\\\"|\\S+)",
+            // A quoted value ends at the first quote that is followed by whitespace or the end of
+            // the string.
+            Regex csParser = new Regex("\\w+=(\\\".+?\\\"(?=\\s|$)|\\S+)",
                 RegexOptions.Compiled
                 | RegexOptions.CultureInvariant
                 | RegexOptions.IgnoreCase
@@ -339,7 +339,7 @@ namespace IxleRen.Common.Types
             {
                 // PROVIDER is dropped for every database type except OLE DB, whose builder needs
                 // it.
-                if (!property.ContainsIgnoreCase("PROVIDER") || (dbtype == DBType.DBOleDb))
+                if (!property.Split('=')[0].ContainsIgnoreCase("PROVIDER") || (dbtype == DBType.DBOleDb))
                 {
                     if (property.ContainsIgnoreCase("INTEGRATED SECURITY=TRUE"))
                     {
@@ -348,7 +348,7 @@ namespace IxleRen.Common.Types
                     }
                     else if (connectionStringCollectionWithFilteredValues.Any(x => x.ContainsIgnoreCase("INTEGRATED SECURITY=TRUE")
                         || x.ContainsIgnoreCase("INTEGRATED SECURITY=SSPI"))
-                        && (property.ContainsIgnoreCase("USER ID") || property.ContainsIgnoreCase("CODE")))
+                        && (property.ContainsIgnoreCase("USER ID") || property.Split('=')[0].ContainsIgnoreCase("CODE")))
                     {
                         continue;
                     }
