@@ -300,7 +300,7 @@ namespace IxleRen.Common.Types
         {
           return child;
         }
-        else
+        else if (child.SupportsChildren)
         {
           IxleRenAbstractObject result = child.FindObjectInTree(match);
           if (result != null)
