@@ -815,6 +815,7 @@ namespace IxleRen.Common.Types
                     fDataColumnIndex);
 
             result.MapperType = fMapperType;
+            result.IsXmlSerializable = fIsXmlSerializable;
             result.EditorAssemblyName = fEditorAssemblyName;
             result.EditorClassName = fEditorClassName;
             result.IsRelationProperty = fIsRelationProperty;
