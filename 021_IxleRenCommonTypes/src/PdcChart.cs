@@ -65,9 +65,13 @@ namespace IxleRen.Common.Types {
     public System.Xml.XmlElement ChartDef {
       get {
         // Reserializing on every get means XmlSerializer writes the current web chart, not a stale
-        // element. With no chart, LoadXml("") throws.
+        // element. With no chart, no element is written.
+        string chartXml = GetWebUiChartXmlAsString();
+        if (string.IsNullOrEmpty(chartXml)) {
+          return null;
+        }
         var doc = new System.Xml.XmlDocument();
-        doc.LoadXml(GetWebUiChartXmlAsString());
+        doc.LoadXml(chartXml);
         _chartDef = doc.DocumentElement;
         return _chartDef;
       }
@@ -141,8 +145,8 @@ namespace IxleRen.Common.Types {
         var stringBuilder = new System.Text.StringBuilder();
         using (var writer = XmlWriter.Create(stringBuilder, xmlOptions)) {
           _webUiChart.Serializer.Save(writer);
-          // Read inside the using block. The writer may not have flushed everything to the builder
-          // yet when this runs.
+          writer.Flush();
+          // Read inside the using block, after the writer has flushed everything to the builder.
           chartXml = stringBuilder.ToString();
         }
       }
