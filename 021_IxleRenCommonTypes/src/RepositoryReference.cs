@@ -115,7 +115,7 @@ namespace IxleRen.Common.Types
         /// Gets or sets the version number of the referencing document or activity.
         /// </summary>
         /// <value>The referencing item version number.</value>
-        [System.Xml.Serialization.XmlAttribute("versionnr")]
+        [System.Xml.Serialization.XmlElement("versionnr")]
         public Nullable<int> VersionNr
         {
             get;
