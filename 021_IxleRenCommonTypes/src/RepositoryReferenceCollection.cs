@@ -26,15 +26,15 @@ namespace IxleRen.Common.Types
         /// <param name="collection">The collection.</param>
         public RepositoryReferenceCollection(ICollection<RepositoryReference> collection):base()
         {
-            // Null is rejected here because the 'as ICollection' cast below would otherwise hand
-            // AddRange a null.
+            // Null is rejected here because copying it below would otherwise throw
+            // ArgumentNullException.
             if (collection == null)
             {
                 throw new ArgumentNullException("collection");
             }
-            // The cast yields null for an ICollection<T> that does not also implement the
-            // non-generic ICollection, and AddRange then throws ArgumentNullException.
-            InnerList.AddRange(collection as ICollection);
+            // The elements are copied into a List<T>, which implements the non-generic
+            // ICollection that AddRange requires.
+            InnerList.AddRange(new List<RepositoryReference>(collection));
         }
 
 
