@@ -62,7 +62,7 @@ namespace IxleRen.Common.Utils.Data.Oracle
             {
                 ParameterName = "line",
                 OracleType = OracleType.VarChar,
-                Size = 255,
+                Size = 32767,
                 Direction = ParameterDirection.Output
             };
 
