@@ -32,11 +32,11 @@ namespace IxleRen.Common.Utils
                 {
                     msg.AppendLine(e.Message);
 
-                    // Each Data entry becomes a "key: value" line; a null value in Data would
-                    // throw on ToString.
+                    // Each Data entry becomes a "key: value" line; a null value in Data gives an
+                    // empty value text.
                     if (addData && e.Data != null)
                         foreach (System.Collections.DictionaryEntry data in e.Data)
-                            msg.AppendLine(data.Key.ToString() + ": " + data.Value.ToString());
+                            msg.AppendLine(data.Key.ToString() + ": " + data.Value?.ToString());
                 }
             }
 
