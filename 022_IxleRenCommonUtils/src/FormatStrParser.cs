@@ -254,8 +254,8 @@ namespace IxleRen.Common.Utils
                     case 'x': paramOperator = FormatStrOperator.HexaDecimal; break;
                     case 'u': paramOperator = FormatStrOperator.UnsignedDecimal; break;
                     case 'f': paramOperator = FormatStrOperator.FloatNumber; break;
-                    // 'g' maps to FloatNumber, not FloatNumberGeneral.
-                    case 'g': paramOperator = FormatStrOperator.FloatNumber; break;
+                    // 'g' maps to FloatNumberGeneral.
+                    case 'g': paramOperator = FormatStrOperator.FloatNumberGeneral; break;
                     case 'n': paramOperator = FormatStrOperator.FloatNumberThousands; break;
                     case 'e': paramOperator = FormatStrOperator.FloatNumberScience; break;
                     case 'm': paramOperator = FormatStrOperator.FloatNumberMoney; break;
