@@ -161,11 +161,11 @@ namespace IxleRen.Common.Utils
         /// </summary>
         public void MoveBy(int distance)
         {
-            // Moves one step less than asked: MoveBy(3) calls Next twice and MoveBy(1) or
-            // MoveBy(-1) does not move at all. The loop stops early at the end or start.
+            // Calls Next or Prior once for each step asked. The loop stops early at the end or
+            // start.
             if (distance >= 0)
             {
-                while ((distance > 1) && (!Eof))
+                while ((distance > 0) && (!Eof))
                 {
                     Next();
                     distance--;
@@ -173,7 +173,7 @@ namespace IxleRen.Common.Utils
             }
             else
             {
-                while ((distance < -1) && (!Bof))
+                while ((distance < 0) && (!Bof))
                 {
                     Prior();
                     distance++;
