@@ -532,12 +532,12 @@ namespace IxleRen.Common.Utils
         {
             uint needed = 0;
             uint count = 0;
-            // A call with no buffer must fail with ERROR_INSUFFICIENT_BUFFER. If there are no
-            // printers it may fail with a different code, which falls into the error branch.
+            // A call with no buffer fails with ERROR_INSUFFICIENT_BUFFER when there is data. If there are no
+            // printers it may succeed, or fail with a different code, which falls into the error branch.
             if (EnumPrinters(flags, null, 2, IntPtr.Zero, 0, ref needed, ref count))
             {
-                // with a call with an empty buffer must return false...
-                ThrowWin32Error();
+                // success with an empty buffer means there are no printers
+                return new PrinterInformation[0];
             }
             int lastError = Marshal.GetLastWin32Error();
             if (lastError == ERROR_INSUFFICIENT_BUFFER)
