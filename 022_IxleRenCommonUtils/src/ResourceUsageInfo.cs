@@ -87,7 +87,11 @@ namespace IxleRen.Common.Utils
 
         public long CurrentWorkingSet
         {
-            get { return _process.WorkingSet64; }
+            get
+            {
+                _process.Refresh();
+                return _process.WorkingSet64;
+            }
         }
 
         public long CurrentWorkingSetInKBytes
