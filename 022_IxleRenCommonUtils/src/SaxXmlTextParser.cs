@@ -130,7 +130,7 @@ namespace IxleRen.Common.Utils
             bool opened = false;
             try
             {
-                fFileStream = File.Open(filePath, FileMode.Open);
+                fFileStream = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
                 opened = true;
             }
             catch (FileNotFoundException e)
@@ -222,6 +222,11 @@ namespace IxleRen.Common.Utils
                         startStop = EStartStop.IsStart;
                         fIsBetweenStartStop = true;
                     }
+                    if (fReader.IsEmptyElement && string.Compare(fStopElement, tag, true, CultureInfo.InvariantCulture) == 0 && fStopElement.Length > 0)
+                    {
+                        startStop = EStartStop.IsStop;
+                        fIsBetweenStartStop = false;
+                    }
                     break;
                 case XmlNodeType.EndElement:
                     // The flag is cleared before the filter test, so the stop end tag passes only
@@ -287,7 +292,7 @@ namespace IxleRen.Common.Utils
                                     attributes.Add(attribute);
                                 }
                             }
-                            BuildElement(tag, attributes, elementData.NodeType, ref elementData);
+                            BuildElement(elementData.NodeType == XmlNodeType.Text ? fReader.Value : tag, attributes, elementData.NodeType, ref elementData);
                             found = true;
                         }
                     }
