@@ -71,9 +71,14 @@ namespace IxleRen.Common.Utils
 			}
 
 			DbParameter whereParameter = cmd.CreateParameter();
-			// If the where column is also one of the set columns, the prefixed names are equal and
-			// the command holds two parameters with the same name.
-			whereParameter.ParameterName = BuildParameterName(whereConditionColumns.ColumnName, parameterPrefix);
+			// If the where column is also one of the set columns, the where parameter gets a
+			// suffix so that its name differs from the set parameter.
+			string whereParameterName = BuildParameterName(whereConditionColumns.ColumnName, parameterPrefix);
+			while (cmd.Parameters.Contains(whereParameterName))
+			{
+				whereParameterName += "_W";
+			}
+			whereParameter.ParameterName = whereParameterName;
 			// With a null key the clause is IS NULL; the parameter is still added, set to DBNull,
 			// but the SQL text does not use it.
 			if (whereConditionColumns.ColumnValue == null)
