@@ -187,7 +187,7 @@ namespace IxleRen.Common.Utils
         /// <returns>The lines of the section</returns>
         public static string ReadSection(string fileName, string sectionName)
         {
-            using (FileStream stream = new FileStream(fileName, FileMode.Open))
+            using (FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
             {
                 return ReadSection(stream, sectionName);
             }
