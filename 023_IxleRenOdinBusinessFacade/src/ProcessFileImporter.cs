@@ -464,7 +464,15 @@ namespace IxleRen.Odin.BusinessFacade
             renamedProcessFileName = Path.ChangeExtension(processFileName, FileExtensionProcessImport);
             // The rename takes the file out of the *.xml search. It throws if all three attempts
             // fail.
-            RenameFile(processFileName, renamedProcessFileName);
+            try
+            {
+                RenameFile(processFileName, renamedProcessFileName);
+            }
+            catch
+            {
+                DeleteImportTicket(processFileName);
+                throw;
+            }
 
             return true;
         }
