@@ -436,7 +436,21 @@ namespace IxleRen.Odin.DataAccess
                 StartTransaction();
             }
 
-            var result = GetId(dBFunctionName);
+            long result;
+            try
+            {
+                result = GetId(dBFunctionName);
+            }
+            catch
+            {
+                if (!t)
+                {
+                    RollbackTransaction();
+                }
+
+                throw;
+            }
+
             if (!t)
             {
                 CommitTransaction();
