@@ -270,6 +270,7 @@ namespace IxleRen.Odin.DataAccess {
 			DBCommand.Parameters.Add(c2);
 			// No transaction is started here, so the claim commits or rolls back according to the
 			// command's current connection state and the procedure itself.
+			CheckConnection();
 			using(var r = DBCommand.ExecuteReader(CommandBehavior.SingleRow | CommandBehavior.SingleResult)) {
 				// A null return means no process was available for the user.
 				return r.Read() ? r.GetString(r.GetOrdinal("ODP_ID")) : null;
