@@ -103,9 +103,9 @@ namespace IxleRen.Odin.OdinViews
     public IxleRenDesignTimeHostObject LoadDataProviderDefintion(string select)
     {
       var hostObj = new IxleRenDesignTimeHostObject();
-      // The item is looked up against CurrentSystemOId, whereas CheckViews uses OdinViewSystemOId.
+      // The item is looked up against OdinViewSystemOId, as CheckViews does.
       // If no XML attribute is present, an empty host is returned.
-      var objXml = RepositoryService.ReadItemByLabelAndType(OdinViewWorkItem.CurrentSystemOId, select, IxleRenObjectType.OdinView, 0, false).GetAttribute<string>("xml");
+      var objXml = RepositoryService.ReadItemByLabelAndType(OdinViewWorkItem.OdinViewSystemOId, select, IxleRenObjectType.OdinView, 0, false).GetAttribute<string>("xml");
       if (!string.IsNullOrEmpty(objXml))
       {
         ObjectTreeXmlReader.ReadFromString(objXml, hostObj);
