@@ -711,6 +711,10 @@ namespace IxleRen.Odin.OdinViews
 			}
 			else
 			{
+				if (dto != null && string.Compare(ModuleInit.ConditionOptions.SelectedItem.Text, CurrentConditionName) != 0)
+				{
+					fManVarItems = null;
+				}
 				fConditionOptionDialogWasCanceled = true;
 				try
 				{
