@@ -266,8 +266,8 @@ namespace IxleRen.Odin.OdinViews
 
         private void SetColumnCaption()
         {
-            gridColumnStackId.HeaderText = SR.ErrorMsg;
-            gridColumnErrorMsg.HeaderText = SR.StackId;
+            gridColumnStackId.HeaderText = SR.StackId;
+            gridColumnErrorMsg.HeaderText = SR.ErrorMsg;
         }
         #endregion
 
