@@ -140,9 +140,9 @@ namespace IxleRen.Odin.OdinViews
 
                 foreach (DataRow row in rows)
                 {
-                    // The direct cast throws if the column holds DBNull, unlike the
-                    // Convert.ToString used when collecting names.
-                    string formName = (string)row["ODJ_FORM_NAME"];
+                    // Convert.ToString turns DBNull into an empty string, as when collecting
+                    // names.
+                    string formName = Convert.ToString(row["ODJ_FORM_NAME"]);
 
                     if (!PrinterHasForm(printerForms, formName))
                     {
