@@ -311,6 +311,7 @@ namespace IxleRen.Odin.OdinViews
             catch (System.Exception ex)
             {
                 ProcessController.OdinViewWorkItem.ViewTraceSource.TraceEvent(TraceEventType.Error, 1, SR.ErrorLoadData(ex.Message));
+                ClearJobGrid();
             }
         }
 
