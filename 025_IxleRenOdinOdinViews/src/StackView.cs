@@ -277,6 +277,10 @@ namespace IxleRen.Odin.OdinViews {
 		}
 
 		private void cmiStackCommand_Click(object sender, EventArgs e) {
+			this.UpdateActions();
+			if (!((ToolStripItem)sender).Enabled) {
+				return;
+			}
 			DataRow[] selectedDataRows = this.GetSelectedDataRows(this.gridStack);
 			if (selectedDataRows.Length == 0) {
 				return;
