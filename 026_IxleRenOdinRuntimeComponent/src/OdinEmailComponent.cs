@@ -39,13 +39,13 @@ namespace IxleRen.Odin.RuntimeComponent
          string bodyHtmlImages,
          bool useSsl) : base()
       {
-         // The settings are kept so that Reset can rebuild the mail from them. smtpDomain is not
-         // stored here, so Reset does not bring a domain back.
+         // The settings are kept so that Reset can rebuild the mail from them.
          this.fDefaultSettings = new OdinEmailSettings();
          this.fDefaultSettings.SmtpHost = smtpHost;
          this.fDefaultSettings.SmtpPort = smtpPort;
          this.fDefaultSettings.SmtpUserName = smtpUserName;
          this.fDefaultSettings.SmtpPassword = smtpPassword;
+         this.fDefaultSettings.SmtpDomain = smtpDomain;
          this.fDefaultSettings.UseDefaultCredentials = useDefaultCredentials;
          this.fDefaultSettings.SmtpDeliveryMethod = smtpDeliveryMethod;
          this.fDefaultSettings.SmtpPickupDirectory = smtpPickupDirectory;
