@@ -812,7 +812,7 @@ namespace IxleRen.Odin.RuntimeComponent
                         // go into the final envelope.
                         jobIndex = envelopeInfo.EndJobIndex + 1;
                     }
-                } while (envelopeIsSplitted);
+                } while (envelopeIsSplitted && jobIndex < fJobData.Rows.Count);
             }
             catch (Exception ex)
             {
