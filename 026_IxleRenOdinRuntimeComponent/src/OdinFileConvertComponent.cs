@@ -167,7 +167,7 @@ namespace IxleRen.Odin.RuntimeComponent
         string fileName = string.Format("{0}.{1}", Path.GetFileNameWithoutExtension(outputFileName), fOutputFormat);
         convertOutputFileName = Path.Combine(Path.GetDirectoryName(outputFileName), fileName);
         string directory = Path.GetDirectoryName(convertOutputFileName);
-        if (!Directory.Exists(directory))
+        if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
         {
           TraceSource.TraceInformation(SR.TraceInfoFileConvertCreateDirectory(directory));
           Directory.CreateDirectory(directory);
@@ -281,7 +281,7 @@ namespace IxleRen.Odin.RuntimeComponent
         TraceSource.TraceInformation(SR.TraceInfoFileConvertSingleDokument(inputFileName, convertOutputFileName, fOutputFormat, singlePage));
        
         string directory = Path.GetDirectoryName(convertOutputFileName);
-        if (!Directory.Exists(directory))
+        if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
         {
           TraceSource.TraceInformation(SR.TraceInfoFileConvertCreateDirectory(directory));
           Directory.CreateDirectory(directory);
