@@ -92,6 +92,8 @@ namespace IxleRen.Odin.RuntimeComponent
           
           throw new OdinRuntimeException("OdinFilter", "PrinterNotFound", err);
         }
+
+        throw;
       }
     }
 
