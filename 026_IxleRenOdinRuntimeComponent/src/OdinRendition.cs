@@ -115,6 +115,7 @@ namespace IxleRen.Odin.RuntimeComponent
                     TraceSource.TraceData(TraceEventType.Verbose, 10,
                         string.Format("CreateRenditionForProcess: proc having id '{0}' has status 'RenditionCreated' -> nothing to do", fCurrentProcessId));
                     Process.UnlockProcess(_dbLayer);
+                    _dbLayer.CommitTransaction();
                     TraceSource.TraceData(TraceEventType.Verbose, 10,
                         string.Format("CreateRenditionForProcess: proc having id '{0}' succ. unlocked", fCurrentProcessId));
                     return directPrintStackIdText;
@@ -385,6 +386,11 @@ namespace IxleRen.Odin.RuntimeComponent
                 }
                 throw new OdinRuntimeException("OdinRendition", "CreateRendition",
                     SR.ErrorCreateRenditionForProcess(processId, x.Message), x);
+            }
+            finally
+            {
+                if (dbLayer != null)
+                    dbLayer.Dispose();
             }
         }
 
