@@ -474,6 +474,7 @@ namespace IxleRen.Odin.RuntimeComponent
 			}			
 
 			// initialize document from current job
+			fCurrentDocumentIsAdded = false;
 			this.CurrentDocument = CreateStreamDocument(jobRow);		
 		}
 		
