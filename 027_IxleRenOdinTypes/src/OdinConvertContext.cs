@@ -24,6 +24,7 @@ namespace IxleRen.Odin.Types
 		/// <param name="envelope"></param>
 		/// <param name="job"></param>
 		public OdinConvertContext(IOdinDataRow stack, IOdinDataRow envelope, IOdinDataRow job)
+			: base(stack, envelope, job)
 		{
 		}
 		/// <summary>
