@@ -797,9 +797,8 @@ namespace IxleRen.Odin.Types
         protected OdinException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
             : base(info, context)
         {
-            // This overwrites any HResult restored from serialization, and the stored "ErrorCode"
-            // value is not read back here.
-            base.HResult = 0;
+            // The stored "ErrorCode" value is read back into HResult.
+            base.HResult = info.GetInt32("ErrorCode");
         }
 
         /// <summary>
