@@ -131,10 +131,10 @@ namespace IxleRen.Odin.Types
                 // live in these cached objects.
                 if (fWhereVariables == null)
                 {
-                    // Matches a "$" followed by a run of non-space characters and then "$".
+                    // Matches a "$" followed by the shortest run of non-space characters and then "$".
                     // Example: "id = $ID$" yields "$ID$". The word boundaries require a word
                     // character right inside each dollar sign.
-                    Regex var = new Regex(@"\$\b\S+\b\$", RegexOptions.None);
+                    Regex var = new Regex(@"\$\b\S+?\b\$", RegexOptions.None);
                     MatchCollection matches = var.Matches(fWhere);
 
                     // Only the Where clause is scanned; placeholders in OrderBy or GroupBy are not
