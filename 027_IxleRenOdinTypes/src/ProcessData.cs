@@ -214,17 +214,19 @@ namespace IxleRen.Odin.Types {
 		/// <exception cref="Exception">allgemeine Exceptions</exception>
 		/// <returns>Eingelesene Prozessdaten.</returns>
 		public static ProcessData ParseProcessString(string processXml) {
-			// Unlike ParseProcessFile, this path takes no lock, so serializer construction here
-			// can run concurrently with a locked file parse.
+			// Like ParseProcessFile, this path takes the shared lock, so serializer construction
+			// here cannot run concurrently with another parse.
 			if (String.IsNullOrEmpty(processXml))
 				throw new ArgumentException(SR.ParamIsNullOrEmpty("processXml"));
 
 			OdinProcessInfo processInfo = null;
 			// Deserialize throws InvalidOperationException for malformed or unexpected XML;
 			// nothing here catches it.
-			using (StringReader reader = new StringReader(processXml)) {
-				XmlSerializer serializer = new XmlSerializer(typeof(OdinProcessInfo));
-				processInfo = (OdinProcessInfo)serializer.Deserialize(reader);
+			lock (_parseProcessFileLock) {
+				using (StringReader reader = new StringReader(processXml)) {
+					XmlSerializer serializer = new XmlSerializer(typeof(OdinProcessInfo));
+					processInfo = (OdinProcessInfo)serializer.Deserialize(reader);
+				}
 			}
 
 			ProcessData processData = new ProcessData();
