@@ -82,7 +82,7 @@ namespace ProductDefinitionObjectClass
             if (parent != null)
                 myProdDef = parent.myProdDef;
             else
-                myProdDef = null;
+                myProdDef = this as ElementProductDefinition;
             foreach (ElementBase tmpChild in myChildren)
             {
                 tmpChild.AssignParent(this);
@@ -296,7 +296,8 @@ namespace ProductDefinitionObjectClass
         /// <summary>
         /// A leaf group of type Section counts as one more level. Sections below add a level,
         /// Section-type groups pass their current depth on unchanged, and all other children count
-        /// as 0. With children, the largest depth found among them is returned.
+        /// as 0. With children, the largest depth found among them, and never less than the
+        /// current depth, is returned.
         /// </summary>
         private int GetSectionDepth(int pCurrentDepth)
         {
@@ -308,7 +309,7 @@ namespace ProductDefinitionObjectClass
                 else
                     return pCurrentDepth;
             }
-            int recursDepth = 0;
+            int recursDepth = pCurrentDepth;
             foreach (ElementBase tmpChild in myChildren)
             {
                 int childrensDepth = 0;
@@ -433,7 +434,7 @@ namespace ProductDefinitionObjectClass
                             return false;
                     }
                 }
-                return false;
+                return aPos.Length < bPos.Length;
             }
             catch (Exception e1)
             {
