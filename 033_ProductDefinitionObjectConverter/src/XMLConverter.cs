@@ -1867,7 +1867,7 @@ namespace ProductDefinitionObjectConverter
 
         /// <summary>
         /// Each element kind bumps its counter in conversionInfo. Any exception while writing a
-        /// child is swallowed, so that child is left incomplete in the output.
+        /// child is passed on to the caller.
         /// </summary>
         private void writeChild(ElementBase pChild, XmlWriter pWriter, conversionInfo pInfo, Byte[] DataInputXml)
         {
@@ -1907,6 +1907,7 @@ namespace ProductDefinitionObjectConverter
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
             }
         }
@@ -2131,7 +2132,7 @@ namespace ProductDefinitionObjectConverter
         /// <summary>
         /// Layout is condition(value=data type) &gt; operation(value=operator) &gt; operand lhs
         /// (field) and operand rhs (field or literal). readCondition expects the same nesting.
-        /// Exceptions are rethrown after the message, and writeChild then drops the element.
+        /// Exceptions are rethrown after the message, and writeChild passes them on.
         /// </summary>
         private void WriteCondition(XmlWriter pWriter, Condition cond)
         {
@@ -2335,7 +2336,6 @@ namespace ProductDefinitionObjectConverter
                 writeBackbone(pWriter);
             }
             writeChildren(productdefinition.Children, pWriter, pInfo, DataInputXml);
-            pWriter.WriteEndElement();
             pWriter.WriteEndElement();
         }
 
@@ -4576,7 +4576,7 @@ namespace ProductDefinitionObjectConverter
                         default:
 							// Strictly greater, so on equal scores the first node in tree order
 							// wins.
-							if (nodevalue>foundresult)
+							if (nodevalue>findindex)
 								{
 								findindex=nodevalue;
 								if (node.Tag != null)
