@@ -121,8 +121,9 @@ namespace Dorvivio.ALMELIX.Repository {
             try {
               // Wait(0) surfaces the exception of a task that has already faulted, so it can be
               // logged before disposal.
-              t.Wait (0);
-              t.Dispose ();
+              if (t.Wait (0)) {
+                t.Dispose ();
+              }
             } catch (AggregateException ex) {
               Exception inner = ex.InnerException;
               t.Dispose ();
