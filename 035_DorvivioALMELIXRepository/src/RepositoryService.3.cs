@@ -273,7 +273,7 @@ namespace Dorvivio.ALMELIX.Repository
         public DocumentationdocumentCollection GetDocumentationDocumentsFromFolder(string organization, string folderId, bool includeDeleted)
         {
           // The class id given here, together with folderId, decides how the parent is looked up.
-          return WrapCall( organization, (authenticationHandle) => DocumentationdocumentCollection.DocumentationdocumentCollectionId( authenticationHandle, ClassIds.Project, folderId, includeDeleted ) );
+          return WrapCall( organization, (authenticationHandle) => DocumentationdocumentCollection.DocumentationdocumentCollectionId( authenticationHandle, ClassIds.DocumentationFolder, folderId, includeDeleted ) );
         }
 
         /// <summary>
@@ -321,7 +321,7 @@ namespace Dorvivio.ALMELIX.Repository
         {
           // The folder id is passed together with the class id given here, and
           // CreateNewDocumentationdocument decides the parent from that pair.
-          return WrapCall( organization, (authenticationHandle) => Documentationdocument.CreateNewDocumentationdocument( authenticationHandle, ClassIds.Project, folderId, doc ) );
+          return WrapCall( organization, (authenticationHandle) => Documentationdocument.CreateNewDocumentationdocument( authenticationHandle, ClassIds.DocumentationFolder, folderId, doc ) );
         }
 
         [OperationContract]
