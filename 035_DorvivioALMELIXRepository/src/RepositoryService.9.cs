@@ -33,8 +33,8 @@ namespace Dorvivio.ALMELIX.Repository
         [WebInvoke(Method = "PUT", ResponseFormat = WebMessageFormat.Xml, RequestFormat = WebMessageFormat.Xml, BodyStyle = WebMessageBodyStyle.Bare, UriTemplate = "/v1/{organization}/instanceconfig")]
         public void SetInstanceConfiguration(string organization, InstanceConfig instanceConfig)
         {
-            WrapCallWithoutAuthentication<object>(organization,
-                                          delegate
+            WrapCall<object>(organization,
+                                          delegate(AuthenticationHandle authenticationHandle)
                                               {
                                                   InstanceConfig.Set(instanceConfig);
                                                   return null;
