@@ -59,11 +59,11 @@ namespace SignDocumentPack
                 }
                 else
                 {
-                    // Every argument is echoed to stderr before failing, which includes the API
-                    // key when it was given.
-                    foreach (string arg in args)
+                    // Every argument is echoed to stderr before failing, except that the second
+                    // one (the API key position) is masked.
+                    for (int i = 0; i < args.Length; i++)
                     {
-                        Console.Error.WriteLine(arg);
+                        Console.Error.WriteLine(i == 1 ? "***" : args[i]);
                     }
                     throw new Exception("Invalid number of arguments, required are (8): signDocBaseUrl, signDocAPIKey, signDocPackageID, signDocCustom, documentPackageDataLocation, manifestFile, packidoutput, 'overwrite' or 'createnew'; provided were (" + args.Length + ") ");
                 }
