@@ -286,8 +286,7 @@ namespace ExecuteSQLScript
 
         /// <summary>
         /// Calls get_line repeatedly until status is non-zero; the last call's line value is
-        /// appended too, which adds a trailing line when the buffer runs out. Lines longer than the
-        /// 255-character parameter size cannot be read whole.
+        /// appended too, which adds a trailing line when the buffer runs out.
         /// </summary>
         private static string GetMultipleLinesFromDbmsOutput(OracleConnection oracleConnection)
         {
@@ -300,7 +299,7 @@ namespace ExecuteSQLScript
             {
                 // dbms_output.get_line out variables
                 OracleParameter lineParameter = new OracleParameter("line", OracleType.VarChar);
-                lineParameter.Size = 255;
+                lineParameter.Size = 32767;
                 lineParameter.Direction = ParameterDirection.Output;
                 command.Parameters.Add(lineParameter);
 
