@@ -473,7 +473,7 @@ namespace DataInputEditorObjectConverter
         public void ReadDataInputFromFile(string filename, string pFieldsFile, string postfix, string impId, out string dataInputId)
         {
             dataInputId = string.Empty;
-            FileStream f = new FileStream(filename, FileMode.Open);
+            FileStream f = new FileStream(filename, FileMode.Open, FileAccess.Read);
             f.Position = 0;
             try
             {
