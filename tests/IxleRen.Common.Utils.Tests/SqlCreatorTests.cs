@@ -55,6 +55,17 @@ namespace IxleRen.Common.Utils.Tests
         }
 
         [Fact]
+        public void UpdateCommandKeepsKeyParameterApartFromSetColumn()
+        {
+            DbCommand cmd = new SqlCommand();
+            SqlCreator.CreateUpdateCommand(ref cmd, "@", "T",
+                new List<DbColumnInfo> { new DbColumnInfo("ID", 6), new DbColumnInfo("A", 1) }, new DbColumnInfo("ID", 5));
+
+            Assert.Equal("Update T Set ID=@ID, A=@A  Where ID = @ID_W", cmd.CommandText);
+            Assert.Equal("@ID=6;@A=1;@ID_W=5", Parameters(cmd));
+        }
+
+        [Fact]
         public void UpdateExtraNumbersConditionsAndSkipsNullParameters()
         {
             var cmd = new SqlCommand();
