@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Specialized;
+using System.IO;
+using System.Text;
 using System.Xml.Linq;
 using IxleRen.Common.Utils;
 using Xunit;
@@ -43,6 +46,19 @@ namespace IxleRen.Common.Utils.Tests
             Assert.Equal(1, element.OptionalAttributeValue("missing", int.Parse, 1));
             var error = Assert.Throws<XmlProcessException>(() => element.OptionalAttributeValue("size", int.Parse, 0));
             Assert.Equal("Error converting value 'big' of attribute 'size' to Int32.", error.InnerException.Message);
+        }
+
+        [Fact]
+        public void SaxParserReturnsTextContentOfElements()
+        {
+            var text = new StringBuilder();
+            using (var parser = new SaxXmlTextParser(new MemoryStream(Encoding.UTF8.GetBytes("<root><name>abc</name></root>"))))
+            {
+                // The parser signals the end of the input with an EndOfStreamException.
+                Assert.Throws<EndOfStreamException>((Action)(() => { while (true) text.Append(parser.Parse().Element); }));
+            }
+
+            Assert.Equal("<root><name>abc</name></root>", text.ToString());
         }
 
         [Fact]
