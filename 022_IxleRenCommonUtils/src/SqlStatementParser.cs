@@ -23,8 +23,7 @@ namespace IxleRen.Common.Utils
 		{
 			// A parameter name ends at the end of input or at a space, comma, semicolon, closing
 			// bracket or line break.
-			var result = (Ready || (" ,;)\n\r".IndexOf(CurrChar) >= 0));
-			return result;
+			return (Ready || (" ,;)\n\r".IndexOf(CurrChar) >= 0));
 		}
 
 		/// <summary>

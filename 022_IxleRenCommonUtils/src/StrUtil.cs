@@ -25,14 +25,12 @@ namespace IxleRen.Common.Utils
 
         public static string BooleanToStr(bool value)
         {
-            var returnStr = value ? "Y" : "N";
-            return returnStr;
+            return value ? "Y" : "N";
         }
 
         public static string BooleanToStrEx(bool value)
         {
-            var returnStr = value ? "True" : "False";
-            return returnStr;
+            return value ? "True" : "False";
         }
 
         public static bool StrToBoolean(this string stringBool, bool def)
@@ -119,8 +117,7 @@ namespace IxleRen.Common.Utils
             //http://msdn.microsoft.com/en-us/library/h21280bw.aspx
             var searching = "[^ -€\\r\\n™♠♣♥♦←↑→↓⸗№⟨⟩]*";
 
-            var outputStr = System.Text.RegularExpressions.Regex.Replace(text, searching, string.Empty);
-            return outputStr;
+            return System.Text.RegularExpressions.Regex.Replace(text, searching, string.Empty);
         }
         #endregion
 
