@@ -57,6 +57,13 @@ namespace Dorvivio.ALMELIX.Repository.Tests
         }
 
         [Fact]
+        public void TheInstanceConfigurationIsNotSetWithoutCredentials()
+        {
+            Client anonymous = new Client(service.BaseUri, null, null);
+            Assert.Equal(HttpStatusCode.Unauthorized, anonymous.Send("PUT", "instanceconfig", Client.Element("InstanceConfig", Client.Element("Settings", "server=other"))).Status);
+        }
+
+        [Fact]
         public void CanLogOnChecksCredentialsWithoutASession()
         {
             Reply good = new Client(service.BaseUri, "Editor", "edit").Send("GET", "canlogon?interactive=true");
