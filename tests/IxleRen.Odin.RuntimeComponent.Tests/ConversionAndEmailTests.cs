@@ -57,6 +57,18 @@ namespace IxleRen.Odin.RuntimeComponent.Tests
         }
 
         [Fact]
+        public void RenditionOfAnAlreadyRenderedProcessLeavesItUnlocked()
+        {
+            using (var system = new OdinSystem())
+            {
+                Host host = ImportAndRender(system);
+                Run(host, "Rendition", "CreateRenditionForProcess", InvoiceProcess);
+                Assert.Equal(DBNull.Value, system.Value("SELECT ODP_LOCKBY FROM ODIN_PROCESS"));
+                Assert.Equal((int)OdinProcessState.RenditionCreated, System.Convert.ToInt32(system.Value("SELECT ODP_STATE FROM ODIN_PROCESS")));
+            }
+        }
+
+        [Fact]
         public void RenditionGathersDirectPrintJobsIntoATestingStack()
         {
             using (var system = new OdinSystem())
