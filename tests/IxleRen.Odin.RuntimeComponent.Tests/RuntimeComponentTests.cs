@@ -118,6 +118,25 @@ namespace IxleRen.Odin.RuntimeComponent.Tests
         }
 
         [Fact]
+        public void SplitMarkOnTheLastJobMakesNoFurtherEnvelope()
+        {
+            using (var system = new OdinSystem())
+            {
+                File.WriteAllText(Path.Combine(system.WorkFolder, "scripts/SplitFilter.cs"),
+                    File.ReadAllText(Path.Combine(system.WorkFolder, "scripts/LetterFilter.cs")).Replace("LetterFilter", "SplitFilter")
+                        .Replace("envelopes.CreateEnv();", "envelopes.Last(); envelopes.Split(); envelopes.CreateEnv();"));
+                system.AddSettings(new XElement("item", new XAttribute("type", "Script"), new XAttribute("name", "SplitFilter"), new XAttribute("script", "scripts/SplitFilter.cs")),
+                    new XElement("component", new XAttribute("name", "SplitFilter"), new XAttribute("type", "odinfiltermanager"),
+                        new XElement("param", new XAttribute("name", "dbAlias"), new XAttribute("ref", "OdinDb")),
+                        new XElement("param", new XAttribute("name", "filterScript"), new XAttribute("ref", "SplitFilter"))));
+                Host host = Import(system, 1);
+                Run(host, "SplitFilter", "Run");
+                Assert.Equal(1, System.Convert.ToInt32(system.Value("SELECT COUNT(*) FROM ODIN_ENVELOPE")));
+                Assert.Equal(14, System.Convert.ToInt32(system.Value("SELECT ODE_WEIGHT FROM ODIN_ENVELOPE")));
+            }
+        }
+
+        [Fact]
         public void EnvelopeTooHeavyForEveryPostageFailsAndLeavesTheJobsOpen()
         {
             using (var system = new OdinSystem())
@@ -189,6 +208,52 @@ namespace IxleRen.Odin.RuntimeComponent.Tests
                 // Type 99 finishes the stack: it waits for its hold time before deletion.
                 Assert.Equal(99, System.Convert.ToInt32(system.Value("SELECT ODS_STACKTYPE FROM ODIN_STACK")));
                 Assert.Equal((int)OdinStackState.PrintFinalized, System.Convert.ToInt32(system.Value("SELECT ODS_STATE FROM ODIN_STACK")));
+            }
+        }
+
+        [Fact]
+        public void StreamKeepsTheJobDocumentsAfterOneAScriptAppendedItself()
+        {
+            using (var system = new OdinSystem())
+            {
+                // The document script appends the letter's document itself; the terms job is left to the stream.
+                File.WriteAllText(Path.Combine(system.WorkFolder, "scripts/AppendLetter.cs"), string.Join("\n",
+                    "using System; using System.Collections; using System.Reflection.Emit; using IxleRen.Common.Types;",
+                    "public class AppendLetter : IMonalisaScript {",
+                    "  public IDictionary Variables { get { return new Hashtable(); } }",
+                    "  public IMonalisaPoolManager PoolInterface { get; set; }",
+                    "  public IMonalisaDebugger DebugInterface { get; set; }",
+                    "  public IMonalisaDataManager DataInterface { get; set; }",
+                    "  public IVirtualDatabase VirtualDatabaseInterface { get; set; }",
+                    "  public IMonalisaTrace TraceInterface { get; set; }",
+                    "  public object ContextObject { get; set; }",
+                    "  public string FileName { get { return \"AppendLetter.cs\"; } }",
+                    "  public bool DebugMode { get { return false; } }",
+                    "  public Type ContextInterfaceType { get { return typeof(IOdinStreamDocumentContext); } }",
+                    "  public void Execute(DynamicMethod dynamicMethod) { Execute(); }",
+                    "  public void Execute() {",
+                    "    IOdinStreamDocumentContext stream = (IOdinStreamDocumentContext)ContextObject;",
+                    "    if (stream.CurrentJob.GetValue(\"ODJ_FORM_NAME\") == \"Letter\") stream.AppendDocument(stream.StreamDoc, true, false);",
+                    "  }",
+                    "}"));
+                system.AddSettings(new XElement("item", new XAttribute("type", "Script"), new XAttribute("name", "AppendLetter"), new XAttribute("script", "scripts/AppendLetter.cs")),
+                    new XElement("component", new XAttribute("name", "ScriptStream"), new XAttribute("type", "odinstream"),
+                        new XElement("param", new XAttribute("name", "dbAlias"), new XAttribute("ref", "OdinDb")),
+                        new XElement("param", new XAttribute("name", "stackSelect"), new XAttribute("value", "Select ODS_ID From ODIN_STACK Where ODS_STATE = 0 And ODS_STACKTYPE = 20 And ODS_LOCKBY Is Null")),
+                        new XElement("param", new XAttribute("name", "nextStackType"), new XAttribute("value", "40")),
+                        new XElement("param", new XAttribute("name", "streamOutputPath"), new XAttribute("value", "%StreamFolder%")),
+                        new XElement("param", new XAttribute("name", "omrDefinition"), new XAttribute("ref", "OmrDefinition")),
+                        new XElement("param", new XAttribute("name", "documentStream"), new XAttribute("ref", "AppendLetter"))));
+                Host host = ImportRendered(system);
+                Run(host, "Filter", "Run");
+                string stackId = System.Convert.ToString(system.Value("SELECT ODS_ID FROM ODIN_STACK"));
+                string letterJob = System.Convert.ToString(system.Value("SELECT ODJ_ID FROM ODIN_JOB WHERE ODJ_FORM_OID = 'FORM-LETTER'"));
+                string termsJob = System.Convert.ToString(system.Value("SELECT ODJ_ID FROM ODIN_JOB WHERE ODJ_FORM_OID = 'FORM-TERMS'"));
+                system.Execute("UPDATE ODIN_STACK SET ODS_STACKTYPE = 20");
+
+                Assert.Equal(new[] { stackId }, Run(host, "ScriptStream", "StreamDocuments"));
+                XElement envelope = XDocument.Load(Path.Combine(system.WorkFolder, "work/streams", stackId, stackId + ".str")).Root.Element("stack").Element("envelope");
+                Assert.Equal(new[] { letterJob, termsJob }, envelope.Elements("document").Select(d => (string)d.Attribute("id")));
             }
         }
 
