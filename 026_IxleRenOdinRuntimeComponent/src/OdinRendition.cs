@@ -507,7 +507,7 @@ namespace IxleRen.Odin.RuntimeComponent
             string outputPath = Path.GetDirectoryName(jobRow.FileName);
             TraceSource.TraceData(TraceEventType.Verbose, 20,
                 string.Format("Before calling (Producer Type: {1}) producer.CreateRendition(): {0}", 
-                jobRow.FileName, ((object)producer).GetType().FullName));
+                jobRow.FileName, producer.GetType().FullName));
 
             string result = producer.CreateRendition(jobRow.FileName, outputPath, jobRow);
             TraceSource.TraceData(TraceEventType.Verbose, 20,
