@@ -10,6 +10,7 @@ namespace IxleRen.Common.Types.Tests
         [InlineData(DBType.DBMsSql, "Data Source=db1;Initial Catalog=cm;User ID=sa;Password=secret", "Password")]
         [InlineData(DBType.DBOdbc, "Driver={SQL Server};Server=db1;UID=sa;PWD={p w}", "PWD")]
         [InlineData(DBType.DBSap, "ASHOST=sap1 CLIENT=100 USER=u PASSWD=\"p w\"", "PASSWD")]
+        [InlineData(DBType.DBSap, "ASHOST=sap1 USER=\"u 1\" PASSWD=\"p w\"", "PASSWD")]
         public void PasswordIsStrippedEncryptedAndRestored(DBType dbType, string connectionString, string keyword)
         {
             string encryptedPassword;
@@ -38,6 +39,18 @@ namespace IxleRen.Common.Types.Tests
             Assert.DoesNotContain("User ID", stripped);
             Assert.DoesNotContain("Password", stripped);
             Assert.Contains("Integrated Security=", stripped);
+        }
+
+        [Fact]
+        public void NamesHoldingKeywordLettersAreKept()
+        {
+            string encryptedPassword;
+            string stripped = DBUtils.StripConnectionString(DBType.DBMsSql,
+                "Data Source=provider1;Initial Catalog=Barcodes;Integrated Security=True;User ID=sa", out encryptedPassword);
+
+            Assert.Contains("Data Source=provider1", stripped);
+            Assert.Contains("Initial Catalog=Barcodes", stripped);
+            Assert.DoesNotContain("User ID", stripped);
         }
 
         [Fact]
