@@ -42,9 +42,9 @@ namespace IxleRen.Common.Types
       this.fType = Type.GetTypeFromProgID(className);
       // A ProgID is tried first. Only if no COM class is registered under that name is an
       // extension class looked up.
-      if ((Type) null == this.fType)
+      if (null == this.fType)
         this.fType = this.GetComplexTypeObject(className);
-      if ((Type) null == this.fType)
+      if (null == this.fType)
         throw new InvalidOperationException(SR.ErrorCreateComplexType(className));
       this.fServer = Activator.CreateInstance(this.fType);
       this.fClassName = className;
@@ -57,8 +57,8 @@ namespace IxleRen.Common.Types
       // Only names starting with "ML", in any case, are looked up. An unknown name yields null,
       // and the constructor then throws.
       if (className.StartsWith("ML", StringComparison.InvariantCultureIgnoreCase))
-        return Type.GetType(string.Format("IxleRen.Monalisa.Extension.{0}, IxleRen.Monalisa", (object) className));
-      return (Type) null;
+        return Type.GetType(string.Format("IxleRen.Monalisa.Extension.{0}, IxleRen.Monalisa", className));
+      return null;
     }
 
     public ComplexTypeWrapper(object instance)
@@ -91,8 +91,8 @@ namespace IxleRen.Common.Types
 
     public object CallFunctionNamedParams(string memberName, ref object[] values, string[] paramNames, out string[] outParamNames)
     {
-      outParamNames = (string[]) null;
-      ParameterModifier[] parameterModifierArray = (ParameterModifier[]) null;
+      outParamNames = null;
+      ParameterModifier[] parameterModifierArray = null;
       string[] strArray;
       if (paramNames != null && paramNames.Length > 0)
       {
@@ -134,31 +134,31 @@ namespace IxleRen.Common.Types
         ComplexTypeWrapper.CorrectValues(ref values);
       // InvokeMember writes by-reference results back into values, which is why the array is
       // passed by ref.
-      return this.fType.InvokeMember(memberName, BindingFlags.InvokeMethod, (Binder) null, this.fServer, values, parameterModifierArray, (CultureInfo) null, strArray);
+      return this.fType.InvokeMember(memberName, BindingFlags.InvokeMethod, null, this.fServer, values, parameterModifierArray, null, strArray);
     }
 
     public object CallFunction(string memberName, object[] values)
     {
-      string[] outParamNames = (string[]) null;
-      return this.CallFunctionNamedParams(memberName, ref values, (string[]) null, out outParamNames);
+      string[] outParamNames = null;
+      return this.CallFunctionNamedParams(memberName, ref values, null, out outParamNames);
     }
 
     public object CallFunction(string memberName)
     {
-      object[] values = (object[]) null;
-      string[] outParamNames = (string[]) null;
-      return this.CallFunctionNamedParams(memberName, ref values, (string[]) null, out outParamNames);
+      object[] values = null;
+      string[] outParamNames = null;
+      return this.CallFunctionNamedParams(memberName, ref values, null, out outParamNames);
     }
 
     public object GetMemberValue(string memberName)
     {
       // Either a field or a property of this name can be read.
-      return this.fType.InvokeMember(memberName, BindingFlags.GetField | BindingFlags.GetProperty, (Binder) null, this.fServer, new object[0], CultureInfo.InvariantCulture);
+      return this.fType.InvokeMember(memberName, BindingFlags.GetField | BindingFlags.GetProperty, null, this.fServer, new object[0], CultureInfo.InvariantCulture);
     }
 
     public void SetMemberValue(string memberName, object value)
     {
-      this.fType.InvokeMember(memberName, BindingFlags.SetProperty, (Binder) null, this.fServer, new object[1]
+      this.fType.InvokeMember(memberName, BindingFlags.SetProperty, null, this.fServer, new object[1]
       {
         value
       }, CultureInfo.InvariantCulture);
@@ -184,7 +184,7 @@ namespace IxleRen.Common.Types
     public void Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
 
     private void Dispose(bool disposing)
@@ -195,8 +195,8 @@ namespace IxleRen.Common.Types
       {
         if (disposing)
           DisposeUtil.DisposeIfDisposable(this.fServer);
-        this.fType = (Type) null;
-        this.fServer = (object) null;
+        this.fType = null;
+        this.fServer = null;
       }
       this.fDisposed = true;
     }
