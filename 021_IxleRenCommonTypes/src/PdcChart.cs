@@ -113,9 +113,9 @@ namespace IxleRen.Common.Types {
         // "pdcchart". It falls back to the class name.
         object[] attributes = typeof(PdcChart).GetCustomAttributes(typeof(XmlRootAttribute), true);
         if (attributes.Length != 0) {
-          XmlRootAttribute suppressAttribute = attributes[0] as XmlRootAttribute;
-          if (suppressAttribute != null) {
-            rootName = suppressAttribute.ElementName;
+          XmlRootAttribute rootAttribute = attributes[0] as XmlRootAttribute;
+          if (rootAttribute != null) {
+            rootName = rootAttribute.ElementName;
           }
         }
 
