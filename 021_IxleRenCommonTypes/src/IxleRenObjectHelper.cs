@@ -70,7 +70,7 @@ namespace IxleRen.Common.Types
         case "OF": return IxleRenObjectType.Form;
         // A "DEF" code always comes back as LookupTable. Alias tables cannot be told apart from
         // the code alone, so the caller needs the extra type column in the database.
-        case "DEF": return IxleRenObjectType.LookupTable; /* Siehe TFD-1073 (DEF ist jetzt mehrdeutig, daher ist in der Datebank am PT_DEF.PD_DEF_TYPE = 'A' für Addreßzuordnungstabellen notwendig). PD_DEF_TYPE == '' handelt es sich um eine ganz gewöhnliche Nachschlagetabelle */
+        case "DEF": return IxleRenObjectType.LookupTable; /* DEF ist jetzt mehrdeutig, daher ist in der Datebank am PT_DEF.PD_DEF_TYPE = 'A' für Addreßzuordnungstabellen notwendig. PD_DEF_TYPE == '' handelt es sich um eine ganz gewöhnliche Nachschlagetabelle */
         case "O": return IxleRenObjectType.DataObject;
         case "SEL": return IxleRenObjectType.Selection;
         case "DBA": return IxleRenObjectType.DbAlias;
