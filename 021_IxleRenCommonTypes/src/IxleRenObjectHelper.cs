@@ -147,10 +147,10 @@ namespace IxleRen.Common.Types
       // Only enum fields that carry a CalvetroTypeInfoAttribute with IsDependant false are returned.
       // Fields without the attribute are always left out.
       List<IxleRenObjectType> _ret = new List<IxleRenObjectType>();
-      Type objectHelper = typeof(IxleRenObjectType);
-      foreach (IxleRenObjectType val in EnumHelper.GetValues(objectHelper))
+      Type enumType = typeof(IxleRenObjectType);
+      foreach (IxleRenObjectType val in EnumHelper.GetValues(enumType))
       {
-        CalvetroTypeInfoAttribute[] _typeInfoAttr = (CalvetroTypeInfoAttribute[])objectHelper.GetField(val.ToString()).GetCustomAttributes(typeof(CalvetroTypeInfoAttribute), false);
+        CalvetroTypeInfoAttribute[] _typeInfoAttr = (CalvetroTypeInfoAttribute[])enumType.GetField(val.ToString()).GetCustomAttributes(typeof(CalvetroTypeInfoAttribute), false);
         if ((_typeInfoAttr.Length > 0) && (_typeInfoAttr[0].IsDependant == false))
         {
           _ret.Add(val);
@@ -166,10 +166,10 @@ namespace IxleRen.Common.Types
     {
       // Fields without a CalvetroTypeInfoAttribute are never counted as rights-controlled.
       List<IxleRenObjectType> _ret = new List<IxleRenObjectType>();
-      Type objectHelper = typeof(IxleRenObjectType);
-      foreach (IxleRenObjectType val in EnumHelper.GetValues(objectHelper))
+      Type enumType = typeof(IxleRenObjectType);
+      foreach (IxleRenObjectType val in EnumHelper.GetValues(enumType))
       {
-        CalvetroTypeInfoAttribute[] _typeInfoAttr = (CalvetroTypeInfoAttribute[])objectHelper.GetField(val.ToString()).GetCustomAttributes(typeof(CalvetroTypeInfoAttribute), false);
+        CalvetroTypeInfoAttribute[] _typeInfoAttr = (CalvetroTypeInfoAttribute[])enumType.GetField(val.ToString()).GetCustomAttributes(typeof(CalvetroTypeInfoAttribute), false);
         if ((_typeInfoAttr.Length > 0) && (_typeInfoAttr[0].HasObjectRights == true))
         {
           _ret.Add(val);
@@ -185,10 +185,10 @@ namespace IxleRen.Common.Types
     {
       // Fields without a CalvetroTypeInfoAttribute are never counted as user-creatable.
       List<IxleRenObjectType> _ret = new List<IxleRenObjectType>();
-      Type objectHelper = typeof(IxleRenObjectType);
-      foreach (IxleRenObjectType val in EnumHelper.GetValues(objectHelper))
+      Type enumType = typeof(IxleRenObjectType);
+      foreach (IxleRenObjectType val in EnumHelper.GetValues(enumType))
       {
-        CalvetroTypeInfoAttribute[] _typeInfoAttr = (CalvetroTypeInfoAttribute[])objectHelper.GetField(val.ToString()).GetCustomAttributes(typeof(CalvetroTypeInfoAttribute), false);
+        CalvetroTypeInfoAttribute[] _typeInfoAttr = (CalvetroTypeInfoAttribute[])enumType.GetField(val.ToString()).GetCustomAttributes(typeof(CalvetroTypeInfoAttribute), false);
         if ((_typeInfoAttr.Length > 0) && (_typeInfoAttr[0].CreateByUser == true))
         {
           _ret.Add(val);
