@@ -93,48 +93,48 @@ namespace IxleRen.Common.Types
     {
       outParamNames = null;
       ParameterModifier[] parameterModifierArray = null;
-      string[] strArray;
+      string[] namedParameters;
       if (paramNames != null && paramNames.Length > 0)
       {
         parameterModifierArray = new ParameterModifier[1]
         {
           new ParameterModifier(paramNames.Length)
         };
-        strArray = new string[paramNames.Length];
-        List<string> list = new List<string>();
-        string str1;
+        namedParameters = new string[paramNames.Length];
+        List<string> byRefNames = new List<string>();
+        string paramName;
         int index;
         for (index = 0; index < paramNames.Length; ++index)
         {
-          str1 = paramNames[index];
+          paramName = paramNames[index];
           // A name such as "count:r" is passed as "count" and marks that argument as by-reference.
           // Both suffixes R and O mark it, in any case.
-          if (str1.IndexOf(':') > -1)
+          if (paramName.IndexOf(':') > -1)
           {
-            string[] strArray1 = str1.Split(':');
-            string str2 = strArray1[1].ToUpper(CultureInfo.InvariantCulture);
-            if (str2 == "R" || str2 == "O")
+            string[] nameParts = paramName.Split(':');
+            string suffix = nameParts[1].ToUpper(CultureInfo.InvariantCulture);
+            if (suffix == "R" || suffix == "O")
             {
               // The modifier is indexed like the name list, so each flag applies to the argument
               // at the same position.
               parameterModifierArray[0][index] = true;
               // The name is kept with its suffix, such as "count:r", so the caller can tell which
               // entries of values were written back.
-              list.Add(str1);
+              byRefNames.Add(paramName);
             }
-            str1 = strArray1[0];
+            paramName = nameParts[0];
           }
-          strArray[index] = str1;
+          namedParameters[index] = paramName;
         }
-        outParamNames = list.ToArray();
+        outParamNames = byRefNames.ToArray();
       }
       else
-        strArray = paramNames;
+        namedParameters = paramNames;
       if (values != null)
         ComplexTypeWrapper.CorrectValues(ref values);
       // InvokeMember writes by-reference results back into values, which is why the array is
       // passed by ref.
-      return this.fType.InvokeMember(memberName, BindingFlags.InvokeMethod, null, this.fServer, values, parameterModifierArray, null, strArray);
+      return this.fType.InvokeMember(memberName, BindingFlags.InvokeMethod, null, this.fServer, values, parameterModifierArray, null, namedParameters);
     }
 
     public object CallFunction(string memberName, object[] values)
