@@ -69,8 +69,8 @@ namespace IxleRen.Common.Types {
     public virtual IxleRenPropertyDescriptor GetPropertyDescriptorByAlias(string propertyAlias) {
       // PropertyCollection throws in the base class, so this lookup needs a derived class that
       // supplies the collection.
-      foreach (PropertyDescriptor descriptor2 in PropertyCollection) {
-        var descriptor = descriptor2 as IxleRenPropertyDescriptor;
+      foreach (PropertyDescriptor propertyDescriptor in PropertyCollection) {
+        var descriptor = propertyDescriptor as IxleRenPropertyDescriptor;
         if (descriptor != null) {
           // The alias match ignores case, and the first match wins if two descriptors share an
           // alias.
