@@ -185,6 +185,30 @@ namespace IxleRen.Odin.BusinessFacade.Tests
         }
 
         [Fact]
+        public void ProcessFileThatCannotBeClaimedKeepsNoTicketAndIsImportedLater()
+        {
+            string folder = Path.Combine(work, "import");
+            Directory.CreateDirectory(Path.Combine(folder, "late"));
+            File.WriteAllText(Path.Combine(folder, "late", "a.pdf"), "%PDF");
+            File.WriteAllText(Path.Combine(folder, "late.xml"), "<process id=\"" + Guid.NewGuid().ToString("B")
+                + "\" title=\"T\"><docs><doc filename=\"a.pdf\" docname=\"A\" /></docs></process>");
+            // An .imp of the same name left behind blocks the rename that claims the file.
+            File.WriteAllText(Path.Combine(folder, "late.imp"), "left behind");
+
+            using (var importer = new ProcessFileImporter())
+            {
+                importer.Initialize(Path.Combine(work, "documents"), true, db.Alias);
+                Assert.Throws<IOException>(() => importer.ImportProcessFile(Path.Combine(folder, "late.xml"), Path.Combine(folder, "late")));
+                Assert.Null(db.Value("SELECT ODI_ID FROM ODIN_IMPORT_TICKET WHERE ODI_ID = 'late'"));
+
+                File.Delete(Path.Combine(folder, "late.imp"));
+                ProcessData process = importer.ImportProcessFile(Path.Combine(folder, "late.xml"), Path.Combine(folder, "late"));
+                importer.CleanupProcess(process, true);
+            }
+            Assert.Null(db.Value("SELECT ODI_ID FROM ODIN_IMPORT_TICKET WHERE ODI_ID = 'late'"));
+        }
+
+        [Fact]
         public void UnknownProcessGivesRecordNotFound()
         {
             var e = Assert.Throws<OdinBusinessFacadeException>(() => new ProcessSystem(db.Alias, User).SuspendProcess(null, "{00000000-0000-0000-0000-000000000000}"));
