@@ -208,9 +208,8 @@ namespace IxleRen.Odin.DataAccess
             {
                 // Stack parameters are collected only for processes with a direct print document.
                 // They are serialized later into ODP_DIRECT_PRINT_STACK_PARAM.
-                foreach (var t in pars.StackParameters)
+                foreach (var processParameter in pars.StackParameters)
                 {
-                    var processParameter = t;
                     processParameter.Text = process.GetAttribute(processParameter.Alias);
 
                     columns.AddColumnInfo(processParameter.Name, processParameter.Value);
