@@ -713,14 +713,13 @@ namespace IxleRen.Odin.Types
 
         void IOdinEmailConvertContext.SetPdfSigner(IOdinPdfSigner pdfSigner)
         {
-            IOdinPdfSigner signer = pdfSigner;
             // Null is rejected with InvalidOperationException and a wrong-type message rather than
             // ArgumentNullException.
-            if (signer == null)
+            if (pdfSigner == null)
             {
                 throw new InvalidOperationException(SR.ErrorParamHasWrongType("pdfSigner", "IOdinPdfSigner"));
             }
-            PdfSigner = signer;
+            PdfSigner = pdfSigner;
         }
 
         string IOdinEmailConvertContext.ConvertOptions
