@@ -60,8 +60,8 @@ namespace IxleRen.Odin.Types {
 					fImportCounter = 0;
 				}
 				// je 1000 Jobs ein neues Unterverzeichnis
-				long num = (((fImportCounter / 1000) + 1) * 1000);
-				string numericalPart = num.ToString(CultureInfo.InvariantCulture);
+				long folderNumber = (((fImportCounter / 1000) + 1) * 1000);
+				string numericalPart = folderNumber.ToString(CultureInfo.InvariantCulture);
 				baseDir = Path.Combine(baseDir, numericalPart);
 				// Does nothing if the folder already exists, so repeated calls in one bucket reuse
 				// the same folder.
