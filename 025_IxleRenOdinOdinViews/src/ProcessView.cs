@@ -613,6 +613,11 @@ namespace IxleRen.Odin.OdinViews
         /// </summary>
         private void cmiProcessCommand_Click(object sender, System.EventArgs e)
         {
+            contextMenuProcess_Opening(contextMenuProcess, new System.ComponentModel.CancelEventArgs());
+            if (!((ToolStripItem)sender).Enabled)
+            {
+                return;
+            }
             DataRow[] rows = this.GetSelectedDataRows(fProcessGrid);
             // Nothing selected means nothing to send, and the page is not refreshed.
             if (rows.Length == 0)
