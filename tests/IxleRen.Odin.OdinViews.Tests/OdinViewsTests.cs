@@ -70,6 +70,15 @@ namespace IxleRen.Odin.OdinViews.Tests
         }
 
         [Fact]
+        public void StackViewShortcutRunsNoCommandThatItsMenuWouldNotOffer()
+        {
+            Assert.Null(fShell.Open("Menu title stack view"));
+            // Stack 10 is locked, so its menu does not offer Suspend; Ctrl+S leaves it locked.
+            fShell.StackShortcut("cmiStackSuspend", 10);
+            Assert.Equal(3, System.Convert.ToInt32(fSandbox.Value("SELECT ODS_STATE FROM ODIN_STACK WHERE ODS_ID = 10")));
+        }
+
+        [Fact]
         public void ProcessViewSetsAJobPrinterAndSortsTheProcessesInItsDialogs()
         {
             Assert.Null(fShell.Open("Menu title process view"));

@@ -140,6 +140,14 @@ namespace IxleRen.Odin.OdinViews.Tests
             Invoke("cmiStackBookmark_Click", this, EventArgs.Empty);
         }
 
+        /// <summary>The stack view's command item reached by its shortcut key on a stack, its context menu never opened.</summary>
+        public void StackShortcut(string menuItem, long stackId)
+        {
+            Grid("gridStack").SelectElement(Grid("gridStack").DisplayedRows.OfType<BaseGridDataRow>().Single(r => System.Convert.ToInt64(r.DataRow["ODS_ID"]) == stackId));
+            object view = fShell.Workspace.ActiveSmartPart;
+            Invoke("cmiStackCommand_Click", view.GetType().GetField(menuItem, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view), EventArgs.Empty);
+        }
+
         /// <summary>
         /// The process view's Multi column sort: in the dialog the first column is set to descending,
         /// moved down and up again, then Ok; the dialog's column names before and after each move.
