@@ -124,5 +124,26 @@ namespace SignDocumentPack.Tests
             Assert.Equal(6, Run(Manifest, "PACK-1", "", ""));
             Assert.Equal(1, Run(Manifest, "PACK-1", "", "replace"));
         }
+
+        [Fact]
+        public void AWrongArgumentCountKeepsTheApiKeyOutOfTheErrorOutput()
+        {
+            string exe = Path.Combine(Path.GetDirectoryName(typeof(SignDocumentPackTests).Assembly.Location), "SignDocumentPack.exe");
+            var info = new ProcessStartInfo("mono", "\"" + exe + "\" \"http://127.0.0.1:" + port + "\" \"" + Key + "\" PACK-1")
+            {
+                UseShellExecute = false,
+                RedirectStandardError = true,
+                RedirectStandardOutput = true,
+            };
+            using (var process = Process.Start(info))
+            {
+                process.StandardOutput.ReadToEnd();
+                string errorOutput = process.StandardError.ReadToEnd();
+                process.WaitForExit();
+                Assert.Equal(1, process.ExitCode);
+                Assert.Contains("PACK-1", errorOutput);
+                Assert.DoesNotContain(Key, errorOutput);
+            }
+        }
     }
 }
