@@ -292,7 +292,7 @@ namespace SignDocumentPack
                 // package is removed, since none is assumed to exist yet.
                 if (createResponse.HttpWebResponse.StatusCode != HttpStatusCode.Created)
                 {
-                    throw new SignDocException(ExitCode.UnexpectedResponse, "The server responded with an unexpected reply (status code: " + (int)createResponse.HttpWebResponse.StatusCode + " expected: " + (int)201 + " ), this might indicate an incorrect URL");
+                    throw new SignDocException(ExitCode.UnexpectedResponse, "The server responded with an unexpected reply (status code: " + (int)createResponse.HttpWebResponse.StatusCode + " expected: " + (int)HttpStatusCode.Created + " ), this might indicate an incorrect URL");
                 }
                 try
                 {
