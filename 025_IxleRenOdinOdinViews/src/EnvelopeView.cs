@@ -315,7 +315,7 @@ namespace IxleRen.Odin.OdinViews
             }
             catch (Exception e)
             {
-                EnvelopeController.OdinViewWorkItem.ViewTraceSource.TraceEvent(TraceEventType.Error, 1, SR.ErrorLoadData(e.Message));
+                EnvelopeController.OdinViewWorkItem.ViewTraceSource.TraceEvent(TraceEventType.Error, OdinViewErrorConstant.LoadData, SR.ErrorLoadData(e.Message));
                 // Rethrown after tracing so GotoNextPage and GotoPreviousPage can restore the page
                 // number.
                 throw;
@@ -357,7 +357,7 @@ namespace IxleRen.Odin.OdinViews
             }
             catch (Exception e)
             {
-                EnvelopeController.OdinViewWorkItem.ViewTraceSource.TraceEvent(TraceEventType.Error, 1, SR.ErrorLoadData(e.Message));
+                EnvelopeController.OdinViewWorkItem.ViewTraceSource.TraceEvent(TraceEventType.Error, OdinViewErrorConstant.LoadData, SR.ErrorLoadData(e.Message));
             }
         }
 

@@ -212,7 +212,7 @@ namespace IxleRen.Odin.OdinViews
             }
             catch (Exception ex)
             {
-                OpenJobController.OdinViewWorkItem.ViewTraceSource.TraceEvent(TraceEventType.Error, 1, SR.ErrorLoadData(ex.Message));
+                OpenJobController.OdinViewWorkItem.ViewTraceSource.TraceEvent(TraceEventType.Error, OdinViewErrorConstant.LoadData, SR.ErrorLoadData(ex.Message));
 
                 throw;
             }

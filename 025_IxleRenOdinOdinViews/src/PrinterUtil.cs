@@ -130,7 +130,7 @@ namespace IxleRen.Odin.OdinViews
                 {
                     // A failure is only traced. The printer list loaded above then stays in
                     // printerForms, and the form check runs against that list.
-                    fTraceSource.TraceEvent(TraceEventType.Error, 7, SR.ErrorLoadPrinter(selectedReference.ItemLabel, ex.Message));
+                    fTraceSource.TraceEvent(TraceEventType.Error, OdinViewErrorConstant.LoadPrinter, SR.ErrorLoadPrinter(selectedReference.ItemLabel, ex.Message));
                 }
 
                 if (printerForms == null)
@@ -410,7 +410,7 @@ namespace IxleRen.Odin.OdinViews
             }
             catch (Exception ex)
             {
-                fTraceSource.TraceEvent(TraceEventType.Error, 7, SR.ErrorLoadPrinter(itemLabel, ex.Message));
+                fTraceSource.TraceEvent(TraceEventType.Error, OdinViewErrorConstant.LoadPrinter, SR.ErrorLoadPrinter(itemLabel, ex.Message));
                 result = false;
             }
             return result;

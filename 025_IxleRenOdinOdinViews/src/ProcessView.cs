@@ -274,7 +274,7 @@ namespace IxleRen.Odin.OdinViews
             }
             catch (System.Exception ex)
             {
-                ProcessController.OdinViewWorkItem.ViewTraceSource.TraceEvent(TraceEventType.Error, 1, SR.ErrorLoadData(ex.Message));
+                ProcessController.OdinViewWorkItem.ViewTraceSource.TraceEvent(TraceEventType.Error, OdinViewErrorConstant.LoadData, SR.ErrorLoadData(ex.Message));
                 throw;
             }
         }
@@ -310,7 +310,7 @@ namespace IxleRen.Odin.OdinViews
             }
             catch (System.Exception ex)
             {
-                ProcessController.OdinViewWorkItem.ViewTraceSource.TraceEvent(TraceEventType.Error, 1, SR.ErrorLoadData(ex.Message));
+                ProcessController.OdinViewWorkItem.ViewTraceSource.TraceEvent(TraceEventType.Error, OdinViewErrorConstant.LoadData, SR.ErrorLoadData(ex.Message));
                 ClearJobGrid();
             }
         }

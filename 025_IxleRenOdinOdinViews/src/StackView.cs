@@ -269,7 +269,7 @@ namespace IxleRen.Odin.OdinViews {
 					}
 				}
 			} catch (Exception e) {
-				this.StackViewController.OdinViewWorkItem.ViewTraceSource.TraceEvent(TraceEventType.Error, 1, SR.ErrorLoadData(e.Message));
+				this.StackViewController.OdinViewWorkItem.ViewTraceSource.TraceEvent(TraceEventType.Error, OdinViewErrorConstant.LoadData, SR.ErrorLoadData(e.Message));
 				throw;
 			}
 

@@ -131,7 +131,7 @@ namespace IxleRen.Odin.OdinViews.WorkItems {
 					}
 				}
 			} catch (Exception ex) {
-				this.CorrespondenceController.OdinViewWorkItem.ViewTraceSource.TraceEvent(TraceEventType.Error, 1, SR.ErrorLoadData(ex.Message));
+				this.CorrespondenceController.OdinViewWorkItem.ViewTraceSource.TraceEvent(TraceEventType.Error, OdinViewErrorConstant.LoadData, SR.ErrorLoadData(ex.Message));
 				// The exception is traced and then rethrown so the paging methods can roll back
 				// the page change they just made.
 				throw;

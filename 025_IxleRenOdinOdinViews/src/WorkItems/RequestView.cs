@@ -173,7 +173,7 @@ namespace IxleRen.Odin.OdinViews.WorkItems
             {
                 this.RequestController.OdinViewWorkItem.ViewTraceSource.TraceEvent(
                     TraceEventType.Error,
-                    1,
+                    OdinViewErrorConstant.LoadData,
                     SR.ErrorLoadData(aErr.Message));
                 throw;
             }

@@ -103,7 +103,7 @@ namespace IxleRen.Odin.OdinViews.WorkItems
          }
          catch (Exception ex)
          {
-            ViewTraceSource.TraceEvent(TraceEventType.Error, 2, SR.SaveError(string.Empty, ex.Message));
+            ViewTraceSource.TraceEvent(TraceEventType.Error, OdinViewErrorConstant.SaveChanges, SR.SaveError(string.Empty, ex.Message));
             return false;
          }
       }
