@@ -187,8 +187,7 @@ namespace IxleRen.Odin.OdinViews.WorkItems
         {
             // Cast expects every selected element to be a RequestGridDataRow and throws otherwise.
             // The context menu check uses OfType, which skips other element types instead.
-            var lstGridDataRows = this.fRequestGrid.SelectedElements.Cast<RequestGridDataRow>().ToList();
-            return lstGridDataRows;
+            return this.fRequestGrid.SelectedElements.Cast<RequestGridDataRow>().ToList();
         }
 
         /// <summary>
