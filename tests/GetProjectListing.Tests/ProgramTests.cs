@@ -146,6 +146,19 @@ namespace GetProjectListing.Tests
         }
 
         [Fact]
+        public void DocumentTemplateWithoutSourceIsListedWithoutOne()
+        {
+            replies["Documenttemplates/id/project/p1"] = "<Documenttemplates><Documenttemplate><Name>Plain</Name><Id>t2</Id></Documenttemplate></Documenttemplates>";
+            replies["DocumenttemplateRevision/id/Documenttemplate/t2?status=accepted"] = "<DocumenttemplateRevision><ModifyDate>2024-03-05</ModifyDate><Description>p</Description>"
+                + "<MasterTemplateCode/><Parameters/></DocumenttemplateRevision>";
+
+            XElement template = Run("Letters", "accepted").Descendants("Documenttemplate").Single();
+
+            Assert.Equal("Plain", template.Attribute("Name").Value);
+            Assert.Equal(new[] { "Parameters" }, template.Elements().Select(e => e.Name.LocalName));
+        }
+
+        [Fact]
         public void OlderServiceIsRefused()
         {
             replies["apiversion"] = "<ApiVersion><Major>2</Major><Minor>0</Minor></ApiVersion>";
