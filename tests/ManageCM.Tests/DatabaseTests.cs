@@ -5,6 +5,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using Xunit;
 
 namespace ManageCM.Tests
@@ -297,6 +298,24 @@ namespace ManageCM.Tests
             Ok("/ExportDatabase", "/file=" + second, "/state");
             Assert.Equal(WithoutComment(first), WithoutComment(second));
             Assert.Equal("OnLine", Database.Scalar("SELECT InteractiveHttpApp FROM DispatchInfo WHERE ContractId = 'P1_C1'"));
+        }
+
+        [Fact]
+        public void A_failed_import_leaves_the_exposed_services_as_they_were()
+        {
+            AddDefinitions();
+            string file = Sandbox.PathOf("interfaces-export.xml");
+            Ok("/ExportDatabase", "/file=" + file, "/interfaces");
+            // A partner record without its name makes the import fail after the interfaces.
+            XElement export = XElement.Load(file);
+            export.Add(new XElement(export.Name.Namespace + "Partners", new XElement(export.Name.Namespace + "Partner")));
+            export.Save(file);
+
+            Database.Create();
+            File.WriteAllText(Sandbox.ExposedServices, "");
+            Assert.Contains("Cannot import a Partner record", Fails("/ImportDatabase", "/file=" + file).Error);
+            Assert.Empty(File.ReadAllLines(Sandbox.ExposedServices));
+            Assert.Equal(0, Database.Scalar("SELECT COUNT(*) FROM Interface"));
         }
     }
 }
