@@ -22,6 +22,8 @@ namespace ManageCM
         public void RemoveInterface(string definitionFile, string name, int? version, bool removeFromContractTypes)
         {
             BeginTransaction("RemoveInterface");
+            // Contents of the exposed services configuration before this removal rewrote it.
+            byte[] exposedServicesOriginal = null;
             try
             {
                 List<Interface> interfacesToRemove = new List<Interface>();
@@ -157,6 +159,7 @@ namespace ManageCM
                         }
                     }
 
+                    exposedServicesOriginal = File.ReadAllBytes(exposedServicesCfgPath);
                     // The rewritten file takes the place of the original only after it has been
                     // written in full, so a failure while copying leaves the original untouched.
                     File.Replace(exposedServicesCfgNewPath, exposedServicesCfgPath, null);
@@ -217,6 +220,15 @@ namespace ManageCM
             }
             catch (Exception)
             {
+                // The removed service lines are put back, as the interfaces stay in the database.
+                if (exposedServicesOriginal != null)
+                {
+                    try { File.WriteAllBytes(System.Configuration.ConfigurationManager.AppSettings["ExposedServicesCfg"], exposedServicesOriginal); }
+                    catch (Exception e)
+                    {
+                        Console.Error.WriteLine("Failed to restore the exposed web services configuration: {0} ({1})", e.Message, e.GetType());
+                    }
+                }
                 Rollback();
                 throw;
             }
