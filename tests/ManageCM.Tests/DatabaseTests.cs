@@ -132,6 +132,14 @@ namespace ManageCM.Tests
             Assert.Contains("the /update flag is not given", Fails("/AddInterface", "/definition=" + Data("interfaces.xml")).Error);
             Ok("/AddContractType", "/definition=" + Data("contracttypes.xml"), "/update");
         }
+
+        [Fact]
+        public void A_refused_interface_removal_keeps_its_service_exposed()
+        {
+            AddDefinitions();
+            Fails("/RemoveInterface", "/definition=" + Data("interfaces.xml"));
+            Assert.Equal(new[] { "SessionStartV1", "DocumentGetV1" }, File.ReadAllLines(Sandbox.ExposedServices));
+        }
     }
 
     public class InstanceTests : ContractManagerTests
