@@ -353,7 +353,6 @@ namespace DataInputEditorObjectConverter
                                 single.CurrentElement = ds;
                                 ddsNode.ToolTipText = Properties.Resources.ToolTip_record;
                                 ddsNode.Tag = single;
-                                TreeNode PlaceHolder = new TreeNode("dummy");
                                 // A placeholder child makes the node show an expand marker so its
                                 // children can be loaded later on expansion.
                                 ddsNode.Nodes.Add("dummy");
@@ -537,8 +536,7 @@ namespace DataInputEditorObjectConverter
 
                 if (!pFieldsFile.Equals("") && postfix == string.Empty)
                 {
-                    XmlDocument xmlOut = null;
-                    xmlOut = new XmlDocument();
+                    XmlDocument xmlOut = new XmlDocument();
                     xmlOut.XmlResolver = null;
                     xmlOut.Load(pFieldsFile);
                     // LastChild is used as the document element, which skips a leading XML
@@ -709,9 +707,6 @@ namespace DataInputEditorObjectConverter
             //
             // Calculate the names that we're going to use for the filename.
             string attrFilename = Path.GetFileNameWithoutExtension(file) + "-itp" + Path.GetExtension(file);
-            // Despite its name this holds the attributes file name, used only in the
-            // companion-file comment.
-            string dataFilename = Path.GetFileName(attrFilename);
             string attrFullFilename = Path.Combine(Path.GetDirectoryName(file), attrFilename);
             string ccmFullFilename = Path.Combine(Path.GetDirectoryName(file), Path.GetFileNameWithoutExtension(file) + "-batch" + Path.GetExtension(file));
 
@@ -749,7 +744,7 @@ namespace DataInputEditorObjectConverter
             writer.WriteEndElement();
 
             // write out a comment about the attributes file that should be imported
-            writer.WriteComment(" See companion file '" + dataFilename + "' for these attributes. ");
+            writer.WriteComment(" See companion file '" + attrFilename + "' for these attributes. ");
 
             writer.WriteStartElement("import", schemaNS);
             writer.WriteAttributeString("namespace", "urn:itp:backbone");
