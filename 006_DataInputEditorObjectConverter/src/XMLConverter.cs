@@ -334,7 +334,7 @@ namespace DataInputEditorObjectConverter
             {
                 foreach (KeyValuePair<string, string> p in structureValue.myMemberOrder)
                 {
-                    string nodeTag = p.Key.ToString();
+                    string nodeTag = p.Key;
                     // Members whose recorded type is neither RECORD nor FIELDSET produce no tree
                     // node.
                     if (p.Value == "RECORD")
@@ -862,7 +862,7 @@ namespace DataInputEditorObjectConverter
             foreach (KeyValuePair<string, string> fset in fieldsetMap)
             {
                 writer.WriteStartElement("complexType", schemaNS);
-                writer.WriteAttributeString("name", fset.Value.ToString());
+                writer.WriteAttributeString("name", fset.Value);
 
                 // "all" allows the fields in any order, each at most once.
                 writer.WriteStartElement("all", schemaNS);
@@ -870,14 +870,14 @@ namespace DataInputEditorObjectConverter
                 //there are instances where a fieldset name is given but has no definition
                 //in the field input files
 
-                XmlNodeList fieldslist = findfieldNode(fset.Key.ToString());
+                XmlNodeList fieldslist = findfieldNode(fset.Key);
                 // A fieldset referenced but not defined is still emitted, as an empty type.
                 if (fieldslist != null)
                 {
                     foreach (XmlNode fieldNode in fieldslist)
                     {
                         writer.WriteStartElement("element", schemaNS);
-                        writer.WriteAttributeString("name", fieldNode.Attributes["name"].Value.ToString());
+                        writer.WriteAttributeString("name", fieldNode.Attributes["name"].Value);
 
                         writer.WriteAttributeString("type", "xs:string");
 
