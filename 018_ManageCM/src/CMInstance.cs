@@ -81,8 +81,8 @@ namespace ManageCM
             XAttribute att = el.Attribute(name);
             if (att == null) return null;
             string value = att.Value.Trim();
-            if (value.Length > 50)
-                throw new Exception(string.Format("The {0} attribute has an invalid value ({2}) exceeding {1} characters).", name, 50, value));
+            if (value.Length > Extensions.MAX_NAME_LENGTH)
+                throw new Exception(string.Format("The {0} attribute has an invalid value ({2}) exceeding {1} characters).", name, Extensions.MAX_NAME_LENGTH, value));
             return value;
         }
 
@@ -94,8 +94,8 @@ namespace ManageCM
             XAttribute att = el.Attribute(name);
             if (att == null) return null;
             string value = att.Value.Trim();
-            if (value.Length > 512)
-                throw new Exception(string.Format("The {0} attribute has an invalid value ({2}) exceeding {1} characters).", name, 512, value));
+            if (value.Length > Extensions.MAX_PATH_LENGTH)
+                throw new Exception(string.Format("The {0} attribute has an invalid value ({2}) exceeding {1} characters).", name, Extensions.MAX_PATH_LENGTH, value));
             return value;
         }
 
