@@ -28,8 +28,7 @@ namespace GetProjectListing
 
         public XElement ToXml()
         {
-            XElement element = new XElement("Parameter", new XAttribute("Type", this.Type), new XAttribute("Name", this.Name), new XAttribute("Value", this.ResolvedValue));
-            return element;
+            return new XElement("Parameter", new XAttribute("Type", this.Type), new XAttribute("Name", this.Name), new XAttribute("Value", this.ResolvedValue));
         }
 
         /// <summary>

@@ -166,8 +166,7 @@ namespace GetProjectListing
             // For example, "a:b" encodes to "YTpi", so the header value is "Basic YTpi".
             byte[] credentialsBytes = System.Text.Encoding.UTF8.GetBytes(credentialsString);
             string credentialsBase64 = Convert.ToBase64String(credentialsBytes);
-            string credentials = "Basic " + credentialsBase64;
-            return credentials;
+            return "Basic " + credentialsBase64;
         }
 
         private XElement Call(string method, string request, string root,
