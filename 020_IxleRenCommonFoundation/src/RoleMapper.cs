@@ -49,7 +49,7 @@ namespace IxleRen.Common.Foundation
 						SR.Descrobjname,
 						SR.Identification,
 						RepositoryTable.MrItem,
-						(int) itemDataTable.ITM_LABELColumn.Ordinal
+						itemDataTable.ITM_LABELColumn.Ordinal
 					),
 
 					// Common attributes
@@ -67,7 +67,7 @@ namespace IxleRen.Common.Foundation
 						SR.Description,
 						SR.Common,
 						RepositoryTable.MrItem,
-						(int) itemDataTable.ITM_DESCRIPTIONColumn.Ordinal
+						itemDataTable.ITM_DESCRIPTIONColumn.Ordinal
 					),
                     new IxleRenPropertyDescriptor
                     (

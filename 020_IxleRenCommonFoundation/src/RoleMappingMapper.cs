@@ -48,7 +48,7 @@ namespace IxleRen.Common.Foundation
 						SR.Description,
 						SR.Common,
 						RepositoryTable.MrItem,
-						(int) itemDataTable.ITM_DESCRIPTIONColumn.Ordinal
+						itemDataTable.ITM_DESCRIPTIONColumn.Ordinal
 					),
 
 					// Attributes comprising the Identification of Item
@@ -66,7 +66,7 @@ namespace IxleRen.Common.Foundation
 						SR.Descrobjname,
 						SR.Identification,
 						RepositoryTable.MrItem,
-						(int) itemDataTable.ITM_LABELColumn.Ordinal
+						itemDataTable.ITM_LABELColumn.Ordinal
 					),
 
 					new IxleRenPropertyDescriptor
@@ -82,7 +82,7 @@ namespace IxleRen.Common.Foundation
 						SR.Descrid,
 						SR.Identification,
 						RepositoryTable.MrItem,
-						(int) itemDataTable.ITM_OIDColumn.Ordinal
+						itemDataTable.ITM_OIDColumn.Ordinal
 					)
 				},
 				typeof (RoleMappingMapper)

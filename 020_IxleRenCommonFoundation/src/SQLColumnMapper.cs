@@ -42,7 +42,7 @@ namespace IxleRen.Common.Foundation
 						SR.Descrobjname,
 						SR.Identification,
 						(RepositoryTable)(-1),
-						(int)(-1)
+						-1
 					),
 
 					// Common attributes
@@ -60,7 +60,7 @@ namespace IxleRen.Common.Foundation
 						SR.Description,
 						SR.Common,
 						(RepositoryTable)(-1),
-						(int)(-1)
+						-1
 					),
 					new IxleRenPropertyDescriptor
 					(
@@ -75,7 +75,7 @@ namespace IxleRen.Common.Foundation
 						SR.ColumnTitle,
 						SR.Common,
 						(RepositoryTable)(-1),
-						(int)(-1)
+						-1
 					),
 					new IxleRenPropertyDescriptor
 					(
@@ -90,7 +90,7 @@ namespace IxleRen.Common.Foundation
 						SR.DBColumnNameDesc,
 						SR.Common,
 						(RepositoryTable)(-1),
-						(int)(-1)
+						-1
 					),
                     new IxleRenPropertyDescriptor
                     (
@@ -105,7 +105,7 @@ namespace IxleRen.Common.Foundation
                         SR.ColumnSizeDesc,
                         SR.Common,
                         (RepositoryTable)(-1),
-                        (int)(-1)
+                        -1
                     ),
                     new IxleRenPropertyDescriptor
                     (
@@ -120,7 +120,7 @@ namespace IxleRen.Common.Foundation
                         SR.IsVisible,
                         SR.Common,
                         (RepositoryTable)(-1),
-                        (int)(-1)
+                        -1
                     )
 				};
 

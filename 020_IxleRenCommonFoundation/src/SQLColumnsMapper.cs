@@ -41,7 +41,7 @@ namespace IxleRen.Common.Foundation
 						SR.Descrobjname,
 						SR.Identification,
 						(RepositoryTable)(-1),
-						(int)(-1)
+						-1
 					),
 
 					// Common attributes
@@ -59,7 +59,7 @@ namespace IxleRen.Common.Foundation
 						SR.Description,
 						SR.Common,
 						(RepositoryTable)(-1),
-						(int)(-1)
+						-1
 					)
 				};
 

@@ -42,7 +42,7 @@ namespace IxleRen.Common.Foundation
 						SR.Descrobjname,
 						SR.Identification,
 						(RepositoryTable)(-1),
-						(int)(-1)
+						-1
 					),
 
 					// Common attributes
@@ -60,7 +60,7 @@ namespace IxleRen.Common.Foundation
 						SR.Description,
 						SR.Common,
 						(RepositoryTable)(-1),
-						(int)(-1)
+						-1
 					),
 
                     new IxleRenPropertyDescriptor
@@ -76,7 +76,7 @@ namespace IxleRen.Common.Foundation
                         SR.WHERE,
 						SR.Common,
 						(RepositoryTable)(-1),
-						(int)(-1)
+						-1
 					),
 					new IxleRenPropertyDescriptor
 					(
@@ -91,7 +91,7 @@ namespace IxleRen.Common.Foundation
                         SR.ORDERBY,
 						SR.Common,
 						(RepositoryTable)(-1),
-						(int)(-1)
+						-1
 					),
 					new IxleRenPropertyDescriptor
 					(
@@ -106,7 +106,7 @@ namespace IxleRen.Common.Foundation
                         SR.GROUPBY,
 						SR.Common,
 						(RepositoryTable)(-1),
-						(int)(-1)
+						-1
 					),
 					new IxleRenPropertyDescriptor
 					(
@@ -121,7 +121,7 @@ namespace IxleRen.Common.Foundation
                         SR.ParameterTitle,
 						SR.Common,
 						(RepositoryTable)(-1),
-						(int)(-1)
+						-1
 					)
 				};
 

@@ -46,7 +46,7 @@ namespace IxleRen.Common.Foundation
 						SR.Descrid,
 						SR.Identification,
 						RepositoryTable.MrItem,
-						(int) itemDataTable.ITM_OIDColumn.Ordinal
+						itemDataTable.ITM_OIDColumn.Ordinal
 					),
 
 					new IxleRenPropertyDescriptor
@@ -62,7 +62,7 @@ namespace IxleRen.Common.Foundation
 						SR.Descrobjname,
 						SR.Identification,
 						RepositoryTable.MrItem,
-						(int) itemDataTable.ITM_LABELColumn.Ordinal
+						itemDataTable.ITM_LABELColumn.Ordinal
 					),
 
 					// Common attributes
@@ -79,7 +79,7 @@ namespace IxleRen.Common.Foundation
 						SR.Description,
 						SR.Common,
 						RepositoryTable.MrItem,
-						(int) itemDataTable.ITM_DESCRIPTIONColumn.Ordinal
+						itemDataTable.ITM_DESCRIPTIONColumn.Ordinal
 					),
 
 					// SpecificTextProcessorAttributes
@@ -96,7 +96,7 @@ namespace IxleRen.Common.Foundation
 						SR.Content,
 						SR.Common,
 						RepositoryTable.MrTextContainerAttr,
-						(int) textContainerAttrDataTable.STC_CONTENTColumn.Ordinal
+						textContainerAttrDataTable.STC_CONTENTColumn.Ordinal
 					),
 
 					new IxleRenPropertyDescriptor
@@ -112,7 +112,7 @@ namespace IxleRen.Common.Foundation
 						SR.ContentType,
 						SR.Common,
 						RepositoryTable.MrTextContainerAttr,
-						(int) textContainerAttrDataTable.STC_CONTENT_TYPEColumn.Ordinal
+						textContainerAttrDataTable.STC_CONTENT_TYPEColumn.Ordinal
 					),
 
 					new IxleRenPropertyDescriptor
@@ -128,7 +128,7 @@ namespace IxleRen.Common.Foundation
 						SR.VersionNumber,
 						SR.Identification,
 						RepositoryTable.MrItem,
-						(int) itemDataTable.ITM_VERSION_NRColumn.Ordinal
+						itemDataTable.ITM_VERSION_NRColumn.Ordinal
 					),
 
 					new IxleRenPropertyDescriptor
@@ -144,7 +144,7 @@ namespace IxleRen.Common.Foundation
 						SR.VersionLabel,
 						SR.Identification,
 						RepositoryTable.MrItem,
-						(int) itemDataTable.ITM_VERSION_LABELColumn.Ordinal
+						itemDataTable.ITM_VERSION_LABELColumn.Ordinal
 					)
 
 
