@@ -87,8 +87,7 @@ namespace IxleRen.Common.Foundation
     #endregion
 
     /// <summary>
-    /// Adds the communication assembly to the base reference list. The "as" cast yields null if
-    /// Concat does not return a string array.
+    /// Adds the communication assembly to the base reference list.
     /// </summary>
     protected override string[] GetAssembliesToReference ()
     {
@@ -96,7 +95,7 @@ namespace IxleRen.Common.Foundation
         base.GetAssembliesToReference(), new[] {
           "IxleRen.CCM.dll"
         }
-      ) as string[];
+      );
     }
 
     public override IxleRenComponentType IxleRenComponentType

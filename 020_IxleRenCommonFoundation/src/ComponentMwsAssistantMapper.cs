@@ -30,7 +30,7 @@ namespace IxleRen.Common.Foundation
     /// </summary>
     protected override string[] GetAssembliesToReference()
     {
-      return (string[])ArrayUtils.Concat(
+      return ArrayUtils.Concat(
         base.GetAssembliesToReference(), new string[] { 
           "IxleRen.MWS.MwsAssistant.dll", 
           "IxleRen.MWS.Types.dll",

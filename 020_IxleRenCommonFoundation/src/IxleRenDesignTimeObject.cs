@@ -488,7 +488,7 @@ namespace IxleRen.Common.Foundation
 		
 		public IEnumerable Properties
 		{
-			get { return (IEnumerable)fPropertyCollection; }
+			get { return fPropertyCollection; }
 		}
 
 		public string OwnerText
