@@ -64,7 +64,7 @@ namespace IxleRen.CCM {
                 // Runs before the persistent update so subclass changes to the stack are written
                 // in the same save.
                 InternalUpdateStack(fStack, hasError);
-                ((AbstractPersistentOdinEntity)fStack).Update(false, (DBAccess)null, additionalDatabaseAction);
+                fStack.Update(false, null, additionalDatabaseAction);
             } catch (Exception e) {
                 // Every failure, including one from the additional database action, is rethrown as
                 // a runtime exception wrapping the original.

@@ -26,9 +26,7 @@ namespace IxleRen.CCM
 
             CommunicationWorkObject workObject = new CommunicationWorkObject(correspondence);
             string ruleTraceDirectory = GetAndCreateTraceDirectory(componentTraceDirectory, correspondence.Id, context);
-            // The configured rule set is cast, so a rule set of another type throws
-            // InvalidCastException.
-            CommunicationStepRuleSet.Apply((CommunicationStepRuleSet)context.Config.Plugin.CorrespondenceRuleSet, workObject, context, ruleTraceDirectory);
+            CommunicationStepRuleSet.Apply(context.Config.Plugin.CorrespondenceRuleSet, workObject, context, ruleTraceDirectory);
 
             int nSelectedCommunications = 0;
             // Cover letters are composed before any communication object is built, so their slots

@@ -506,7 +506,7 @@ namespace IxleRen.CCM
 				{
 					// No request-count update here, because no accounting data is read on this
 					// path.
-					EndWithAction((Action<DBAccess>)null);
+					EndWithAction(null);
 					TraceSource.ForceTraceInformation("Finished stack '{0}'.", stackId);
 				}
 			}

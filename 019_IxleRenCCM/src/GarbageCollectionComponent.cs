@@ -497,9 +497,9 @@ namespace IxleRen.CCM {
             string jobRenditionFilename;
             string jobAttachmentFilename;
 
-            jobFilename = dataReaderCheck.IsDBNull(colFileNameIndex) ? (string)null : dataReaderCheck.GetString(colFileNameIndex);
-            jobRenditionFilename = dataReaderCheck.IsDBNull(colFileRenditionIndex) ? (string)null : dataReaderCheck.GetString(colFileRenditionIndex);
-            jobAttachmentFilename = dataReaderCheck.IsDBNull(colFileAttachmentIndex) ? (string)null : dataReaderCheck.GetString(colFileAttachmentIndex);
+            jobFilename = dataReaderCheck.IsDBNull(colFileNameIndex) ? null : dataReaderCheck.GetString(colFileNameIndex);
+            jobRenditionFilename = dataReaderCheck.IsDBNull(colFileRenditionIndex) ? null : dataReaderCheck.GetString(colFileRenditionIndex);
+            jobAttachmentFilename = dataReaderCheck.IsDBNull(colFileAttachmentIndex) ? null : dataReaderCheck.GetString(colFileAttachmentIndex);
 
             jobFileCleaner.DeleteJobFiles(colJobId, jobFilename, jobRenditionFilename, jobAttachmentFilename, null);
           }
@@ -540,9 +540,9 @@ namespace IxleRen.CCM {
             string jobRenditionFilename;
             string jobAttachmentFilename;
 
-            jobFilename = dataReaderCheck.IsDBNull(colFileNameIndex) ? (string)null : dataReaderCheck.GetString(colFileNameIndex);
-            jobRenditionFilename = dataReaderCheck.IsDBNull(colFileRenditionIndex) ? (string)null : dataReaderCheck.GetString(colFileRenditionIndex);
-            jobAttachmentFilename = dataReaderCheck.IsDBNull(colFileAttachmentIndex) ? (string)null : dataReaderCheck.GetString(colFileAttachmentIndex);
+            jobFilename = dataReaderCheck.IsDBNull(colFileNameIndex) ? null : dataReaderCheck.GetString(colFileNameIndex);
+            jobRenditionFilename = dataReaderCheck.IsDBNull(colFileRenditionIndex) ? null : dataReaderCheck.GetString(colFileRenditionIndex);
+            jobAttachmentFilename = dataReaderCheck.IsDBNull(colFileAttachmentIndex) ? null : dataReaderCheck.GetString(colFileAttachmentIndex);
 
             jobFileCleaner.DeleteJobFiles(colJobId, jobFilename, jobRenditionFilename, jobAttachmentFilename, null);
           }
