@@ -39,13 +39,13 @@ namespace IxleRen.Common.Foundation
             // to 6.
             var descriptors = new IxleRenPropertyDescriptor[]
                               {
-                                  new IxleRenPropertyDescriptor("licensefilename", "LicenseFilename", typeof(String), String.Empty, false, true, true, true, SR.OdinObj_DescLicFile, SR.ConvertSettings,(RepositoryTable)(-1),-1 ),
-                                  new IxleRenPropertyDescriptor("profilepath", "ProfilePath", typeof(String), String.Empty, false, true, true, true, SR.OdinObj_ProfilePath, SR.ConvertSettings,(RepositoryTable)(-1),-1 ),
-                                  new IxleRenPropertyDescriptor("tracefilename", "TraceFileName", typeof(String), String.Empty, false, true, true, true, SR.OdinObj_TraceFileName, SR.ConvertSettings,(RepositoryTable)(-1),-1 ),
-                                  new IxleRenPropertyDescriptor("tracelevel", "TraceLevel", typeof(OdinTraceLevel), OdinTraceLevel.Errors, false, true, true, true, SR.OdinObj_TraceFlags, SR.ConvertSettings,(RepositoryTable)(-1),-1 ),
-                                  new IxleRenPropertyDescriptor("outputpath", "OutputPath", typeof(String), String.Empty, false, true, true, true, SR.Desc_ConversionOutputPath, SR.ConvertSettings,(RepositoryTable)(-1),-1 ),
-                                  new IxleRenPropertyDescriptor("outputformat", "OutputFormat", typeof(String), String.Empty, false, true, true, true, SR.OdinObj_OutputFormat, SR.ConvertSettings,(RepositoryTable)(-1),-1 ),
-                                  new IxleRenPropertyDescriptor("options", "ConvertOptions", typeof(String), String.Empty, false, true, true, true, SR.OdinObj_Options, SR.ConvertSettings,(RepositoryTable)(-1),-1 )
+                                  new IxleRenPropertyDescriptor("licensefilename", "LicenseFilename", typeof(String), String.Empty, false, true, true, true, SR.OdinObj_DescLicFile, SR.ConvertSettings,RepositoryTable.None,-1 ),
+                                  new IxleRenPropertyDescriptor("profilepath", "ProfilePath", typeof(String), String.Empty, false, true, true, true, SR.OdinObj_ProfilePath, SR.ConvertSettings,RepositoryTable.None,-1 ),
+                                  new IxleRenPropertyDescriptor("tracefilename", "TraceFileName", typeof(String), String.Empty, false, true, true, true, SR.OdinObj_TraceFileName, SR.ConvertSettings,RepositoryTable.None,-1 ),
+                                  new IxleRenPropertyDescriptor("tracelevel", "TraceLevel", typeof(OdinTraceLevel), OdinTraceLevel.Errors, false, true, true, true, SR.OdinObj_TraceFlags, SR.ConvertSettings,RepositoryTable.None,-1 ),
+                                  new IxleRenPropertyDescriptor("outputpath", "OutputPath", typeof(String), String.Empty, false, true, true, true, SR.Desc_ConversionOutputPath, SR.ConvertSettings,RepositoryTable.None,-1 ),
+                                  new IxleRenPropertyDescriptor("outputformat", "OutputFormat", typeof(String), String.Empty, false, true, true, true, SR.OdinObj_OutputFormat, SR.ConvertSettings,RepositoryTable.None,-1 ),
+                                  new IxleRenPropertyDescriptor("options", "ConvertOptions", typeof(String), String.Empty, false, true, true, true, SR.OdinObj_Options, SR.ConvertSettings,RepositoryTable.None,-1 )
                               };
             // Indices map as follows: 0 license file, 1 profile path, 2 trace file, 3 trace level,
             // 4 output path, 5 output format, 6 options. Index 3 gets no custom editor and keeps

@@ -44,7 +44,7 @@ namespace IxleRen.Common.Foundation
             _descriptionTraceDirectory = "Base directory path to write trace XMLs to. When not set, no trace XMLs will be written. The trace XMLs represent the intermediate states of the application rules.";
 
             // All three settings are strings defaulting to String.Empty under the SR.Common
-            // category. They pass (RepositoryTable)(-1) and -1 where the repository mappers pass a
+            // category. They pass RepositoryTable.None and -1 where the repository mappers pass a
             // table and a column ordinal.
             var descriptors = new IxleRenPropertyDescriptor[]
            {            

@@ -36,8 +36,8 @@ namespace IxleRen.Common.Foundation
             // defaults to false.
             var descriptors = new IxleRenPropertyDescriptor[]
                               {
-                                  new IxleRenPropertyDescriptor("repositorydbalias", "RepositoryDBAlias", typeof(String), String.Empty, false, true, true, true, SR.Desc_DbAlias, SR.Identification, (RepositoryTable)(-1), -1)  ,              
-                                  new IxleRenPropertyDescriptor("rollbackonfailure", "RollbackOnFailure", typeof(bool), false, false, true, true, true, SR.DescRollbackOnFailure, SR.Identification,(RepositoryTable)(-1),-1 ),
+                                  new IxleRenPropertyDescriptor("repositorydbalias", "RepositoryDBAlias", typeof(String), String.Empty, false, true, true, true, SR.Desc_DbAlias, SR.Identification, RepositoryTable.None, -1)  ,              
+                                  new IxleRenPropertyDescriptor("rollbackonfailure", "RollbackOnFailure", typeof(bool), false, false, true, true, true, SR.DescRollbackOnFailure, SR.Identification,RepositoryTable.None,-1 ),
                               };
 
             // Only descriptor 0, the alias, gets a drop-down editor plus a matching type

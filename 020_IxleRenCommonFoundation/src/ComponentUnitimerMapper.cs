@@ -34,21 +34,21 @@ namespace IxleRen.Common.Foundation
                 (
                     new IxleRenPropertyDescriptor[]
                     {
-                        new IxleRenPropertyDescriptor("startdate", "StartDate", typeof(String), String.Empty, false, true, true, false, SR.UniT_StartDate, SR.Identification, (RepositoryTable)(-1),- 1),
-                        new IxleRenPropertyDescriptor("starttime", "StartTime", typeof(String), String.Empty, false, true, true, false, SR.UniT_StartTime, SR.Identification, (RepositoryTable)(-1),- 1),
-                        new IxleRenPropertyDescriptor("wa_pattern", "WeekActivityPattern", typeof(String), String.Empty, false, true, true, false, SR.UniT_WeekActivityPattern, SR.Identification, (RepositoryTable)(-1),- 1),
-                        new IxleRenPropertyDescriptor("ma_pattern", "MonthActivityPattern", typeof(String), String.Empty, false, true, true, false, SR.UniT_MonthActivityPattern, SR.Identification, (RepositoryTable)(-1),- 1),
-                        new IxleRenPropertyDescriptor("ya_pattern", "YearActivityPattern", typeof(String), String.Empty, false, true, true, false, SR.UniT_YearActivityPattern, SR.Identification, (RepositoryTable)(-1),- 1),
-                        new IxleRenPropertyDescriptor("ms_interval", "MillisecondsInterval", typeof(Int32), 0, false, true, true, false, SR.UniT_MillisecondsInterval, SR.Identification, (RepositoryTable)(-1),- 1),
-                        new IxleRenPropertyDescriptor("day_interval", "DayInterval", typeof(Int32), 0, false, true, true, false, SR.UniT_DayInterval, SR.Identification, (RepositoryTable)(-1),- 1),
-                        new IxleRenPropertyDescriptor("week_interval", "WeekInterval", typeof(Int32), 0, false, true, true, false, SR.UniT_WeekInterval, SR.Identification, (RepositoryTable)(-1),- 1),
-                        new IxleRenPropertyDescriptor("month_interval", "MonthInterval", typeof(Int32), 0, false, true, true, false, SR.UniT_MonthInterval, SR.Identification, (RepositoryTable)(-1),- 1),
-                        new IxleRenPropertyDescriptor("duration_days", "DurationDays", typeof(Int32), 1, false, true, true, false, SR.UniT_DurationDays, SR.Identification, (RepositoryTable)(-1),- 1),
-                        new IxleRenPropertyDescriptor("duration_hours", "DurationHours", typeof(Int32), 0, false, true, true, false, SR.UniT_DurationHours, SR.Identification, (RepositoryTable)(-1),- 1),
-                        new IxleRenPropertyDescriptor("duration_minutes", "DurationMinutes", typeof(Int32), 0, false, true, true, false, SR.UniT_DurationMinutes, SR.Identification, (RepositoryTable)(-1),- 1),
-                        new IxleRenPropertyDescriptor("operation", "Operation", typeof(EOperation), EOperation.EXECUTE_NONE, false, true, true, false, SR.UniT_Operation, SR.Identification, (RepositoryTable)(-1),- 1),
-                        new IxleRenPropertyDescriptor("week_details", "WeekDetails", typeof(EWeekDetails), EWeekDetails.INITIALIZE_NONE, false, true, true, false, SR.UniT_WeekDetails, SR.Identification, (RepositoryTable)(-1),- 1),
-                        new IxleRenPropertyDescriptor("month_details", "MonthDetails", typeof(EMonthDetails), EMonthDetails.INITIALIZE_NONE, false, true, true, false, SR.UniT_MonthDetails, SR.Identification, (RepositoryTable)(-1),- 1) 
+                        new IxleRenPropertyDescriptor("startdate", "StartDate", typeof(String), String.Empty, false, true, true, false, SR.UniT_StartDate, SR.Identification, RepositoryTable.None,- 1),
+                        new IxleRenPropertyDescriptor("starttime", "StartTime", typeof(String), String.Empty, false, true, true, false, SR.UniT_StartTime, SR.Identification, RepositoryTable.None,- 1),
+                        new IxleRenPropertyDescriptor("wa_pattern", "WeekActivityPattern", typeof(String), String.Empty, false, true, true, false, SR.UniT_WeekActivityPattern, SR.Identification, RepositoryTable.None,- 1),
+                        new IxleRenPropertyDescriptor("ma_pattern", "MonthActivityPattern", typeof(String), String.Empty, false, true, true, false, SR.UniT_MonthActivityPattern, SR.Identification, RepositoryTable.None,- 1),
+                        new IxleRenPropertyDescriptor("ya_pattern", "YearActivityPattern", typeof(String), String.Empty, false, true, true, false, SR.UniT_YearActivityPattern, SR.Identification, RepositoryTable.None,- 1),
+                        new IxleRenPropertyDescriptor("ms_interval", "MillisecondsInterval", typeof(Int32), 0, false, true, true, false, SR.UniT_MillisecondsInterval, SR.Identification, RepositoryTable.None,- 1),
+                        new IxleRenPropertyDescriptor("day_interval", "DayInterval", typeof(Int32), 0, false, true, true, false, SR.UniT_DayInterval, SR.Identification, RepositoryTable.None,- 1),
+                        new IxleRenPropertyDescriptor("week_interval", "WeekInterval", typeof(Int32), 0, false, true, true, false, SR.UniT_WeekInterval, SR.Identification, RepositoryTable.None,- 1),
+                        new IxleRenPropertyDescriptor("month_interval", "MonthInterval", typeof(Int32), 0, false, true, true, false, SR.UniT_MonthInterval, SR.Identification, RepositoryTable.None,- 1),
+                        new IxleRenPropertyDescriptor("duration_days", "DurationDays", typeof(Int32), 1, false, true, true, false, SR.UniT_DurationDays, SR.Identification, RepositoryTable.None,- 1),
+                        new IxleRenPropertyDescriptor("duration_hours", "DurationHours", typeof(Int32), 0, false, true, true, false, SR.UniT_DurationHours, SR.Identification, RepositoryTable.None,- 1),
+                        new IxleRenPropertyDescriptor("duration_minutes", "DurationMinutes", typeof(Int32), 0, false, true, true, false, SR.UniT_DurationMinutes, SR.Identification, RepositoryTable.None,- 1),
+                        new IxleRenPropertyDescriptor("operation", "Operation", typeof(EOperation), EOperation.EXECUTE_NONE, false, true, true, false, SR.UniT_Operation, SR.Identification, RepositoryTable.None,- 1),
+                        new IxleRenPropertyDescriptor("week_details", "WeekDetails", typeof(EWeekDetails), EWeekDetails.INITIALIZE_NONE, false, true, true, false, SR.UniT_WeekDetails, SR.Identification, RepositoryTable.None,- 1),
+                        new IxleRenPropertyDescriptor("month_details", "MonthDetails", typeof(EMonthDetails), EMonthDetails.INITIALIZE_NONE, false, true, true, false, SR.UniT_MonthDetails, SR.Identification, RepositoryTable.None,- 1) 
                     },
                     typeof(ComponentUnitimerMapper)
                 );

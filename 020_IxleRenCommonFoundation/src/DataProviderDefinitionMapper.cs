@@ -30,8 +30,8 @@ namespace IxleRen.Common.Foundation
             {
 				new IxleRenPropertyDescriptor("objectname", "ObjectName", typeof(string), string.Empty, false, false, true, false, SR.Descrobjname, SR.Identification, RepositoryTable.MrItem, itemDataTable.ITM_LABELColumn.Ordinal),
 				new IxleRenPropertyDescriptor("description", "Description", typeof(string), string.Empty, false, false, true, true, SR.Description, SR.Common, RepositoryTable.MrItem, itemDataTable.ITM_DESCRIPTIONColumn.Ordinal),
-				new IxleRenPropertyDescriptor("tables", "Tables", typeof(string), string.Empty, false, false, true, true, SR.Description, SR.Common, (RepositoryTable)(-1), -1),
-				new IxleRenPropertyDescriptor("rowsperpage", "RowsPerPage", typeof(int), 50, false, false, true, true, SR.RowsPerPage, SR.Common, (RepositoryTable)(-1), -1)
+				new IxleRenPropertyDescriptor("tables", "Tables", typeof(string), string.Empty, false, false, true, true, SR.Description, SR.Common, RepositoryTable.None, -1),
+				new IxleRenPropertyDescriptor("rowsperpage", "RowsPerPage", typeof(int), 50, false, false, true, true, SR.RowsPerPage, SR.Common, RepositoryTable.None, -1)
             };
             fPropertyCollection = CreatePropertyDescriptorCollection(descriptors, typeof(DataProviderDefinitionMapper));
         }

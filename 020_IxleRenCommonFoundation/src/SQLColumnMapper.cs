@@ -22,7 +22,7 @@ namespace IxleRen.Common.Foundation
 		//
 		static SQLColumnMapper()
 		{
-			// Every descriptor passes (RepositoryTable)(-1) and ordinal -1, so none of these
+			// Every descriptor passes RepositoryTable.None and ordinal -1, so none of these
 			// properties is bound to a repository table column.
 			IxleRenPropertyDescriptor[] descriptors = 
 				new IxleRenPropertyDescriptor[]
@@ -41,7 +41,7 @@ namespace IxleRen.Common.Foundation
 						false,
 						SR.Descrobjname,
 						SR.Identification,
-						(RepositoryTable)(-1),
+						RepositoryTable.None,
 						-1
 					),
 
@@ -59,7 +59,7 @@ namespace IxleRen.Common.Foundation
 						true,
 						SR.Description,
 						SR.Common,
-						(RepositoryTable)(-1),
+						RepositoryTable.None,
 						-1
 					),
 					new IxleRenPropertyDescriptor
@@ -74,7 +74,7 @@ namespace IxleRen.Common.Foundation
 						true,
 						SR.ColumnTitle,
 						SR.Common,
-						(RepositoryTable)(-1),
+						RepositoryTable.None,
 						-1
 					),
 					new IxleRenPropertyDescriptor
@@ -89,7 +89,7 @@ namespace IxleRen.Common.Foundation
 						true,
 						SR.DBColumnNameDesc,
 						SR.Common,
-						(RepositoryTable)(-1),
+						RepositoryTable.None,
 						-1
 					),
                     new IxleRenPropertyDescriptor
@@ -104,7 +104,7 @@ namespace IxleRen.Common.Foundation
                         true,
                         SR.ColumnSizeDesc,
                         SR.Common,
-                        (RepositoryTable)(-1),
+                        RepositoryTable.None,
                         -1
                     ),
                     new IxleRenPropertyDescriptor
@@ -119,7 +119,7 @@ namespace IxleRen.Common.Foundation
                         true,
                         SR.IsVisible,
                         SR.Common,
-                        (RepositoryTable)(-1),
+                        RepositoryTable.None,
                         -1
                     )
 				};

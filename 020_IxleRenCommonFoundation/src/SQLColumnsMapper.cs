@@ -40,7 +40,7 @@ namespace IxleRen.Common.Foundation
 						false,
 						SR.Descrobjname,
 						SR.Identification,
-						(RepositoryTable)(-1),
+						RepositoryTable.None,
 						-1
 					),
 
@@ -58,7 +58,7 @@ namespace IxleRen.Common.Foundation
 						true,
 						SR.Description,
 						SR.Common,
-						(RepositoryTable)(-1),
+						RepositoryTable.None,
 						-1
 					)
 				};

@@ -41,7 +41,7 @@ namespace IxleRen.Common.Foundation
 						false,
 						SR.Descrobjname,
 						SR.Identification,
-						(RepositoryTable)(-1),
+						RepositoryTable.None,
 						-1
 					),
 
@@ -59,7 +59,7 @@ namespace IxleRen.Common.Foundation
 						true,
 						SR.Description,
 						SR.Common,
-						(RepositoryTable)(-1),
+						RepositoryTable.None,
 						-1
 					),
 
@@ -75,7 +75,7 @@ namespace IxleRen.Common.Foundation
                         false,
                         SR.WHERE,
 						SR.Common,
-						(RepositoryTable)(-1),
+						RepositoryTable.None,
 						-1
 					),
 					new IxleRenPropertyDescriptor
@@ -90,7 +90,7 @@ namespace IxleRen.Common.Foundation
                         true,
                         SR.ORDERBY,
 						SR.Common,
-						(RepositoryTable)(-1),
+						RepositoryTable.None,
 						-1
 					),
 					new IxleRenPropertyDescriptor
@@ -105,7 +105,7 @@ namespace IxleRen.Common.Foundation
                         true,
                         SR.GROUPBY,
 						SR.Common,
-						(RepositoryTable)(-1),
+						RepositoryTable.None,
 						-1
 					),
 					new IxleRenPropertyDescriptor
@@ -120,7 +120,7 @@ namespace IxleRen.Common.Foundation
                         true,
                         SR.ParameterTitle,
 						SR.Common,
-						(RepositoryTable)(-1),
+						RepositoryTable.None,
 						-1
 					)
 				};

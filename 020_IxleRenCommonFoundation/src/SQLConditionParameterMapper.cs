@@ -25,10 +25,10 @@ namespace IxleRen.Common.Foundation
 		{
 			IxleRenPropertyDescriptor[] descriptors = new IxleRenPropertyDescriptor[]
 			{
-				new IxleRenPropertyDescriptor("objectname", "ObjectName", typeof(string), string.Empty, false, false, true, false, SR.Descrobjname, SR.Common, (RepositoryTable)(-1), -1),
-				new IxleRenPropertyDescriptor("title", "Title", typeof(string), string.Empty, false, false, true, true, SR.Description, SR.Common, (RepositoryTable)(-1), -1),
-				new IxleRenPropertyDescriptor("defaultvalue", "DefaultValue", typeof(string), string.Empty, false, false, true, true, SR.Description, SR.Common, (RepositoryTable)(-1), -1),
-				new IxleRenPropertyDescriptor("prompt", "Prompt", typeof(bool), true, false, false, true, true, SR.Description, SR.Common, (RepositoryTable)(-1), -1)
+				new IxleRenPropertyDescriptor("objectname", "ObjectName", typeof(string), string.Empty, false, false, true, false, SR.Descrobjname, SR.Common, RepositoryTable.None, -1),
+				new IxleRenPropertyDescriptor("title", "Title", typeof(string), string.Empty, false, false, true, true, SR.Description, SR.Common, RepositoryTable.None, -1),
+				new IxleRenPropertyDescriptor("defaultvalue", "DefaultValue", typeof(string), string.Empty, false, false, true, true, SR.Description, SR.Common, RepositoryTable.None, -1),
+				new IxleRenPropertyDescriptor("prompt", "Prompt", typeof(bool), true, false, false, true, true, SR.Description, SR.Common, RepositoryTable.None, -1)
 			};
 			fPropertyCollection = CreatePropertyDescriptorCollection(descriptors, typeof(SQLConditionParameterMapper));
 		}
