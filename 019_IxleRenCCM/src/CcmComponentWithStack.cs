@@ -57,7 +57,7 @@ namespace IxleRen.CCM {
                 } else {
                     // Next stack type 99 retires the stack as inactive; any other value leaves it
                     // active for the next stage.
-                    fStack.ItemStatus = fNextStackType == 99 ? ItemStatus.Inactive : ItemStatus.Active;
+                    fStack.ItemStatus = fNextStackType == (int)OdinStackType.Finished ? ItemStatus.Inactive : ItemStatus.Active;
                     fStack.StackType = fNextStackType;
                     fStack.PrintEnd = DateTime.Now;
                 }

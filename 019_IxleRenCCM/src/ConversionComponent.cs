@@ -61,10 +61,10 @@ namespace IxleRen.CCM
 		/// Internal stack type that this component reports to its base. Run and ConvertStack set
 		/// NextStackType separately, to 99 and 70 respectively.
 		/// </summary>
-		protected override int InternalStackType { get { return 30; } }
+		protected override int InternalStackType { get { return (int)OdinStackType.Convert; } }
 
 		public ConversionComponent(string licenseFile, string profilePath, string traceFile, OdinTraceLevel traceLevel, string outputPath, string outputFormat, string conversionOptions)
-			: base(null, null, 70)
+			: base(null, null, (int)OdinStackType.Distribute)
 		{
 			_licenseFile = licenseFile;
 			_profilePath = profilePath;
@@ -287,7 +287,7 @@ namespace IxleRen.CCM
 
 			// This is the stack type for the next step. Stacks that finish here get type 99, while
 			// ConvertStack uses 70.
-			NextStackType = 99;
+			NextStackType = (int)OdinStackType.Finished;
 			try
 			{
 				stackId = ClaimStack();
@@ -462,7 +462,7 @@ namespace IxleRen.CCM
 			string stackId = String.Empty;
 			bool forceThrowingOriginalException = false;
 
-			NextStackType = 70;
+			NextStackType = (int)OdinStackType.Distribute;
 			try
 			{
 				stackId = ClaimStack();

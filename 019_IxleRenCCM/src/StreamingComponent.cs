@@ -41,7 +41,7 @@ namespace IxleRen.CCM
 
         protected override int InternalStackType
         {
-            get { return 20; }
+            get { return (int)OdinStackType.Streaming; }
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace IxleRen.CCM
         public StreamingComponent(RepositoryReference onStackStartScript, RepositoryReference onEnvelopeStartScript,
                                   RepositoryReference onDocumentStartScript, RepositoryReference onPageScript, RepositoryReference onDocumentEndScript,
                                   RepositoryReference onEnvelopeEndScript, RepositoryReference onStackEndScript)
-            : base(null, "select top 1 ODS_ID from ODIN_STACK with (updlock, holdlock) where ODS_STATE=0 and ODS_STACKTYPE=20 and ODS_LOCKBY is null", 30)
+            : base(null, "select top 1 ODS_ID from ODIN_STACK with (updlock, holdlock) where ODS_STATE=0 and ODS_STACKTYPE=20 and ODS_LOCKBY is null", (int)OdinStackType.Convert)
         {
             _onStackStartScript = onStackStartScript;
             _onEnvelopeStartScript = onEnvelopeStartScript;
