@@ -28,8 +28,7 @@ namespace IxleRen.CCM
             {
                 return null;
             }
-            var condition = new Condition(xpath.Value);
-            return condition;
+            return new Condition(xpath.Value);
         }
 
         /// <summary>

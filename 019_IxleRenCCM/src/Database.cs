@@ -29,8 +29,7 @@ namespace IxleRen.CCM {
             if (this.Access == null) {
                 throw new InvalidOperationException("Database Access interface not set");
             }
-            T result = this.Access.BomGetRecord<T>(id);
-            return result;
+            return this.Access.BomGetRecord<T>(id);
         }
 
         public long Insert<T>(T record) where T : DbBom, new() {
@@ -40,8 +39,7 @@ namespace IxleRen.CCM {
             if (this.Access == null) {
                 throw new InvalidOperationException("Database Access interface not set");
             }
-            long result = this.Access.BomCreateRecord(record);
-            return result;
+            return this.Access.BomCreateRecord(record);
         }
 
         public void Update<T>(T record) where T : DbBom, new() {
@@ -280,48 +278,42 @@ namespace IxleRen.CCM {
             }
             // Each key string selects its own id series, so ids from different Generate methods
             // come from separate series.
-            var id = this.Access.GetBomId("GET_REQ_ID");
-            return id;
+            return this.Access.GetBomId("GET_REQ_ID");
         }
 
         public long GenerateRegisteredCorrespondenceId() {
             if (this.Access == null) {
                 throw new InvalidOperationException("Database access interface not set");
             }
-            var id = this.Access.GetBomId("GET_REC_ID");
-            return id;
+            return this.Access.GetBomId("GET_REC_ID");
         }
 
         public long GenerateCommunicationId() {
             if (this.Access == null) {
                 throw new InvalidOperationException("Database access interface not set");
             }
-            var id = this.Access.GetBomId("GET_COMMUNICATION_ID");
-            return id;
+            return this.Access.GetBomId("GET_COMMUNICATION_ID");
         }
 
         public long GeneratePrintCommunicationDocumentId() {
             if (this.Access == null) {
                 throw new InvalidOperationException("Database access interface not set");
             }
-            var id = this.Access.GetBomId("GET_PCD_ID");
-            return id;
+            return this.Access.GetBomId("GET_PCD_ID");
         }
 
         public long GeneratePrintCommunicationDocumentRepresentationId() {
             if (this.Access == null) {
                 throw new InvalidOperationException("Database access interface not set");
             }
-            var id = this.Access.GetBomId("GET_PCR_ID");
-            return id;
+            return this.Access.GetBomId("GET_PCR_ID");
         }
 
         public long GenerateElectronicCommunicationSlotId() {
             if (this.Access == null) {
                 throw new InvalidOperationException("Database access interface not set");
             }
-            var id = this.Access.GetBomId("GET_ECS_ID");
-            return id;
+            return this.Access.GetBomId("GET_ECS_ID");
         }
 
         public long GenerateOdinEnvelopeId() {
@@ -330,24 +322,21 @@ namespace IxleRen.CCM {
             }
             // Envelope, job and stack ids come from dedicated DBAccess calls rather than the keyed
             // GetBomId.
-            var id = this.Access.GetEnvelopeId();
-            return id;
+            return this.Access.GetEnvelopeId();
         }
 
         public long GenerateOdinJobId() {
             if (this.Access == null) {
                 throw new InvalidOperationException("Database access interface not set");
             }
-            var id = this.Access.GetJobId();
-            return id;
+            return this.Access.GetJobId();
         }
 
         public long GenerateOdinStackId() {
             if (this.Access == null) {
                 throw new InvalidOperationException("Database access interface not set");
             }
-            var id = this.Access.GetStackId();
-            return id;
+            return this.Access.GetStackId();
         }
 
         public void Dispose() {

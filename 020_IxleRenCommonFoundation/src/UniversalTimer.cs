@@ -605,8 +605,7 @@ namespace IxleRen.Common.Foundation
         /// <returns>The current <see cref="DateTime"/>.</returns>
         private static DateTime GetNow()
         {
-            DateTime currentDate = DateTime.Now;
-            return currentDate;
+            return DateTime.Now;
         }
 
         private void SetActivityPattern(EPatternType patternType, BitArray sourceArray)
