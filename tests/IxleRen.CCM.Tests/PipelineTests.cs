@@ -258,6 +258,30 @@ namespace IxleRen.CCM.Tests
                     File.ReadAllLines(Path.Combine(sandbox.Folder, "accounting.txt")));
             }
         }
+
+        [Fact]
+        public void Bundling_WithAComposedCoverLetter_StoresItAsTheFirstJobAndCountsItInTheEnvelope()
+        {
+            using (var sandbox = new Sandbox())
+            {
+                sandbox.AddRequest("req1.xml", "REQ-1");
+                sandbox.Run("registration", "RegisterRequest");
+                sandbox.Run("application", "ProcessRequest");
+                sandbox.Run("communication", "CommunicateCorrespondence");
+                sandbox.Run("printdelivery", "DeliverCommunication");
+                sandbox.Run("xpsconversion", "CreateRenditionForSelectedProcess");
+
+                sandbox.Run("bundling", "SelectByChannelName Post + AddChannelCoverLetter true + SetOutsourcingPrinterOId PRN.1 + SetPostageDefinitionOId POSTAGE.1 + Run");
+
+                // The cover letter belongs to the envelope, not to a process, and comes before the letter.
+                Assert.Equal(DBNull.Value, sandbox.Value("SELECT ODJ_PROCESS_ID FROM ODIN_JOB WHERE ODJ_DOCNAME = 'Cover' AND ODJ_ENV_ID = 1 AND ODJ_SEQUENCE = 1"));
+                Assert.Equal(2, Convert.ToInt32(sandbox.Value("SELECT ODJ_SEQUENCE FROM ODIN_JOB WHERE ODJ_DOCNAME = 'Letter' AND ODJ_ENV_ID = 1")));
+                // Two jobs, two sheets (5 g each) and a C5 (4 g).
+                Assert.Equal(2, Convert.ToInt32(sandbox.Value("SELECT ODE_JOB_COUNT FROM ODIN_ENVELOPE")));
+                Assert.Equal(2, Convert.ToInt32(sandbox.Value("SELECT ODE_PAGE_COUNT FROM ODIN_ENVELOPE")));
+                Assert.Equal(14m, Convert.ToDecimal(sandbox.Value("SELECT ODE_WEIGHT FROM ODIN_ENVELOPE")));
+            }
+        }
     
         [Fact]
         public void DocumentComposition_ComposesTheLegacyRequestIntoAnOdinImport()

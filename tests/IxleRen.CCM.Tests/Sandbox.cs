@@ -26,7 +26,7 @@ namespace IxleRen.CCM.Tests
         {
             Folder = Path.Combine(Path.GetTempPath(), database);
             Directory.CreateDirectory(Path.Combine(Folder, "work", "requests"));
-            foreach (string file in new[] { "bom.xml", "request.xml", "templates/Letters/Welcome.xml", "scripts/RequestAccounting.cs", "scripts/CommunicationAccounting.cs", "scripts/StackDistribution.cs", "scripts/StampPage.cs", "legacy.xml", "templates/Legacy/Welcome.xml" })
+            foreach (string file in new[] { "bom.xml", "request.xml", "templates/Letters/Welcome.xml", "templates/Letters/Cover.xml", "scripts/RequestAccounting.cs", "scripts/CommunicationAccounting.cs", "scripts/StackDistribution.cs", "scripts/StampPage.cs", "legacy.xml", "templates/Legacy/Welcome.xml" })
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(Folder, file)));
                 File.Copy(Path.Combine(TestFolder, "data", file), Path.Combine(Folder, file));
