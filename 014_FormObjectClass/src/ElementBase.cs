@@ -323,8 +323,9 @@ namespace FormObjectClass
 						i++; // until different or end of one or two
 					}
 				}
-				// Either the paths match or one is a prefix of the other.
-				return false; // one idendtical to two;
+				// Either the paths match or one is a prefix of the other; in depth-first order an
+				// element comes before its descendants.
+				return onePosArray.Length < twoPosArray.Length;
 			}
 			catch(Exception ex)
 			{
