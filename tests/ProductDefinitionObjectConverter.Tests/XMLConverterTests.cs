@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Windows.Forms;
 using ProductDefinitionEditorControl.Tests;
 using ProductDefinitionObjectClass;
 using Xunit;
@@ -87,6 +88,25 @@ namespace ProductDefinitionObjectConverter.Tests
             Assert.Equal("09:05", read.ConditionList[2].TimeValue.ToString("HH:mm"));
             Assert.Equal("1301", read.ConditionList[3].Operand2.Id);
             Assert.Equal("Status.Premium = Status.Accepted", read.ConditionList[3].DisplayText());
+        }
+
+        [Fact]
+        public void ValidationKeepsTheBestMatchOfTheViewTree()
+        {
+            // The view moved to another folder; a later view of the same name, elsewhere and with
+            // another id, matches on the name alone and must not replace it.
+            TreeView views = new TreeView();
+            views.Nodes.Add(new TreeNode("Letters") { Tag = new SelectionObject(SelectionObject.SelectionTypes.View, "g21", "21", "Letters", "Archive") });
+            views.Nodes.Add(new TreeNode("Letters") { Tag = new SelectionObject(SelectionObject.SelectionTypes.View, "g40", "40", "Letters", "Old") });
+            ElementView view = new ElementView("Letters") { ViewId = "21", ViewPath = "Views" };
+            bool changed = false;
+            using (XMLConverter converter = new XMLConverter("en", null, null))
+            {
+                converter.ValidateElement(view, null, null, views.Nodes, null, false, ref changed);
+            }
+
+            Assert.Equal(2, view.ErrorState);
+            Assert.Equal("21", view.RepairSuggestion.Id);
         }
     }
 }
