@@ -289,7 +289,7 @@ namespace ProductDefinitionObjectClass
                     currentDepth = 1;
                 else
                     currentDepth = 0;
-                return GetSectionDepth(currentDepth);;
+                return GetSectionDepth(currentDepth);
             }
         }
 
