@@ -4546,12 +4546,12 @@ namespace ProductDefinitionObjectConverter
                             // namematch
                             if (!String.IsNullOrEmpty(pName) && nodeobject.Name.Equals(pName, StringComparison.OrdinalIgnoreCase))
                             {
-                                nodevalue+=4;
+                                nodevalue+=EQUALNAME;
                             }
                             // path match
                             if (nodeobject.Path.Equals(pPath, StringComparison.OrdinalIgnoreCase))
                             {
-                                nodevalue+=2;
+                                nodevalue+=EQUALPATH;
                             }
                             {
                                 // idmatch
