@@ -1,5 +1,5 @@
 // Stand-in for the online archive's upload/download server that the MitaFen control
-// (017_MitaFen) talks to over HTTP. It is not the real server: it keeps every file in one
+// (MitaFen) talks to over HTTP. It is not the real server: it keeps every file in one
 // folder, on 127.0.0.1 only.
 //   PUT  <any path>[?doc=<name>]  stores the body under <name> (a new name when there is no doc)
 //                                 and answers with that name, the file's location on the server.

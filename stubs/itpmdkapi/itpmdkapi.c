@@ -5,7 +5,7 @@
  * test data, configuration settings and sessions in memory, and writes them to repository.txt
  * (content to content/<revision>.bin) in the folder its configuration file names after every
  * change. Where the composition engine would compile or run templates and server jobs, it gives a
- * plain answer built from what it is sent. Built by 035_DorvivioALMELIXRepository's project with gcc as
+ * plain answer built from what it is sent. Built by Dorvivio.ALMELIX.Repository's project with gcc as
  * libitpmdkapi.so; Mono finds it through the dllmap in Dorvivio.ALMELIX.Repository.dll.config.
  */
 #define _GNU_SOURCE

@@ -2,7 +2,7 @@
  * Stand-in for itpmdkapi.dll, the native repository engine behind the repository REST service
  * (parts 034/035). The engine itself cannot be had; this library keeps a small repository of its
  * own on disk and serves the entry points the service calls, with the data layouts that
- * 034_DorvivioALMELIXRepository/src/NativeTypes.cs declares on the managed side.
+ * Dorvivio.ALMELIX.Repository/src/NativeTypes.cs declares on the managed side.
  *
  * Conventions of every entry point:
  *  - the return value is NULL on success, else an ApiError freed with ITPMDKAPI_FreeMsg;

@@ -40,7 +40,7 @@ namespace IxleRen.CCM.Tests
             Execute(server, "CREATE DATABASE [" + database + "]");
             ConnectionString = new SqlConnectionStringBuilder(server) { InitialCatalog = database }.ConnectionString;
             Assert.True(Start("mono", "\"" + Path.Combine(TestFolder, "ExecuteSQLScript.exe") + "\" sqlserver \"" + ConnectionString + "\" \""
-                + Path.Combine(root, "024_IxleRenOdinDataAccess/sql/OdinRuntime.sql") + "\"", out output) == 0, output);
+                + Path.Combine(root, "IxleRen.Odin.DataAccess/sql/OdinRuntime.sql") + "\"", out output) == 0, output);
 
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();

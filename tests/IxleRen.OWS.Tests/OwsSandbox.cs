@@ -43,7 +43,7 @@ namespace IxleRen.OWS.Tests
             server = lines[lines.Length - 1];
             Execute(server, "CREATE DATABASE [" + name + "]");
             ConnectionString = new SqlConnectionStringBuilder(server) { InitialCatalog = name }.ConnectionString;
-            string script = Path.Combine(root, "024_IxleRenOdinDataAccess/sql/OdinRuntime.sql");
+            string script = Path.Combine(root, "IxleRen.Odin.DataAccess/sql/OdinRuntime.sql");
             Assert.True(Run("mono", Quote(Path.Combine(TestFolder, "ExecuteSQLScript.exe")) + " sqlserver " + Quote(ConnectionString) + " " + Quote(script), out output) == 0, output);
             Alias = DatabaseAlias.CreateDatabaseAlias(AliasName, DBType.SQLServer, ConnectionString, null, null, null);
 

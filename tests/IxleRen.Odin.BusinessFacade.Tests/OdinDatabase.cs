@@ -30,7 +30,7 @@ namespace IxleRen.Odin.BusinessFacade.Tests
             Execute(server, "CREATE DATABASE [" + name + "]");
             var builder = new SqlConnectionStringBuilder(server) { InitialCatalog = name };
             ConnectionString = builder.ConnectionString;
-            string script = Path.Combine(root, "024_IxleRenOdinDataAccess/sql/OdinRuntime.sql");
+            string script = Path.Combine(root, "IxleRen.Odin.DataAccess/sql/OdinRuntime.sql");
             Assert.True(Start("mono", "\"" + Path.Combine(Folder, "ExecuteSQLScript.exe") + "\" sqlserver \"" + ConnectionString + "\" \"" + script + "\"", out output) == 0, output);
             Alias = DatabaseAlias.CreateDatabaseAlias("OdinDb", DBType.SQLServer, ConnectionString, null, null, null);
         }

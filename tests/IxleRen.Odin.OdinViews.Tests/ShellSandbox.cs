@@ -34,7 +34,7 @@ namespace IxleRen.Odin.OdinViews.Tests
             server = lines[lines.Length - 1];
             Execute(server, "CREATE DATABASE [" + name + "]");
             ConnectionString = new SqlConnectionStringBuilder(server) { InitialCatalog = name }.ConnectionString;
-            foreach (string script in new[] { Path.Combine(root, "024_IxleRenOdinDataAccess/sql/OdinRuntime.sql"), Path.Combine(TestFolder, "sample/odinviews-data.sql") })
+            foreach (string script in new[] { Path.Combine(root, "IxleRen.Odin.DataAccess/sql/OdinRuntime.sql"), Path.Combine(TestFolder, "sample/odinviews-data.sql") })
             {
                 Assert.True(Run("mono", Quote(Path.Combine(TestFolder, "ExecuteSQLScript.exe")) + " sqlserver " + Quote(ConnectionString) + " " + Quote(script), out output) == 0, output);
             }

@@ -31,7 +31,7 @@ namespace IxleRen.Odin.RuntimeComponent.Tests
             server = lines[lines.Length - 1];
             Execute(server, "CREATE DATABASE [" + name + "]");
             ConnectionString = new SqlConnectionStringBuilder(server) { InitialCatalog = name }.ConnectionString;
-            string script = Path.Combine(Root, "024_IxleRenOdinDataAccess/sql/OdinRuntime.sql");
+            string script = Path.Combine(Root, "IxleRen.Odin.DataAccess/sql/OdinRuntime.sql");
             Assert.True(Start("mono", "\"" + Path.Combine(Folder, "ExecuteSQLScript.exe") + "\" sqlserver \"" + ConnectionString + "\" \"" + script + "\"", out output) == 0, output);
 
             WorkFolder = Path.Combine(Path.GetTempPath(), name);
