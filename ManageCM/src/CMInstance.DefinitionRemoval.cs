@@ -223,11 +223,7 @@ namespace ManageCM
                 // The removed service lines are put back, as the interfaces stay in the database.
                 if (exposedServicesOriginal != null)
                 {
-                    try { File.WriteAllBytes(System.Configuration.ConfigurationManager.AppSettings["ExposedServicesCfg"], exposedServicesOriginal); }
-                    catch (Exception e)
-                    {
-                        Console.Error.WriteLine("Failed to restore the exposed web services configuration: {0} ({1})", e.Message, e.GetType());
-                    }
+                    RestoreExposedServices(exposedServicesOriginal);
                 }
                 Rollback();
                 throw;

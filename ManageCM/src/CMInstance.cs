@@ -508,15 +508,23 @@ namespace ManageCM
                 }
                 if (myExposedServicesOriginal != null)
                 {
-                    try { File.WriteAllBytes(ConfigurationManager.AppSettings["ExposedServicesCfg"], myExposedServicesOriginal); }
-                    catch (Exception e)
-                    {
-                        Console.Error.WriteLine("Failed to restore the exposed web services configuration: {0} ({1})", e.Message, e.GetType());
-                    }
+                    RestoreExposedServices(myExposedServicesOriginal);
                     myExposedServicesOriginal = null;
                 }
                 // The original import error is rethrown, not the rollback failure.
                 throw;
+            }
+        }
+
+        /// <summary>
+        /// Writes the exposed web services configuration back as it was before it was changed.
+        /// </summary>
+        private static void RestoreExposedServices(byte[] original)
+        {
+            try { File.WriteAllBytes(ConfigurationManager.AppSettings["ExposedServicesCfg"], original); }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("Failed to restore the exposed web services configuration: {0} ({1})", e.Message, e.GetType());
             }
         }
 
