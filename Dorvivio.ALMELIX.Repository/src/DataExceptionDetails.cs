@@ -6,6 +6,7 @@ namespace Dorvivio.ALMELIX.Repository
     using System.Runtime.Serialization;
     using System.Net;
 
+    [Serializable]
     [DataContract(Namespace = "http://www.dorvivio-itp.com/repository", Name = "Exception")]
     public class DataExceptionDetails
     {

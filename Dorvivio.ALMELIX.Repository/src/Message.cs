@@ -10,6 +10,7 @@ namespace Dorvivio.ALMELIX.Repository
     /// Every concrete subclass must be listed as a known type, or the serialiser rejects a Message
     /// field holding it.
     /// </summary>
+    [Serializable]
     [DataContract(Namespace = "http://www.dorvivio-itp.com/repository")]
     [KnownType(typeof(MessageTypeText))]
     [KnownType(typeof(MessageTypeNumber))]

@@ -7,6 +7,7 @@ namespace Dorvivio.ALMELIX.Repository
     /// <summary>
     /// Date message sent on the wire as a data contract DateTime value.
     /// </summary>
+    [Serializable]
     [DataContract(Namespace = "http://www.dorvivio-itp.com/repository", Name = "DateTime")]
     public class MessageTypeDateTime : Message
     {

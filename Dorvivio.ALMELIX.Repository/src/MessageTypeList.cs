@@ -7,6 +7,7 @@ namespace Dorvivio.ALMELIX.Repository
 {
     using System.Runtime.Serialization;
 
+    [Serializable]
     [DataContract(Namespace = "http://www.dorvivio-itp.com/repository", Name = "MsgList")]
     public class MessageTypeList : Message
     {

@@ -2,11 +2,13 @@ using System.Globalization;
 
 namespace Dorvivio.ALMELIX.Repository
 {
+    using System;
     using System.Runtime.Serialization;
 
     /// <summary>
     /// Integer message whose expansion does not depend on the server culture.
     /// </summary>
+    [Serializable]
     [DataContract(Namespace = "http://www.dorvivio-itp.com/repository", Name = "Number")]
     public class MessageTypeNumber : Message
     {

@@ -11,6 +11,7 @@ namespace Dorvivio.ALMELIX.Repository
     /// <summary>
     /// Contains a template message where $n will be replaced by the evaluated message contained at index n, where n is an index into the Parameters array (NB it is ONE based)
     /// </summary>
+    [Serializable]
     [DataContract(Namespace = "http://www.dorvivio-itp.com/repository", Name = "Template")]
     public class MessageTypeTemplate : Message
     {

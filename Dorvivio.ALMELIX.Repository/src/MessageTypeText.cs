@@ -1,10 +1,12 @@
 namespace Dorvivio.ALMELIX.Repository
 {
+    using System;
     using System.Runtime.Serialization;
 
     /// <summary>
     /// Plain text message; it is the shape Header expects for a Processing exception.
     /// </summary>
+    [Serializable]
     [DataContract(Namespace = "http://www.dorvivio-itp.com/repository", Name = "Text")]
     public class MessageTypeText : Message
     {

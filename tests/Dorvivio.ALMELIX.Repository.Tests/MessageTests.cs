@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Linq;
 using Xunit;
 
@@ -27,6 +28,17 @@ namespace Dorvivio.ALMELIX.Repository.Tests
             XElement written = XElement.Parse(System.Text.Encoding.UTF8.GetString(stream.ToArray()));
             Assert.Equal("http://www.dorvivio-itp.com/repository", written.Name.NamespaceName);
             Assert.Equal("Enumeration", written.Element(XName.Get("ListType", "http://www.dorvivio-itp.com/repository")).Value);
+        }
+
+        [Fact]
+        public void ADataExceptionKeepsItsDetailsThroughBinarySerialisation()
+        {
+            MemoryStream stream = new MemoryStream();
+            new BinaryFormatter().Serialize(stream, new DataException("E1", "Missing $1", DataExceptionCategory.NotFound, Message.CreateMessage("a")));
+            stream.Position = 0;
+            DataException copy = (DataException)new BinaryFormatter().Deserialize(stream);
+            Assert.Equal(DataExceptionCategory.NotFound, copy.DataExceptionDetails.Category);
+            Assert.Equal("Missing a", copy.DataExceptionDetails.Message.Expanded());
         }
     }
 }
