@@ -263,8 +263,8 @@ namespace Dorvivio.ALMELIX.Repository {
         }
         
         /// <summary>
-        /// The folder id is passed with the same class id as the project route above. The call
-        /// passes ClassIds.Project for both.
+        /// The folder id is passed with the folder's own class id, not the project class id of the
+        /// route above.
         /// </summary>
         [OperationContract]
         [WebGet(ResponseFormat=WebMessageFormat.Xml, BodyStyle=WebMessageBodyStyle.Bare, UriTemplate="/v1/{organization}/mastertemplatecodefolders/id/mastertemplatecodefolder/{folderId}?includedeleted={includeDeleted}")]
@@ -272,7 +272,7 @@ namespace Dorvivio.ALMELIX.Repository {
         {
             return WrapCall<Repository.MastertemplatecodeFolderCollection>(organization, (authenticationHandle) => 
             { 
-              return MastertemplatecodeFolderCollection.MastertemplatecodeFolderCollectionId(authenticationHandle, Repository.ClassIds.Project, folderId, includeDeleted);
+              return MastertemplatecodeFolderCollection.MastertemplatecodeFolderCollectionId(authenticationHandle, Repository.ClassIds.MastertemplatecodeFolder, folderId, includeDeleted);
             });
         }
         
@@ -313,7 +313,7 @@ namespace Dorvivio.ALMELIX.Repository {
             return WrapCall<Repository.MastertemplatecodeCollection>(organization, (authenticationHandle) => 
             { 
               // Recursion is fixed to false here, so only items directly in the folder are listed.
-              return MastertemplatecodeCollection.MastertemplatecodeCollectionId(authenticationHandle, Repository.ClassIds.Project, folderId, false, includeDeleted);
+              return MastertemplatecodeCollection.MastertemplatecodeCollectionId(authenticationHandle, Repository.ClassIds.MastertemplatecodeFolder, folderId, false, includeDeleted);
             });
         }
         
@@ -369,8 +369,7 @@ namespace Dorvivio.ALMELIX.Repository {
         }
         
         /// <summary>
-        /// This creates the item in a folder. The create call receives the same ClassIds.Project
-        /// value as the in-project route.
+        /// This creates the item in a folder, named by the folder's own class id.
         /// </summary>
         [OperationContract]
         [WebInvoke(Method = "POST", ResponseFormat = WebMessageFormat.Xml, BodyStyle = WebMessageBodyStyle.Bare, UriTemplate = "/v1/{organization}/mastertemplatecode/id/mastertemplatecodefolder/{folderId}")]
@@ -378,7 +377,7 @@ namespace Dorvivio.ALMELIX.Repository {
         {
             return WrapCall<Repository.ResultWithWarning>(organization, (authenticationHandle) => 
             { 
-              return Mastertemplatecode.CreateNewMastertemplatecode(authenticationHandle, Repository.ClassIds.Project, folderId, doc);
+              return Mastertemplatecode.CreateNewMastertemplatecode(authenticationHandle, Repository.ClassIds.MastertemplatecodeFolder, folderId, doc);
             });
         }
         
