@@ -421,12 +421,10 @@ namespace Dorvivio.ALMELIX.Repository
 		[OperationContract, WebGet(ResponseFormat = WebMessageFormat.Xml, BodyStyle = WebMessageBodyStyle.Bare, UriTemplate = "/v1/{organization}/formrevisions/id/form/{formId}?includedeleted={includeDeleted}")]
 		public FormRevisionCollection GetFormRevisionsFromForm(string organization, string formId, bool includeDeleted)
 		{
-			// The id given is a form id, yet the class id passed is ClassFormRevision. It is
-			// forwarded exactly as written.
 			return WrapCall
 			(
 				organization,
-				authenticationHandle => { return FormRevisionCollection.FormRevisionCollectionId(authenticationHandle, ClassIds.ClassFormRevision, formId, includeDeleted); }
+				authenticationHandle => { return FormRevisionCollection.FormRevisionCollectionId(authenticationHandle, ClassIds.ClassForm, formId, includeDeleted); }
 			);
 		}
 		
