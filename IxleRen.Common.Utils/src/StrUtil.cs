@@ -539,7 +539,7 @@ namespace IxleRen.Common.Utils
         {
             StringBuilder result = new StringBuilder(length);
 
-            uint tmpValue = value;
+            uint tmpValue = value << (32 - length);
             if (reverse)
                 for (int i = 0; i < length; i++)
                 {

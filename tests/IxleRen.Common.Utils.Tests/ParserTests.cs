@@ -36,6 +36,13 @@ namespace IxleRen.Common.Utils.Tests
         }
 
         [Fact]
+        public void BitStringGivesLowBitsOfValue()
+        {
+            Assert.Equal("00000101", StrUtil.BitString(5, 8));
+            Assert.Equal("1010", StrUtil.BitString(5, 4, '0', '1', true));
+        }
+
+        [Fact]
         public void SqlStatementParserNumbersParametersOutsideQuotes()
         {
             var names = new List<string>();
