@@ -59,6 +59,17 @@ namespace IxleRen.Common.Types.Tests
         }
 
         [Fact]
+        public void CorrespondencesOfOneRequestStayDistinct()
+        {
+            var first = new DbRegisteredCorrespondance("REF-1", 12) { Id = 1 };
+            var second = new DbRegisteredCorrespondance("REF-2", 12) { Id = 2 };
+
+            Assert.False(first.Equals(second));
+            Assert.Equal(2, new HashSet<DbRegisteredCorrespondance> { first, second }.Count);
+            Assert.True(first.Equals(new DbRegisteredCorrespondance("REF-1", 12) { Id = 1 }));
+        }
+
+        [Fact]
         public void UpdateColumnsLeaveKeyAndCreationTimeAlone()
         {
             var communication = new DbPrintCommunication { Id = 5, RequestId = 1, RegCorrespondenceId = 2, Label = "L" };

@@ -121,28 +121,26 @@ namespace IxleRen.Common.Types.CcmDbAccess
 
 
         /// <summary>
-        /// Equality and the hash depend only on RequestId, so two correspondences of the same
-        /// request compare equal even with different Id or Reference; use ContentCompare to check
-        /// stored fields.
+        /// Equality depends on Id and RequestId, so two correspondences of the same request with
+        /// different Id stay distinct; use ContentCompare to check stored fields.
         /// </summary>
         public override bool Equals(object obj)
         {
             DbRegisteredCorrespondance instance = obj as DbRegisteredCorrespondance;
-            return instance != null && RequestId == instance.RequestId;
+            return instance != null && Id == instance.Id && RequestId == instance.RequestId;
         }
 
         public bool Equals(DbRegisteredCorrespondance target)
         {
-            return target != null && RequestId == target.RequestId;
+            return target != null && Id == target.Id && RequestId == target.RequestId;
         }
 
         /// <summary>
-        /// Kept consistent with Equals: equal RequestId gives equal hash, so in a hash set at most
-        /// one correspondence per request survives.
+        /// Kept consistent with Equals: equal Id gives equal hash.
         /// </summary>
         public override int GetHashCode()
         {
-            return RequestId.GetHashCode();
+            return Id.GetHashCode();
         }
 
         /// <summary>
