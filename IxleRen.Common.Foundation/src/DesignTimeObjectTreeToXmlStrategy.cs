@@ -188,8 +188,9 @@ namespace IxleRen.Common.Foundation
 		public virtual void CloseObject(IxleRenDesignTimeObject designTimeObject)
 		{
 			// An end element is written for every node when writing everything. In selected-only
-			// mode it is written only for nodes selected at close time.
-			if(designTimeObject.Selected && fSelectedOnly || !fSelectedOnly)
+			// mode it is written only for nodes selected at close time. A root left out at open is
+			// not closed.
+			if((designTimeObject.Selected && fSelectedOnly || !fSelectedOnly) && (designTimeObject.Parent != null || fIncludeRootObject))
 			{
 				// Write object node
 				fXmlWriter.WriteEndElement();

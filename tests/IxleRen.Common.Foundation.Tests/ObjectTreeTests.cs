@@ -78,6 +78,9 @@ namespace IxleRen.Common.Foundation.Tests
 
 			string copy = host.CopyTree(false, true);
 			Assert.EndsWith("<ms:clipboardcopy xmlns:ms=\"" + Namespace + "\">" + Folders + "</ms:clipboardcopy>", copy);
+			// Without the root, only its children are written.
+			Assert.EndsWith("<ms:clipboardcopy xmlns:ms=\"" + Namespace + "\"><folder objectname=\"Invoices\" description=\"\" objectid=\"f2\" istoplevel=\"False\" /></ms:clipboardcopy>",
+				host.CopyTree(false, false));
 
 			host.InsertTree(false, copy);
 			Assert.Equal(new[] { "Invoices", "Letters" }, root.Children.Select(c => c.ObjectName));
