@@ -16,8 +16,8 @@ namespace IxleRen.Common.Foundation
         #region fields
 
         /// <summary>
-        /// One collection shared by all Streaming mapper instances. No static constructor here
-        /// assigns it.
+        /// One collection shared by all Streaming mapper instances. It is set once in the static
+        /// constructor.
         /// </summary>
         static PropertyDescriptorCollection _propertyCollection;
 
@@ -30,6 +30,16 @@ namespace IxleRen.Common.Foundation
             get { return IxleRenComponentType.Streaming; }
         }
 
+        //---------------------------------------------------------------------
+        static ComponentStreamingMapper()
+        {
+            // No descriptors are defined, but the collection is still created.
+            var descriptors = new IxleRenPropertyDescriptor[]
+                              {
+                              };
+
+            _propertyCollection = AbstractMapper.CreatePropertyDescriptorCollection(descriptors, typeof(ComponentStreamingMapper));
+        }
         //---------------------------------------------------------------------
         public override string SimpleName
         {

@@ -49,6 +49,9 @@ namespace IxleRen.Common.Foundation.Tests
 			Assert.Equal(3, timer.Attributes.GetAttribute("day_interval"));
 			Assert.Equal(EOperation.EXECUTE_NONE, sheet.Find("Operation", false).GetValue(timer));
 			Assert.Throws<ArgumentException>(() => new IxleRenComponentConverter().GetProperties(null, "no component", null));
+
+			// A component without settings has an empty sheet.
+			Assert.Empty(new IxleRenComponentConverter().GetProperties(null, IxleRenComponentConverter.CreateNewInstance(IxleRenComponentType.Streaming), null));
 		}
 
 		[Fact]
