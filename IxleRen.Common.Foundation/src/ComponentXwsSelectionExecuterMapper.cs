@@ -13,10 +13,14 @@ namespace IxleRen.Common.Foundation
     public class ComponentXwsSelectionExecuterMapper : AbstractComponentMapper
     {
         /// <summary>
-        /// Nothing shown assigns this field, so PropertyCollection returns null unless it is set
-        /// elsewhere.
+        /// Set once in the static constructor; it holds no descriptors.
         /// </summary>
         static PropertyDescriptorCollection fPropertyCollection;
+
+        static ComponentXwsSelectionExecuterMapper()
+        {
+            fPropertyCollection = AbstractMapper.CreatePropertyDescriptorCollection(new IxleRenPropertyDescriptor[] { }, typeof(ComponentXwsSelectionExecuterMapper));
+        }
 
         /// <summary>
         /// Gets the IxleRen Component Type.

@@ -52,6 +52,7 @@ namespace IxleRen.Common.Foundation.Tests
 
 			// A component without settings has an empty sheet.
 			Assert.Empty(new IxleRenComponentConverter().GetProperties(null, IxleRenComponentConverter.CreateNewInstance(IxleRenComponentType.Streaming), null));
+			Assert.Empty(new IxleRenComponentConverter().GetProperties(null, IxleRenComponentConverter.CreateNewInstance(IxleRenComponentType.XwsDataSelectionManager), null));
 		}
 
 		[Fact]
