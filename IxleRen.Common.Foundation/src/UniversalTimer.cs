@@ -682,9 +682,11 @@ namespace IxleRen.Common.Foundation
                     string parseDateString = string.Empty;
                     parseDateString = this.fStartDateString + " " + this.fStartTimeString;
 
-                    // The strings are parsed with the current culture, so the expected
-                    // "dd.MM.yyyy" format depends on it.
-                    this.fInitialStartDateTime =  DateTime.Parse(parseDateString, CultureInfo.CurrentCulture);
+                    // The documented "dd.MM.yyyy HH:mm:ss" form is read the same in every culture;
+                    // any other form is parsed with the current culture.
+                    DateTime parsedDateTime;
+                    this.fInitialStartDateTime = DateTime.TryParseExact(parseDateString, "dd.MM.yyyy HH:mm:ss", this.GetStandardCulture(), DateTimeStyles.None, out parsedDateTime)
+                        ? parsedDateTime : DateTime.Parse(parseDateString, CultureInfo.CurrentCulture);
                     this.fInitialStartTime = new TimeSpan(this.fInitialStartDateTime.Hour, this.fInitialStartDateTime.Minute, this.fInitialStartDateTime.Second);
                 }
             }

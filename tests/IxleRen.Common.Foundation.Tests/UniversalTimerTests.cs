@@ -45,6 +45,25 @@ namespace IxleRen.Common.Foundation.Tests
 		}
 
 		[Fact]
+		public void StartDateInDayMonthYearFormatIsReadInAMonthFirstCulture()
+		{
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+			try
+			{
+				DateTime start = new DateTime(Today.Year + 1, 5, 3);
+				var timer = new UniversalTimer("03.05." + start.Year, "00:00:00", "1111111", "", "111111111111", 0, 3, 3, 3, 0, 0, 0,
+					EOperation.DaysInterval, EWeekDetails.First, EMonthDetails.CertainDaysInMonth);
+				Assert.False(timer.Check());
+				Assert.Equal(start, timer.NextRunDate);
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = culture;
+			}
+		}
+
+		[Fact]
 		public void WeeklyScheduleRunsOnTheNextActiveWeekday()
 		{
 			// The pattern begins on Monday.
