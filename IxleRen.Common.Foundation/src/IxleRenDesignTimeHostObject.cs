@@ -42,10 +42,9 @@ namespace IxleRen.Common.Foundation
             {
                 IxleRenDesignTimeObject designTimeObject = calvetroObject as IxleRenDesignTimeObject;
                 IxleRenDesignTimeObjectState state = designTimeObject.State;
-                // Every include bit must be set. An object is left out only when all of the
-                // exclude bits are set. For example, with exclude = Deleted|Moved, an object that
-                // is only Deleted still passes.
-                if ((state & includeStates) == includeStates && (state & excludeStates) != excludeStates)
+                // Every include bit must be set. An object is left out when any of the exclude
+                // bits is set.
+                if ((state & includeStates) == includeStates && (state & excludeStates) == 0)
                 {
                     yield return designTimeObject;
                 }

@@ -88,6 +88,19 @@ namespace IxleRen.Common.Foundation.Tests
 		}
 
 		[Fact]
+		public void DesignTimeHostFiltersObjectsByState()
+		{
+			var host = new IxleRenDesignTimeHostObject();
+			ObjectTreeXmlReader.ReadFromString(Folders, host);
+			host.DeleteObject((IxleRenDesignTimeObject)host.RootObject.Children[0]);
+
+			// Any one of the exclude flags leaves an object out; no exclude flag leaves none out.
+			Assert.Equal(new[] { "Letters" }, host.FilteredObjects(IxleRenDesignTimeObjectState.Saved,
+				IxleRenDesignTimeObjectState.Deleted | IxleRenDesignTimeObjectState.Moved).Select(o => o.ObjectName));
+			Assert.Equal(2, host.FilteredObjects(IxleRenDesignTimeObjectState.Saved, IxleRenDesignTimeObjectState.None).Count());
+		}
+
+		[Fact]
 		public void DesignTimeCopyKeepsTheObjectsAfterAComponentAsSiblings()
 		{
 			var host = new HostWithoutEditors();
