@@ -831,6 +831,7 @@ namespace ZENVAFEN.Conversion.PDF
             int helvetica = _pdfLib.load_font("Helvetica", "unicode", string.Format("readkerning=False embedding=true"));
             _pdfLib.setfont(helvetica, 10);
             _pdfLib.fit_textline(text, x * TwipsToPointScale, _currentHeight - y * TwipsToPointScale - 10, "");
+            SetClipRect(0, 0, 0, 0);
 
             Restore();
         }
