@@ -181,6 +181,10 @@ namespace GetProjectListing
             {
                 http_request.Headers.Add("Generation-Id:" + generationId);
             }
+            if (sessionID != null)
+            { // every request, after authentication
+                http_request.Headers.Add("Session-Id: " + sessionID);
+            }
             if (requestBody != null)
             {
                 string body = requestBody.ToString();
@@ -199,10 +203,6 @@ namespace GetProjectListing
 
             Program.LogFile(method + " " + request + "...");
 
-            if (sessionID != null)
-            { // every request, after authentication
-                http_request.Headers.Add("Session-Id: " + sessionID);
-            }
             // GetResponse throws WebException for error statuses, which callers can pass to
             // IsUnauthorized or IsRevisionNotFound.
             using (var auth_response = (System.Net.HttpWebResponse)http_request.GetResponse())

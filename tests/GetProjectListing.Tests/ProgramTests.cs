@@ -35,6 +35,7 @@ namespace GetProjectListing.Tests
             { "Databackbone/id/project/p2", "<Databackbone><Name>Backbone</Name><Id>d2</Id></Databackbone>" },
             { "DatabackboneRevision/id/Databackbone/d1?status=accepted", "<DatabackboneRevision><ModifyDate>2024-02-03</ModifyDate><Description>db</Description></DatabackboneRevision>" },
         };
+        private readonly Dictionary<string, string> sessions = new Dictionary<string, string>();
 
         public ProgramTests()
         {
@@ -69,6 +70,7 @@ namespace GetProjectListing.Tests
                 }
                 string path = context.Request.Url.PathAndQuery.Substring("/v1/org/".Length);
                 string reply;
+                sessions[path] = context.Request.Headers["Session-Id"];
                 context.Response.StatusCode = 200;
                 if (!replies.TryGetValue(path, out reply))
                 {
@@ -165,6 +167,16 @@ namespace GetProjectListing.Tests
 
             Assert.Equal(1, Program.Main(new[] { output, baseUri, "Letters", "accepted" }));
             Assert.False(File.Exists(output));
+        }
+
+        [Fact]
+        public void RequestWithBodyCarriesTheSession()
+        {
+            using (var rest = new RestInterface(baseUri, "u", "p"))
+            {
+                rest.POST("projects", "projects", new XElement("Project"));
+            }
+            Assert.Equal("s1", sessions["projects"]);
         }
     }
 }
