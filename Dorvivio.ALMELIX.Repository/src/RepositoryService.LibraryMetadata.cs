@@ -44,10 +44,7 @@ namespace Dorvivio.ALMELIX.Repository
         {
             return WrapCall<LibraryRevisionCollection>(organization, (authenticationHandle) =>
             {
-                // The class id tells the collection call which kind of revision to list for
-                // libraryId. The metadata listing passes ClassIds.MetadataRevision to the same
-                // kind of call.
-                return LibraryRevisionCollection.LibraryRevisionCollectionId(authenticationHandle, ClassIds.LibraryRevision, libraryId, includeDeleted);
+                return LibraryRevisionCollection.LibraryRevisionCollectionId(authenticationHandle, ClassIds.Library, libraryId, includeDeleted);
             });
         }
 
@@ -370,9 +367,7 @@ namespace Dorvivio.ALMELIX.Repository
         {
             return WrapCall<MetadataRevisionCollection>(organization, (authenticationHandle) =>
             {
-                // ClassIds.MetadataRevision selects metadata revisions, and libraryId listing uses
-                // ClassIds.LibraryRevision. Both pass the same id-plus-includeDeleted shape.
-                return MetadataRevisionCollection.MetadataRevisionCollectionId(authenticationHandle, ClassIds.MetadataRevision, metadataId, includeDeleted);
+                return MetadataRevisionCollection.MetadataRevisionCollectionId(authenticationHandle, ClassIds.Metadata, metadataId, includeDeleted);
             });
         }
 
