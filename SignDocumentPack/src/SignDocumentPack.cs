@@ -172,7 +172,7 @@ namespace SignDocumentPack
                     url = signDocBaseUrl + "v3/packages";
                     break;
                 case 6:
-                    url = signDocBaseUrl + "v6/package";
+                    url = signDocBaseUrl + "v6/packages";
                     break;
                 default:
                     throw new NotSupportedException("signdoc v" + signDocAPIVersion + " api version is not supported");

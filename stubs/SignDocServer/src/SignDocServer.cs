@@ -4,7 +4,7 @@
 // HTTP/1.1 itself on a TcpListener, since Mono's HttpListener refuses (411) the body-less POST that
 // Mono's HttpWebRequest sends without a Content-Length.
 // Calls served (API versions v3 and v6):
-//   POST   v3/packages | v6/package [?delete_existing=true]   {id, name[, custom (v6)]} -> 201 {"id": ...}
+//   POST   v{n}/packages [?delete_existing=true]   {id, name[, custom (v6)]} -> 201 {"id": ...}
 //   POST   v{n}/packages/{id}/document   {id, name, fileName, format (docx|doc|pdf), content (base64)}
 //   POST   v{n}/packages/{id}/scheduler
 //   DELETE v{n}/packages/{id}
@@ -132,7 +132,7 @@ namespace SignDocServer
                 throw new RequestException(404, "16", "API version " + path[0] + " is not available");
             }
             status = 200;
-            if (path.Length == 2 && path[1] == (version == 3 ? "packages" : "package"))
+            if (path.Length == 2 && path[1] == "packages")
             {
                 Expect(request, "POST");
                 status = 201;
