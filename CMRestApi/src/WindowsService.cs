@@ -86,6 +86,7 @@ namespace Dorvivio.ALMELIX.Repository {
                 StartWCFService(args, name);
             } catch (Exception e) {
                 LogError("Error starting service " + name, e);
+                throw;
             }
         }
 
