@@ -307,7 +307,8 @@ namespace IxleRen.CCM {
       Trace.TraceEvent(TraceEventType.Information, 0, "Starting Garbage Collection for unused processes, max set to {0}.", MaxNrOfProcessRecordsToDelete);
       int removedCount;
       // Processes are removed in batches of at most MaxNrOfProcessRecordsToDelete until a batch
-      // deletes nothing; a batch that fails and returns 0 also ends the loop.
+      // deletes nothing; a batch returns only what it committed, so a failing one ends the loop
+      // once nothing else is deleted.
       do {
         removedCount = DeleteProcessRecords(MaxNrOfProcessRecordsToDelete);
         Trace.TraceEvent(TraceEventType.Verbose, 10, string.Format("Deleted {0} processes.", removedCount));
@@ -576,16 +577,19 @@ namespace IxleRen.CCM {
         try {
           dbLayer.CheckConnection();
           dbLayer.StartTransaction();
+          int deletedInTransaction = 0;
           // Each process is deleted through additional commands while this reader is still open on
           // the shared command.
           using (DbDataReader dataReader = dbCommand.ExecuteReader(CommandBehavior.SingleResult)) {
             int procIdIndex = DatabaseUtil.GetColumnOrdinalFromDataReader(dataReader, "ODP_ID");
             while (dataReader.Read()) {
               string procId = dataReader.GetString(procIdIndex);
-              result += DeleteProcessRecordSelected(dbLayer, procId);
+              deletedInTransaction += DeleteProcessRecordSelected(dbLayer, procId);
             }
           }
           dbLayer.CommitTransaction();
+          // Counted only once committed, so a rolled-back batch does not keep the caller's loop going.
+          result += deletedInTransaction;
         }
         catch (Exception ex) {
           Trace.TraceEvent(TraceEventType.Information, 10, "Error while deleting process records with state 'delete': {0}", Env.ConvertExceptionToXml(ex));

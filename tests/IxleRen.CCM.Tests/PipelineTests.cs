@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using Xunit;
 
@@ -190,6 +191,26 @@ namespace IxleRen.CCM.Tests
 
                 Assert.Equal(0, Convert.ToInt32(sandbox.Value("SELECT COUNT(*) FROM PRINT_COMMUNICATION")));
                 Assert.Equal(0, Convert.ToInt32(sandbox.Value("SELECT COUNT(*) FROM REQUEST")));
+            }
+        }
+
+        [Fact]
+        public void CleanUpAndAccount_EndsWhenAProcessMarkedForDeletionCannotBeDeleted()
+        {
+            using (var sandbox = new Sandbox())
+            {
+                // Two processes marked for deletion, each with a job; a row elsewhere still refers to the second.
+                foreach (string id in new[] { "1", "2" })
+                {
+                    sandbox.Execute("INSERT INTO ODIN_PROCESS (ODP_ID, ODP_STATUS, ODP_CREATE_AT) VALUES ('P" + id + "', 3, GETUTCDATE())");
+                    sandbox.Execute("INSERT INTO ODIN_JOB (ODJ_ID, ODJ_PROCESS_ID, ODJ_CREATE_AT) VALUES (" + id + ", 'P" + id + "', GETUTCDATE())");
+                }
+                sandbox.Execute("CREATE TABLE PROCESS_NOTE (PN_PROCESS_ID NVARCHAR(64), FOREIGN KEY (PN_PROCESS_ID) REFERENCES ODIN_PROCESS (ODP_ID))");
+                sandbox.Execute("INSERT INTO PROCESS_NOTE VALUES ('P2')");
+
+                Task run = Task.Run(() => sandbox.Run("garbagecollection", "CleanUpAndAccount"));
+                Assert.True(run.Wait(TimeSpan.FromMinutes(2)), "Garbage collection did not end");
+                Assert.Equal(2, Convert.ToInt32(sandbox.Value("SELECT COUNT(*) FROM ODIN_PROCESS")));
             }
         }
 
