@@ -204,7 +204,7 @@ namespace IxleRen.CCM
             string recipientJson = CcmDbAccess.DbBom.GetOptionalClassValueFromReader(reader, "PC_RECIPIENT", reader.GetString);
             Recipient = JsonConvert.DeserializeObject<Contact>(recipientJson, CcmDbAccess.DbBom.JsonSerializerSettings);
             string orgMetadataJson = CcmDbAccess.DbBom.GetOptionalClassValueFromReader(reader, "PC_ORGANISATIONAL_METADATA", reader.GetString);
-            OrganisationalMetadata = JsonConvert.DeserializeObject<Dictionary<string, string>>(orgMetadataJson, CcmDbAccess.DbBom.JsonSerializerSettings);
+            OrganisationalMetadata = (orgMetadataJson == null) ? new Dictionary<string, string>() : JsonConvert.DeserializeObject<Dictionary<string, string>>(orgMetadataJson, CcmDbAccess.DbBom.JsonSerializerSettings);
             EnvelopeId = null;
         }
 

@@ -303,6 +303,26 @@ namespace IxleRen.CCM.Tests
                 Assert.Equal(14m, Convert.ToDecimal(sandbox.Value("SELECT ODE_WEIGHT FROM ODIN_ENVELOPE")));
             }
         }
+
+        [Fact]
+        public void Bundling_PutsACommunicationWithoutOrganisationalMetadataIntoAnEnvelope()
+        {
+            using (var sandbox = new Sandbox())
+            {
+                sandbox.AddRequest("req1.xml", "REQ-1");
+                sandbox.Run("registration", "RegisterRequest");
+                sandbox.Run("application", "ProcessRequest");
+                sandbox.Run("communication", "CommunicateCorrespondence");
+                sandbox.Run("printdelivery", "DeliverCommunication");
+                sandbox.Run("xpsconversion", "CreateRenditionForSelectedProcess");
+                sandbox.Execute("UPDATE PRINT_COMMUNICATION SET PC_ORGANISATIONAL_METADATA = NULL");
+
+                sandbox.Run("bundling", "SelectByChannelName Post + SetOutsourcingPrinterOId PRN.1 + SetPostageDefinitionOId POSTAGE.1 + Run");
+
+                Assert.Equal(1, Convert.ToInt32(sandbox.Value("SELECT ODE_JOB_COUNT FROM ODIN_ENVELOPE")));
+                Assert.Equal("{}", sandbox.Value("SELECT ODE_ORGANISATIONAL_METADATA FROM ODIN_ENVELOPE"));
+            }
+        }
     
         [Fact]
         public void DocumentComposition_ComposesTheLegacyRequestIntoAnOdinImport()
