@@ -625,14 +625,19 @@ namespace ZENVAFEN.Conversion.PDF
             // Kerning, character spacing and word spacing are switched off because xadvancelist
             // already fixes every glyph's position.
             options.Append("leader={alignment={none}} kerning=False charspacing=0 wordspacing=0 xadvancelist={ ");
+            int removed = 0;
+            // The run's text as given, indexed like advanceWidths, for the word underline below.
+            string runText = text;
             for (int i = 0; i < textFitList.Count; i++)
             {
                 double fontSize = textFitList[i];
                 // Whitespace with no advance is removed from the text and gets no xadvancelist
-                // entry.
-                if (fontSize == 0 && char.IsWhiteSpace(text[i]))
+                // entry; removed counts those characters, so text[i - removed] is the one of
+                // advance i.
+                if (fontSize == 0 && char.IsWhiteSpace(text[i - removed]))
                 {
-                    text = text.Remove(i, 1);
+                    text = text.Remove(i - removed, 1);
+                    removed++;
                     continue;
                 }
                 options.Append((fontSize + bold) * TwipsToPointScale);
@@ -756,7 +761,7 @@ namespace ZENVAFEN.Conversion.PDF
                     // GetIndexesOfSpaces gives null and the whole run is underlined.
                     if (fCurrentAttributes.Underline.Style == UnderlineStyle.Words)
                     {
-                        spacesIndexes = GetIndexesOfSpaces(text);
+                        spacesIndexes = GetIndexesOfSpaces(runText);
                         if (spacesIndexes != null)
                         {
                             widthsOfUnderlinedWords = GetWidthsOfWords(xStart, spacesIndexes, advanceWidths, rightToLeft);

@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using DocumentFormat.OpenXml.Packaging;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
 using UglyToad.PdfPig;
 using Xunit;
 using ZENVAFEN.Conversion.PDF;
 using Pig = UglyToad.PdfPig.PdfDocument;
+using W = DocumentFormat.OpenXml.Wordprocessing;
 
 // DocxToPDF keeps its licence key and last error in static fields.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -99,6 +101,20 @@ namespace ZENVAFEN.Conversion.PDF.Tests
             var links = Links(read.Pages[0]);
             Assert.Equal(2, links.Count);
             Assert.Contains(links, a => a.Elements.GetDictionary("/A").Elements.GetString("/URI") == "https://example.com/report");
+        }
+
+        [Fact]
+        public void Convert_RunWithZeroAdvanceWhitespace_KeepsTheCharactersAfterIt()
+        {
+            // U+2028 has no advance in the body face; both are dropped from the run.
+            string docx = Out("separators.docx");
+            File.Copy(Sample, docx);
+            using (var doc = WordprocessingDocument.Open(docx, true))
+            {
+                doc.MainDocumentPart.Document.Body.PrependChild(new W.Paragraph(new W.Run(new W.Text("one\u2028two\u2028"))));
+            }
+
+            Assert.Contains("onetwo", Texts(Converted(docx, "separators.pdf"))[0]);
         }
 
         [Fact]
