@@ -640,14 +640,14 @@ namespace ZENVAFEN.Conversion.PDF
                     removed++;
                     continue;
                 }
-                options.Append((fontSize + bold) * TwipsToPointScale);
+                options.Append(((fontSize + bold) * TwipsToPointScale).ToString(CultureInfo.InvariantCulture));
                 options.Append(" ");
             }
             options.Append("}");
             if (spacingFactor != 1)
             {
                 options.Append(" horizscaling=");
-                options.Append(spacingFactor * 100);
+                options.Append((spacingFactor * 100).ToString(CultureInfo.InvariantCulture));
             }
 
             // For right-to-left runs, the given x is the right end of the line.
@@ -1763,7 +1763,7 @@ namespace ZENVAFEN.Conversion.PDF
                 eb = endColor.Color.B / 255.0;
 
             _pdfLib.setcolor("fill", "rgb", sr, sg, sb, 0.0);
-            var shadingOptions = string.Format("extend0={0} extend1={1} r0={2} r1={3}", extendStart, extendEnd, startRadius, endRadius);
+            var shadingOptions = string.Format(CultureInfo.InvariantCulture, "extend0={0} extend1={1} r0={2} r1={3}", extendStart, extendEnd, startRadius, endRadius);
             int startShading = _pdfLib.shading("radial", startColorCoordinate.X, startColorCoordinate.Y, endColorCoordinate.X, endColorCoordinate.Y, er, eg, eb, 0.0, shadingOptions);
             int startShadingPattern = _pdfLib.shading_pattern(startShading, "");
             _pdfLib.setcolor("fill", "pattern", startShadingPattern, 0.0, 0.0, 0.0);
@@ -1799,7 +1799,7 @@ namespace ZENVAFEN.Conversion.PDF
                 if (_allowTransparency)
                 {
                     // A uniform partial opacity needs only an opacityfill gstate.
-                    int gs = _pdfLib.create_gstate(string.Format("opacityfill={0}", sa));
+                    int gs = _pdfLib.create_gstate(string.Format(CultureInfo.InvariantCulture, "opacityfill={0}", sa));
                     _pdfLib.gstate = gs;
                 }
                 else
@@ -1852,7 +1852,7 @@ namespace ZENVAFEN.Conversion.PDF
                 {
                     int formTemplate = _pdfLib.begin_template_ext(_currentWidth, _currentHeight, string.Format("transparencygroup={{colorspace=DeviceRGB}}"));
                     int opacityShading = _pdfLib.shading("axial", startColorCoordinate.X, startColorCoordinate.Y, endColorCoordinate.X, endColorCoordinate.Y, ea, ea, ea, 0.0,
-                        string.Format("startcolor={{rgb {0} {0} {0}}} extend0={1} extend1={2}", sa, extendStart, extendEnd));
+                        string.Format(CultureInfo.InvariantCulture, "startcolor={{rgb {0} {0} {0}}} extend0={1} extend1={2}", sa, extendStart, extendEnd));
                     _pdfLib.shfill(opacityShading);
                     _pdfLib.end_template_ext(_currentWidth, _currentHeight);
                     int gState = _pdfLib.create_gstate("softmask={template=" + formTemplate + " type=luminosity}");
@@ -1866,7 +1866,7 @@ namespace ZENVAFEN.Conversion.PDF
             else if (sa < 1)
                 if (_allowTransparency)
                 {
-                    int gs = _pdfLib.create_gstate(string.Format("opacityfill={0}", sa));
+                    int gs = _pdfLib.create_gstate(string.Format(CultureInfo.InvariantCulture, "opacityfill={0}", sa));
                     _pdfLib.gstate = gs;
                 }
                 else
@@ -1924,7 +1924,7 @@ namespace ZENVAFEN.Conversion.PDF
             // set opacity on the next flush
             if (color.A < 255)
             {
-                int gs = _pdfLib.create_gstate(string.Format("opacitystroke={0}", color.A / 255.0));
+                int gs = _pdfLib.create_gstate(string.Format(CultureInfo.InvariantCulture, "opacitystroke={0}", color.A / 255.0));
                 _pdfLib.gstate = gs;
             }
         }
@@ -2107,9 +2107,9 @@ namespace ZENVAFEN.Conversion.PDF
                 // Entries are consumed in pairs; every array above has an even length.
                 for (int i = 0; i < dashArray.Length - 1; )
                 {
-                    options.Append(Math.Max(0.01, dashArray[i++] * width - 2.0 * lineCapPad));
+                    options.Append(Math.Max(0.01, dashArray[i++] * width - 2.0 * lineCapPad).ToString(CultureInfo.InvariantCulture));
                     options.Append(" ");
-                    options.Append(dashArray[i++] * width + 2.0 * lineCapPad);
+                    options.Append((dashArray[i++] * width + 2.0 * lineCapPad).ToString(CultureInfo.InvariantCulture));
                     options.Append(" ");
                 }
                 options.Append("}");
@@ -2117,7 +2117,7 @@ namespace ZENVAFEN.Conversion.PDF
                 if (lineCapPad > 0)
                 {
                     options.Append(" dashphase=");
-                    options.Append(width);
+                    options.Append(width.ToString(CultureInfo.InvariantCulture));
                 }
                 _pdfLib.graphics_option = options.ToString();
             }
@@ -2147,7 +2147,7 @@ namespace ZENVAFEN.Conversion.PDF
                 if (!_allowTransparency)
                     throw new InvalidOperationException("No transparency allowed");
 
-                int gs = _pdfLib.create_gstate(string.Format("opacityfill={0}", byte_a / 255.0));
+                int gs = _pdfLib.create_gstate(string.Format(CultureInfo.InvariantCulture, "opacityfill={0}", byte_a / 255.0));
                 _pdfLib.gstate = gs;
             }
         }
@@ -2477,7 +2477,7 @@ namespace ZENVAFEN.Conversion.PDF
             double xa = x * TwipsToPointScale;
             double ya = _currentHeight - (y - fCurrentAttributes.TotalVerticalOffset) * TwipsToPointScale;
             // Page 0 means the page currently being written.
-            var option = string.Format("destination={{type fixed page 0 top {1} left {2}}} parent={0}", parent, ya, xa);
+            var option = string.Format(CultureInfo.InvariantCulture, "destination={{type fixed page 0 top {1} left {2}}} parent={0}", parent, ya, xa);
             outlineLevels[level] = _pdfLib.create_bookmark(text, option);
         }
 
@@ -2498,7 +2498,7 @@ namespace ZENVAFEN.Conversion.PDF
 
             // Every bookmark becomes a named destination, the target of "#name" links, whatever
             // the outline mode.
-            _pdfLib.add_nameddest(text, string.Format("type=fixed page=0 top={0} left={1} zoom=0", ya, xa));
+            _pdfLib.add_nameddest(text, string.Format(CultureInfo.InvariantCulture, "type=fixed page=0 top={0} left={1} zoom=0", ya, xa));
 
             // In outline mode 1, each visible bookmark becomes a flat top-level entry; names
             // starting with an underscore get no entry.
@@ -2509,7 +2509,7 @@ namespace ZENVAFEN.Conversion.PDF
             double xb = x * TwipsToPointScale;
             double yb = _currentHeight - (y - fCurrentAttributes.TotalVerticalOffset) * TwipsToPointScale;
 
-            var option = string.Format("destination={{type fixed page 0 top {1} left {2}}} parent={0}", 0, yb, xb);
+            var option = string.Format(CultureInfo.InvariantCulture, "destination={{type fixed page 0 top {1} left {2}}} parent={0}", 0, yb, xb);
             _pdfLib.create_bookmark(text, option);
 
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using DocumentFormat.OpenXml.Packaging;
@@ -115,6 +116,23 @@ namespace ZENVAFEN.Conversion.PDF.Tests
             }
 
             Assert.Contains("onetwo", Texts(Converted(docx, "separators.pdf"))[0]);
+        }
+
+        [Fact]
+        public void Convert_InCommaDecimalCulture_WritesAdvancesAndOutline()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                string pdf = Converted(Sample, "de.pdf");
+                Assert.Contains("Quarterly Report", Texts(pdf)[0]);
+                Assert.Equal(4, Outline(PdfReader.Open(pdf, PdfDocumentOpenMode.Import).Outlines).Count);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
