@@ -1481,8 +1481,8 @@ namespace ZENVAFEN.Conversion.PDF
             Save();
             if (fCurrentAttributes.FontMetrics == null)
             {
-                underlinePosition = TypefaceForDrawing.StrikethroughPosition;
-                lineThickness = TypefaceForDrawing.StrikethroughThickness;
+                underlinePosition = TypefaceForDrawing.UnderlinePosition;
+                lineThickness = TypefaceForDrawing.UnderlineThickness;
             }
             else
             {
