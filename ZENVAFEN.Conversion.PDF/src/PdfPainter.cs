@@ -454,7 +454,7 @@ namespace ZENVAFEN.Conversion.PDF
             }
 
             base.SetRotationPoint(rotationPoint, deltas, angle);
-            _pdfLib.translate(deltas.X * TwipsToPointScale, deltas.Y * TwipsToPointScale);
+            _pdfLib.translate(deltas.X * TwipsToPointScale, -deltas.Y * TwipsToPointScale);
             _pdfLib.translate(rotationPoint.X * TwipsToPointScale, _currentHeight - rotationPoint.Y * TwipsToPointScale);
             _pdfLib.rotate(-angle);
             _pdfLib.translate(-rotationPoint.X * TwipsToPointScale, -(_currentHeight - rotationPoint.Y * TwipsToPointScale));
