@@ -863,11 +863,17 @@ namespace ZENVAFEN.Conversion.PDF
                 return;
 
             // In a clipping pass the line is drawn into the mask template instead of onto the
-            // page, and a template is opened on demand if none is recording.
+            // page, and a template is opened on demand if none is recording. With transparency
+            // disallowed none opens: the Save it made is popped and no mask is drawn.
             if (ClippingSlice)
             {
                 if (sliceTemplate == -1)
                     InitializeNewClippingGeometry();
+                if (sliceTemplate == -1)
+                {
+                    RemoveLastClippingGeometry();
+                    return;
+                }
                 DrawBorderMask(border.Style, PaintingSlice, border.Width, x1, y1, x2, y2, border.StyleMirroring, linkedAtStart, linkedAtEnd);
                 return;
             }
