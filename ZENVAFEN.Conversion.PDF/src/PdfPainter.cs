@@ -2419,7 +2419,7 @@ namespace ZENVAFEN.Conversion.PDF
         {
             if (_tagged && !string.IsNullOrEmpty(_currentContentTag) && _currentContentTagId < 0)
             {
-                _currentContentTagId = _pdfLib.begin_item(_currentContentTag, "ActualText={Empty string.}");
+                _currentContentTagId = _pdfLib.begin_item(_currentContentTag, string.Empty);
             }
         }
         /// <summary>
