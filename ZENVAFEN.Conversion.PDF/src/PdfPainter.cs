@@ -1392,13 +1392,18 @@ namespace ZENVAFEN.Conversion.PDF
             if (!_renderGraphics)
                 return;
 
-            SetFillColor(shading.PatternColor);
+            applyContentTag();
+            Save();
             Point center = new Point(left + width / 2, top + height / 2);
             double radiusX = width / 2;
             double radiusY = height / 2;
 
+            // The ellipse clips a fill of its bounding box, so each shading style is painted as
+            // for rectangles.
             _pdfLib.ellipse(center.X * TwipsToPointScale, _currentHeight - center.Y * TwipsToPointScale, radiusX * TwipsToPointScale, radiusY * TwipsToPointScale);
-            _pdfLib.fill();
+            _pdfLib.clip();
+            FillRect(left, top, width, height, shading);
+            Restore();
         }
 
         public override void DrawVmlPath(float left, float top, float width, float height,

@@ -5,7 +5,11 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using DocumentFormat.OpenXml.Packaging;
+using IxleRen.XDoc.Print;
+using IxleRen.XDoc.Print.Types;
 using PdfSharp.Pdf;
+using PdfSharp.Pdf.Content;
+using PdfSharp.Pdf.Content.Objects;
 using PdfSharp.Pdf.IO;
 using UglyToad.PdfPig;
 using Xunit;
@@ -102,6 +106,57 @@ namespace ZENVAFEN.Conversion.PDF.Tests
             var links = Links(read.Pages[0]);
             Assert.Equal(2, links.Count);
             Assert.Contains(links, a => a.Elements.GetDictionary("/A").Elements.GetString("/URI") == "https://example.com/report");
+        }
+
+        /// <summary>One 200 pt page drawn straight through the (internal) PDF painter, for shapes that the sample's layout has none of.</summary>
+        private string Painted(string name, Action<Painter> draw)
+        {
+            string pdf = Out(name);
+            Type type = typeof(DocxToPDF).Assembly.GetType("ZENVAFEN.Conversion.PDF.PdfPainter");
+            var painter = (Painter)Activator.CreateInstance(type, new object[] { null });
+            type.GetMethod("BeginDocument").Invoke(painter, new object[] { pdf, null });
+            type.GetMethod("BeginPage").Invoke(painter, new object[] { 200.0, 200.0 });
+            draw(painter);
+            type.GetMethod("EndPage").Invoke(painter, null);
+            type.GetMethod("EndDocument").Invoke(painter, null);
+            ((IDisposable)painter).Dispose();
+            return pdf;
+        }
+
+        /// <summary>The fill opacity (ExtGState /ca) in force at each fill of the first page.</summary>
+        private static List<double> FillOpacities(string pdf)
+        {
+            var page = PdfReader.Open(pdf, PdfDocumentOpenMode.Import).Pages[0];
+            var states = page.Resources.Elements.GetDictionary("/ExtGState");
+            var saved = new Stack<double>();
+            var result = new List<double>();
+            double opacity = 1;
+            foreach (var op in ContentReader.ReadContent(page).OfType<COperator>())
+            {
+                switch (op.Name)
+                {
+                    case "q": saved.Push(opacity); break;
+                    case "Q": opacity = saved.Pop(); break;
+                    case "gs":
+                        var state = states.Elements.GetDictionary(((CName)op.Operands[0]).Name);
+                        if (state.Elements.ContainsKey("/ca")) opacity = state.Elements.GetReal("/ca");
+                        break;
+                    case "f": result.Add(opacity); break;
+                }
+            }
+
+            return result;
+        }
+
+        [Fact]
+        public void FillEllipse_Translucent_LeavesNextFillOpaque()
+        {
+            string pdf = Painted("ellipse-fill.pdf", p =>
+            {
+                p.FillEllipse(200, 200, 1000, 600, new Shading(Shading.ShadingStyle.Solid, new XColor(128, 255, 0, 0), XColor.White));
+                p.FillRect(200, 1000, 1000, 600, new Shading(Shading.ShadingStyle.Solid, XColor.Black, XColor.White));
+            });
+            Assert.Equal(new[] { 0.5, 1.0 }, FillOpacities(pdf).Select(o => Math.Round(o, 1)));
         }
 
         [Fact]
