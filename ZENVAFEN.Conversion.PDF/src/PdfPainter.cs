@@ -1021,6 +1021,7 @@ namespace ZENVAFEN.Conversion.PDF
                 return;
 
             applyContentTag();
+            Save();
             float radiusX = width / 2;
             float radiusY = height / 2;
             Point center = new Point(left + radiusX, top + radiusY);
@@ -1097,6 +1098,7 @@ namespace ZENVAFEN.Conversion.PDF
                     NotSupportedError("Unsupported ellipse border style: " + border.Style);
                     break;
             }
+            Restore();
         }
 
         public override void FillRect(float left, float top, float width, float height, Shading shading)

@@ -160,6 +160,20 @@ namespace ZENVAFEN.Conversion.PDF.Tests
         }
 
         [Fact]
+        public void DrawEllipse_DashedBorder_LeavesNextFrameSolid()
+        {
+            string pdf = Painted("ellipse-border.pdf", p =>
+            {
+                p.DrawEllipse(200, 200, 1000, 600, new Border(LineStyle.Single, XColor.Black, 20) { DashStyle = XDashStyle.Dash });
+                p.DrawFrame(200, 1000, 1000, 600, new Border(LineStyle.Single, XColor.Black, 20));
+            });
+            using (var doc = Pig.Open(pdf))
+            {
+                Assert.Empty(doc.GetPage(1).Paths.Last(path => path.IsStroked).LineDashPattern.Value.Array);
+            }
+        }
+
+        [Fact]
         public void Convert_RunWithZeroAdvanceWhitespace_KeepsTheCharactersAfterIt()
         {
             // U+2028 has no advance in the body face; both are dropped from the run.
