@@ -1359,7 +1359,8 @@ namespace ZENVAFEN.Conversion.PDF
                             // between their positions on the start-end line. A stop at offset 0.5,
                             // with start (0,0) and end (100,0), sits at (50,0). The first stop
                             // only seeds prevColor, because its offset is not greater than its
-                            // own.
+                            // own, so the first segment, which extends its start, is drawn at
+                            // index 1.
                             for (int stopIndex = 0; stopIndex < gradientStops.Length; stopIndex++)
                             {
                                 GradientStop gsCurrentStop = gradientStops[stopIndex];
@@ -1369,7 +1370,7 @@ namespace ZENVAFEN.Conversion.PDF
                                         new Point(linearStartPoint.X + (linearEndPoint.X - linearStartPoint.X) * gsCurrentStop.Offset,
                                                   linearStartPoint.Y + (linearEndPoint.Y - linearStartPoint.Y) * gsCurrentStop.Offset);
 
-                                    FillRectWithAxialGradient(corner1, corner2, radius * TwipsToPointScale, prevStartPoint, prevColor, currentColorCoordinate, gsCurrentStop, stopIndex == 0, stopIndex == gradientStops.Length - 1);
+                                    FillRectWithAxialGradient(corner1, corner2, radius * TwipsToPointScale, prevStartPoint, prevColor, currentColorCoordinate, gsCurrentStop, stopIndex == 1, stopIndex == gradientStops.Length - 1);
                                     prevColor = gsCurrentStop;
                                     prevStartPoint = currentColorCoordinate;
                                 }
