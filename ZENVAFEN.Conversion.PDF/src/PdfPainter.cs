@@ -1794,7 +1794,7 @@ namespace ZENVAFEN.Conversion.PDF
                     int formTemplate = _pdfLib.begin_template_ext(_currentWidth, _currentHeight, string.Format("transparencygroup={{colorspace=DeviceRGB}}"));
 
                     int opacityShading = _pdfLib.shading("radial", startColorCoordinate.X, startColorCoordinate.Y, endColorCoordinate.X, endColorCoordinate.Y, ea, ea, ea, 0.0,
-                        string.Format("startcolor={{rgb {0} {0} {0}}} extend0={1} extend1={2} r0={3} r1={4}", sa, extendStart, extendEnd, startRadius, endRadius));
+                        string.Format(CultureInfo.InvariantCulture, "startcolor={{rgb {0} {0} {0}}} extend0={1} extend1={2} r0={3} r1={4}", sa, extendStart, extendEnd, startRadius, endRadius));
 
                     _pdfLib.shfill(opacityShading);
                     _pdfLib.end_template_ext(_currentWidth, _currentHeight);
